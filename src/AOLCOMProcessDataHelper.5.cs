@@ -3,7 +3,7 @@ namespace WelraRel
     using System.Linq;
     using System.Reflection;
 
-    public class AOLCOMProcessDataHelper : ProcessDataHelperBase
+    public partial class AOLCOMProcessDataHelper : ProcessDataHelperBase
     {
         /// <summary>
         /// Returns an empty string on success; any failure comes back as message and stack trace

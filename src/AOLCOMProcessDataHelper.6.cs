@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace WelraRel
 {
-    public class AOLCOMProcessDataHelper : ProcessDataHelperBase
+    public partial class AOLCOMProcessDataHelper : ProcessDataHelperBase
     {
         public override string ReadCurrentValues(string sDataSource, Dictionary<string, TagPDIO> dicTagNameUTagPDIO)
         {

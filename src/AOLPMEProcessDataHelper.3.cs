@@ -16,7 +16,7 @@ namespace WelraRel
     /// Connection helper that keeps a per-name cache of connection outcomes in
     /// _dataSourceIsConnectedMap so later calls skip the connect attempt.
     /// </summary>
-    public class AOLPMEProcessDataHelper : ProcessDataHelperBase
+    public partial class AOLPMEProcessDataHelper : ProcessDataHelperBase
     {
         //*******************************************************************************
         /// <summary>

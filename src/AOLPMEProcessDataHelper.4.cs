@@ -6,7 +6,6 @@ namespace WelraRel
 {
     public partial class AOLPMEProcessDataHelper : ProcessDataHelperBase
     {
-        private dynamic m_PMEPDManager;
 
         public override string GetTagAttributeValues(string tagName, string dataSourceName, List<string> attrNames, List<object> attrValues)
         {

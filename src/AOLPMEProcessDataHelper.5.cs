@@ -5,7 +5,7 @@ using System.Reflection;
 
 namespace WelraRel
 {
-    public class AOLPMEProcessDataHelper : ProcessDataHelperBase
+    public partial class AOLPMEProcessDataHelper : ProcessDataHelperBase
     {
         /// <summary>
         /// Returns an empty string on success; otherwise the message with the routine name added.

@@ -8,7 +8,6 @@ namespace WelraRel
     {
         #region Fields
 
-        private dynamic m_PMEPDManager;
 
         #endregion Fields
 

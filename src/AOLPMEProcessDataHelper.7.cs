@@ -5,7 +5,6 @@ namespace WelraRel
 {
     public partial class AOLPMEProcessDataHelper : ProcessDataHelperBase
     {
-        private dynamic m_PMEPDManager;  //Probably not a string, but something else connected by ref to an instance of pme.process data manager
 
 
         /// <summary>

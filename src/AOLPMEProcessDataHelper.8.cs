@@ -5,7 +5,6 @@ namespace WelraRel
 {
     public partial class AOLPMEProcessDataHelper : ProcessDataHelperBase
     {
-        private dynamic m_PMEPDManager;
 
         /// <summary>
         /// Writes one value to the tag named sTagName on sDataSource. Returns an empty string on

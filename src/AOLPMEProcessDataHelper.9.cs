@@ -10,7 +10,6 @@ namespace WelraRel
     /// </summary>
     public partial class AOLPMEProcessDataHelper : ProcessDataHelperBase
     {
-        private dynamic m_PMEPDManager;
 
         public override string ReadCurrentValues(string sDataSource, Dictionary<string, TagPDIO> dicTagNameUTagPDIO)
         {

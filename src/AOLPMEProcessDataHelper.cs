@@ -7,7 +7,7 @@ namespace WelraRel {
         /// Starts as null, so PMEPDManager returns null until this field is assigned; callers must
         /// check before use.
         /// </summary>
-        private object m_PMEPDManager = null;
+        private dynamic m_PMEPDManager = null;
 
         #endregion
 

@@ -9,10 +9,9 @@ using System.Globalization;
 
 namespace WelraRel
 {
-    public class TagGroup : GroupWithOrder, IProjectDataRecordGroup, IDisposable
+    public partial class TagGroup : GroupWithOrder, IProjectDataRecordGroup, IDisposable
     {
-        //access Tag record by tag id
-        public Dictionary<string, Tag> dicTag;
+        //access Tag record by tag id (dicTag is declared in TagGroup.cs)
         /// <summary>
         /// Applies the fields named in lstFieldName from each data row of arrLine to the matching
         /// Tag in dicTag, and returns "" on success or an error text with the routine name

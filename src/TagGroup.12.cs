@@ -6,12 +6,8 @@ using System.Reflection;
 
 namespace WelraRel
 {
-    public class TagGroup : GroupWithOrder, IProjectDataRecordGroup, IDisposable
+    public partial class TagGroup : GroupWithOrder, IProjectDataRecordGroup, IDisposable
     {
-        public Dictionary<string, Tag> dicTag;
-        public Dictionary<string, string> dicTagByName;
-        bool m_RTInfoInitialized;
-        public bool IsRTInfo;
 
         /// <summary>
         /// Applies one batch of changed tag settings from rs and returns an empty string on
@@ -714,7 +710,6 @@ namespace WelraRel
                 msg = msg + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
         }
 
-        bool m_Disposed = false;
         /// <summary>
         /// Repeated calls are no-ops because of m_Disposed. The dictionaries are cleared only on
         /// the explicit path (bIsdisposing true), because during finalization they may already have
