@@ -323,6 +323,7 @@ namespace WelraRel
         public static string Simulation     = "Simulation";
         public static string Case_Optimizer = "Case Optimizer";
         public static string Variables = "Variables";
+        public const string cTagVals = "TagVals";
         public static int LevelForTopHEOFlowsheet = 4;
 
         public static string EO_Journal_Comment = "EO Journal Comment";
@@ -609,6 +610,61 @@ namespace WelraRel
         /// </summary>
         public static string DBNameDelimiter = "|"; //This delimiter should not be changed; otherwise Analytics fails
         public static string StringColon = ":";
+        public static string StringCRLF = "\r\n";
+        // Prefix of the routine line appended to error texts ("Routine=Class.Method").
+        public static string StringRoutine = "Routine=";
+        // Column of the PP tables (ResultSets, ResultsPlots) whose class field carries the suffix "_Renamed".
+        public const string PPFldNameStep = "Step";
+        // NNLayers table and column names (NNLayersGroup reads the rows by these names).
+        public const string ANNLayers = "NNLayers";
+        public const string AVariables = "Variables";
+        public const string AName = "Name";
+        public const string AID = "ID";
+        public const string ANumberOfNeurons = "NumberOfNeurons";
+        public const string ANumberOfNeuronsUserEntered = "NumberOfNeuronsUserEntered";
+        public const string AActivationFunction = "ActivationFunction";
+        public const string AActivationFunctionUserEntered = "ActivationFunctionUserEntered";
+        public const string AActivationParameter = "ActivationParameter";
+        public const string AActivationParameterUserEntered = "ActivationParameterUserEntered";
+        public const string ATrainingObjID = "TrainingObjID";
+        public const string AMiscellaneous = "Miscellaneous";
+        public const string AMiscellaneousUserEntered = "MiscellaneousUserEntered";
+        public const string AAutoID = "AutoID";
+        /// <summary>
+        /// Index of each NNLayers column in the arrChanged flags of SetNNLayers: the order of the
+        /// NNLayers timestamp slots (AOLSystemHelper m_arrNNLayersCfgTimeStampIndex), then the
+        /// added (AFlag) and deleted (ADelIfUnLinked) slots.
+        /// </summary>
+        public enum ImportTagIndex
+        {
+            AID = 0, ANumberOfNeurons, AActivationFunction, AActivationParameter, ATrainingObjID,
+            AMiscellaneous, AAutoID, AFlag, ADelIfUnLinked
+        }
+        /// <summary>
+        /// Tag kinds by their TagType code (TagTypeConst).
+        /// </summary>
+        public enum EnumTagGroups
+        {
+            Calculated = TagTypeConst.GBLFORMULA
+        }
+        public static string StringEmpty = "";
+        public static string StringDot = ".";
+        public static string StringSpace = " ";
+        public static char[] CharArrayBlank = { ' ' };
+        // Type entries of the '|'-separated folder listings (FileFolderUtils): "1" a folder, "0" a file.
+        public const string StringARRAY_01_T = "1";
+        public const string StringARRAY_01_F = "0";
+        // Folders and files under the project folder that the raw-data import (Excel, Python) shares.
+        public const string RawDataFolder = "RawData";
+        public const string TagValuesSubFolderUsedByExcel = "TagValues";
+        public const string TimeStampsOnplotTxtFileName = "TimeStampsOnplot.txt";
+        public const string RawDataFromExcel_and_NoSSD_txtFileName = "RawDataFromExcel_and_NoSSD.txt";
+        public const string MaximumTagNameLengthFileNameSharedWith_Python = "MaximumTagNameLength.txt";
+        public const string SecondsToWaitForImportingTagValueToTableFileNameSharedWith_Python = "SecondsToWaitForImportingTagValueToTable.txt";
+        public const string OutputToFilesFolderName = "OutputToFiles";
+        // Degree Fahrenheit as read with the Default code page from an ANSI file (correct) and from a UTF-8 file (incorrect).
+        public const string CorrectFEDEncodedStr = "\u00B0F";
+        public const string IncorrectFEDEncodedStr = "\u00C2\u00B0F";
         /// <summary>
         /// This is a backslash followed by t, not a tab character; the escaped form is passed on as
         /// text.
@@ -622,6 +678,7 @@ namespace WelraRel
         /// </summary>
         public static string ObsoleteDelimiter = String182;   // 182 was used to be replaced by 143/AsterismReplacement
         public static string BlankReplacement = "__bk__";
+        public static string DoubleQuote = "\"";
         public static string DoubleQuoteReplacement = "_dq_";
         public static string SemicolonReplacement = "_sc_";
         public static string SemicolonReplacementEx = "__sc__";

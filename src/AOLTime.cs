@@ -825,7 +825,7 @@ f10:
 				}
 
 				// Round up to the next minute
-				if (iOption == DoubleToDateTimeOptionEnum.RoundToNearestMinute)
+				if (iOption == DoubleToDateTimeOptionEnum.RoundUpToNextMinute)
 				{
 					// This option moves any non-zero remainder up to the next minute. For example
 					// 10:00:01 becomes 10:01:00.

@@ -80,7 +80,7 @@ namespace WelraRel
                 }
                 // The parse uses a fixed en-US culture so that "22.5" reads the same on any
                 // machine. Because it is a float, "22.10" and "22.1" both become 22.1.
-                m_InternalVersionInFloat = float.Parse(m_InternalVersion, System.Globalization.NumberStyles.Any, LANRAVEXConstants.Culture_enUS);
+                m_InternalVersionInFloat = float.Parse(m_InternalVersion, System.Globalization.NumberStyles.Any, AOLConstants.Culture_enUS);
                 // Widening the float keeps float rounding, so 22.1f gives roughly 22.100000381 as
                 // a double, not 22.1.
                 m_InternalVersionInDouble = m_InternalVersionInFloat;

@@ -25,17 +25,17 @@ namespace WelraRel
                 // indexes outside arrIn.
                 if (iStart > iStop)
                 {
-                    Message = String.Format(LANRAVEXLocalization.Properties.Resources.IStartCannotBeGreaterThanIStop, iStart.ToString(), iStop.ToString());
+                    Message = String.Format(AOLLocalization.Properties.Resources.IStartCannotBeGreaterThanIStop, iStart.ToString(), iStop.ToString());
                     goto EndRoutine;
                 }
                 if (iStart < 0)
                 {
-                    Message = String.Format(LANRAVEXLocalization.Properties.Resources.IStartIsLessThan0, iStart.ToString());
+                    Message = String.Format(AOLLocalization.Properties.Resources.IStartIsLessThan0, iStart.ToString());
                     goto EndRoutine;
                 }
                 if (iStop >= arrIn.Length)
                 {
-                    Message = String.Format(LANRAVEXLocalization.Properties.Resources.IStopIsGreaterThanOrEqualToTheLengthOfArrIn, iStop.ToString(), arrIn.Length);
+                    Message = String.Format(AOLLocalization.Properties.Resources.IStopIsGreaterThanOrEqualToTheLengthOfArrIn, iStop.ToString(), arrIn.Length);
                     goto EndRoutine;
                 }
                 string[] arrOut = new string[iStop - iStart + 1];
@@ -71,17 +71,17 @@ namespace WelraRel
                 sOut = "";
                 if (iStart > iStop)
                 {
-                    Message = String.Format(LANRAVEXLocalization.Properties.Resources.IStartCannotBeGreaterThanIStop, iStart.ToString(), iStop.ToString());
+                    Message = String.Format(AOLLocalization.Properties.Resources.IStartCannotBeGreaterThanIStop, iStart.ToString(), iStop.ToString());
                     goto EndRoutine;
                 }
                 if (iStart < 0)
                 {
-                    Message = String.Format(LANRAVEXLocalization.Properties.Resources.IStartIsLessThan0, iStart.ToString());
+                    Message = String.Format(AOLLocalization.Properties.Resources.IStartIsLessThan0, iStart.ToString());
                     goto EndRoutine;
                 }
                 if (iStop >= arrIn.Length)
                 {
-                    Message = String.Format(LANRAVEXLocalization.Properties.Resources.IStopIsGreaterThanOrEqualToTheLengthOfArrIn, iStop.ToString(), arrIn.Length);
+                    Message = String.Format(AOLLocalization.Properties.Resources.IStopIsGreaterThanOrEqualToTheLengthOfArrIn, iStop.ToString(), arrIn.Length);
                     goto EndRoutine;
                 }
                 string[] sOut1 = new string[iStop - iStart + 1];
@@ -146,7 +146,7 @@ namespace WelraRel
                 sOut = "";
                 if (arrList == null)
                 {
-                    Message = LANRAVEXLocalization.Properties.Resources.InputArrayListIsNull;
+                    Message = AOLLocalization.Properties.Resources.InputArrayListIsNull;
                     goto EndRoutine;
                 }
                 int iCount = arrList.Count;
@@ -464,32 +464,32 @@ namespace WelraRel
             {
                 if (arrIn == null)
                 {
-                    Message = LANRAVEXLocalization.Properties.Resources.TheInputArrayIsNull;
+                    Message = AOLLocalization.Properties.Resources.TheInputArrayIsNull;
                     goto EndRoutine;
                 }
                 if (arrIn.Length == 0)
                 {
-                    Message = LANRAVEXLocalization.Properties.Resources.TheInputArrayHasNoElement;
+                    Message = AOLLocalization.Properties.Resources.TheInputArrayHasNoElement;
                     goto EndRoutine;
                 }
                 if (nLength > arrIn.Length)
                 {
-                    Message = LANRAVEXLocalization.Properties.Resources.TheRequestedLengthOfTheOutputArrayIsGreaterThanTheLengthOfTheInputArray;
+                    Message = AOLLocalization.Properties.Resources.TheRequestedLengthOfTheOutputArrayIsGreaterThanTheLengthOfTheInputArray;
                     goto EndRoutine;
                 }
                 if (iStart >= nLength)
                 {
-                    Message = LANRAVEXLocalization.Properties.Resources.StartPositionIsGreaterThanTheRequestedLengthOfTheOutputArray;
+                    Message = AOLLocalization.Properties.Resources.StartPositionIsGreaterThanTheRequestedLengthOfTheOutputArray;
                     goto EndRoutine;
                 }
                 if (iStop >= nLength)
                 {
-                    Message = LANRAVEXLocalization.Properties.Resources.StopPositionIsGreaterThanTheRequestedLengthOfTheOutputArray;
+                    Message = AOLLocalization.Properties.Resources.StopPositionIsGreaterThanTheRequestedLengthOfTheOutputArray;
                     goto EndRoutine;
                 }
                 if (iStart > iStop)
                 {
-                    Message = LANRAVEXLocalization.Properties.Resources.StartPositionIsGreaterThanTheStopPosition;
+                    Message = AOLLocalization.Properties.Resources.StartPositionIsGreaterThanTheStopPosition;
                     goto EndRoutine;
                 }
                 arrOut = new Int16[nLength];
@@ -563,7 +563,7 @@ namespace WelraRel
         /// tag name. The first entry for a tag wins, and later duplicates are ignored even if their
         /// data type differs.
         /// </summary>
-        public static string AddTagNameToDicDSNameUTagNameList(string sDataSourceU, string sTagName, TagDataType iLANRAVEXDataType, 
+        public static string AddTagNameToDicDSNameUTagNameList(string sDataSourceU, string sTagName, TagDataType iAOLDataType, 
                                                                Dictionary<string, Dictionary<string, TagPDIO>> dicDSNameUTagNameUTagPDIO)
         {
             string Message = "";
@@ -575,7 +575,7 @@ namespace WelraRel
                 {
                     dicDSNameUTagNameUTagPDIO.Add(sDataSourceU, new Dictionary<string, TagPDIO>());
                 }
-                TagIO = new TagPDIO(sTagName, iLANRAVEXDataType);
+                TagIO = new TagPDIO(sTagName, iAOLDataType);
                 if (!dicDSNameUTagNameUTagPDIO[sDataSourceU].ContainsKey(sTagNameU))
                 {
                     dicDSNameUTagNameUTagPDIO[sDataSourceU].Add(sTagNameU, TagIO);

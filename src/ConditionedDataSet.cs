@@ -92,7 +92,7 @@ namespace WelraRel
                 lstAllString.Add("ODStatus");
                 lstAllString.Add("SSamplingStatus");
                 lstAllString.Add("Explanation");
-                strReturn = string.Join(LANRAVEXConstants.StringSemicolon, lstAllString);
+                strReturn = string.Join(AOLConstants.StringSemicolon, lstAllString);
             }
             catch (Exception ex)
             {
@@ -131,7 +131,7 @@ namespace WelraRel
                     lstAllString.Add(AtSteadySteady.ToString());
                     lstAllString.Add(Explanation);
 
-                    strReturn = string.Join(LANRAVEXConstants.StringSemicolon, lstAllString);
+                    strReturn = string.Join(AOLConstants.StringSemicolon, lstAllString);
                 }                    
             }
             catch (Exception ex)

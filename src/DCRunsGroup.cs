@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 
-using BelneLia.CxS;
 
 namespace WelraRel
 {

@@ -149,6 +149,8 @@ namespace WelraRel
         AOL_DATETIME        = 10,
         AOL_AUTONUMBER      = 11,
         AOL_OLE_OBJECT      = 12,
+        /// <summary>Task ID of a tag value/quality published to the data server (AOLDealMethodConst.AOLDealMethod_AOLTagValue).</summary>
+        TagQuality          = AOLDealMethodConst.AOLDealMethod_AOLTagValue,
     }
 
     public enum AOLDriveType
@@ -575,5 +577,24 @@ namespace WelraRel
         StepBound       = 7,
         Threshold       = 8,
         UpperBound      = 9,
+    }
+
+    /// <summary>Tag types of the ASW/AOD import files; the tag lines hold the number.</summary>
+    public enum AopType
+    {
+        AOP_INPUT       = 4,
+    }
+
+    /// <summary>Value data types of the ASW import file (the TAGS ValueDataType numbers: 2 float, 4 string).</summary>
+    public enum AOL_DATATYPE_IMD
+    {
+        VALUE           = 2,
+        STRING          = 4,
+    }
+
+    /// <summary>Steady-state methods of the AOD import file (0 tracking, 1 linear regression, 2 filtered, 4 iterative).</summary>
+    public enum SSMethodEnum
+    {
+        TRACKING        = 0,
     }
 }

@@ -158,11 +158,11 @@ namespace WelraRel
                     sLines[j] = sLines[j].Replace(sSemicolonReplacementEx, sDelimiter);
                 }
 
-                sFileContent = string.Join(AOLConstants.StringNewLine, sLines);
+                sFileContent = string.Join(AOLConstants.StringCRLF, sLines);
             }
-            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringNewLine + exc.StackTrace; }
+            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringCRLF + exc.StackTrace; }
         Done:
-            if (sRslt.Length > 0) { sRslt = sRslt + AOLConstants.StringNewLine + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
+            if (sRslt.Length > 0) { sRslt = sRslt + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
             return sRslt;
         }
 
@@ -192,11 +192,11 @@ namespace WelraRel
                 lstParts.Add(sLines[0]);
                 lstParts.Add(sLines[1]);   //only keep heading line
 
-                sFileContent = string.Join(AOLConstants.StringNewLine, lstParts);
+                sFileContent = string.Join(AOLConstants.StringCRLF, lstParts);
             }
-            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringNewLine + exc.StackTrace; }
+            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringCRLF + exc.StackTrace; }
         Done:
-            if (sRslt.Length > 0) { sRslt = sRslt + AOLConstants.StringNewLine + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
+            if (sRslt.Length > 0) { sRslt = sRslt + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
             return sRslt;
         }
 
@@ -327,12 +327,12 @@ namespace WelraRel
                 // matched, sFileUnitsTypes keeps its original text, including any blank lines.
                 if (bModified)
                 {
-                    sFileUnitsTypes = string.Join(AOLConstants.StringNewLine, lstParts);
+                    sFileUnitsTypes = string.Join(AOLConstants.StringCRLF, lstParts);
                 }
             }
-            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringNewLine + exc.StackTrace; }
+            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringCRLF + exc.StackTrace; }
         Done:
-            if (sRslt != "") { sRslt = sRslt + AOLConstants.StringNewLine + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
+            if (sRslt != "") { sRslt = sRslt + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
             return sRslt;
         }
 
@@ -520,12 +520,12 @@ namespace WelraRel
                 //re-list it, since some items were removed, but the original two lines are remained
                 if (bModified)
                 {
-                    sFileUnits = string.Join(AOLConstants.StringNewLine, lstParts);
+                    sFileUnits = string.Join(AOLConstants.StringCRLF, lstParts);
                 }
             }
-            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringNewLine + exc.StackTrace; }
+            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringCRLF + exc.StackTrace; }
         Done:
-            if (sRslt != "") { sRslt = sRslt + AOLConstants.StringNewLine + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
+            if (sRslt != "") { sRslt = sRslt + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
             return sRslt;
         }
 
@@ -585,11 +585,11 @@ namespace WelraRel
                     sLines[i] = sPrepend + sLines[i];
                 }
 
-                sFileContent = string.Join(AOLConstants.StringNewLine, sLines);
+                sFileContent = string.Join(AOLConstants.StringCRLF, sLines);
             }
-            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringNewLine + exc.StackTrace; }
+            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringCRLF + exc.StackTrace; }
         Done:
-            if (sRslt.Length > 0) { sRslt = sRslt + AOLConstants.StringNewLine + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
+            if (sRslt.Length > 0) { sRslt = sRslt + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
             return sRslt;
         }
         
@@ -657,7 +657,7 @@ namespace WelraRel
                 if (sLines.Length != 3)
                 {
                     sRslt = AOLLocalization.Properties.Resources.TableSetupMustContainExactlyThreeLines;
-                    sRslt = sRslt + AOLConstants.StringNewLine + sFileContent;
+                    sRslt = sRslt + AOLConstants.StringCRLF + sFileContent;
                     goto Done;
                 }
 
@@ -710,8 +710,8 @@ namespace WelraRel
                 if (iNumHeadingFields != sFields.Length)
                 {
                     sRslt = string.Format(AOLLocalization.Properties.Resources.TheNumberOfFieldsInTheValueLineIsAndIsDifferentFromTheNumberOfFieldsInTheHeading, sFields.Length.ToString(), iNumHeadingFields.ToString());
-                    sRslt = sRslt + AOLConstants.StringNewLine + " " + string.Format(AOLLocalization.Properties.Resources.HeadingArg, sLines[1]);
-                    sRslt = sRslt + AOLConstants.StringNewLine + " " + string.Format(AOLLocalization.Properties.Resources.ValueArg, sLines[2]);
+                    sRslt = sRslt + AOLConstants.StringCRLF + " " + string.Format(AOLLocalization.Properties.Resources.HeadingArg, sLines[1]);
+                    sRslt = sRslt + AOLConstants.StringCRLF + " " + string.Format(AOLLocalization.Properties.Resources.ValueArg, sLines[2]);
                     goto Done;
                 }
 
@@ -756,9 +756,9 @@ namespace WelraRel
                     lstFieldNameValue.Add(new Tuple<string, string>(AOLSystemHelper.m_lstFieldMovedFromSetupToModels[k], sValue));
                 }
             }
-            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringNewLine + exc.StackTrace; }
+            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringCRLF + exc.StackTrace; }
         Done:
-            if (sRslt != "") { sRslt = sRslt + AOLConstants.StringNewLine + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
+            if (sRslt != "") { sRslt = sRslt + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
             return sRslt;
         }
 
@@ -802,9 +802,9 @@ namespace WelraRel
                     if (sRslt != "") { goto Done; }
                 }
             }
-            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringNewLine + exc.StackTrace; }
+            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringCRLF + exc.StackTrace; }
         Done:
-            if (sRslt != "") { sRslt = sRslt + AOLConstants.StringNewLine + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
+            if (sRslt != "") { sRslt = sRslt + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
             return sRslt;
         }
 
@@ -886,14 +886,14 @@ namespace WelraRel
                     sLines[j] = string.Join(AOLConstants.StringSemicolon, lstParts);
                 }
 
-                sFileContent = string.Join(AOLConstants.StringNewLine, sLines);
+                sFileContent = string.Join(AOLConstants.StringCRLF, sLines);
                 // The file is written only after every line passes the count check, so a bad
                 // record leaves the file as it was.
                 sRslt = PutFileContent(sFile, sFileContent);
             }
-            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringNewLine + exc.StackTrace; }
+            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringCRLF + exc.StackTrace; }
         Done:
-            if (sRslt != "") { sRslt = sRslt + AOLConstants.StringNewLine + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
+            if (sRslt != "") { sRslt = sRslt + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
             return sRslt;
         }
 
@@ -980,12 +980,12 @@ namespace WelraRel
                 sLines[iSetupLine + 1] = string.Join(AOLConstants.StringSemicolon, lstHeading);
                 sLines[iSetupLine + 2] = string.Join(AOLConstants.StringSemicolon, lstValue);
 
-                sFileContent = string.Join(AOLConstants.StringNewLine, sLines);
+                sFileContent = string.Join(AOLConstants.StringCRLF, sLines);
                 sRslt = PutFileContent(sFile, sFileContent);
             }
-            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringNewLine + exc.StackTrace; }
+            catch (Exception exc) { sRslt = exc.Message + AOLConstants.StringCRLF + exc.StackTrace; }
         Done:
-            if (sRslt != "") { sRslt = sRslt + AOLConstants.StringNewLine + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
+            if (sRslt != "") { sRslt = sRslt + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString(); }
             return sRslt;
         }
         #endregion v3.0 and after public methods

@@ -138,7 +138,7 @@ namespace WelraRel
                         // The record line ends with an extra line break, so joining with line
                         // breaks leaves a blank line after each new table. The split at
                         // "\r\n\r\nTable-" depends on that blank line.
-                        lstFullFileContentNamValue.Insert(idxInsert++, string.Join(AOLConstants.StringSemicolon, lstLine) + AOLConstants.StringRn);
+                        lstFullFileContentNamValue.Insert(idxInsert++, string.Join(AOLConstants.StringSemicolon, lstLine) + AOLConstants.StringCRLF);
                     }
                     if (sRet.Length > 0)
                     {
@@ -147,21 +147,21 @@ namespace WelraRel
 
                     // This rejoins the lines with "\r\n". A file that used a different line ending
                     // comes back with "\r\n" throughout.
-                    sFileContent = string.Join(AOLConstants.StringRn, lstFullFileContentNamValue);
+                    sFileContent = string.Join(AOLConstants.StringCRLF, lstFullFileContentNamValue);
 
                     sRet = FileFolderUtils.PutFileContent(sFilePathName, sFileContent);
                 } while (false);
 			}
             catch (Exception ex)
             {
-                sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
 			if (sRet.Length > 0)
 			{
                 // On any error, the text names the class and method signature so the caller can
                 // see which routine failed.
-                sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 			}
 			return sRet;
         }
@@ -200,12 +200,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (0 != sRet.Length)
             {
-                sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
             return sRet;
         }
@@ -234,12 +234,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (0 != sRet.Length)
             {
-                sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
             return sRet;
         }
@@ -266,12 +266,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (0 != sRet.Length)
             {
-                sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
             return sRet;
         }
@@ -303,12 +303,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sErr = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sErr = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (sErr.Length > 0)
             {
-                sErr = sErr + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
 
             return sErr;
@@ -326,12 +326,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (sRet != "")
             {
-                sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
 
             return sRet;
@@ -368,12 +368,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (0 != sRet.Length)
             {
-                sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
 
             return sRet;
@@ -400,12 +400,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (sRet.Length > 0)
             {
-                sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
             return sRet;
         }
@@ -593,12 +593,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (sRet.Length > 0)
             {
-                sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
 
             return sRet;
@@ -753,12 +753,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (sRet.Length > 0)
             {
-                sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
             return sRet;
         }
@@ -783,12 +783,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sErr = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sErr = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (sErr.Length > 0)
             {
-                sErr = sErr + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
             return bRet;
         }
@@ -819,8 +819,8 @@ namespace WelraRel
                 {
                     if (sNames.Length == 0)
                         break;
-                    arrNames = sNames.Split(new char[] { AOLConstants.charVerticalBar });
-                    arrTypes = sTypes.Split(new char[] { AOLConstants.charVerticalBar });
+                    arrNames = sNames.Split(AOLConstants.CharArrayVerticalBar);
+                    arrTypes = sTypes.Split(AOLConstants.CharArrayVerticalBar);
                     if (sFilters.Length == 0)
                     {
                         arrFilters = new string[1];
@@ -828,7 +828,7 @@ namespace WelraRel
                     }
                     else
                     {
-                        arrFilters = sFilters.Split(new char[] { AOLConstants.charSemicolon });
+                        arrFilters = sFilters.Split(AOLConstants.CharArraySemicolon);
                     }
                     slPatternList = new List<string>();
                     for (int ii = 0; ii < arrFilters.Length; ii++)
@@ -850,7 +850,7 @@ namespace WelraRel
                     {
                         // Types are indexed by the name position. If sTypes has fewer entries than
                         // sNames, this throws and an error is returned.
-                        if (bFileOnly && arrTypes[ii].Equals(AOLConstants.StringOne, StringComparison.InvariantCultureIgnoreCase))
+                        if (bFileOnly && arrTypes[ii].Equals(AOLConstants.StringARRAY_01_T, StringComparison.InvariantCultureIgnoreCase))
                             continue;
 
                         foreach (string sPattern in slPatternList)
@@ -880,7 +880,7 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             ArrayUtils.NullAStringList(ref slNamesTemp);
@@ -889,7 +889,7 @@ namespace WelraRel
 
             if (0 != sRet.Length)
             {
-                sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
             return sRet;
         }
@@ -955,12 +955,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (sRet != "")
             {
-                sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
 
             return sRet;
@@ -1030,12 +1030,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (sRet != "")
             {
-                sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
 
             return sRet;
@@ -1108,12 +1108,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (sRet != "")
             {
-                sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
             return sRet;
         }
@@ -1185,7 +1185,7 @@ namespace WelraRel
 			}
 			catch (Exception ex)
 			{
-				sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+				sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
 			}
 
 			ArrayUtils.NullAStringList(ref slNames);
@@ -1193,7 +1193,7 @@ namespace WelraRel
 
 			if (0 != sRet.Length)
 			{
-				sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+				sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 			}
 			return sRet;
 		}
@@ -1226,12 +1226,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (0 != sRet.Length)
             {
-                sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
             return sRet;
         }
@@ -1321,7 +1321,7 @@ namespace WelraRel
 			}
 			catch (Exception ex)
 			{
-				sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+				sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
 			}
 			
 			ArrayUtils.NullAStringList(ref slNames);
@@ -1331,7 +1331,7 @@ namespace WelraRel
 			ArrayUtils.NullAStringList(ref slTypes);
 			if (sRet.Length > 0)
 			{
-				sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+				sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 			}
 			return sRet;
 		}
@@ -1389,12 +1389,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sRet = ex.Message + AOLConstants.StringRn + ex.StackTrace;
+                sRet = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (sRet.Length > 0)
             {
-                sRet = sRet + AOLConstants.StringRn + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
+                sRet = sRet + AOLConstants.StringCRLF + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
             }
             return sRet;
         }

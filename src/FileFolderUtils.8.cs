@@ -7,7 +7,7 @@ using System.Linq;
 using Microsoft.SqlServer.Management.Smo;
 using System.Threading;
 
-using AOLLocalization;
+using Properties = AOLLocalization.Properties;
 
 namespace WelraRel
 {

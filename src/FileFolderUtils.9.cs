@@ -8,7 +8,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 
-using AOLLocalization;
+using Properties = AOLLocalization.Properties;
 
 
 namespace WelraRel
@@ -28,14 +28,14 @@ namespace WelraRel
             sOldRunInfoMDBName = "";
             try
             {
-                string sConfigV10FilesPathName = Path.Combine(sRegFolder, AOLConstants.ConfigMDBBeforeSupport080NameWithV10);
-                string sRunInfoV10FilePathName = Path.Combine(sRegFolder, AOLConstants.RunInfoMDBBeforeSupport080NameWithV10);
+                string sConfigV10FilesPathName = Path.Combine(sRegFolder, FileNames.ConfigV10_mdb);
+                string sRunInfoV10FilePathName = Path.Combine(sRegFolder, FileNames.RunInfoV10_mdb);
                 if(File.Exists(sConfigV10FilesPathName))
                 {
-                    sOldConfigMDBName = AOLConstants.ConfigMDBBeforeSupport080NameWithV10;
+                    sOldConfigMDBName = FileNames.ConfigV10_mdb;
                     if (File.Exists(sRunInfoV10FilePathName))
                     {
-                        sOldRunInfoMDBName = AOLConstants.RunInfoMDBBeforeSupport080NameWithV10;
+                        sOldRunInfoMDBName = FileNames.RunInfoV10_mdb;
                     }
                     // Once the V10 config file is found, the older names are never checked, even
                     // if the V10 run-info file is missing.
@@ -43,25 +43,25 @@ namespace WelraRel
                 }
                 else
                 {
-                    string sConfigFilesPathName = Path.Combine(sRegFolder, AOLConstants.ConfigMDBBeforeSupport080Name);
-                    string sRunInfoFilePathName = Path.Combine(sRegFolder, AOLConstants.RunInfoMDBBeforeSupport080Name);
+                    string sConfigFilesPathName = Path.Combine(sRegFolder, FileNames.Config_mdb);
+                    string sRunInfoFilePathName = Path.Combine(sRegFolder, FileNames.RunInfo_mdb);
                     if (File.Exists(sConfigFilesPathName))
                     {
-                        sOldConfigMDBName = AOLConstants.ConfigMDBBeforeSupport080Name;
+                        sOldConfigMDBName = FileNames.Config_mdb;
                         if (File.Exists(sRunInfoFilePathName))
                         {
-                            sOldRunInfoMDBName = AOLConstants.RunInfoMDBBeforeSupport080Name;
+                            sOldRunInfoMDBName = FileNames.RunInfo_mdb;
                         }
                     }
                 }
             }
             catch (Exception ex)
             {
-                sTheInfo = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheInfo = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (sTheInfo.Length > 0)
             {
-                sTheInfo += AOLConstants.NewLineStr +
+                sTheInfo += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
             }
@@ -161,11 +161,11 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sTheMessage = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheMessage = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (sTheMessage != "")
             {
-                sTheMessage += AOLConstants.NewLineStr +
+                sTheMessage += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
             }
@@ -369,11 +369,11 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sTheMessage = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheMessage = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (sTheMessage != "")
             {
-                sTheMessage += AOLConstants.NewLineStr +
+                sTheMessage += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
             }
@@ -433,11 +433,11 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sTheMessage = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheMessage = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (sTheMessage.Length > 0)
             {
-                sTheMessage += AOLConstants.NewLineStr +
+                sTheMessage += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
             }
@@ -501,11 +501,11 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sTheMessage = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheMessage = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (sTheMessage.Length > 0)
             {
-                sTheMessage += AOLConstants.NewLineStr +
+                sTheMessage += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
             }
@@ -552,12 +552,12 @@ namespace WelraRel
             }
             catch(Exception ex)
             {
-                sTheMessage = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheMessage = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (sTheMessage != "")
             {
-                sTheMessage += AOLConstants.NewLineStr +
+                sTheMessage += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
                 throw new Exception(sTheMessage);
@@ -597,11 +597,11 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sTheMessage = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheMessage = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (sTheMessage != "")
             {
-                sTheMessage += AOLConstants.NewLineStr +
+                sTheMessage += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
             }
@@ -625,11 +625,11 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sTheInfo = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheInfo = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (sTheInfo != "")
             {
-                sTheInfo += AOLConstants.NewLineStr +
+                sTheInfo += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
             }
@@ -680,11 +680,11 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sTheMessage = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheMessage = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (sTheMessage.Length > 0)
             {
-                sTheMessage += AOLConstants.NewLineStr +
+                sTheMessage += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
             }
@@ -701,11 +701,11 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sTheMessage = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheMessage = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (sTheMessage != "")
             {
-                sTheMessage += AOLConstants.NewLineStr +
+                sTheMessage += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
             }
@@ -764,11 +764,11 @@ namespace WelraRel
             }
             catch(Exception ex)
             {
-                sTheMessage = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheMessage = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (sTheMessage != "")
             {
-                sTheMessage += AOLConstants.NewLineStr +
+                sTheMessage += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
             }
@@ -788,16 +788,16 @@ namespace WelraRel
                 List<string> lstLines = new List<string>();
                 lstLines.Add("AveragePeriodInHours:" + dAveragePeriodInHours.ToString(AOLConstants.Culture_enUS));
                 lstLines.Add("IntervalInDays:" + dIntervalInDays.ToString(AOLConstants.Culture_enUS));
-                string sFileContent = String.Join(AOLConstants.NewLineStr, lstLines);
+                string sFileContent = String.Join(AOLConstants.StringCRLF, lstLines);
                 sTheMessage = FileFolderUtils.PutFileContentWithEncoding(sFilePathName, Encoding.Unicode, sFileContent);
             }
             catch (Exception ex)
             {
-                sTheMessage = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheMessage = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (sTheMessage != "")
             {
-                sTheMessage += AOLConstants.NewLineStr +
+                sTheMessage += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
             }
@@ -823,17 +823,17 @@ namespace WelraRel
                 }
                 // The leading newline keeps the first appended entry off the end of the current
                 // last line.
-                string str = AOLConstants.NewLineStr + String.Join(AOLConstants.NewLineStr, lstEndDateTime);
+                string str = AOLConstants.StringCRLF + String.Join(AOLConstants.StringCRLF, lstEndDateTime);
                 File.AppendAllText(sFilePathName, str, Encoding.Unicode);
 
             }
             catch(Exception ex)
             {
-                sTheMessage = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheMessage = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (sTheMessage != "")
             {
-                sTheMessage += AOLConstants.NewLineStr +
+                sTheMessage += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
             }
@@ -945,11 +945,11 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sTheMessage = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheMessage = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (sTheMessage != "")
             {
-                sTheMessage += AOLConstants.NewLineStr +
+                sTheMessage += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
             }
@@ -980,12 +980,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sTheMessage = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheMessage = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (sTheMessage != "")
             {
-                sTheMessage += AOLConstants.NewLineStr +
+                sTheMessage += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
             }
@@ -1160,18 +1160,18 @@ namespace WelraRel
                     return sTheMessage;
                 }
 
-                sstr = String.Join(AOLConstants.NewLineStr, lstLineToPrint);
+                sstr = String.Join(AOLConstants.StringCRLF, lstLineToPrint);
 
                 sTheMessage = FileFolderUtils.PutFileContentWithEncoding(sRawDataFromExcel_and_NoSSD_txt_FilePathName, Encoding.Unicode, sstr);
 
             }
             catch (Exception ex)
             {
-                sTheMessage = ex.Message + AOLConstants.NewLineStr + ex.StackTrace;
+                sTheMessage = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (sTheMessage != "")
             {
-                sTheMessage += AOLConstants.NewLineStr +
+                sTheMessage += AOLConstants.StringCRLF +
                     "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name +
                     "." + MethodInfo.GetCurrentMethod().ToString();
             }

@@ -1,4 +1,4 @@
-using LANRAVEXLocalization;
+using AOLLocalization;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -114,7 +114,7 @@ namespace WelraRel
                 }
                 else
                 {
-                    sMessage = string.Format(LANRAVEXLocalization.Properties.Resources.DoesNotContainKey, "dicTableNameIndex", "SIGTIDMIDS");
+                    sMessage = string.Format(AOLLocalization.Properties.Resources.DoesNotContainKey, "dicTableNameIndex", "SIGTIDMIDS");
                     goto Label_End;
                 }
 
@@ -135,7 +135,7 @@ namespace WelraRel
                     // blank first element is rejected here.
                     if (arrSrc[0].Length == 0)
                     {
-                        sMessage = LANRAVEXLocalization.Properties.Resources.FileHeaderCannotBeBlank;
+                        sMessage = AOLLocalization.Properties.Resources.FileHeaderCannotBeBlank;
                         goto Label_End;
                     }
                 }
@@ -146,7 +146,7 @@ namespace WelraRel
                         continue;
                     }
 
-                    arrLine = arrSrc[i].Split(LANRAVEXConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
+                    arrLine = arrSrc[i].Split(AOLConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
 
                     nRSCount = arrLine.Length;
                     // A section needs its table-name line, its field-name line and at least one
@@ -163,7 +163,7 @@ namespace WelraRel
                     // stops the whole run rather than being skipped.
                     if (!dicTableNameIndex.ContainsKey(sTableNameUpperCase))
                     {
-                        sMessage = string.Format(LANRAVEXLocalization.Properties.Resources.UnknownTableNameEncountered, sTableNameOriginal);
+                        sMessage = string.Format(AOLLocalization.Properties.Resources.UnknownTableNameEncountered, sTableNameOriginal);
                         goto Label_End;
                     }
 
@@ -250,7 +250,7 @@ namespace WelraRel
                         arrSrc[i] = sFileContent;
                         // Every step that rewrites arrSrc[i] re-splits arrLine, because the field
                         // line and row count are taken from arrLine further down.
-                        arrLine = arrSrc[i].Split(LANRAVEXConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
+                        arrLine = arrSrc[i].Split(AOLConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
                     }
 
                     if (bTags || bSetup || sTableNameOriginal.Equals("Xfiles", StringComparison.InvariantCultureIgnoreCase))
@@ -264,7 +264,7 @@ namespace WelraRel
                         arrSrc[i] = sFileContent;
                         if (bTags || bSetup)
                         {
-                            arrLine = arrSrc[i].Split(LANRAVEXConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
+                            arrLine = arrSrc[i].Split(AOLConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
                         }
                     }
 
@@ -297,7 +297,7 @@ namespace WelraRel
                             goto Label_End;
                         }
 
-                        arrLine = arrSrc[i].Split(LANRAVEXConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
+                        arrLine = arrSrc[i].Split(AOLConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
 
                         if (!string.IsNullOrWhiteSpace(sFileAdd))
                         {
@@ -305,7 +305,7 @@ namespace WelraRel
                             // field list are set here from the generated content.
                             arrRSCount[dicTableNameIndex["SIGTIDMIDS"]] = iAdded;
 
-                            string[] arrField = sFileAdd.Split(LANRAVEXConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
+                            string[] arrField = sFileAdd.Split(AOLConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
                             arrFlds[dicTableNameIndex["SIGTIDMIDS"]] = arrField[1].Replace("\"", "");
 
                             // The generated table-name line is dropped so the file starts with the
@@ -339,7 +339,7 @@ namespace WelraRel
                                     goto Label_End;
                                 }
                                 arrSrc[i] = sFileContent;
-                                arrLine = arrSrc[i].Split(LANRAVEXConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
+                                arrLine = arrSrc[i].Split(AOLConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
                             }
                             else
                             {
@@ -351,7 +351,7 @@ namespace WelraRel
                                     goto Label_End;
                                 }
                                 arrSrc[i] = sFileContent;
-                                arrLine = arrSrc[i].Split(LANRAVEXConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
+                                arrLine = arrSrc[i].Split(AOLConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
                             }
                         }
                     }
@@ -367,7 +367,7 @@ namespace WelraRel
                         if (bMeetsExpect)
                         {
                             arrSrc[i] = sFileContent;
-                            arrLine = arrSrc[i].Split(LANRAVEXConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
+                            arrLine = arrSrc[i].Split(AOLConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
                         }
                     }
 
@@ -382,7 +382,7 @@ namespace WelraRel
                         if (bMeetsExpect)
                         {
                             arrSrc[i] = sFileContent;
-                            arrLine = arrSrc[i].Split(LANRAVEXConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
+                            arrLine = arrSrc[i].Split(AOLConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
                         }
                     }
 
@@ -399,7 +399,7 @@ namespace WelraRel
                                 goto Label_End;
                             }
                             arrSrc[i] = sFileContent;
-                            arrLine = arrSrc[i].Split(LANRAVEXConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
+                            arrLine = arrSrc[i].Split(AOLConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
                         }
                     }
 
@@ -521,14 +521,14 @@ namespace WelraRel
                 {
                     if (!GetFileContent(sFileName, out sSrc))
                     {
-                        sMessage = string.Format(LANRAVEXLocalization.Properties.Resources.FailedToGetContentFromFile, sFileName);
+                        sMessage = string.Format(AOLLocalization.Properties.Resources.FailedToGetContentFromFile, sFileName);
                         goto Label_End;
                     }
 
                     sSrc = sSrc.Trim();
                     if (sSrc.Length > 0)
                     {
-                        arrSrc = sSrc.Split(LANRAVEXConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
+                        arrSrc = sSrc.Split(AOLConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
 
                         for (i = 1; i < arrSrc.Length; i++)
                         {
@@ -567,7 +567,7 @@ namespace WelraRel
                 {
                     if (!GetFileContent(sFileName, out sFileContent))
                     {
-                        sMessage = string.Format(LANRAVEXLocalization.Properties.Resources.FailedToGetContentFromFile, sFileName);
+                        sMessage = string.Format(AOLLocalization.Properties.Resources.FailedToGetContentFromFile, sFileName);
                         goto Label_End;
                     }
                     sMessage = StringUtils.ReplaceTwoDoubleQuotesInVariableExport((float)fVersion, sDelimiter, ref sFileContent);
@@ -615,19 +615,19 @@ namespace WelraRel
             {
                 if (sFileSigTIDs == "")
                 {
-                    sMessage = string.Format(LANRAVEXLocalization.Properties.Resources.FileContentForTableIsBlank, "SigTIDs");
+                    sMessage = string.Format(AOLLocalization.Properties.Resources.FileContentForTableIsBlank, "SigTIDs");
                     goto Label_End;
                 }
 
                 if (sDelimiter.Length > 1)
                 {
-                    sMessage = String.Format(LANRAVEXLocalization.Properties.Resources.DelimiterContainsMoreThanOneCharacter, sDelimiter);
+                    sMessage = String.Format(AOLLocalization.Properties.Resources.DelimiterContainsMoreThanOneCharacter, sDelimiter);
                     goto Label_End;
                 }
 
                 // The retired-signal list and the model-wise signal map used below are filled by
                 // this initialisation, so it must run first.
-                sMessage = LANRAVEXSystemHelper.InitializeLANRAVEXSignalInDB();
+                sMessage = AOLSystemHelper.InitializeAOLSignalInDB();
                 if (sMessage != "")
                 {
                     goto Label_End;
@@ -647,7 +647,7 @@ namespace WelraRel
 
                 // Retired signal names are removed from SigTIDs
                 HashSet<string> hsSigRetiredName = new HashSet<string>();
-                foreach (string sSig in LANRAVEXSystemHelper.m_lstSignalRetiredForV12)
+                foreach (string sSig in AOLSystemHelper.m_lstSignalRetiredForV12)
                 {
                     hsSigRetiredName.Add(sSig.ToUpper());
                 }
@@ -657,9 +657,9 @@ namespace WelraRel
                 chDelimiter = chArray[0];
                 // StringSplitOptions.None keeps line positions, so line 0 is the table name and
                 // line 1 the field names; blank lines are skipped inside the row loop.
-                string[] arrLine2 = sFileSigTIDs.Split(LANRAVEXConstants.StringArrayNewLine, StringSplitOptions.None);
+                string[] arrLine2 = sFileSigTIDs.Split(AOLConstants.StringArrayNewLine, StringSplitOptions.None);
 
-                string sEscape = LANRAVEXConstants.SemicolonReplacementEx;
+                string sEscape = AOLConstants.SemicolonReplacementEx;
 
                 //update sFileSigTIDs
                 arrField = arrLine2[1].Split(chArray);
@@ -693,17 +693,17 @@ namespace WelraRel
                 }
                 if (nSigName < 0)
                 {
-                    sMessage = string.Format(LANRAVEXLocalization.Properties.Resources.TableDoesNotContainField, "SigTIDs", "SigName");
+                    sMessage = string.Format(AOLLocalization.Properties.Resources.TableDoesNotContainField, "SigTIDs", "SigName");
                     goto Label_End;
                 }
                 if (nSigDescription < 0)
                 {
-                    sMessage = string.Format(LANRAVEXLocalization.Properties.Resources.TableDoesNotContainField, "SigTIDs", "Description");
+                    sMessage = string.Format(AOLLocalization.Properties.Resources.TableDoesNotContainField, "SigTIDs", "Description");
                     goto Label_End;
                 }
                 if (nTID < 0)
                 {
-                    sMessage = string.Format(LANRAVEXLocalization.Properties.Resources.TableDoesNotContainField, "SigTIDs", "TID");
+                    sMessage = string.Format(AOLLocalization.Properties.Resources.TableDoesNotContainField, "SigTIDs", "TID");
                     goto Label_End;
                 }
 
@@ -756,7 +756,7 @@ namespace WelraRel
                         continue;
                     }
 
-                    if (LANRAVEXSystemHelper.m_dicModelWiseSigNameUDefTagName.ContainsKey(sSigNameTmp))
+                    if (AOLSystemHelper.m_dicModelWiseSigNameUDefTagName.ContainsKey(sSigNameTmp))
                     {
                         if (bKeepSigTIDMIDsTable)
                         {
@@ -839,7 +839,7 @@ namespace WelraRel
 
                 if (!GetFileContent(sPath, out sTable))
                 {
-                    sMessage = string.Format(LANRAVEXLocalization.Properties.Resources.FailedToGetContentFromFile, sPath);
+                    sMessage = string.Format(AOLLocalization.Properties.Resources.FailedToGetContentFromFile, sPath);
                     goto Label_End;
                 }
                 sTable = sTable.Trim();
@@ -848,7 +848,7 @@ namespace WelraRel
                     goto Label_End;
                 }
 
-                arrLine = sTable.Split(LANRAVEXConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
+                arrLine = sTable.Split(AOLConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
                 lstLine = new List<string>();
                 // Line 0 of the table file is the field line and is always kept.
                 lstLine.Add(arrLine[0]);

@@ -728,7 +728,7 @@ namespace WelraRel
                     // Semicolons inside double quotes are swapped for
                     // AOLConstants.SemicolonReplacement before the split, so quoted text is not
                     // cut into extra fields.
-                    sErrMsg = StringUtils.EscapeCharacterWithinDoubleQuotes(arrRecord[j], AOLConstants.CharSemicolon, AOLConstants.SemicolonReplacement, out sNew);
+                    sErrMsg = StringUtils.EscapeCharacterWithinDoubleQuotes(arrRecord[j], AOLConstants.CharArraySemicolon[0], AOLConstants.SemicolonReplacement, out sNew);
                     if (sErrMsg.Length > 0)
                     {
                         goto THE_EXIT;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace WelraRel
 {
@@ -105,6 +106,107 @@ namespace WelraRel
                 sDebugInfo += "\r\nRoutine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
                 throw new Exception(sDebugInfo);
             }
+        }
+    }
+    /// <summary>
+    /// Maps one physical type between its name in HYSYS and in AOL, with its HYSYS display names
+    /// and the units that belong to it; the HYSYS counterpart of EDRPhysicalType and
+    /// ACMPhysicalType.
+    /// </summary>
+    public class HYSYSPhysicalType
+    {
+        private string m_NameInHYSYS;
+        private string m_DisplayNameInHYSYS;
+        private string m_NameInAOL;
+        private bool m_IsSupportedByAPlus;
+
+        public List<string> m_lstAdditionalDisplayNameInHYSYS;
+        /// <summary>
+        /// Keys are unit names in HYSYS.
+        /// </summary>
+        public Dictionary<string, HYSYSUnits> m_dicHYSYSUnits;
+
+        public string NameInHYSYS { get { return m_NameInHYSYS; } set { m_NameInHYSYS = value; } }
+        public string DisplayNameInHYSYS { get { return m_DisplayNameInHYSYS; } set { m_DisplayNameInHYSYS = value; } }
+        public string NameInAOL { get { return m_NameInAOL; } set { m_NameInAOL = value; } }
+        public bool IsSupportedByAPlus { get { return m_IsSupportedByAPlus; } set { m_IsSupportedByAPlus = value; } }
+
+        public HYSYSPhysicalType(string sNameInHYSYS, string sDisplayNameInHYSYS, string sNameInAOL)
+        {
+            Initialize();
+            m_NameInHYSYS = sNameInHYSYS;
+            m_DisplayNameInHYSYS = sDisplayNameInHYSYS;
+            m_NameInAOL = sNameInAOL;
+        }
+
+        public HYSYSPhysicalType(string sNameInHYSYS, string sDisplayNameInHYSYS, string sNameInAOL, bool bIsSupportedByAPlus)
+            : this(sNameInHYSYS, sDisplayNameInHYSYS, sNameInAOL)
+        {
+            m_IsSupportedByAPlus = bIsSupportedByAPlus;
+        }
+
+        private void Initialize()
+        {
+            string sDebugInfo = "";
+            try
+            {
+                m_NameInHYSYS = "";
+                m_DisplayNameInHYSYS = "";
+                m_NameInAOL = "";
+                m_IsSupportedByAPlus = true;
+                m_lstAdditionalDisplayNameInHYSYS = new List<string>();
+                m_dicHYSYSUnits = new Dictionary<string, HYSYSUnits>();
+            }
+            catch (Exception e)
+            {
+                sDebugInfo = e.Message + "\r\n" + e.StackTrace;
+            }
+            if (sDebugInfo.Length > 0)
+            {
+                sDebugInfo += "\r\nRoutine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
+                throw new Exception(sDebugInfo);
+            }
+        }
+
+        /// <summary>
+        /// Duplicate display names are not checked and are all kept.
+        /// </summary>
+        public string AddHYSYSDisplayName(string sDisplayName)
+        {
+            string sDebugInfo = "";
+            try
+            {
+                m_lstAdditionalDisplayNameInHYSYS.Add(sDisplayName);
+            }
+            catch (Exception e)
+            {
+                sDebugInfo = e.Message + "\r\n" + e.StackTrace;
+            }
+            if (sDebugInfo.Length > 0)
+                sDebugInfo += "\r\nRoutine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
+            return sDebugInfo;
+        }
+
+        /// <summary>
+        /// A unit whose HYSYS name is already held is not added again; the message says so.
+        /// </summary>
+        public string AddHYSYSUnits(HYSYSUnits xUnits)
+        {
+            string sDebugInfo = "";
+            try
+            {
+                if (m_dicHYSYSUnits.ContainsKey(xUnits.NameInHYSYS))
+                    sDebugInfo = string.Format(AOLLocalization.Properties.Resources.RedundantAOLUntisNameEncountered, xUnits.NameInHYSYS);
+                else
+                    m_dicHYSYSUnits.Add(xUnits.NameInHYSYS, xUnits);
+            }
+            catch (Exception e)
+            {
+                sDebugInfo = e.Message + "\r\n" + e.StackTrace;
+            }
+            if (sDebugInfo.Length > 0)
+                sDebugInfo += "\r\nRoutine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
+            return sDebugInfo;
         }
     }
 }

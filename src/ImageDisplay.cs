@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Data;
-using WelraRel.AOLSQL;
 
 namespace WelraRel
 {

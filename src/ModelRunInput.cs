@@ -37,7 +37,7 @@ namespace WelraRel
 			} catch(Exception ex) {
 				returnString = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
 			}
-			if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+			if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 		}
 
 		// Protected implementation of Dispose pattern.
@@ -91,7 +91,7 @@ namespace WelraRel
 				returnString = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
 			}
 			l_r:
-				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 				return returnString;
 		}
 		
@@ -133,7 +133,7 @@ namespace WelraRel
 				returnString = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
 			}
 			l_r:
-				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 				return returnString;
 		}
 		#endregion

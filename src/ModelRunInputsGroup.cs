@@ -115,7 +115,7 @@ namespace WelraRel
 			}
 			// Appends the class name and method signature so the caller can tell which routine
 			// failed.
-			if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+			if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 			return returnString;
 		}
 		
@@ -143,7 +143,7 @@ namespace WelraRel
 			} catch(Exception ex) {
 				returnString = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
 			}
-			if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+			if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 		}
 
 		// Protected implementation of Dispose pattern.
@@ -183,7 +183,7 @@ namespace WelraRel
 			}
 			if (returnString.Length > 0)
 			{
-				returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+				returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 				throw new Exception(returnString);
 			}
 		}
@@ -243,7 +243,7 @@ namespace WelraRel
 					lstFilteredIDs.Clear();
 					lstFilteredIDs = null;
 				}
-				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 				return returnString;
 		}
 		
@@ -268,7 +268,7 @@ namespace WelraRel
 				returnString = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
 			}
 			l_r:
-				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 				return returnString;
 		}
 		
@@ -292,7 +292,7 @@ namespace WelraRel
 				returnString = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
 			}
 			l_r:
-				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 				return returnString;
 		}
 		
@@ -346,7 +346,7 @@ namespace WelraRel
 					lstRemovedNewNameU = null;
 				}
 				if (returnString.Length > 0) {
-					returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+					returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 					throw new Exception(returnString);
 				}
 		}
@@ -366,7 +366,7 @@ namespace WelraRel
 				returnString = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
 			}
 			if (returnString.Length > 0) {
-				returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+				returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 				throw new Exception(returnString);
 			}
 		}
@@ -388,7 +388,7 @@ namespace WelraRel
 				returnString = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
 			}
 			l_r:
-				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 				return returnString;
 		}
 		
@@ -411,7 +411,7 @@ namespace WelraRel
 				returnString = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
 			}
 			l_r:
-				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 				return returnString;
 		}
 		/// <summary>
@@ -443,7 +443,7 @@ namespace WelraRel
 				returnString = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
 			}
 			l_r:
-				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 				return returnString;
 		}
 		
@@ -459,7 +459,7 @@ namespace WelraRel
 				returnString = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
 			}
 			l_r:
-				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+				if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 				return returnString;
 		}
 		
@@ -474,7 +474,7 @@ namespace WelraRel
 			} catch (Exception ex) {
 				returnString = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
 			}
-			if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+			if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 			return returnString;
 		}
 		#endregion
@@ -495,7 +495,7 @@ namespace WelraRel
 			} catch (Exception ex) {
 				returnString = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
 			}
-			if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringPeriod + MethodBase.GetCurrentMethod().ToString();
+			if (returnString.Length > 0) returnString = returnString + AOLConstants.StringCRLF + AOLConstants.StringRoutine + MethodBase.GetCurrentMethod().ReflectedType.Name + AOLConstants.StringDot + MethodBase.GetCurrentMethod().ToString();
 			return returnString;
 		}
 		#endregion

@@ -230,12 +230,12 @@ namespace WelraRel {
                 m_Units = "";
                 m_NodeType = 0;
             } catch (System.Exception e) {
-                sMsg = e.Message + Constants.cCrLf + e.StackTrace;
+                sMsg = e.Message + AOLConstants.StringCRLF + e.StackTrace;
             }
             // Any failure is rethrown with the class and method name appended, so the caller sees
             // where it came from.
             if (sMsg != "") {
-                sMsg = sMsg + Constants.cCrLf +
+                sMsg = sMsg + AOLConstants.StringCRLF +
                         "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
                 throw new System.Exception(sMsg);
             }

@@ -1,4 +1,4 @@
-using LANRAVEXLocalization.Properties;
+using AOLLocalization.Properties;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -457,7 +457,7 @@ namespace WelraRel
                 if (sText.Length == 0) { goto Label_Exit; }
 
                 // Split the String Output into a list of String by lines
-                arrLines = sText.Split(LANRAVEXConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
+                arrLines = sText.Split(AOLConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
                 
                 // If there are less than four lines return an empty list of PC Names
                 if (arrLines.Length < 4) { goto Label_Exit; }

@@ -1,4 +1,4 @@
-using LANRAVEXLocalization.Properties;
+using AOLLocalization.Properties;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -45,7 +45,7 @@ namespace WelraRel
                     dErrorPrevious = -fx/dfdx;
                     x += dErrorPrevious;
                 }
-                sError = LANRAVEXLocalization.Properties.Resources.FailedToSolveTheGivenCubicEquation;
+                sError = AOLLocalization.Properties.Resources.FailedToSolveTheGivenCubicEquation;
             }
             catch (System.Exception e)
             {
@@ -182,12 +182,12 @@ namespace WelraRel
                 // Strings are parsed with the en-US culture so that "1.5" reads the same on any
                 // machine. A string that cannot be parsed causes an exception, not a return value
                 // of 0.
-                if (Single.TryParse(sFLoatA, NumberStyles.Any, LANRAVEXConstants.Culture_enUS, out fA) == false)
+                if (Single.TryParse(sFLoatA, NumberStyles.Any, AOLConstants.Culture_enUS, out fA) == false)
                 {
                     sError = String.Format(Resources.CannotBeParsedAsAFloat, sFLoatA);
                     goto Label_Exit;
                 }
-                if (Single.TryParse(sFLoatB, NumberStyles.Any, LANRAVEXConstants.Culture_enUS, out fB) == false)
+                if (Single.TryParse(sFLoatB, NumberStyles.Any, AOLConstants.Culture_enUS, out fB) == false)
                 {
                     sError = String.Format(Resources.CannotBeParsedAsAFloat, sFLoatB);
                     goto Label_Exit;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Data;
-using LANRAVEXLocalization;
+using AOLLocalization;
 
 
 namespace WelraRel
@@ -80,67 +80,67 @@ namespace WelraRel
 
 				// If Name got changed, re-order.
 				if (arrChanged[0])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "Name")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "Name")] = "";
 
 				// If Active changed, remove the field order - this is because filtering for Active.
 				if (arrChanged[1])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "Active")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "Active")] = "";
 
 				// If SeqID changed, remove the field order.
 				if (arrChanged[2])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "SeqID")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "SeqID")] = "";
 
 				// If Dataset Name changed, remove the field order.
 				if (arrChanged[3])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "ConditionedDatasetName")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "ConditionedDatasetName")] = "";
 
 				// If Explanation changed, remove the field order.
 				if (arrChanged[4])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "Explanation")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "Explanation")] = "";
 
 				// If DCRunID changed, remove the field order.
 				if (arrChanged[5])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "DCRunID")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "DCRunID")] = "";
 
 				// If TimeStamp changed, remove the field order.
 				if (arrChanged[6])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "TimeStamp")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "TimeStamp")] = "";
 
 				// If Description changed, remove the field order.
 				if (arrChanged[7])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "Description")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "Description")] = "";
 
 				// If Reinitialization changed, remove the field order - this is because filtering for Reinitialization.
 				if (arrChanged[8])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "Reinitialization")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "Reinitialization")] = "";
 
 				// If Order changed, remove the field order.
 				if (arrChanged[9])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "Order")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "Order")] = "";
 
 				// If ModelRunInputID changed, remove the field order.
 				if (arrChanged[10])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "ModelRunInputID")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "ModelRunInputID")] = "";
 
 				// If PreRunSnapshotID changed, remove the field order.
 				if (arrChanged[11])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "PreRunSnapshotID")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "PreRunSnapshotID")] = "";
 
 				// If PostRunSnapshotID changed, remove the field order.
 				if (arrChanged[12])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "PostRunSnapshotID")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "PostRunSnapshotID")] = "";
 
 				// If Status changed, remove the field order - this is because filtering for Status.
 				if (arrChanged[13])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "Status")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "Status")] = "";
 
 				// If ModelRunInfo changed, remove the field order.
 				if (arrChanged[14])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "ModelRunInfo")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "ModelRunInfo")] = "";
 
 				// If ResultSetID changed, remove the field order.
 				if (arrChanged[15])
-					m_arrOrder[LANRAVEXSystemHelper.GetOrderIndex("ResultSets", "ResultSetID")] = "";
+					m_arrOrder[AOLSystemHelper.GetOrderIndex("ResultSets", "ResultSetID")] = "";
 
 				// An existing entry is reused in place, so a holder of that ResultSet object sees
 				// the new values. An unknown ID creates a new entry that receives only the flagged
@@ -298,7 +298,7 @@ namespace WelraRel
 
 				// Set the field Order.
 				if (lstResultSetIDs.Count > 0)
-					m_arrOrder[iOrderIndex] = string.Join(LANRAVEXConstants.StringSemicolon, lstResultSetIDs);
+					m_arrOrder[iOrderIndex] = string.Join(AOLConstants.StringSemicolon, lstResultSetIDs);
 				else
 					m_arrOrder[iOrderIndex] = "";
 
@@ -437,7 +437,7 @@ namespace WelraRel
 				if (sIDs.Length == 0)
 					goto L99;
 
-				sArray = sIDs.Split(LANRAVEXConstants.CharArraySemicolon);
+				sArray = sIDs.Split(AOLConstants.CharArraySemicolon);
 				filteredIDs = new List<string>();
 				ResultSet xResultSet;
 				for (int i = 0; i < sArray.Length; i++)
@@ -450,7 +450,7 @@ namespace WelraRel
 				}
 
 				if (filteredIDs.Count > 0)
-					sIDs = string.Join(LANRAVEXConstants.StringSemicolon, filteredIDs);
+					sIDs = string.Join(AOLConstants.StringSemicolon, filteredIDs);
 				else
 					sIDs = "";
 			}
@@ -485,7 +485,7 @@ namespace WelraRel
 				if (string.IsNullOrEmpty(sIDs))
 					goto L99;
 
-				sArray = sIDs.Split(LANRAVEXConstants.CharArraySemicolon);
+				sArray = sIDs.Split(AOLConstants.CharArraySemicolon);
 
 				lstResultSetIDs = new List<string>();
 
@@ -525,7 +525,7 @@ namespace WelraRel
 
 				}
 				if (lstResultSetIDs.Count > 0)
-					sIDs = string.Join(LANRAVEXConstants.StringSemicolon, lstResultSetIDs);
+					sIDs = string.Join(AOLConstants.StringSemicolon, lstResultSetIDs);
 				else
 					sIDs = "";
 
@@ -600,7 +600,7 @@ namespace WelraRel
 							goto L99;
 						break;
 					default:
-						sErrCapsule = string.Format(LANRAVEXLocalization.Properties.Resources.UnexpectedFieldNameForResultSetsTable, sFieldNameU);
+						sErrCapsule = string.Format(AOLLocalization.Properties.Resources.UnexpectedFieldNameForResultSetsTable, sFieldNameU);
 						break;
 				}
 			}
@@ -950,7 +950,7 @@ namespace WelraRel
 						if (sErrCapsule != "") goto L99;
 						break;
 					default:
-						sErrCapsule = string.Format(LANRAVEXLocalization.Properties.Resources.UnexpectedFieldNameForResultSetsTable, sFieldName);
+						sErrCapsule = string.Format(AOLLocalization.Properties.Resources.UnexpectedFieldNameForResultSetsTable, sFieldName);
 						break;
 				}
 
@@ -1180,7 +1180,7 @@ namespace WelraRel
 			{
 				if (!dicResultSet.ContainsKey(sResultSetID))
 				{
-					sErrCapsule = string.Format(LANRAVEXLocalization.Properties.Resources.ResultSetIDNotRecognized, sResultSetID);
+					sErrCapsule = string.Format(AOLLocalization.Properties.Resources.ResultSetIDNotRecognized, sResultSetID);
 					goto L99;
 				}
 
@@ -1209,7 +1209,7 @@ namespace WelraRel
 			{
 				if (!dicResultSet.ContainsKey(sResultSetID))
 				{
-					sErrCapsule = string.Format(LANRAVEXLocalization.Properties.Resources.ResultSetIDNotRecognized, sResultSetID);
+					sErrCapsule = string.Format(AOLLocalization.Properties.Resources.ResultSetIDNotRecognized, sResultSetID);
 					goto L99;
 				}
 
@@ -1353,7 +1353,7 @@ namespace WelraRel
 
 				if (!dicResultSet.ContainsKey(rsId))
 				{
-					sErrCapsule = string.Format(LANRAVEXLocalization.Properties.Resources.ResultSetIDNotRecognized, rsId);
+					sErrCapsule = string.Format(AOLLocalization.Properties.Resources.ResultSetIDNotRecognized, rsId);
 					goto L99;
 				}
 
@@ -1393,7 +1393,7 @@ namespace WelraRel
 				string sResultSetID = iResultSetID.ToString();
 				if (!dicResultSet.ContainsKey(sResultSetID))
 				{
-					sErrCapsule = string.Format(LANRAVEXLocalization.Properties.Resources.ResultSetIDNotRecognized, sResultSetID);
+					sErrCapsule = string.Format(AOLLocalization.Properties.Resources.ResultSetIDNotRecognized, sResultSetID);
 					goto L99;
 				}
 
@@ -1426,7 +1426,7 @@ namespace WelraRel
 	
 				if (!dicResultSet.ContainsKey(sResultSetID))
 				{
-					sErrCapsule = string.Format(LANRAVEXLocalization.Properties.Resources.ResultSetIDNotRecognized, sResultSetID);
+					sErrCapsule = string.Format(AOLLocalization.Properties.Resources.ResultSetIDNotRecognized, sResultSetID);
 					goto L99;
 				}
 
@@ -1479,7 +1479,7 @@ namespace WelraRel
 
 				if (!dicResultSet.ContainsKey(sKey))
 				{
-					sErrCapsule = string.Format(LANRAVEXLocalization.Properties.Resources.KeyNotRecognized, sKey);
+					sErrCapsule = string.Format(AOLLocalization.Properties.Resources.KeyNotRecognized, sKey);
 					goto L99;
 				}
 
@@ -1511,7 +1511,7 @@ namespace WelraRel
 				string sNameU = sName.ToUpper();
 				if (!dicResultSetByName.ContainsKey(sNameU))
 				{
-					sErrCapsule = string.Format(LANRAVEXLocalization.Properties.Resources.ResultSetNameNotRecognized, sName);
+					sErrCapsule = string.Format(AOLLocalization.Properties.Resources.ResultSetNameNotRecognized, sName);
 					goto L99;
 				}
 

@@ -65,10 +65,10 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (s.Length > 0)
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
 
         }
 
@@ -140,12 +140,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
         Handler:
             if (s.Length > 0)
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
 
             return s;
         }
@@ -201,12 +201,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
         Handler:
             if (s.Length > 0)
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
 
             return s;
 

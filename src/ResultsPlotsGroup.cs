@@ -267,7 +267,7 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
         Handler:
@@ -279,7 +279,7 @@ namespace WelraRel
             }
 
             if (s.Length > 0)
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
 
             return s;
         }
@@ -317,10 +317,10 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (s.Length > 0)
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
 
         }
 
@@ -363,11 +363,11 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
             if (s.Length > 0)
             {
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
                 throw new Exception(s);
             }
 
@@ -425,7 +425,7 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
         Handler:
@@ -437,7 +437,7 @@ namespace WelraRel
             }
 
             if (s.Length > 0)
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
 
             return s;
 
@@ -470,12 +470,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
         Handler:
             if (s.Length > 0)
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
             return s;
 
         }
@@ -508,12 +508,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
         Handler:
             if (s.Length > 0)
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
             return s;
 
         }
@@ -554,7 +554,7 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
         Handler:
@@ -567,7 +567,7 @@ namespace WelraRel
 
             if (s.Length > 0)
             {
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
                 throw new Exception(s);
             }
 
@@ -594,12 +594,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (s.Length > 0)
             {
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
                 throw new Exception(s);
             }
 
@@ -627,12 +627,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
         Handler:
             if (s.Length > 0)
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
             return s;
         }
 
@@ -662,12 +662,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
             if (s.Length > 0)
             {
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
                 throw new Exception(s);
             }
 
@@ -702,12 +702,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
         Handler:
             if (s.Length > 0)
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
 
             return s;
         }
@@ -734,13 +734,13 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
         Handler:
 
             if (s.Length > 0)
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
             return s;
 
         }
@@ -780,12 +780,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
 
         Handler:
             if (s.Length > 0)
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
             return s;
 
         }
@@ -811,11 +811,11 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                s = ex.Message + AOLConstants.ULRet + ex.StackTrace;
+                s = ex.Message + AOLConstants.StringCRLF + ex.StackTrace;
             }
         Handler:
             if (s.Length > 0)
-                s = s + AOLConstants.ULRet + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                s = s + AOLConstants.StringCRLF + "Routine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
             return s;
 
         }

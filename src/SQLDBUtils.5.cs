@@ -1,4 +1,4 @@
-using LANRAVEXLocalization.Properties;
+using AOLLocalization.Properties;
 using Microsoft.SqlServer.Management.Smo;
 using System;
 using System.Collections.Generic;
@@ -199,7 +199,7 @@ namespace WelraRel
 
                 // Each SetFieldTimeStamp records that a Variables column changed. Readers that
                 // compare against these stamps will then reload the column.
-                sEM = LANRAVEXSystemHelper.SetFieldTimeStamp("Variables_Name");
+                sEM = AOLSystemHelper.SetFieldTimeStamp("Variables_Name");
                 if (sEM.Length > 0) goto Error_Exit;
                 
                 // Pauses for 40 × 500 ms, about 20 seconds, before the XID pass.
@@ -229,7 +229,7 @@ namespace WelraRel
                 sEM = ExecuteNonQuery(cn, sSQL);
                 if (sEM.Length > 0) goto Error_Exit;
 
-                sEM = LANRAVEXSystemHelper.SetFieldTimeStamp("Variables_XID");
+                sEM = AOLSystemHelper.SetFieldTimeStamp("Variables_XID");
                 if (sEM.Length > 0) goto Error_Exit;
                 
                 // The remaining updates, like this one, touch only rows whose Name now matches a
@@ -240,7 +240,7 @@ namespace WelraRel
                 sEM = ExecuteNonQuery(cn, sSQL);
                 if (sEM.Length > 0) goto Error_Exit;
 
-                sEM = LANRAVEXSystemHelper.SetFieldTimeStamp("Variables_SpecType");
+                sEM = AOLSystemHelper.SetFieldTimeStamp("Variables_SpecType");
                 if (sEM.Length > 0) goto Error_Exit;
 
                 // Units and UnitsType are copied only where VarList has a value. The two blanking
@@ -253,7 +253,7 @@ namespace WelraRel
                 sEM = ExecuteNonQuery(cn, sSQL);
                 if (sEM.Length > 0) goto Error_Exit;
 
-                sEM = LANRAVEXSystemHelper.SetFieldTimeStamp("Variables_UnitsInModel");
+                sEM = AOLSystemHelper.SetFieldTimeStamp("Variables_UnitsInModel");
                 if (sEM.Length > 0) goto Error_Exit;
 
                 sSQL = "UPDATE Variables SET Variables.UnitsTypeInModel = [" + varlistCN.Database + "].[dbo].[VarList].UnitsType " +
@@ -263,7 +263,7 @@ namespace WelraRel
                 sEM = ExecuteNonQuery(cn, sSQL);
                 if (sEM.Length > 0) goto Error_Exit;
 
-                sEM = LANRAVEXSystemHelper.SetFieldTimeStamp("Variables_UnitsTypeInModel");
+                sEM = AOLSystemHelper.SetFieldTimeStamp("Variables_UnitsTypeInModel");
                 if (sEM.Length > 0) goto Error_Exit;
 
                 sSQL = "UPDATE Variables SET Variables.UnitsInModel = '' " +
@@ -274,7 +274,7 @@ namespace WelraRel
                 sEM = ExecuteNonQuery(cn, sSQL);
                 if (sEM.Length > 0) goto Error_Exit;
 
-                sEM = LANRAVEXSystemHelper.SetFieldTimeStamp("Variables_UnitsInModel");
+                sEM = AOLSystemHelper.SetFieldTimeStamp("Variables_UnitsInModel");
                 if (sEM.Length > 0) goto Error_Exit;
 
                 sSQL = "UPDATE Variables SET Variables.UnitsTypeInModel = '' " +
@@ -284,7 +284,7 @@ namespace WelraRel
                 sEM = ExecuteNonQuery(cn, sSQL);
                 if (sEM.Length > 0) goto Error_Exit;
 
-                sEM = LANRAVEXSystemHelper.SetFieldTimeStamp("Variables_UnitsTypeInModel");
+                sEM = AOLSystemHelper.SetFieldTimeStamp("Variables_UnitsTypeInModel");
                 if (sEM.Length > 0) goto Error_Exit;
                 
                 // The explicit close is needed so an error while closing is reported. On the
@@ -472,12 +472,12 @@ namespace WelraRel
                 }
 
                 //check TimeStamp_Added
-                if (TimeStamp[0] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tag_Added")))
+                if (TimeStamp[0] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tag_Added")))
                     UpdateNeeded[0] = true;
                 //check TimeStamp_Deleted
-                if (TimeStamp[1] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tag_Deleted")))
+                if (TimeStamp[1] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tag_Deleted")))
                     UpdateNeeded[1] = true;
                 //check added or deleted
                 if (UpdateNeeded[0])
@@ -487,14 +487,14 @@ namespace WelraRel
                 else
                 {
                     //check others: TagName, Formula, TagType, Description
-                    if (TimeStamp[2] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_TagName"))) UpdateNeeded[2] = true;
-                    if (TimeStamp[3] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_Formula"))) UpdateNeeded[3] = true;
-                    if (TimeStamp[4] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_TagType"))) UpdateNeeded[4] = true;
-                    if (TimeStamp[5] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_Description"))) UpdateNeeded[5] = true;
+                    if (TimeStamp[2] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_TagName"))) UpdateNeeded[2] = true;
+                    if (TimeStamp[3] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_Formula"))) UpdateNeeded[3] = true;
+                    if (TimeStamp[4] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_TagType"))) UpdateNeeded[4] = true;
+                    if (TimeStamp[5] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_Description"))) UpdateNeeded[5] = true;
                 }
                 // bUpdateAll ends up true only when no group is stale. The name reads the opposite
                 // way, but the code means "nothing to update".
@@ -515,11 +515,11 @@ namespace WelraRel
                 string sOrder;
                 sOrder = string.Empty;
                 //assumes Tags.TID contains only unique id and has no duplicated values
-                if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "TID"))
+                if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "TID"))
                     sOrder = " FROM Tags ORDER BY TID";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "TagName"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "TagName"))
                     sOrder = " FROM Tags ORDER BY TagName";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "Formula"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "Formula"))
                     sOrder = " FROM Tags ORDER BY Formula";
                 else
                 {
@@ -589,12 +589,12 @@ namespace WelraRel
                 }
 
                 //check TimeStamp_Added
-                if (TimeStamp[0] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tag_Added")))
+                if (TimeStamp[0] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tag_Added")))
                     UpdateNeeded[0] = true;
                 //check TimeStamp_Deleted
-                if (TimeStamp[1] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tag_Deleted")))
+                if (TimeStamp[1] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tag_Deleted")))
                     UpdateNeeded[1] = true;
                 // When tags were added, all 17 column groups are reloaded.
                 if (UpdateNeeded[0])
@@ -603,40 +603,40 @@ namespace WelraRel
                 }
                 else
                 {
-                    if (TimeStamp[2] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_TagName"))) UpdateNeeded[2] = true;
-                    if (TimeStamp[3] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_CIMIODevice"))) UpdateNeeded[3] = true;
-                    if (TimeStamp[4] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_CIMIOSource"))) UpdateNeeded[4] = true;
-                    if (TimeStamp[5] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_CIMIOUnit"))) UpdateNeeded[5] = true;
-                    if (TimeStamp[6] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_CIMIOFormat"))) UpdateNeeded[6] = true;
-                    if (TimeStamp[7] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_TestValue"))) UpdateNeeded[7] = true;
-                    if (TimeStamp[8] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_TestValueStatus"))) UpdateNeeded[8] = true;
-                    if (TimeStamp[9] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_TagType"))) UpdateNeeded[9] = true;
-                    if (TimeStamp[10] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_OutPutToIMD"))) UpdateNeeded[10] = true;
-                    if (TimeStamp[11] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_ValueDataType"))) UpdateNeeded[11] = true;
-                    if (TimeStamp[12] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_Validated"))) UpdateNeeded[12] = true;
-                    if (TimeStamp[13] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_ValidationOption"))) UpdateNeeded[13] = true;
-                    if (TimeStamp[14] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_Description"))) UpdateNeeded[14] = true;
-                    if (TimeStamp[15] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_TestValueString"))) UpdateNeeded[15] = true;
-                    if (TimeStamp[16] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_DataSource"))) UpdateNeeded[16] = true;
-                    if (TimeStamp[17] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_UseDSForOnline"))) UpdateNeeded[17] = true;
-                    if (TimeStamp[18] < LANRAVEXSystemHelper.GetCfgTimeStampByIndex(
-                        LANRAVEXSystemHelper.GetCfgTimeStampIndex("Tags_ADSAValidated"))) UpdateNeeded[18] = true;
+                    if (TimeStamp[2] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_TagName"))) UpdateNeeded[2] = true;
+                    if (TimeStamp[3] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_CIMIODevice"))) UpdateNeeded[3] = true;
+                    if (TimeStamp[4] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_CIMIOSource"))) UpdateNeeded[4] = true;
+                    if (TimeStamp[5] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_CIMIOUnit"))) UpdateNeeded[5] = true;
+                    if (TimeStamp[6] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_CIMIOFormat"))) UpdateNeeded[6] = true;
+                    if (TimeStamp[7] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_TestValue"))) UpdateNeeded[7] = true;
+                    if (TimeStamp[8] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_TestValueStatus"))) UpdateNeeded[8] = true;
+                    if (TimeStamp[9] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_TagType"))) UpdateNeeded[9] = true;
+                    if (TimeStamp[10] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_OutPutToIMD"))) UpdateNeeded[10] = true;
+                    if (TimeStamp[11] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_ValueDataType"))) UpdateNeeded[11] = true;
+                    if (TimeStamp[12] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_Validated"))) UpdateNeeded[12] = true;
+                    if (TimeStamp[13] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_ValidationOption"))) UpdateNeeded[13] = true;
+                    if (TimeStamp[14] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_Description"))) UpdateNeeded[14] = true;
+                    if (TimeStamp[15] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_TestValueString"))) UpdateNeeded[15] = true;
+                    if (TimeStamp[16] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_DataSource"))) UpdateNeeded[16] = true;
+                    if (TimeStamp[17] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_UseDSForOnline"))) UpdateNeeded[17] = true;
+                    if (TimeStamp[18] < AOLSystemHelper.GetCfgTimeStampByIndex(
+                        AOLSystemHelper.GetCfgTimeStampIndex("Tags_ADSAValidated"))) UpdateNeeded[18] = true;
                 }
                 for (int i = 0; i <= 18; i++)
                 {
@@ -668,37 +668,37 @@ namespace WelraRel
 
                 string sOrder;
                 sOrder = string.Empty;
-                if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "TID"))
+                if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "TID"))
                     sOrder = " FROM Tags ORDER BY TID";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "TagName"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "TagName"))
                     sOrder = " FROM Tags ORDER BY TagName";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "CIMIODevice"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "CIMIODevice"))
                     sOrder = " FROM Tags ORDER BY CIMIODevice";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "CIMIOSource"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "CIMIOSource"))
                     sOrder = " FROM Tags ORDER BY CIMIOSource";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "CIMIOUnit"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "CIMIOUnit"))
                     sOrder = " FROM Tags ORDER BY CIMIOUnit";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "CIMIOFormat"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "CIMIOFormat"))
                     sOrder = " FROM Tags ORDER BY CIMIOFormat";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "TestValue"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "TestValue"))
                     sOrder = " FROM Tags ORDER BY TestValue";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "TestValueStatus"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "TestValueStatus"))
                     sOrder = " FROM Tags ORDER BY TestValueStatus";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "ValueDataType"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "ValueDataType"))
                     sOrder = " FROM Tags ORDER BY ValueDataType";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "Validated"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "Validated"))
                     sOrder = " FROM Tags ORDER BY Validated";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "ValidationOption"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "ValidationOption"))
                     sOrder = " FROM Tags ORDER BY ValidationOption";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "Description"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "Description"))
                     sOrder = " FROM Tags ORDER BY Description";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "TestValueString"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "TestValueString"))
                     sOrder = " FROM Tags ORDER BY TestValueString";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "DataSource"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "DataSource"))
                     sOrder = " FROM Tags ORDER BY DataSource";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "UseDSForOnline"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "UseDSForOnline"))
                     sOrder = " FROM Tags ORDER BY UseDSForOnline";
-                else if (iOrder == LANRAVEXSystemHelper.GetOrderIndex("Tags", "ADSAValidated"))
+                else if (iOrder == AOLSystemHelper.GetOrderIndex("Tags", "ADSAValidated"))
                     sOrder = " FROM Tags ORDER BY ADSAValidated";
                 else
                 {

@@ -10,7 +10,7 @@ using Microsoft.SqlServer.Management.Common;
 using System.Data.SqlClient;
 using Microsoft.SqlServer.Management.Smo;
 using Microsoft.SqlServer.Management.Sdk.Sfc;
-using LANRAVEXLocalization;
+using AOLLocalization;
 
 namespace WelraRel
 {
@@ -38,7 +38,7 @@ namespace WelraRel
                 // callers never get an arbitrary model.
                 if (dt.Rows.Count != 1)
                 {
-                    sErrRet = string.Format(LANRAVEXLocalization.Properties.Resources.TableTextSetupShouldContainExactlyOneRecordButItContainsRecordS, dt.Rows.Count.ToString());
+                    sErrRet = string.Format(AOLLocalization.Properties.Resources.TableTextSetupShouldContainExactlyOneRecordButItContainsRecordS, dt.Rows.Count.ToString());
                     goto Label_Return;
                 }
                 DataRow dr = dt.Rows[0];
@@ -92,7 +92,7 @@ namespace WelraRel
                 // itself reported no error.
                 if (sModelName.Length == 0)
                 {
-                    sErrRet = LANRAVEXLocalization.Properties.Resources.ModelNotFoundForGivenModelID;
+                    sErrRet = AOLLocalization.Properties.Resources.ModelNotFoundForGivenModelID;
                     goto Label_Return;
                 }
 
@@ -164,7 +164,7 @@ namespace WelraRel
                 string sSQL = "";
                 // With fewer than six fields the index access throws. A non-numeric mode makes
                 // short.Parse throw. Both cases end up in the catch block as an error string.
-                string[] sArrFolder = sFoldersIn.Split(LANRAVEXConstants.CharArrayVerticalBar);
+                string[] sArrFolder = sFoldersIn.Split(AOLConstants.CharArrayVerticalBar);
 
                 sOffDir = sArrFolder[0];
                 sOnDir = sArrFolder[1];
@@ -362,13 +362,13 @@ namespace WelraRel
                 string schemaFilePathName = sDir + "Schema.fmt";
                 if (File.Exists(schemaFilePathName) == false)
                 {
-                    sErrRet = string.Format(LANRAVEXLocalization.Properties.Resources.FileDoesNotExist, schemaFilePathName);
+                    sErrRet = string.Format(AOLLocalization.Properties.Resources.FileDoesNotExist, schemaFilePathName);
                     goto Label_Return;
                 }
 
                 if (File.Exists(sTextFilePathName)== false)
                 {
-                    sErrRet = string.Format(LANRAVEXLocalization.Properties.Resources.FileDoesNotExist, sTextFilePathName);
+                    sErrRet = string.Format(AOLLocalization.Properties.Resources.FileDoesNotExist, sTextFilePathName);
                     goto Label_Return;
                 }
                 string sFileContent;
@@ -377,7 +377,7 @@ namespace WelraRel
                     goto Label_Return;
                 // Fields are always assumed to be separated by semicolons here, whatever delimiter
                 // sCommand uses.
-                sErrRet = FileFolderUtils.FixLastStringFieldForTagValsBulkInsertToSQL(LANRAVEXConstants.StringSemicolon, ref sFileContent);
+                sErrRet = FileFolderUtils.FixLastStringFieldForTagValsBulkInsertToSQL(AOLConstants.StringSemicolon, ref sFileContent);
                 if (sErrRet != "")
                     goto Label_Return;
                 sErrRet = FileFolderUtils.PutFileContent(sTextFilePathName, sFileContent);
@@ -434,7 +434,7 @@ namespace WelraRel
                 string sTextFilePathName = sDir + sTextFileName;
                 if (File.Exists(sTextFilePathName) == false)
                 {
-                    sErrRet = string.Format(LANRAVEXLocalization.Properties.Resources.FileDoesNotExist, sTextFilePathName);
+                    sErrRet = string.Format(AOLLocalization.Properties.Resources.FileDoesNotExist, sTextFilePathName);
                     goto Label_Return;
                 }
 
@@ -447,7 +447,7 @@ namespace WelraRel
                 sErrRet = FileFolderUtils.GetFileContent(out sFileContent, sDataFilePathName);
                 if (sErrRet != "")
                     goto Label_Return;
-                sErrRet = FileFolderUtils.FixLastStringFieldForTagValsBulkInsertToSQL(LANRAVEXConstants.StringSemicolon, ref sFileContent);
+                sErrRet = FileFolderUtils.FixLastStringFieldForTagValsBulkInsertToSQL(AOLConstants.StringSemicolon, ref sFileContent);
                 if (sErrRet != "")
                     goto Label_Return;
                 sErrRet = FileFolderUtils.PutFileContent(sDataFilePathName, sFileContent);
@@ -526,7 +526,7 @@ namespace WelraRel
                         goto Label_Return;
                     }
                 }
-                sErrRet = string.Format(LANRAVEXLocalization.Properties.Resources.TheSpecifiedValueIsNotAValidValueFor, iIn.ToString(), PER.Name);
+                sErrRet = string.Format(AOLLocalization.Properties.Resources.TheSpecifiedValueIsNotAValidValueFor, iIn.ToString(), PER.Name);
             }
             catch (System.Exception ex)
             {
@@ -584,14 +584,14 @@ namespace WelraRel
                         goto Label_Return;
                 }
 
-                sErrRet = FileFolderUtils.FixLastStringFieldForTagValsBulkInsertToSQL(LANRAVEXConstants.StringSemicolon, ref sFilecontent);
+                sErrRet = FileFolderUtils.FixLastStringFieldForTagValsBulkInsertToSQL(AOLConstants.StringSemicolon, ref sFilecontent);
                 if (sErrRet != "")
                     goto Label_Return;
                 sErrRet = FileFolderUtils.PutFileContent(sDataFilePathName, sFilecontent);
                 if (sErrRet.Length > 0)
                     goto Label_Return;
 
-                sErrRet = GetSQLSchemaForRunTiimeTagVals(LANRAVEXConstants.StringSemicolon, out sSchemaFile);
+                sErrRet = GetSQLSchemaForRunTiimeTagVals(AOLConstants.StringSemicolon, out sSchemaFile);
                 if (sErrRet.Length > 0)
                     goto Label_Return;
                 sErrRet = FileFolderUtils.PutFileContentWithEncoding(Path.Combine(sWorkDir, "Schema.fmt"), Encoding.Default, sSchemaFile);
@@ -654,7 +654,7 @@ namespace WelraRel
                 sCmd = String.Format("EXEC master..xp_cmdshell 'bcp \"{0}\" format nul -f \"{1}\" -w -t {2} -S {3} -T '"
                                      , (sTableName ?? "").Replace("'", "''")
                                      , (sFileName ?? "").Replace("'", "''")
-                                     , LANRAVEXConstants.StringSemicolon
+                                     , AOLConstants.StringSemicolon
                                      , conn.DataSource
                                      );
                 sErrRet = ExecuteNoQueryWT(conn, sCmd);
@@ -702,16 +702,16 @@ namespace WelraRel
 
                 if (FileFolderUtils.GetFileContent(sSchemaFile, out sSchema) == false)
                 {
-                    sErrRet = string.Format(LANRAVEXLocalization.Properties.Resources.FailedToReadFrom, sSchemaFile);
+                    sErrRet = string.Format(AOLLocalization.Properties.Resources.FailedToReadFrom, sSchemaFile);
                     goto Label_Return;
                 }
                 if (sSchema.Length == 0)
                 {
-                    sErrRet = string.Format(LANRAVEXLocalization.Properties.Resources.FileIsEmpty, sSchemaFile);
+                    sErrRet = string.Format(AOLLocalization.Properties.Resources.FileIsEmpty, sSchemaFile);
                     goto Label_Return;
                 }
 
-                arrLine = sSchema.Split(LANRAVEXConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
+                arrLine = sSchema.Split(AOLConstants.StringArrayNewLine, StringSplitOptions.RemoveEmptyEntries);
                 if (arrLine == null || arrLine.Length <= 2/*first line is version, second line is number of fields*/)
                     goto Label_Return;
                 lStringReConstruct.Add(arrLine[0]);
@@ -809,9 +809,9 @@ namespace WelraRel
                 float fVer;
                 // sVer must parse as a number in en-US format. This only validates it, and the
                 // text itself is passed on.
-                if (!float.TryParse(sVer, System.Globalization.NumberStyles.Any, LANRAVEXConstants.Culture_enUS, out fVer))
+                if (!float.TryParse(sVer, System.Globalization.NumberStyles.Any, AOLConstants.Culture_enUS, out fVer))
                 {
-                    sErrRet = string.Format(LANRAVEXLocalization.Properties.Resources.StringCannotBeParsedAsADouble, sVer);
+                    sErrRet = string.Format(AOLLocalization.Properties.Resources.StringCannotBeParsedAsADouble, sVer);
                     goto Label_Return;
                 }
                 sWorkDir = Path.Combine(sWorkDirTop, sWorkingFolderName);
@@ -845,7 +845,7 @@ namespace WelraRel
                         sDataFilePathName = sDir + arrTable[i] + ".txt";
                         if (!FileFolderUtils.GetFileContent(sDataFilePathName, out sFileContent))
                         {
-                            sErrRet = string.Format(LANRAVEXLocalization.Properties.Resources.FailedToRetrieveFileContentFromOnServerMachine, sDataFilePathName);
+                            sErrRet = string.Format(AOLLocalization.Properties.Resources.FailedToRetrieveFileContentFromOnServerMachine, sDataFilePathName);
                             goto Label_Return;
                         }
                         // Same quote-stripping rule as in TagValsFile2Table, but a quote at index

@@ -62,7 +62,7 @@ namespace WelraRel
       }
       catch (Exception xException)
       {
-        sErrMsg = xException.Message + Aspen.Util.Text.Newline + xException.StackTrace;
+        sErrMsg = xException.Message + AOLConstants.StringCRLF + xException.StackTrace;
       }
 
       if (sErrMsg.Length > 0)
@@ -130,7 +130,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
       //==========
@@ -185,7 +185,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
       //==========

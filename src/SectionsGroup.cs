@@ -62,7 +62,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
       if (sErrMsg.Length > 0)
@@ -90,7 +90,7 @@ namespace WelraRel
       }
       catch (Exception xException)
       {
-        sErrMsg = xException.Message + Aspen.Util.Text.Newline + xException.StackTrace;
+        sErrMsg = xException.Message + AOLConstants.StringCRLF + xException.StackTrace;
       }
 
       if (sErrMsg.Length > 0)
@@ -135,7 +135,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
       if (sErrMsg.Length > 0)
@@ -172,7 +172,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
       //==========
@@ -208,7 +208,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
       //==========
@@ -241,7 +241,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
       //==========
@@ -276,7 +276,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-      sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+      sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
       //==========
@@ -321,7 +321,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
       //==========
@@ -363,7 +363,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
       //==========
@@ -395,7 +395,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
       //==========
@@ -446,7 +446,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
     BailPoint:
@@ -493,7 +493,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
       //==========
@@ -526,7 +526,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
       //==========
@@ -559,7 +559,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
       //==========
@@ -601,7 +601,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
 
       //==========
@@ -657,7 +657,7 @@ namespace WelraRel
       }
       catch (Exception xErr)
       {
-        sErrMsg = xErr.Message + Aspen.Util.Text.Newline + xErr.StackTrace;
+        sErrMsg = xErr.Message + AOLConstants.StringCRLF + xErr.StackTrace;
       }
       //==========
       BailPoint:

@@ -1,5 +1,4 @@
 using AOLLocalization.Properties;
-using CommonTasks;
 using System;
 using System.Data;
 using System.Diagnostics;

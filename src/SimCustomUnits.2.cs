@@ -439,7 +439,7 @@ namespace WelraRel
                             }
                             else
                             {
-                                if (iUOMSystemType == UOMSystemTypeEnum.Aspen)
+                                if (iUOMSystemType == UOMSystemTypeEnum.AspenPlus)
                                 {
                                     sMessage = xUnitsGroup.GetUTIDBySysUTName(xUnit.PhysicalType, out iUTID);
                                     if (sMessage == "")

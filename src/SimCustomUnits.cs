@@ -181,7 +181,7 @@ namespace WelraRel
 
                         // Example with base factor 1, base offset 0, own multiplier 1000 and own
                         // offset 0: factor 0.001, offset 0.
-                        if (iUOMSystemType == UOMSystemTypeEnum.Aspen)
+                        if (iUOMSystemType == UOMSystemTypeEnum.AspenPlus)
                         {
                             // There is a chance the base unit Offset is an undefined -99999, so we need to check first
                             // Otherwise, the resulting offset is wrong
@@ -215,7 +215,7 @@ namespace WelraRel
                 
                     else
                     {
-                        if (iUOMSystemType == UOMSystemTypeEnum.Aspen)
+                        if (iUOMSystemType == UOMSystemTypeEnum.AspenPlus)
                         {
                             int iUnitID;
                             // The base must be a built-in unit of this unit type; a failed lookup

@@ -640,7 +640,7 @@ namespace WelraRel
                 if (fMsg != "")
                     goto FuncEnd;
 
-                if (sAOLDataType == (short)AOLDataTypeEnum.IT_REAL)
+                if (sAOLDataType == (short)AOLDataTypeEnum.AOL_REAL)
                 {
                     float fValue;
                     if (!float.TryParse(sValue, out fValue))
@@ -651,7 +651,7 @@ namespace WelraRel
 
                     sValue = fValue.ToString(AOLConstants.Culture_enUS);
                 }
-                else if (sAOLDataType == (short)AOLDataTypeEnum.IT_DOUBLE)
+                else if (sAOLDataType == (short)AOLDataTypeEnum.AOL_DOUBLE)
                 {
                     double dValue;
                     if (!double.TryParse(sValue, out dValue))
@@ -1505,41 +1505,41 @@ namespace WelraRel
                 switch (iAOLDataType)
                 {
                     #region case IT_SHORT:
-                    case (short)AOLDataTypeEnum.IT_SHORT:       /* 16-bit Signed    */
+                    case (short)AOLDataTypeEnum.AOL_INTEGER:       /* 16-bit Signed    */
                         xObj = short.Parse(sIn, NumberStyles.Any, AOLConstants.Culture_enUS);
                         break;
                     #endregion
 
                     #region case IT_REAL:
-                    case (short)AOLDataTypeEnum.IT_REAL:
+                    case (short)AOLDataTypeEnum.AOL_REAL:
                         xObj = float.Parse(sIn, NumberStyles.Any, AOLConstants.Culture_enUS);
                         break;
                     #endregion
 
                     #region case IT_CHARS:
-                    case (short)AOLDataTypeEnum.IT_CHARS:
-                    case (short)AOLDataTypeEnum.IT_BSTR:
-                    case (short)AOLDataTypeEnum.IT_EDITABLE_CHARS:
-                    case (short)AOLDataTypeEnum.IT_MIX_UNITS:
+                    case (short)AOLDataTypeEnum.AOL_STRING:
+                    case (short)AOLDataTypeEnum.AOL_LONG_STRING:
+                    case (short)AOLDataTypeEnum.AOL_STRING_LIST:
+                    case (short)AOLDataTypeEnum.AOL_STRING_ID:
                         xObj = sIn;
                         break;
                     #endregion
 
                     #region case IT_INTEGER:
-                    case (short)AOLDataTypeEnum.IT_INTEGER:
-                    case (short)AOLDataTypeEnum.IT_UNSIGNED:
+                    case (short)AOLDataTypeEnum.AOL_LONG_INTEGER:
+                    case (short)AOLDataTypeEnum.AOL_AUTONUMBER:
                         xObj = int.Parse(sIn, NumberStyles.Any, AOLConstants.Culture_enUS);
                         break;
                     #endregion
 
                     #region case IT_DOUBLE:
-                    case (short)AOLDataTypeEnum.IT_DOUBLE:
+                    case (short)AOLDataTypeEnum.AOL_DOUBLE:
                         xObj = double.Parse(sIn, NumberStyles.Any, AOLConstants.Culture_enUS);
                         break;
                     #endregion
 
                     #region case IT_BOOL:
-                    case (short)AOLDataTypeEnum.IT_BOOL:
+                    case (short)AOLDataTypeEnum.AOL_BOOLEAN:
                         if (bool.TryParse(sIn.ToLower(), out bool bValue))
                         {
                             xObj = bValue;
@@ -1553,7 +1553,7 @@ namespace WelraRel
                     #endregion
 
                     #region case IT_TIME_VALUES:
-                    case (short)AOLDataTypeEnum.IT_TIME_VALUES:
+                    case (short)AOLDataTypeEnum.AOL_DATETIME:
                         xObj = DateTime.Parse(sIn, AOLConstants.Culture_enUS);
                         break;
                     #endregion
@@ -2330,11 +2330,11 @@ namespace WelraRel
                 if (string.Compare(sTableName, AOLConstants.cTagVals, true) == 0)
                 {
                     // For TAGVALS.
-                    arrAOLDataType[0] = (short)AOLDataTypeEnum.IT_INTEGER;         // Activate
-                    arrAOLDataType[1] = (short)AOLDataTypeEnum.IT_EDITABLE_CHARS;  // L_Value
-                    arrAOLDataType[2] = (short)AOLDataTypeEnum.IT_REAL;            // L_FF_Weight
-                    arrAOLDataType[3] = (short)AOLDataTypeEnum.IT_SHORT;           // L_Opt_Type
-                    arrAOLDataType[4] = (short)AOLDataTypeEnum.IT_EDITABLE_CHARS;  // U_Value
+                    arrAOLDataType[0] = (short)AOLDataTypeEnum.AOL_LONG_INTEGER;         // Activate
+                    arrAOLDataType[1] = (short)AOLDataTypeEnum.AOL_STRING_LIST;  // L_Value
+                    arrAOLDataType[2] = (short)AOLDataTypeEnum.AOL_REAL;            // L_FF_Weight
+                    arrAOLDataType[3] = (short)AOLDataTypeEnum.AOL_INTEGER;           // L_Opt_Type
+                    arrAOLDataType[4] = (short)AOLDataTypeEnum.AOL_STRING_LIST;  // U_Value
                     needToCheckContent = true;
                 }
                 else
@@ -2347,7 +2347,7 @@ namespace WelraRel
 
                         if (!needToCheckContent)
                         {
-                            needToCheckContent = (arrAOLDataType[i] == (int)AOLDataTypeEnum.IT_REAL || arrAOLDataType[i] == (int)AOLDataTypeEnum.IT_DOUBLE);
+                            needToCheckContent = (arrAOLDataType[i] == (int)AOLDataTypeEnum.AOL_REAL || arrAOLDataType[i] == (int)AOLDataTypeEnum.AOL_DOUBLE);
                         }
                     }//for (int i = 0; i < arrField.Length; i++)
                 }
@@ -2374,8 +2374,8 @@ namespace WelraRel
                         // L_Value can be "1e+035" or "<**Not Set**>" for TAGVALS
                         // U_Value can be "1e+035" or "" or "<**Not Set**>", or any number.
                         sTemp = arrField[idx2];
-                        if (arrAOLDataType[idx2] == (short)AOLDataTypeEnum.IT_REAL ||
-                            arrAOLDataType[idx2] == (short)AOLDataTypeEnum.IT_DOUBLE)
+                        if (arrAOLDataType[idx2] == (short)AOLDataTypeEnum.AOL_REAL ||
+                            arrAOLDataType[idx2] == (short)AOLDataTypeEnum.AOL_DOUBLE)
                         {
                             if (sTemp.Length == 0 && string.Compare(sTableName, AOLConstants.cTagVals, true) == 0)
                             {
@@ -2398,7 +2398,7 @@ namespace WelraRel
 
                                 if (bNeedToConvertDecimalStringToEnUS)
                                 {
-                                    if (arrAOLDataType[idx2] == (int)AOLDataTypeEnum.IT_REAL)
+                                    if (arrAOLDataType[idx2] == (int)AOLDataTypeEnum.AOL_REAL)
                                         sString_decimal_digit = float.Parse(sStringWODoubleQuote, xCultureOfDataSource).ToString(AOLConstants.Culture_enUS);
                                     else
                                         sString_decimal_digit = double.Parse(sStringWODoubleQuote, xCultureOfDataSource).ToString(AOLConstants.Culture_enUS);
@@ -5649,7 +5649,7 @@ namespace WelraRel
 
             try
             {
-                if(TypeUtils.GetModelType(sModelName) == ModelTypeEnum.Undefined)
+                if((ModelTypeEnum)TypeUtils.GetModelType(sModelName) == ModelTypeEnum.UNKNOWN)
                 {
                     fMsg = "The model type of model (" + sModelName + ") is not supported.";
                     goto FuncEnd;

@@ -56,8 +56,8 @@ namespace WelraRel
                 m_TagName = "";
                 m_DcsImsUnits = "";
                 // TagType holds the integer value of the enum as a string, not the enum name.
-                m_TagType = ((int)EnumTagType.MV).ToString();
-                m_ValueDataType = (int)TagDataType.RtoInputNotHeatDuty;
+                m_TagType = ((int)TagTypeConst.GBLDCS).ToString();
+                m_ValueDataType = (int)TagDataType.DataType_Single;
                 m_CIMIODevice = "None";
                 double dLowLimit = -1e+20;
                 m_LowLimit = dLowLimit.ToString();

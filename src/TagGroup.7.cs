@@ -8,13 +8,8 @@ using System.Reflection;
 using System.Security;
 using System.Windows.Forms;
 
-using BelneLia.DataIO;
-using BelneLia.DataIO.IHistorySCM;
-using BelneLia.DataIO.DMF;
 using Microsoft.Win32;
 
-using AOLBaseCalcpt;
-using AOLCalcpt;
 
 using AOLLocalization;
 

@@ -1,8 +1,6 @@
 namespace WelraRel
 {
     using System;
-    using TagTypeConst =BelneLia.AspenCxs.TagTypeConst;
-    using BelneLia.AspenCxs;
     /// <summary>
     /// Deriving from MarshalByRefObject means callers in another application domain hold a proxy,
     /// so every property get or set below is a cross-domain call, not a field read. No lifetime

@@ -15,7 +15,6 @@ using System.ComponentModel;
 using System.Management;
 using System.Data.SqlClient;
 using Microsoft.Win32;
-using Microsoft.SqlServer.Management.Smo;
 
 namespace WelraRel
 {

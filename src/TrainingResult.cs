@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using System.Windows.Forms;
 using AOLLocalization.Properties;
-using belneLia;
 
 namespace WelraRel
 {

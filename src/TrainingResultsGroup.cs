@@ -4,7 +4,6 @@ using System.Data;
 using System.Reflection;
 using System.Windows.Forms;
 using AOLLocalization.Properties;
-using belneLia;
 
 namespace WelraRel
 {

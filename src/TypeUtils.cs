@@ -1,4 +1,3 @@
-using Aspen.Cxs.Interop.AtOn;
 using AOLLocalization.Properties;
 using System;
 using System.Collections.Generic;
@@ -876,7 +875,7 @@ namespace WelraRel
                         {
                             iColumnFilterType = ColumnFilterTypeEnum.FixedList;
                         }
-                        else if (iListType == ListTypeEnum.NoDefinition)
+                        else if (iListType == ListTypeEnum.NotAList)
                         {
                             // The checkbox set is looked up by the field name as given, not the
                             // upper-case name.
@@ -950,7 +949,7 @@ namespace WelraRel
                         {
                             iColumnFilterType = ColumnFilterTypeEnum.FixedList;
                         }
-                        else if (iListType == ListTypeEnum.NoDefinition)
+                        else if (iListType == ListTypeEnum.NotAList)
                         {
                             if (VarTableView.m_hsIntFieldDisplayedAsCheckbox.Contains(sFieldName))
                             {
@@ -1021,7 +1020,7 @@ namespace WelraRel
                         {
                             iColumnFilterType = ColumnFilterTypeEnum.FixedList;
                         }
-                        else if (iListType == ListTypeEnum.NoDefinition)
+                        else if (iListType == ListTypeEnum.NotAList)
                         {
                             iColumnFilterType = ColumnFilterTypeEnum.NativeInteger;
                         }
@@ -1083,7 +1082,7 @@ namespace WelraRel
                         {
                             iColumnFilterType = ColumnFilterTypeEnum.FixedList;
                         }
-                        else if (iListType == ListTypeEnum.NoDefinition)
+                        else if (iListType == ListTypeEnum.NotAList)
                         {
                             iColumnFilterType = ColumnFilterTypeEnum.NativeInteger;
                         }

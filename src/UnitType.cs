@@ -1,4 +1,5 @@
 using AOLLocalization;
+using Properties = AOLLocalization.Properties;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -995,7 +996,7 @@ namespace WelraRel
                         {
                             goto Handler;
                         }
-                        else if (iMatchType == MatchTypeEnum.OriginalName || iMatchType == MatchTypeEnum.MatchByIgnoreCase
+                        else if (iMatchType == MatchTypeEnum.ExactMatch || iMatchType == MatchTypeEnum.MatchByIgnoreCase
                             || iMatchType == MatchTypeEnum.MatchByIgnoreHyphenAndBlank
                             || iMatchType == MatchTypeEnum.ClosestFuzzyMatch)
                         {
@@ -1039,7 +1040,7 @@ namespace WelraRel
                         {
                             goto Handler;
                         }
-                        else if (iMatchType == MatchTypeEnum.OriginalName || iMatchType == MatchTypeEnum.MatchByIgnoreCase
+                        else if (iMatchType == MatchTypeEnum.ExactMatch || iMatchType == MatchTypeEnum.MatchByIgnoreCase
                             || iMatchType == MatchTypeEnum.MatchByIgnoreHyphenAndBlank
                             || iMatchType == MatchTypeEnum.ClosestFuzzyMatch)
                         {

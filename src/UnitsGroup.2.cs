@@ -86,6 +86,7 @@ namespace WelraRel
             if (bIsdisposing)
             {
                 dicUnitType.Clear();
+                DisposeSimulatorDictionaries();
             }
 
             m_Disposed = true;

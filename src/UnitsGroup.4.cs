@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Reflection;
 using AOLLocalization;
+using Properties = AOLLocalization.Properties;
 using WelraRel;
 
 namespace WelraRel
@@ -1080,7 +1081,7 @@ namespace WelraRel
 					AOLSystemHelper.InitializeRedundantPhysicalTypeNamesWithDifferentTypeIDs();
 				}
 				string sKey = sDimension.ToUpper();
-				sRetVal = sDimension.FirstCap();
+				sRetVal = StringUtils.FirstCap(sDimension);
 				if (AOLSystemHelper.m_hsRedundantPhysicalTypeNamesWithDifferentTypeID.Contains(sKey))
 				{
 					sRetVal = sRetVal + "(A+)";

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using BelneLia.CIMIO;
-using AOLConst = WelraRel.Other.AOLConst;
-using AOLFunction = WelraRel.Other.AOLFunction;
 
 namespace WelraRel
 {
@@ -181,9 +178,9 @@ namespace WelraRel
         private bool m_Disposed = false;
 
         /// <summary>
-        /// Releases the unit type dictionaries.
+        /// Releases the per-simulator display-name dictionaries; Dispose(bool) calls it.
         /// </summary>
-        public void Dispose()
+        private void DisposeSimulatorDictionaries()
         {
             // Dispose can be called more than once; after the first call this guard skips all
             // clearing, so a second call never touches the dictionaries that were already set to

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Windows.Forms;
-using Microsoft.SqlServer.Management.Smo;
 using Microsoft.VisualBasic.FileIO;
 namespace WelraRel {
     public partial class VarGroup : GroupWithOrder, IProjectDataRecordGroup, System.IDisposable {

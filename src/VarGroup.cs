@@ -3,12 +3,7 @@ using AOLLocalization;
 using Microsoft.VisualBasic;
 
 using System;
-using static WelraRel.DataSetUtils;
-using static WelraRel.AspenLogUtils;
-using static WelraRel.EmailUtils;
 
-using static WelraRel.MatrixIOUtils;
-using static WelraRel.NameConverter;
 using static WelraRel.StringUtils;
 
 namespace WelraRel

@@ -142,7 +142,7 @@ namespace WelraRel
                 list.Add(StringUtils.AddDoubleQuoteToLeftAndRight("SpecType"));
                 if (bForInput == true)
                     list.Add(StringUtils.AddDoubleQuoteToLeftAndRight("Critical"));
-                s = string.Join(AOLConstants.Semicolon, list);
+                s = string.Join(AOLConstants.StringSemicolon, list);
             }
             catch (Exception exp)
             {
@@ -199,7 +199,7 @@ namespace WelraRel
                 // it defaults to "0".
                 if (bForInput == true)
                     list.Add(m_Critical);
-                s = string.Join(AOLConstants.Semicolon, list);
+                s = string.Join(AOLConstants.StringSemicolon, list);
             }
             catch (Exception exp)
             {

@@ -192,7 +192,7 @@ namespace WelraRel
       m_NameInAOL = sNameInAOL;
     }
 
-    public EDRUnits(string sNameInEDRSandAOL, bool bIsBaseUnits, double dFactor, double dOffset)
+    public EDRUnits(string sNameInEDRSandAOL, bool bIsBaseUnits, double dFactor = 1.0, double dOffset = 0.0)
     {
       Initialize();
 
@@ -208,7 +208,7 @@ namespace WelraRel
     /// Unlike the two-name constructor, this one takes the AOL name first and the EDR name second,
     /// so swapping arguments between overloads silently swaps the names.
     /// </summary>
-    public EDRUnits(string sNameInAOL, string sNameInEDR, bool bIsBaseUnits, double dFactor, double dOffset)
+    public EDRUnits(string sNameInAOL, string sNameInEDR, bool bIsBaseUnits, double dFactor, double dOffset = 0.0)
     {
       Initialize();
 

@@ -33,9 +33,20 @@ public enum UtilityTypeEnum
 
 public enum UOMPurposeEnum
 {
-    Tag, APlusVar , HYSYSSMVar, HYSYSEOVar, Var, UOMCOnversion
+    Tag, APlusVar , HYSYSSMVar, HYSYSEOVar, Var, UOMCOnversion, AOL, titlePage
 
 }
+
+/// <summary>
+/// Built-in physical type (unit row) IDs; 44 is the untyped, dimensionless type
+/// (AOLConstants.UNITROW_DIMENSIONLESS) that also holds variable structures.
+/// </summary>
+public enum UnitsPhysicalTypeIDEnum { APlusVariablesStructure = 44 }
+
+/// <summary>
+/// Built-in units (unit column) IDs; 554 is the unitless '*' (AOLConstants.UNITCOL_UNITLESS).
+/// </summary>
+public enum UnitTypeIDEnum { dimensionless = 554 }
 
 /// <summary>
 /// Explicit values start at 1, so default(VariableTypeEnum), which is 0, names no member.

@@ -37,7 +37,7 @@ namespace WelraRel
 
                     if (myRow["Name"] == null)
                     {
-                        aXfiles.Name = AOLConstants.EmptyString;
+                        aXfiles.Name = AOLConstants.StringEmpty;
                     }
                     else
                     {
@@ -236,7 +236,7 @@ namespace WelraRel
                 }
 
                 sMsg = AOLSort.SortStringListByIntList(aryIDs, ref aryAutoID);
-                if (sMsg != AOLConstants.EmptyString)
+                if (sMsg != AOLConstants.StringEmpty)
                 {
                     // If the sort fails, sAutoIDs is left as an empty string.
                     return sMsg + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
