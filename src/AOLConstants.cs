@@ -647,6 +647,23 @@ namespace WelraRel
         {
             Calculated = TagTypeConst.GBLFORMULA
         }
+        /// <summary>Message levels of AppContentBase.m_MessageLevel; All is the fullest (level 3).</summary>
+        public enum MessageLevelEnum
+        {
+            All = AOLMessageLevelConst.AOLMessageLevel_3
+        }
+        /// <summary>EO block status of an EO variable (CxsUtils.GetBlockStatusForHEO): the values of
+        /// the "EO Block Status Index" node, 1 included, -1 excluded, 0 not in EO.</summary>
+        public enum BlockStatusEnum
+        {
+            Unknown = 9999, Included = 1, Excluded = -1, NotExist = 0
+        }
+        /// <summary>The status_code of an SM case (CxsUtils.GetStatusCode), as the APStatusCode values.</summary>
+        public enum ConvergedStatusCodeAPSM
+        {
+            converged = APStatusCode.Results, warnings = APStatusCode.Warnings, errors = APStatusCode.Errors,
+            incomplete_input = APStatusCode.InputIncomplete
+        }
         public static string StringEmpty = "";
         public static string StringDot = ".";
         public static string StringSpace = " ";

@@ -70,7 +70,7 @@ namespace WelraRel
                             Resources.ForRamp,
                             Resources.Neither
                         };
-                        m_arrArr[(short)AOLConstListEnum.FLOATINTEGERSTRING] = new string[]
+                        m_arrArr[(short)AOLConstListEnum.PARAMDATATYPE] = new string[]
                         {
                             Resources.Float,
                             Resources.Integer,
@@ -111,7 +111,7 @@ namespace WelraRel
                             Resources.First,
                             Resources.Second
                         };
-                        m_arrArr[(short)AOLConstListEnum.YESNO] = new string[]
+                        m_arrArr[(short)AOLConstListEnum.NOYES] = new string[]
                         {
                             Resources.No,
                             Resources.Yes
@@ -228,7 +228,7 @@ namespace WelraRel
                         };
                         // Culture-independent names with the same positions as TAGTYPE, so an
                         // index converts to the same text in every language.
-                        m_arrArr[(short)AOLConstListEnum.TAGTYPEINTERNAL] = new string[]
+                        m_arrArr[(short)AOLConstListEnum.TAGTYPEENUS] = new string[]
                         {
                             null,
                             "DCS",
@@ -239,7 +239,7 @@ namespace WelraRel
                             "SSD",
                             "Signal"
                         };
-                        m_arrArr[(short)AOLConstListEnum.QUALITYSTATUS] = new string[]
+                        m_arrArr[(short)AOLConstListEnum.QUALITY] = new string[]
                         {
                             Resources.Good,
                             Resources.Bad,
@@ -253,7 +253,7 @@ namespace WelraRel
                         };
                         // One-letter codes with the same positions as QUALITYSTATUS. Changing
                         // either list without the other breaks the pairing.
-                        m_arrArr[(short)AOLConstListEnum.QUALITYSTATUS_INTERNAL] = new string[]
+                        m_arrArr[(short)AOLConstListEnum.QUALITYSYMBOL] = new string[]
                         {
                                             "G",
                                             "B",
@@ -298,7 +298,7 @@ namespace WelraRel
                             Resources.No,
                             Resources.Yes
                         };
-                        m_arrArr[(short)AOLConstListEnum.VALIDATESTATUS] = new string[]
+                        m_arrArr[(short)AOLConstListEnum.VALIDATIONSTATUS] = new string[]
                         {
                             Resources.OverrideOnBadLastGoodValue,
                             Resources.CriticalAbortExecution,
@@ -348,7 +348,7 @@ namespace WelraRel
                             Resources.BadQuality
                         };
 
-                        m_arrArr[(short)AOLConstListEnum.RUNSEQUENCEREINITOPTION] = new string[]
+                        m_arrArr[(short)AOLConstListEnum.REINITIALIZATIONOPTION] = new string[]
                         {
                             Resources.NoReinitialization,
                             Resources.ReinitializeOnFailure,
@@ -391,12 +391,12 @@ namespace WelraRel
                             Resources.Contains2,
                             Resources.DoesNotContain2
                         };
-                        m_arrArr[(short)AOLConstListEnum.BADDATAOPTION] = new string[]
+                        m_arrArr[(short)AOLConstListEnum.DATAOPTIONS] = new string[]
                         {
                             Resources.TreatAsBad,
                             Resources.LinearInterpolation
                         };
-                        m_arrArr[(short)AOLConstListEnum.BADDATAOPTIONMATCH] = new string[]
+                        m_arrArr[(short)AOLConstListEnum.DATATOINCLUDE] = new string[]
                         {
                             Resources.LastGoodAndAtSteadyStatePerHour,
                             Resources.LastGoodAndAtSteadyStatePerDay,
@@ -421,7 +421,7 @@ namespace WelraRel
                             Resources.Included,
                             Resources.Excluded
                         };
-                        m_arrArr[(short)AOLConstListEnum.ACTIVATEFUNCTION] = new string[]
+                        m_arrArr[(short)AOLConstListEnum.ACTIVATIONFUNCTIONS] = new string[]
                         {
                             Resources.AINNConfiguration_ActivationFunction_Selu,
                             Resources.AINNConfiguration_ActivationFunction_Relu,
@@ -429,13 +429,13 @@ namespace WelraRel
                             Resources.AINNConfiguration_ActivationFunction_Linear,
                             Resources.AINNConfiguration_ActivationFunction_LeakyRelu
                         };
-                        m_arrArr[(short)AOLConstListEnum.TRAININGMETHOD] = new string[]
+                        m_arrArr[(short)AOLConstListEnum.TRAININGMETHODS] = new string[]
                         {
                             Resources.AINNConfiguration_TrainingMethod_Momentum,
                             Resources.AINNConfiguration_TrainingMethod_SGD,
                             Resources.AINNConfiguration_TrainingMethod_Adam,
                         };
-                        m_arrArr[(short)AOLConstListEnum.FITTYPE] = new string[]
+                        m_arrArr[(short)AOLConstListEnum.TRAININGFITTYPES] = new string[]
 {
                             Resources.AINNConfiguration_FitType_MeanSquareError,
                             Resources.AINNConfiguration_MeanAbsoluteError,

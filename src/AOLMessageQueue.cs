@@ -33,7 +33,7 @@ namespace WelraRel
                 {
                     //Cannot do a log because z-net, log4Net and these task messages pass messages back and forth.
                     //The could easily put z-net into a never ending loop if we did a log message here.
-                    while (Count > m_MaxNumberOfEntries)
+                    while (Count >= m_MaxNumberOfEntries)
                     {
                         Dequeue();  //This will dump out the first in (top) as you are placing the last in (bottom)
                     }

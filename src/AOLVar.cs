@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using BelneLia.AspenCxs;
 
 
 namespace WelraRel
@@ -446,7 +447,7 @@ namespace WelraRel
                 {
                     theRTODisplayName = NameWORoot;
                 }
-                else if (xModel.ModelType == CxsModelTypeEnum.HYSYSEO || xModel.ModelType == CxsModelTypeEnum.HYSYS)
+                else if ((CxsModelTypeEnum)xModel.ModelType == CxsModelTypeEnum.HYSYSEO || (CxsModelTypeEnum)xModel.ModelType == CxsModelTypeEnum.HYSYS)
                 {
                     theRTODisplayName = m_DisplayName;
                 }

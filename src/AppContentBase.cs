@@ -234,8 +234,8 @@ namespace WelraRel
         public static AOLMessageQueue m_UIMessageQueue = new AOLMessageQueue(true, 10);
         public static DCRunInputs m_CurrentDCRunInputs = null;
         public static Dictionary<string, DCRunInputs> m_dicDCRunNameUDCRunInputs = new Dictionary<string, DCRunInputs>();
-        public static ModelRunInputs m_CurrentModelRunInputs = null;
-        public static Dictionary<string, ModelRunInputs> m_dicModelRunNameUModelRunInputs = new Dictionary<string, ModelRunInputs>();
+        public static ModelRunInput m_CurrentModelRunInputs = null;
+        public static Dictionary<string, ModelRunInput> m_dicModelRunNameUModelRunInputs = new Dictionary<string, ModelRunInput>();
         public static HashSet<string> m_hsExistingDatasetName = new HashSet<string>();
         public static ProjInfo m_TheStaticProjInfo = null;
         public static ICallBackAgent m_CallBackAgent = null;
@@ -309,6 +309,8 @@ namespace WelraRel
         public static double[] m_arrSSPV = null;
         public static float m_SSCalcFreq = 0.0f;
         public static float m_SSColFreq = 0.0f;
+        // The value a model variable reads as when the model has no result for it (CxsUtils).
+        public static float m_NumericValueNotAvailableFloat = AOLConstants.BADVAL;
         public static short m_SSMaxBadTags = 0;
         public static short m_SSMaxBadValues = 0;
         public static string m_CimioSmartDesc = "";

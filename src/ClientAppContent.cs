@@ -1593,7 +1593,7 @@ namespace WelraRel
             try
             {
                 sSQL = "SELECT TID, Formula FROM textTags WHERE TagType = "
-                     + ((short)(TagTypeEnum.FormulaTag)).ToString() + " AND (NOT Formula IS NULL)";
+                     + ((short)(TagTypeConst.GBLFORMULA)).ToString() + " AND (NOT Formula IS NULL)";
                 if (xTheConfigObj != null)
                 {
                     // This uses the Pw property, not sPw, when the config server is used. The same
@@ -1816,7 +1816,7 @@ namespace WelraRel
                         sSQL = "SELECT " + string.Join(", ", arrFld) + " FROM " 
                             + string.Format("[BBBBB].[dbo].[{0}]", "text" + TableQueryName) +
                             " WHERE TagType <> "
-                            + ((short)TagTypeEnum.AOTag).ToString();
+                            + ((short)TagTypeConst.LOCAL).ToString();
                     }
                     else
                     {

@@ -289,6 +289,7 @@ namespace WelraRel
             sRet = "";
             bool bDynamic = false;
             bool bCallCenter = false;
+            bool bCxsInUseBefore = true;
             string sModelName;
             short iModelTypeInShort;
             string sModelPath;
@@ -355,6 +356,9 @@ namespace WelraRel
                     goto EndPoint;
                 }
 
+                // The busy flag that InitializationForOff2On sets for this run is cleared when the
+                // run ends (below), so the next run in the same process is not refused.
+                bCxsInUseBefore = m_CxsInUse;
                 sRet = InitializationForOff2On(iModelTypeInShort, sOffDir, sOnDir, iMaxNumberOfNodesPerBatch,
                     ref xCallBackAgent);
                 if (sRet != "")
@@ -458,6 +462,9 @@ namespace WelraRel
                     sRet = sRet + "\r\n" + Ex.Message + "\r\n" + Ex.StackTrace;
                 }
             }
+
+            if (!bCxsInUseBefore)
+                m_CxsInUse = false;
 
             return (sRet);
         }

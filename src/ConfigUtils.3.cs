@@ -523,7 +523,7 @@ namespace WelraRel
                 // branch rows repeat the last leaf's XID.
                 if (XID >= 0)
                 {
-                    if (iNodeType == (int)VariableInfoNodeTypeEnum.LEAF) { XID += 1; }
+                    if (iNodeType == (int)NodeTypeEnum.SaveAsLeaf) { XID += 1; }
                 }
                 m_arrXID[m_Pos] = XID;
                 m_arrLongName[m_Pos] = sLongName;
@@ -772,7 +772,7 @@ namespace WelraRel
         /// </summary>
         private static void InitializeUnitRowUnitColSpecTypeForAU(out int iUnitRow, out int iUnitCol, out short iSpecType)
         {
-            iSpecType = (short)VariableSpecificationsEnum.NotSpecified;
+            iSpecType = (short)AOLSpecEnum.Blank;
             iUnitRow = (int)UnitsPhysicalTypeIDEnum.APlusVariablesStructure;
             iUnitCol = (int)UnitTypeIDEnum.dimensionless;
         }
@@ -788,23 +788,23 @@ namespace WelraRel
                 // NotSpecified.
                 if (sSpecType.Equals("Free", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    iSpecType = (int)VariableSpecificationsEnum.Free;
+                    iSpecType = (int)AOLSpecEnum.Free;
                 }
                 else if (sSpecType.Equals("Fixed", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    iSpecType = (int)VariableSpecificationsEnum.Fixed;
+                    iSpecType = (int)AOLSpecEnum.Fixed;
                 }
                 else if (sSpecType.Equals("Initial", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    iSpecType = (int)VariableSpecificationsEnum.Initial;
+                    iSpecType = (int)AOLSpecEnum.Initial;
                 }
                 else if (sSpecType.Equals("RateInitial", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    iSpecType = (int)VariableSpecificationsEnum.RateInitial;
+                    iSpecType = (int)AOLSpecEnum.RateInitial;
                 }
                 else
                 {
-                    iSpecType = (int)VariableSpecificationsEnum.Free;
+                    iSpecType = (int)AOLSpecEnum.Free;
                 }
 
                 UnitsGroup xUnitsGroup;
@@ -860,7 +860,7 @@ namespace WelraRel
             {
                 // Leaf nodes may not carry a zero unit row or column, so either one being zero
                 // sets both to dimensionless.
-                if (iNodeType == (int)VariableInfoNodeTypeEnum.LEAF)
+                if (iNodeType == (int)NodeTypeEnum.SaveAsLeaf)
                 {
                     if ((iUnitRow == 0) || (iUnitCol == 0))
                     {
@@ -883,7 +883,7 @@ namespace WelraRel
                 m_arrSpec[m_Pos] = iSpecType.ToString();
                 if (XID >= 0)
                 {
-                    if (iNodeType == (int)VariableInfoNodeTypeEnum.LEAF) { XID += 1; }
+                    if (iNodeType == (int)NodeTypeEnum.SaveAsLeaf) { XID += 1; }
                 }
                 m_arrLongName[m_Pos] = sLongName;
                 m_arrID[m_Pos] = m_ID;

@@ -63,8 +63,8 @@ namespace WelraRel
 
         /// <summary>
         /// Resets all static state shared between runs before an offline-to-online conversion.
-        /// Outside the simulator it refuses to start while m_CxsInUse is set. This method never
-        /// clears m_CxsInUse.
+        /// Outside the simulator it refuses to start while m_CxsInUse is set; OffToOnInsimulator
+        /// clears the flag when the run that set it ends.
         /// </summary>
         public static string InitializationForOff2On(short iModelType,
                                                      string sOffDir,

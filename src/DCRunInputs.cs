@@ -137,6 +137,14 @@ namespace WelraRel
 
                 sResult = ProcessPatternMatchContent(sVersion, sDelimiter, sCultureOfDataSource, sPatternMatchContent);
                 if (sResult != "") { goto Label_ExitMethod; }
+
+                // These inputs become the current run: the shared tag and formula tables of
+                // AppContentBase are this run's tables.
+                AppContentBase.m_CurrentDCRunInputs = this;
+                AppContentBase.m_dicDCRunNameUDCRunInputs[m_NameU] = this;
+                AppContentBase.m_dicTIDTagInSsd = m_dicTIDTagInSsd; AppContentBase.m_lstTIDOfTagInSsd = m_lstTIDOfTagInSsd;
+                AppContentBase.m_dicTagNameUTID = m_dicTagNameUTID;
+                AppContentBase.m_dicTIDFormulaTag = m_dicTIDFormulaTag; AppContentBase.m_lstFormulaTID = m_lstFormulaTID;
             }
             catch (System.Exception Ex)
             {

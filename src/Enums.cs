@@ -100,6 +100,28 @@ namespace WelraRel
         ACTIVATIONFUNCTIONS         = 50,
         TRAININGMETHODS             = 51,
         TRAININGFITTYPES            = 52,
+        // The lists below are built by AOLLists.Initialize under these names; no stored value
+        // names them, so they follow in declaration order.
+        ALGORITHM                   = 53,
+        GAIN                        = 54,
+        INDICATOR2                  = 55,
+        INITTYPE                    = 56,
+        MILLISECTIME                = 57,
+        RECLASSIFYRESULTS           = 58,
+        RECLASSIFYRESULTS2          = 59,
+        RECSTATUS                   = 60,
+        ROWQUERYOPERATOR            = 61,
+        SCRIPTCALLER                = 62,
+        SCRIPTEXECSTATUS            = 63,
+        SECTIME                     = 64,
+        SIMMODE                     = 65,
+        SIMTYPE                     = 66,
+        SOLUTIONRESULT              = 67,
+        TRIGGERMODE                 = 68,
+        UPDATESTATUS                = 69,
+        VALMODE                     = 70,
+        VALTYPE                     = 71,
+        YESNOONBAD                  = 72,
     }
 
     public enum AOLContextTypeEnum
@@ -113,8 +135,9 @@ namespace WelraRel
     public enum AOLCxsNodeStatusEnum
     {
         Created             = 1,
-        ReadyToBeSavedToDB  = 2,
-        SavedToDB           = 3,
+        Initialized         = 2, // in memory only: nodes at or past this status have their attributes
+        ReadyToBeSavedToDB  = 3,
+        SavedToDB           = 4,
     }
 
     public enum AOLDataGridColumnTypeEnum
@@ -177,6 +200,15 @@ namespace WelraRel
     /// <summary>
     /// The values are sparse (0, 2, 12). They are fixed codes, not positions.
     /// </summary>
+    /// <summary>
+    /// Debug print levels compared with AppContentBase.m_DebugPrintLevel; routine start/end
+    /// messages of the process-data helpers are written from level 10 on.
+    /// </summary>
+    public enum DebugPrintLever
+    {
+        Routine_Enter_Exit_Parameters = 10,
+    }
+
     public enum AOLHistoryTypeEnum
     {
         Actual          = 0,
@@ -216,6 +248,13 @@ namespace WelraRel
         Hierarchy       = 6,
         Others          = 7,
         Sensors         = 8,
+        // The names the simulator-automation tree walk (AOLCxsNode) gives the same kinds.
+        Solver          = 0,
+        DefaultNone     = 7,
+        OperationalModel = 1,
+        Operation       = 2,
+        ModelObject     = 6,
+        Measurement     = 8,
     }
 
     public enum AOLPMFunctionEnum
@@ -596,5 +635,158 @@ namespace WelraRel
     public enum SSMethodEnum
     {
         TRACKING        = 0,
+    }
+
+    /// <summary>NodeType column of the variable list (the NOTETYPE_ constants of AOLConstants).</summary>
+    public enum NodeTypeEnum
+    {
+        SaveAsLeaf          = AOLConstants.NOTETYPE_LEAF,
+        SaveAsLinkToParent  = AOLConstants.NOTETYPE_NOCHILD,
+        SaveAsParent        = AOLConstants.NOTETYPE_HASCHILD,
+    }
+
+    /// <summary>Field order of the EO variable-list rows: the order of the bulk-insert format file
+    /// (SQLDBUtils.GetSQLSchemaForVarListBulkInsertForAPEO); Max is the field count.</summary>
+    public enum VINodeTableColEnum
+    {
+        ID, ParentID, NodeType, NodeText, Value, UnitsType, Units, UnitRow, UnitCol, ObjectType, XID,
+        LongName, BoundType, Spec, UpperBound, LowerBound, StepBound, Max
+    }
+
+    /// <summary>BoundType column of an EO variable row (block rows hold -1, no bounds).</summary>
+    public enum AOLVarBoundTypeEnum
+    {
+        SPECIFIED   = 1,
+    }
+
+    /// <summary>Field types beside Constants.FieldType_* in the bulk-insert format builders
+    /// (SQLDBUtils): the schema data type ids (AOLDataTypeEnum) of the UID/AUTOID label fields
+    /// (autonumber) and of the date fields kept as text in a text table.</summary>
+    public enum DSTagFieldTypes
+    {
+        DSTagFieldType_Char     = AOLDataTypeEnum.AOL_DATETIME,
+        DSTagFieldType_Label    = AOLDataTypeEnum.AOL_AUTONUMBER,
+    }
+
+    /// <summary>The ranges FileFolderUtils.GetAllXFilePrefixes walks through XFileName: the x-file
+    /// ids 1..AOLConstants.NumberOfXFiles, and the solution modes 0 (sim) .. 3 (opt) of the cases.</summary>
+    public enum XFileNameFormatEnum
+    {
+        TableNo             = 1,
+        CategoryTypeStatus  = AOLConstants.NumberOfXFiles,
+    }
+
+    public enum XFileCategoryEnum
+    {
+        FUNCTIONS   = 0,
+        MV          = 3,
+    }
+
+    public enum XFileTypeEnum
+    {
+        BLOCK       = 0,
+        VECTOR      = 3,
+    }
+
+    public enum XFileStatusEnum
+    {
+        INSERVICE   = 3,
+    }
+
+    /// <summary>CFG table IDs (AOLConstants.CFGTableID_*) of the tables whose fields each keep a
+    /// timestamp slot; AOLSystemHelper.GetCfgTimeStampIndex(int, short, out short) switches on them.</summary>
+    public enum CFGTablesEnum
+    {
+        xvModels            = AOLConstants.CFGTableID_Models,
+        xvRunSequences      = AOLConstants.CFGTableID_RunSequences,
+        xvModelRunInputs    = AOLConstants.CFGTableID_ModelRunInputs,
+        xvResultSets        = AOLConstants.CFGTableID_ResultSets,
+        xvDCRuns            = AOLConstants.CFGTableID_DCRuns,
+        xvTrainingObjects   = AOLConstants.CFGTableID_TrainingObjects,
+        xvSnapshots         = AOLConstants.CFGTableID_Snapshots,
+        xvTags              = AOLConstants.CFGTableID_Tags,
+        xvBadDataSlices     = AOLConstants.CFGTableID_BadDataSlices,
+        xvBadDataSliceTags  = AOLConstants.CFGTableID_BadDataSliceTags,
+        xvPatterns          = AOLConstants.CFGTableID_Patterns,
+        xvPatternTags       = AOLConstants.CFGTableID_PatternTags,
+        xvPatternMatchs     = AOLConstants.CFGTableID_PatternMatchs,
+        xvVariables         = AOLConstants.CFGTableID_Variables,
+        xvTrainingObjTags   = AOLConstants.CFGTableID_TrainingObjTags,
+        xvTrainedVars       = AOLConstants.CFGTableID_TrainedVars,
+        xvTrainingResults   = AOLConstants.CFGTableID_TrainingResults,
+        xvNNLayers          = AOLConstants.CFGTableID_NNLayers,
+        xvForms             = AOLConstants.CFGTableID_Forms,
+        xvCleanupSpecs      = AOLConstants.CFGTableID_CleanupSpecs,
+        xvResultsPlots      = AOLConstants.CFGTableID_ResultsPlots,
+    }
+
+    /// <summary>Positions in the key array of AOLSystemHelper.GetTimeStampKeysForModelList;
+    /// Models_PathToAIBlockCfgXML stays the highest.</summary>
+    public enum ModelKeysForModelList
+    {
+        Model_Added                 = 0,
+        Model_Deleted               = 1,
+        Models_ModelName            = 2,
+        Models_Description          = 3,
+        Models_APRunType            = 4,
+        Models_ACMRunType           = 5,
+        Models_ObjectToRun          = 6,
+        Models_ObjectList           = 7,
+        Models_RunModelInRTOMode    = 8,
+        Models_InOnlineMode         = 9,
+        Models_PathToAIBlockCfgXML  = 10,
+    }
+
+    /// <summary>Positions of the 17 fields of AOLSystemHelper.GetVMLinkArrays.</summary>
+    public enum ModelVMLinkArray
+    {
+        ModelName       = 0,
+        Name            = 1,
+        TagName         = 2,
+        AveragePeriod   = 3,
+        CIMIODevice     = 4,
+        CIMIOSource     = 5,
+        CIMIOUnit       = 6,
+        CIMIOFormat     = 7,
+        UpperLimit      = 8,
+        LowLimit        = 9,
+        SSMethod        = 10,
+        SSTimeSpan      = 11,
+        SSType          = 12,
+        TrendTolerance  = 13,
+        Tolerance       = 14,
+        LightFilter     = 15,
+        HeavyFilter     = 16,
+    }
+
+    /// <summary>The AOL data type IDs (AOLFieldInfo.DataTypeID) as SchemaUtils.ValidateEntry names
+    /// them; a tag reference is stored as its TID, an integer.</summary>
+    public enum AOLFieldEnum
+    {
+        SHORT       = AOLDataTypeEnum.AOL_INTEGER,
+        FLOAT       = AOLDataTypeEnum.AOL_REAL,
+        TEXT8       = AOLDataTypeEnum.AOL_STRING_ID,
+        TEXT80      = AOLDataTypeEnum.AOL_STRING_LIST,
+        TEXT255     = AOLDataTypeEnum.AOL_STRING,
+        NOTEXT      = AOLDataTypeEnum.AOL_LONG_STRING,
+        INT32       = AOLDataTypeEnum.AOL_LONG_INTEGER,
+        DOUBLE      = AOLDataTypeEnum.AOL_DOUBLE,
+        BOOL        = AOLDataTypeEnum.AOL_BOOLEAN,
+        DATE_TIME   = AOLDataTypeEnum.AOL_DATETIME,
+        TAGNAME     = AOLDataTypeEnum.AOL_AUTONUMBER,
+    }
+
+    /// <summary>SchemaUtils.GetTagFldType: 0 for a plain tag field, else the kind of calculation
+    /// the field takes part in.</summary>
+    public enum TagFldTypeEnum
+    {
+        INITTAG_TYPE    = 1,
+        FORMULA_TYPE    = 2,
+    }
+
+    /// <summary>The data type an unresolved field reports (no AOL data type has ID 0).</summary>
+    public enum DataTypes
+    {
+        badDataTypes    = 0,
     }
 }

@@ -229,8 +229,8 @@ namespace WelraRel
                     {
                         for (short k = (short)XFileTypeEnum.BLOCK; k <= (short)XFileTypeEnum.VECTOR; k++)
                         {
-                            sMsg = FileFolderUtils.XFileName(sFileTypeVersion: i, sCategory: j, sType: k, sStatus: (short) XFileStatusEnum.INSERVICE,
-                                                                    sReference: "", sFileName: out sFileName, index: out index);
+                            sMsg = FileFolderUtils.XFileName(FilID: i, SolMode1: j, SolMode2: k, SolMode3: (short) XFileStatusEnum.INSERVICE,
+                                                                    sDirName: "", sName: out sFileName, ostat: out index);
                             if (sMsg != "") goto Outer;
                             sFileName = Path.GetFileNameWithoutExtension(sFileName).ToUpper() + "_";
                             if (!hsPrefixIn.Contains(sFileName))

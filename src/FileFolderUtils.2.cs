@@ -1046,7 +1046,7 @@ namespace WelraRel
                     {
                         goto ENDOFSUB;
                     }
-                    ModelTypeEnum enumModelType = TypeUtils.GetModelType(sModelName);
+                    ModelTypeEnum enumModelType = (ModelTypeEnum)TypeUtils.GetModelType(sModelName);
                     sErrorMessage = StringUtils.RemoveDoubleQuoteOnLeftAndRightForAString(ref EachLine[idxAPSRunType]);
                     if (sErrorMessage != "")
                     {

@@ -707,11 +707,11 @@ namespace WelraRel
                 short i;
 
                 AOLTableInfo xTableInfo = AOLSystemHelper.dicAOLTableInfo["FORMS"];
-                // The key column is the first FORMS field typed as Key. With no such field, iKey
-                // stays 0 and the FormName column becomes the key.
+                // The key column is the first FORMS field typed as an autonumber (FID). With no
+                // such field, iKey stays 0 and the FormName column becomes the key.
                 for (i = 0; i < xTableInfo.NumberOfFields; i++)
                 {
-                    if (xTableInfo.GetDataType(i) == (short)AOLTableInfo.DataType.Key)
+                    if (xTableInfo.GetDataType(i) == (short)AOLDataTypeEnum.AOL_AUTONUMBER)
                     {
                         iKey = i; break;
                     }

@@ -622,7 +622,7 @@ namespace WelraRel
                 iExecIndex = 8;
                 // The calculated tag's own data type chooses the evaluator. Any type other than
                 // Real is evaluated as a string, whatever the input types are.
-                if (eDataType == TagDataType.DataType_Real)
+                if (eDataType == TagDataType.DataType_Single)
                 {
                     sMyJob = FormulaUtils.EvaluateFormulaToDouble(sFormulaToEvaluate, out double dD);
                     if (sMyJob.Length > 0)
@@ -854,7 +854,7 @@ namespace WelraRel
                         hsTagUsedByModel.Add(iTID);
                     }
                     sTID = iTID.ToString();
-                    if (dicTag[sTID].TagType.GetShortValue() == (short)TagTypeEnum.Calcul)
+                    if (dicTag[sTID].TagType.GetShortValue() == (short)TagTypeConst.GBLFORMULA)
                     {//If RHS tag is a formula tag then need to add all tags used by the RHS tag
                         sMyJob = AppContentBase.m_dicTIDFormulaTag[sTID].AddReferencedTags(dicTag, hsTagUsedByModel);
                         if (sMyJob != "")

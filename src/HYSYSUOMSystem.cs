@@ -52,8 +52,9 @@ namespace WelraRel
 
                 strUOMGroup = "TEMP";
                 oHYSYSUOMGroup = new HYSYSPhysicalType(strUOMGroup, "Temperature", "TEMPERATURE");
-                // Temperature units are added by label only. Their factors and offsets come from
-                // the HYSYSUnits constructor, not from this file.
+                // Temperature units are added by label only, as Aspen Plus units. The HYSYSUnits
+                // constructor leaves their factors and offsets at 0; UnitsGroup.LoadBuildInUnits
+                // gives them the factors and offsets of the built-in AOL units of the same name.
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("C"));
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("K"));
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("F"));

@@ -450,7 +450,10 @@ namespace WelraRel
 		EDR = 7, //Special case
 		DYNF = 8, //a 3-char extension for tag stream files has been used
 		APWZ = 9, //zipped Simulator
-		HSCZ = 10 //zipped Simulator
+		HSCZ = 10, //zipped Simulator
+		RF = 11, //the modeler family (ACMF, AUF, AMRF, DYNF) in process lists
+		EQFlw = 12,
+		MBody = 13
 	}
 
 	public enum ParentIDEnum
@@ -705,6 +708,22 @@ namespace WelraRel
     public interface ITheAOLComClass
 	{
 		string AUOffToOn(Object xAUObj, string sInputs);
+	}
+
+	/// <summary>
+	/// Event source interface of TheAOLComClass (ComSourceInterfaces); the class raises no events.
+	/// </summary>
+	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch), ComVisible(true)]
+	public interface TheAOLComEvents
+	{
+	}
+
+	/// <summary>
+	/// Event source interface of TheAOLCtrlClass (ComSourceInterfaces); the class raises no events.
+	/// </summary>
+	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch), ComVisible(true)]
+	public interface TheAOLCtrlEvents
+	{
 	}
 
 	public interface IEngModel

@@ -61,6 +61,15 @@ namespace WelraRel
         public string ClearCache()
         {
             string str = "";
+            try
+            {
+                // Drops every pending change, as the other groups' ClearCache drop their records.
+                this.dicPChange.Clear();
+            }
+            catch (Exception exception)
+            {
+                str = exception.Message + "\r\n" + exception.StackTrace;
+            }
             if (str.Length > 0)
             {
                 str = str + "\r\nRoutine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();

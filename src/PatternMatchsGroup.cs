@@ -19,7 +19,7 @@ namespace WelraRel
         /// </summary>
         public Dictionary<string, PatternMatch> dicPatternMatch;
         /// <summary>
-        /// Looked up with StringUtils.GetKey of the model ID and the upper-cased name.
+        /// Keyed by the upper-cased name (pattern matches belong to no model); value is the AutoID.
         /// </summary>
         public Dictionary<string, string> dicPatternMatchByName;
 		#endregion
@@ -154,6 +154,8 @@ namespace WelraRel
                            patternmatch.AutoID=int.Parse(rw["AutoID"].ToString());
 
                     lstIDs.Add(sID);
+                    // Name index: upper-case name -> AutoID (pattern matches belong to no model).
+                    if (arrChanged[0]) dicPatternMatchByName[patternmatch.Name.ToUpper()] = sID;
 
 				}	//foreach
 
@@ -414,7 +416,7 @@ namespace WelraRel
 				sTmp = sName.Replace("\"", AOLConstants.DoubleQuoteReplacement);
 				sTmp = sTmp.ToUpper();
 
-				xKey = StringUtils.GetKey(iMID.ToString(), sTmp);
+				xKey = sTmp;
 				if (!dicPatternMatchByName.ContainsKey(xKey))
 				{
 					sMsg = string.Format(Resources.VariableNameIsInvalid, sName);
@@ -466,7 +468,10 @@ namespace WelraRel
                 foreach (PatternMatch patternMatch in dicPatternMatch.Values)
                 {
                     if (patternMatch.Updated == false)
+                    {
                         lstChangedKey.Add(patternMatch.AutoID.ToString());
+                        if (patternMatch.Name != null) lstChangedName.Add(patternMatch.Name);
+                    }
                 }
 
                 //Remove Dangling patternmatch

@@ -11,8 +11,8 @@ namespace WelraRel
 {
     /// <summary>
     /// Cache of PatternTag objects keyed by their AutoID as a string. The order strings in
-    /// m_arrOrder list those keys in the row order of the last load. dicPatternTagByName is looked
-    /// up with keys built by StringUtils.GetKey from a model ID and an upper-cased name.
+    /// m_arrOrder list those keys in the row order of the last load. dicPatternTagByName is keyed
+    /// by the upper-cased name (pattern tags belong to no model).
     /// </summary>
     public class PatternTagsGroup : GroupWithOrder, IProjectDataRecordGroup, IDisposable
     {
@@ -223,6 +223,8 @@ namespace WelraRel
                         // give the order string "5;9;12" with the semicolon separator. A duplicate
                         // row appears twice here but maps to a single dictionary entry.
                         lstAutoID.Add(sAutoID);
+                        // Name index: upper-case name -> AutoID (pattern tags have no model ID).
+                        if (arrChanged[0]) dicPatternTagByName[oPatternTag.Name.ToUpper()] = sAutoID;
                     }
 
                     iOrderIndex = AOLSystemHelper.GetOrderIndex("PatternTags", "AutoID");
@@ -469,7 +471,7 @@ namespace WelraRel
                 // model ID.
                 sNameModified = sName.Replace(@"""", AOLConstants.DoubleQuoteReplacement);
                 sNameModified = sNameModified.ToUpper();
-                sKey = StringUtils.GetKey(iMID.ToString(), sNameModified);
+                sKey = sNameModified;
                 if (!dicPatternTagByName.ContainsKey(sKey))
                 {
                     sError = string.Format(Resources.VariableNameIsInvalid, sName);
@@ -510,7 +512,10 @@ namespace WelraRel
                     foreach (var oPatternTag in dicPatternTag.Values)
                     {
                         if (!oPatternTag.Updated)
+                        {
                             lstDanglingAutoID.Add(oPatternTag.AutoID.ToString());
+                            if (oPatternTag.Name != null) lstDanglingKey.Add(oPatternTag.Name);
+                        }
                     }
 
                     foreach (string item in lstDanglingAutoID)

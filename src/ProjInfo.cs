@@ -482,8 +482,7 @@ namespace WelraRel
 
             try
             {
-                // This maps table names to groups as SetProp and GetProp do, but SETUP has no case
-                // here and falls through to the unknown-table message.
+                // This maps table names to groups as SetProp and GetProp do.
                 switch (sTableName.ToUpper())
                 {
                     case "TAGS":
@@ -563,6 +562,9 @@ namespace WelraRel
                         break;
                     case "UNITS":
                         xGroup = theUnitsGroup as IProjectDataRecordGroup;
+                        break;
+                    case "SETUP":
+                        xGroup = theSetupGroup;
                         break;
 
                     case "CASESCRIPTS":

@@ -679,7 +679,7 @@ namespace WelraRel
                 // would change only the path, not the name being measured here.
                 string sDummyDir = Path.Combine("Z:\\", "DummyDir"); // We use a dummy directory
 
-                ModelTypes iModelType = TypeUtils.GetModelType(sModelName);
+                Int16 iModelType = TypeUtils.GetModelType(sModelName);
                 string sModelNameWOMCExtension;
                 string sTempVarListDataFileName;
                 string sMCType;
@@ -729,7 +729,7 @@ namespace WelraRel
 
                 string sDummyDir = Path.Combine("Z:\\", "DummyDir"); // We use a arbitrary directory
 
-                ModelTypes iModelType = TypeUtils.GetModelType(sModelName);
+                Int16 iModelType = TypeUtils.GetModelType(sModelName);
                 string sVarListDataFileName;
                 string sModelNameWOptimizingExtension;
                 string sOptimizingExtensionName;

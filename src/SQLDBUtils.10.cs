@@ -32,14 +32,14 @@ namespace WelraRel
                     string sVarType;
                     if (bForPlantDataAutoMigration)
                     {
-                        sVarType = ((int)eVariableType.POST_DYN).ToString();
+                        sVarType = ((int)VariableTypeEnum.AspenPlusEO).ToString();
                         // Without a trailing wildcard, '%.apw' does not match names ending in
                         // '.apwz'. That is why each extension gets its own statement.
                         lsSQLCmds.Add(strPrefix + sVarType + " FROM Variables INNER JOIN Models ON Variables.MID=Models.MID WHERE Name LIKE 'Top.appModel.EO Flowsheet.appModel.%' AND ModelName LIKE '%.bkp" + strSuffix);
                         lsSQLCmds.Add(strPrefix + sVarType + " FROM Variables INNER JOIN Models ON Variables.MID=Models.MID WHERE Name LIKE 'Top.appModel.EO Flowsheet.appModel.%' AND ModelName LIKE '%.apw" + strSuffix);
                         lsSQLCmds.Add(strPrefix + sVarType + " FROM Variables INNER JOIN Models ON Variables.MID=Models.MID WHERE Name LIKE 'Top.appModel.EO Flowsheet.appModel.%' AND ModelName LIKE '%.apwz" + strSuffix);
 
-                        sVarType = ((int)eVariableType.POST_REG).ToString();
+                        sVarType = ((int)VariableTypeEnum.AspenPlusSM).ToString();
                         // These rows are the complement of the flowsheet-prefixed rows above, so
                         // every variable of a .bkp, .apw or .apwz model gets exactly one of the
                         // two types.
@@ -50,38 +50,38 @@ namespace WelraRel
                     else
                     {
                         #region Start Values
-                        sVarType = ((int)eVariableType.POST_REG).ToString();
+                        sVarType = ((int)VariableTypeEnum.AspenPlusSM).ToString();
                         // Outside plant-data migration, the type follows the model's run type and
-                        // not the variable name. Steady-state runs get POST_REG and dynamic runs
-                        // get POST_DYN.
-                        lsSQLCmds.Add(strPrefix + sVarType + " FROM Variables INNER JOIN Models ON Variables.MID=Models.MID WHERE APRunType=" + ((int)eAPRunType.STEADY_STATE).ToString() + " AND ModelName LIKE '%.bkp" + strSuffix);
-                        lsSQLCmds.Add(strPrefix + sVarType + " FROM Variables INNER JOIN Models ON Variables.MID=Models.MID WHERE APRunType=" + ((int)eAPRunType.STEADY_STATE).ToString() + " AND ModelName LIKE '%.apw" + strSuffix);
-                        lsSQLCmds.Add(strPrefix + sVarType + " FROM Variables INNER JOIN Models ON Variables.MID=Models.MID WHERE APRunType=" + ((int)eAPRunType.STEADY_STATE).ToString() + " AND ModelName LIKE '%.apwz" + strSuffix);
+                        // not the variable name. SM runs get AspenPlusSM and EO runs
+                        // get AspenPlusEO.
+                        lsSQLCmds.Add(strPrefix + sVarType + " FROM Variables INNER JOIN Models ON Variables.MID=Models.MID WHERE APRunType=" + ((int)APlusRunType.SM).ToString() + " AND ModelName LIKE '%.bkp" + strSuffix);
+                        lsSQLCmds.Add(strPrefix + sVarType + " FROM Variables INNER JOIN Models ON Variables.MID=Models.MID WHERE APRunType=" + ((int)APlusRunType.SM).ToString() + " AND ModelName LIKE '%.apw" + strSuffix);
+                        lsSQLCmds.Add(strPrefix + sVarType + " FROM Variables INNER JOIN Models ON Variables.MID=Models.MID WHERE APRunType=" + ((int)APlusRunType.SM).ToString() + " AND ModelName LIKE '%.apwz" + strSuffix);
 
-                        sVarType = ((int)eVariableType.POST_DYN).ToString();
-                        lsSQLCmds.Add(strPrefix + sVarType + " FROM Variables INNER JOIN Models ON Variables.MID=Models.MID WHERE APRunType=" + ((int)eAPRunType.DYNAMIC).ToString() + " AND ModelName LIKE '%.bkp" + strSuffix);
-                        lsSQLCmds.Add(strPrefix + sVarType + " FROM Variables INNER JOIN Models ON Variables.MID=Models.MID WHERE APRunType=" + ((int)eAPRunType.DYNAMIC).ToString() + " AND ModelName LIKE '%.apw" + strSuffix);
-                        lsSQLCmds.Add(strPrefix + sVarType + " FROM Variables INNER JOIN Models ON Variables.MID=Models.MID WHERE APRunType=" + ((int)eAPRunType.DYNAMIC).ToString() + " AND ModelName LIKE '%.apwz" + strSuffix);
+                        sVarType = ((int)VariableTypeEnum.AspenPlusEO).ToString();
+                        lsSQLCmds.Add(strPrefix + sVarType + " FROM Variables INNER JOIN Models ON Variables.MID=Models.MID WHERE APRunType=" + ((int)APlusRunType.EO).ToString() + " AND ModelName LIKE '%.bkp" + strSuffix);
+                        lsSQLCmds.Add(strPrefix + sVarType + " FROM Variables INNER JOIN Models ON Variables.MID=Models.MID WHERE APRunType=" + ((int)APlusRunType.EO).ToString() + " AND ModelName LIKE '%.apw" + strSuffix);
+                        lsSQLCmds.Add(strPrefix + sVarType + " FROM Variables INNER JOIN Models ON Variables.MID=Models.MID WHERE APRunType=" + ((int)APlusRunType.EO).ToString() + " AND ModelName LIKE '%.apwz" + strSuffix);
                         #endregion
                     }
 
                     // These per-extension updates run in both modes, after the mode-specific ones.
-                    sVarType = ((int)eVariableType.POST_MID_FOR_ACMF).ToString();
+                    sVarType = ((int)VariableTypeEnum.ACM).ToString();
                     lsSQLCmds.Add(strPrefix + sVarType + strMidPart + "acmf" + strSuffix);
 
-                    sVarType = ((int)eVariableType.POST_MID_FOR_HSC).ToString();
+                    sVarType = ((int)VariableTypeEnum.HYSYSSM).ToString();
                     lsSQLCmds.Add(strPrefix + sVarType + strMidPart + "hsc" + strSuffix);
 
-                    sVarType = ((int)eVariableType.POST_MID_FOR_AUF).ToString();
+                    sVarType = ((int)VariableTypeEnum.AU).ToString();
                     lsSQLCmds.Add(strPrefix + sVarType + strMidPart + "auf" + strSuffix);
 
-                    sVarType = ((int)eVariableType.POST_MID_FOR_AMRF).ToString();
+                    sVarType = ((int)VariableTypeEnum.AMR).ToString();
                     lsSQLCmds.Add(strPrefix + sVarType + strMidPart + "amrf" + strSuffix);
 
-                    sVarType = ((int)eVariableType.POST_MID_FOR_EDR).ToString();
+                    sVarType = ((int)VariableTypeEnum.EDR).ToString();
                     lsSQLCmds.Add(strPrefix + sVarType + strMidPart + "edr" + strSuffix);
 
-                    sVarType = ((int)eVariableType.POST_MID_FOR_DYN).ToString();
+                    sVarType = ((int)VariableTypeEnum.AspenDynamics).ToString();
                     lsSQLCmds.Add(strPrefix + sVarType + strMidPart + "dynf" + strSuffix);
                     // The list always holds commands at this point, so this check never skips
                     // execution.
@@ -119,14 +119,14 @@ namespace WelraRel
                     string sVarType;
                     if (bForPlantDataAutoMigration)
                     {
-                        sVarType = ((int)eVariableType.POST_DYN).ToString();
+                        sVarType = ((int)VariableTypeEnum.AspenPlusEO).ToString();
                         // textVariables is matched on MID with extension patterns, so MID here
                         // holds model-name text and not a numeric id as in the Variables table.
                         lsSQLCmds.Add(strPrefix + sVarType + " FROM textVariables WHERE Name LIKE 'Top.appModel.EO Flowsheet.appModel.%' AND MID LIKE '%.bkp" + strSuffix);
                         lsSQLCmds.Add(strPrefix + sVarType + " FROM textVariables WHERE Name LIKE 'Top.appModel.EO Flowsheet.appModel.%' AND MID LIKE '%.apw" + strSuffix);
                         lsSQLCmds.Add(strPrefix + sVarType + " FROM textVariables WHERE Name LIKE 'Top.appModel.EO Flowsheet.appModel.%' AND MID LIKE '%.apwz" + strSuffix);
 
-                        sVarType = ((int)eVariableType.POST_REG).ToString();
+                        sVarType = ((int)VariableTypeEnum.AspenPlusSM).ToString();
                         lsSQLCmds.Add(strPrefix + sVarType + " FROM textVariables WHERE MID LIKE '%.bkp' AND NOT Name LIKE 'Top.appModel.EO Flowsheet.appModel.%'");
                         lsSQLCmds.Add(strPrefix + sVarType + " FROM textVariables WHERE MID LIKE '%.apw' AND NOT Name LIKE 'Top.appModel.EO Flowsheet.appModel.%'");
                         lsSQLCmds.Add(strPrefix + sVarType + " FROM textVariables WHERE MID LIKE '%.apwz' AND NOT Name LIKE 'Top.appModel.EO Flowsheet.appModel.%'");
@@ -136,28 +136,28 @@ namespace WelraRel
                         #region Start Values
                         // Unlike FixVariableType, this mode sets no dynamic type and does not
                         // touch .apwz rows.
-                        sVarType = ((int)eVariableType.POST_REG).ToString();
+                        sVarType = ((int)VariableTypeEnum.AspenPlusSM).ToString();
                         lsSQLCmds.Add(strPrefix + sVarType + " FROM textVariables WHERE MID LIKE '%.bkp" + strSuffix);
                         lsSQLCmds.Add(strPrefix + sVarType + " FROM textVariables WHERE MID LIKE '%.apw" + strSuffix);
                         #endregion
                     }
 
-                    sVarType = ((int)eVariableType.POST_MID_FOR_ACMF).ToString();
+                    sVarType = ((int)VariableTypeEnum.ACM).ToString();
                     lsSQLCmds.Add(strPrefix + sVarType + " FROM textVariables WHERE MID LIKE '%.acmf" + strSuffix);
 
-                    sVarType = ((int)eVariableType.POST_MID_FOR_HSC).ToString();
+                    sVarType = ((int)VariableTypeEnum.HYSYSSM).ToString();
                     lsSQLCmds.Add(strPrefix + sVarType + " FROM textVariables WHERE MID LIKE '%.hsc" + strSuffix);
 
-                    sVarType = ((int)eVariableType.POST_MID_FOR_AUF).ToString();
+                    sVarType = ((int)VariableTypeEnum.AU).ToString();
                     lsSQLCmds.Add(strPrefix + sVarType + " FROM textVariables WHERE MID LIKE '%.auf" + strSuffix);
 
-                    sVarType = ((int)eVariableType.POST_MID_FOR_AMRF).ToString();
+                    sVarType = ((int)VariableTypeEnum.AMR).ToString();
                     lsSQLCmds.Add(strPrefix + sVarType + " FROM textVariables WHERE MID LIKE '%.amrf" + strSuffix);
 
-                    sVarType = ((int)eVariableType.POST_MID_FOR_EDR).ToString();
+                    sVarType = ((int)VariableTypeEnum.EDR).ToString();
                     lsSQLCmds.Add(strPrefix + sVarType + " FROM textVariables WHERE MID LIKE '%.edr" + strSuffix);
 
-                    sVarType = ((int)eVariableType.POST_MID_FOR_DYN).ToString();
+                    sVarType = ((int)VariableTypeEnum.AspenDynamics).ToString();
                     lsSQLCmds.Add(strPrefix + sVarType + " FROM textVariables WHERE MID LIKE '%.dynf" + strSuffix);
 
                     if (lsSQLCmds.Count > 0)
@@ -273,8 +273,8 @@ namespace WelraRel
                 }
 
                 const string strVarFullNamePrefix = "Top.appModel.EO Flowsheet.appModel.";
-                string strVarType = ((int)eVariableType.POST_ONE_CYCLE_WTID).ToString();
-                // Only variables of type POST_ONE_CYCLE_WTID whose names start with the flowsheet
+                string strVarType = ((int)VariableTypeEnum.AspenPlusEO).ToString();
+                // Only variables of type AspenPlusEO whose names start with the flowsheet
                 // prefix are renamed.
                 sCmd = "SELECT VarID, Name FROM Variables WHERE Name LIKE '" + strVarFullNamePrefix + "%' AND VariableType=" + strVarType;
                 sErrMsg = GetCliRS(cn, sCmd, out dt);
@@ -674,7 +674,7 @@ namespace WelraRel
                     "UPDATE MODELS SET SaveModelAfterSuccRun=0 WHERE (ModelName LIKE '%.auf' OR " +
                     " ModelName LIKE '%.dynf') OR (NOT IsDynamicCase=0) OR ((ModelName LIKE '%.bkp' OR " +
                     " ModelName LIKE '%.apw' OR " +
-                    " ModelName LIKE '%.apwz') AND APRunType=" + ((int)eAPRunType.DYNAMIC).ToString() +")";
+                    " ModelName LIKE '%.apwz') AND APRunType=" + ((int)APlusRunType.EO).ToString() +")";
 
                 sErrMsg = ExecuteNonQuery(cn, sCmd);
                 if (sErrMsg != "")
@@ -848,7 +848,7 @@ namespace WelraRel
                     // Names are upper-cased so that later lookups ignore case.
                     sTagName = dr["TagName"].ToString().ToUpper();
                     hsTagNameU.Add(sTagName);
-                    if ((eTIDtype)((short)dr["TagType"]) == eTIDtype.SIG)
+                    if ((TagTypeConst)((short)dr["TagType"]) == TagTypeConst.SIGNAL)
                     {
                         // Only SIG-type tags go into this map, keyed by upper-case name. A second
                         // SIG tag with the same upper-case name makes Add throw, which ends up as

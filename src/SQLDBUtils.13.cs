@@ -16,8 +16,8 @@ namespace WelraRel
 {
     public partial class SQLDBUtils
     {
-        public static string TELVANOUser2 = "TELVANOUser2";
-        public static string TELVANOUser2Pair = "<SQL_USER_PASSWORD>";
+        public static string ATAOLUser2 = "TELVANOUser2";
+        public static string ATAOLUser2Pair = "<SQL_USER_PASSWORD>";
         public static string m_SQLExpressInstanceName = "";
         static private string m_LocalDBInstanaceName = "";
         private static readonly List<string> m_lstSQLExpressInstanceName = new List<string>();

@@ -444,6 +444,220 @@ namespace WelraRel
         }
 
         /// <summary>
+        /// Report lines of one dangling-reference pass: sSQL returns ModelName and Name (ADO-ready)
+        /// of the rows whose reference did not resolve; each row gives "model: variable".
+        /// </summary>
+        public static string CCRptDanglingVarRef(SqlConnection cn, string sSQL, out string sRpt)
+        {
+            string sEM = "";
+            DataTable recordSet = null;
+            string sVarName;
+            string sNull;
+            sRpt = "";
+            try
+            {
+                sEM = GetCliRS(cn, sSQL, out recordSet);
+                if (sEM.Length > 0) goto Error_Exit;
+                foreach (DataRow row in recordSet.Rows)
+                {
+                    sVarName = StringUtils.FromADOReadyString(row["Name"].ToString());
+                    sNull = "";
+                    sEM = NameUtils.RemoveVarPrefix(ref sVarName, ref sNull);
+                    if (sEM.Length > 0) goto Error_Exit;
+                    sRpt += row["ModelName"].ToString() + ": " + sVarName + "\r\n";
+                }
+            }
+            catch (Exception ex)
+            {
+                sEM = ex.Message + "\r\n" + ex.StackTrace;
+            }
+        Error_Exit:
+            if (recordSet != null)
+            {
+                recordSet.Clear();
+                recordSet.Dispose();
+                recordSet = null;
+            }
+            if (sEM.Length > 0)
+                sEM += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." +
+                    MethodBase.GetCurrentMethod().ToString();
+            return sEM;
+        }
+
+        /// <summary>
+        /// Tag references (TIDs greater than 0) in the fields of sTable that name no row of Tags.
+        /// sFrom is the FROM part giving the name column sNameCol for the report. With bDoFix each
+        /// such field is cleared to 0. nFound counts the references found.
+        /// </summary>
+        private static string ChkDanglingTagRef(SqlConnection cn, string sTable, string sFrom, string sNameCol,
+            string[] arrFld, bool bDoFix, out int nFound, out string sRpt)
+        {
+            string sEM = "";
+            DataTable recordSet = null;
+            string sWhere;
+            nFound = 0;
+            sRpt = "";
+            try
+            {
+                foreach (string sFld in arrFld)
+                {
+                    sRpt += "\r\n" + string.Format(Resources.DetectingReferencesToNonExistingTags, sFld) + "\r\n";
+                    sWhere = " WHERE " + sTable + "." + sFld + " > 0 AND NOT EXISTS (SELECT TID FROM Tags T2 WHERE T2.TID = " +
+                        sTable + "." + sFld + ")";
+                    sEM = GetCliRS(cn, "SELECT " + sNameCol + " AS Name FROM " + sFrom + sWhere, out recordSet);
+                    if (sEM.Length > 0) goto Error_Exit;
+                    foreach (DataRow row in recordSet.Rows)
+                    {
+                        sRpt += StringUtils.FromADOReadyString(row["Name"].ToString()) + "\r\n";
+                    }
+                    nFound += recordSet.Rows.Count;
+                    recordSet.Dispose();
+                    recordSet = null;
+
+                    if (bDoFix)
+                    {
+                        sEM = ExecuteNonQuery(cn, "UPDATE " + sTable + " SET " + sFld + " = 0" + sWhere);
+                        if (sEM.Length > 0) goto Error_Exit;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                sEM = ex.Message + "\r\n" + ex.StackTrace;
+            }
+        Error_Exit:
+            if (recordSet != null) recordSet.Dispose();
+            if (sEM.Length > 0)
+                sEM += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." +
+                    MethodBase.GetCurrentMethod().ToString();
+            return sEM;
+        }
+
+        /// <summary>The tag fields of Variables (check 3 of CC).</summary>
+        public static string ChkDanglingTagRefByVar(SqlConnection cn, string sClientFolderName, bool bDoFix, out string sRpt)
+        {
+            return ChkDanglingTagRef(cn, "Variables", "Variables", "Variables.Name",
+                new string[] { "SourceTag", "AltSourceTag", "TargetTag", "FullCaseOutTag", "WeightTag",
+                    "BoundsUpper1Tag", "BoundsUpper2Tag", "BoundsLower1Tag", "BoundsLower2Tag" },
+                bDoFix, out int nFound, out sRpt);
+        }
+
+        /// <summary>The tag fields of Tags (check 4 of CC); nFound counts the references found.</summary>
+        public static string ChkDanglingTagRefByTag(SqlConnection cn, string sClientFolderName, bool bDoFix, out int nFound, out string sRpt)
+        {
+            return ChkDanglingTagRef(cn, "Tags", "Tags", "Tags.TagName",
+                new string[] { "AverageTag", "InitTag", "OverrideTag", "SSOutputTag" }, bDoFix, out nFound, out sRpt);
+        }
+
+        /// <summary>The tag field of Models (check 5 of CC).</summary>
+        public static string ChkDanglingTagRefByModel(SqlConnection cn, string sClientFolderName, bool bDoFix, out string sRpt)
+        {
+            return ChkDanglingTagRef(cn, "Models", "Models", "Models.ModelName",
+                new string[] { "TagToResetAfterSuccRun" }, bDoFix, out int nFound, out sRpt);
+        }
+
+        /// <summary>
+        /// Variables linked to no tag, neither as source nor as target (check 7 of CC). The check
+        /// only reports them; there is nothing to fix.
+        /// </summary>
+        public static string ChkVarWithNoLink(SqlConnection cn, string sClientFolderName, bool bDoFix, out string sRpt)
+        {
+            string sEM = "";
+            sRpt = "";
+            try
+            {
+                sEM = CCRptDanglingVarRef(cn, "SELECT ModelName, Name FROM Variables INNER JOIN Models ON Variables.MID = Models.MID " +
+                    "WHERE NOT SourceTag > 0 AND NOT TargetTag > 0 ORDER BY ModelName, Name", out string sList);
+                if (sEM.Length > 0) goto Error_Exit;
+                sRpt = "\r\n" + Resources.TheFollowingVariablesAreNotLinkedToAnyTag + "\r\n" + sList;
+            }
+            catch (Exception ex)
+            {
+                sEM = ex.Message + "\r\n" + ex.StackTrace;
+            }
+        Error_Exit:
+            if (sEM.Length > 0)
+                sEM += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." +
+                    MethodBase.GetCurrentMethod().ToString();
+            return sEM;
+        }
+
+        /// <summary>
+        /// Variables whose physical type (VarUnitsType) differs from the unit type of the tag they
+        /// are linked to as source or target (check 8 of CC); nFound counts them. Report only.
+        /// </summary>
+        public static string ChkUnitMisMatch(SqlConnection cn, string sClientFolderName, bool bDoFix, out int nFound, out string sRpt)
+        {
+            string sEM = "";
+            DataTable recordSet = null;
+            nFound = 0;
+            sRpt = "";
+            try
+            {
+                foreach (string sFld in new string[] { "SourceTag", "TargetTag" })
+                {
+                    sEM = GetCliRS(cn, "SELECT Variables.Name, Variables.VarUnitsType, Tags.TagName, Tags.UnitType FROM Variables " +
+                        "INNER JOIN Tags ON Tags.TID = Variables." + sFld + " WHERE NOT Tags.UnitType = Variables.VarUnitsType", out recordSet);
+                    if (sEM.Length > 0) goto Error_Exit;
+                    foreach (DataRow row in recordSet.Rows)
+                    {
+                        sRpt += "\r\n" + Resources.PhysicalTypeMismatchEncounteredBetweenTagAndVariable + "\r\n" +
+                            string.Format(Resources.ThePhysicalTypeOfTagIs, row["TagName"], row["UnitType"]) + "\r\n" +
+                            string.Format(Resources.ThePhysicalTypeOfVariableIs, StringUtils.FromADOReadyString(row["Name"].ToString()), row["VarUnitsType"]) + "\r\n";
+                    }
+                    nFound += recordSet.Rows.Count;
+                    recordSet.Dispose();
+                    recordSet = null;
+                }
+            }
+            catch (Exception ex)
+            {
+                sEM = ex.Message + "\r\n" + ex.StackTrace;
+            }
+        Error_Exit:
+            if (recordSet != null) recordSet.Dispose();
+            if (sEM.Length > 0)
+                sEM += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." +
+                    MethodBase.GetCurrentMethod().ToString();
+            return sEM;
+        }
+
+        /// <summary>
+        /// Checks the VV (variable variable) pairs that UpdateVVPair keeps: each forward link
+        /// (ParameterPair, SecMeas, ManipulatedPair) must be answered by the back link (PairedTo,
+        /// AlternateTo, ControlledPair) on the variable it points to, and the other way round. The
+        /// variables whose link is not answered are listed in sReport.
+        /// </summary>
+        public static string VVPairCC(SqlConnection cn, out string sReport)
+        {
+            string sEM = "";
+            string[,] arrPair = { { "ParameterPair", "PairedTo" }, { "SecMeas", "AlternateTo" }, { "ManipulatedPair", "ControlledPair" },
+                                  { "PairedTo", "ParameterPair" }, { "AlternateTo", "SecMeas" }, { "ControlledPair", "ManipulatedPair" } };
+            sReport = "";
+            try
+            {
+                for (int i = 0; i < arrPair.GetLength(0); i++)
+                {
+                    sEM = CCRptDanglingVarRef(cn, "SELECT ModelName, Name FROM Variables INNER JOIN Models ON Variables.MID = Models.MID " +
+                        "WHERE Variables." + arrPair[i, 0] + " > 0 AND NOT EXISTS (SELECT VarID FROM Variables V2 WHERE V2.VarID = Variables." +
+                        arrPair[i, 0] + " AND V2." + arrPair[i, 1] + " = Variables.VarID) ORDER BY ModelName, Name", out string sList);
+                    if (sEM.Length > 0) goto Error_Exit;
+                    if (sList.Length > 0)
+                        sReport += "\r\n" + string.Format(Resources.TheFollowingVariablePairsAreNotMatched, arrPair[i, 0], arrPair[i, 1]) + "\r\n" + sList;
+                }
+            }
+            catch (Exception ex)
+            {
+                sEM = ex.Message + "\r\n" + ex.StackTrace;
+            }
+        Error_Exit:
+            if (sEM.Length > 0)
+                sEM += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." +
+                    MethodBase.GetCurrentMethod().ToString();
+            return sEM;
+        }
+
+        /// <summary>
         /// TimeStamp holds the OLE Automation dates at which the caller last read each column
         /// group. This routine needs at least 6 entries: 0 is added, 1 is deleted, and 2 to 5 are
         /// TagName, Formula, TagType and Description. Each entry is compared with the configuration

@@ -7,7 +7,6 @@ using System.Diagnostics;
 using System.Threading;
 using System.Management;
 using WelraRel;
-using Belnelia.SystemTools;
 using AOLLocalization;
 
 namespace WelraRel

@@ -14,7 +14,7 @@ namespace WelraRel
   /// This holds the runtime Setup for a project and fills it from a Setup table row. Every public
   /// routine reports failure as a text message, apart from ClearCache, which throws.
   /// </summary>
-  public class SetupGroup : IDisposable
+  public class SetupGroup : IDisposable, IProjectDataRecordGroup
   {
     public Setup theSetup;
 
@@ -493,6 +493,32 @@ namespace WelraRel
         // routine names appended.
         throw new Exception(sMsg);
       }
+    }
+
+    /// <summary>
+    /// Setup holds one record, so the key is not used (as GetProp/SetProp take no ID): the record
+    /// is theSetup.
+    /// </summary>
+    public string GetProjectDataRecord(string sKey, out IProjectDataRecord xPDR)
+    {
+      string sMsg = "";
+      xPDR = null;
+
+      try
+      {
+        xPDR = theSetup;
+      }
+      catch (Exception ex)
+      {
+        sMsg = ex.Message + "\r\n" + ex.StackTrace;
+      }
+
+      if (sMsg.Length > 0)
+      {
+        sMsg = sMsg + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+      }
+
+      return sMsg;
     }
 
     public string GetProp(string sPropertyName, out object xObj)

@@ -122,7 +122,7 @@ namespace WelraRel
 
 			try
 			{
-				sVarFullName = GetVarFullName(0, "");
+				sVarFullName = GetVarFullName(MIDB, SigName);
 			}
 			catch (Exception exc)
 			{

@@ -69,6 +69,8 @@ namespace WelraRel
 					xSigTIDMID.IsOutput = bool.Parse(xRow["IsOutput"].ToString());	// Is stored as a string by BldXmlDoc.
 					xSigTIDMID.StatID = short.Parse(xRow["StatID"].ToString());		// Is stored as a string by BldXmlDoc.
 					xSigTIDMID.AutoID = int.Parse(xRow["AutoID"].ToString());		// Is stored as a string by BldXmlDoc.
+					// Name index: full name "<MID>_<SigName>" upper-cased (= StringUtils.GetKey) -> AutoID.
+					dicSigTIDMIDByName[xSigTIDMID.GetVarFullName().ToUpper()] = sKey;
 				}
 			}
 			catch (Exception exc)

@@ -55,9 +55,9 @@ namespace WelraRel
         {
             get
             {
-                // This relies on the enum order: every type up to and including Months counts as
-                // built-in.
-                return (m_TableGridViewType <= TableGridViewTypeEnum.Months);
+                // This relies on the enum order: every type up to and including Last_BuildInView
+                // counts as built-in.
+                return (m_TableGridViewType <= TableGridViewTypeEnum.Last_BuildInView);
             }
         }
         public bool IsDefaultView

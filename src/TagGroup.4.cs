@@ -851,7 +851,7 @@ namespace WelraRel
 
                     if (vTemp == System.DBNull.Value)
                     {
-                        iUnitType = xTag.UnitType.GetIntValue();
+                        iUnitType = xTag.UnitType_Renamed.GetIntValue();
                     }
                     else
                     {
@@ -949,7 +949,7 @@ namespace WelraRel
 
                     if (vTemp == System.DBNull.Value)
                     {
-                        iUnitType = xTag.UnitType.GetIntValue();
+                        iUnitType = xTag.UnitType_Renamed.GetIntValue();
                     }
                     else
                     {

@@ -942,7 +942,7 @@ namespace WelraRel
                                     // The comparison is made against an empty string here, where
                                     // the other cases check the length. Both treat any non-empty
                                     // message as a failure.
-                                    Msg = this.GetInitTagDescriotionByTag(role, this, xPChangeGroup, out string sDSC);
+                                    Msg = TagGroup.GetInitTagDescriotionByTag(role, this, xPChangeGroup, out string sDSC);
                                     if (Msg != "") { goto FunctionReturn; }
                                     if (false == colFilter.ContainsStringU(sDSC.ToUpper()))
                                     {

@@ -267,10 +267,10 @@ namespace WelraRel
 
                 // Manual input tags take their fixed value with quality code 0. They never read
                 // raw data and publish nothing to the data server.
-                if (TagType == (int)TagTypeConst.ManualInput)
+                if (TagType == (int)TagTypeConst.GBLMANUAL)
                 {
                     xTagCVTB.ValQual = 0;
-                    if (ValueDataType == (int)TagDataType.Analog)
+                    if (ValueDataType == (int)TagDataType.DataType_Single)
                     {
                         xTagCVTB.Value = (float)ManualInputValue;
                     }
@@ -330,7 +330,7 @@ namespace WelraRel
                     TID, 0, -9999f, xTagRawDataPoint.Qual, ref iErrCode, ref xValue);
                 // Analog tags publish the numeric value. Every other data type publishes the
                 // string as the raw char value.
-                if (ValueDataType == (int)TagDataType.Analog)
+                if (ValueDataType == (int)TagDataType.DataType_Single)
                 {
                     AppContentBase.GetAValueForDataServer((int)AOLDataTypeEnum.TagQuality, (int)DataServerDataTypeEnumConst.RawPublished,
                         TID, 0, xTagRawDataPoint.TheValue, "", ref iErrCode, ref xValue);
@@ -517,7 +517,7 @@ namespace WelraRel
                         if (xTagCVTB.ValQual == (int)TagQualityType.Good || xTagCVTB.ValQual == (int)TagQualityType.ContainsRecentChanges
                             || xTagCVTB.ValQual == (int)TagQualityType.ManuallyEntered)
                         {
-                            if (xTagInSsdOverrideTag.ValueDataType == (int)TagDataType.String)
+                            if (xTagInSsdOverrideTag.ValueDataType == (int)TagDataType.DataType_Char)
                             {
                                 sValueString = xTagCVTB.CharVal;
                             }
@@ -536,7 +536,7 @@ namespace WelraRel
                         // branch. A string override tag supplies CharVal even when it is averaged.
                         if (xTagCVTB.AvgQual == (int)TagQualityType.Good || xTagCVTB.AvgQual == (int)TagQualityType.ContainsRecentChanges)
                         {
-                            if (xTagInSsdOverrideTag.ValueDataType == (int)TagDataType.String)
+                            if (xTagInSsdOverrideTag.ValueDataType == (int)TagDataType.DataType_Char)
                             {
                                 sValueString = xTagCVTB.CharVal;
                             }
@@ -552,7 +552,7 @@ namespace WelraRel
 
                 if (iValueSource != ValueSourceEnum.OverrideTagValue)
                 {
-                    if (xTagInSsd.ValueDataType == (int)TagDataType.String)
+                    if (xTagInSsd.ValueDataType == (int)TagDataType.DataType_Char)
                     {
                         sValueString = xTagInSsd.OverrideValueString;
                         bOverrideValueAvailable = true;
@@ -592,7 +592,7 @@ namespace WelraRel
                 TagCVTB xTagCVTB = AppContentBase.m_dicTIDTagCVTB[TID.ToString()];
 
                 // Constants always use their own value.
-                if (TagType == (int)TagTypeConst.Constant)
+                if (TagType == (int)TagTypeConst.GBLMANUAL)
                 {
                     xTagCVTB.ValueSourceForModelRun = ValueSourceEnum.TagValue;
                     goto ExitHandler;
@@ -740,7 +740,7 @@ namespace WelraRel
                             || xTagCVTBOverride.ValQual == (int)TagQualityType.ContainsRecentChanges
                             || xTagCVTBOverride.ValQual == (int)TagQualityType.ManuallyEntered)
                         {
-                            if (xTagInSsdOverride.ValueDataType == (int)TagDataType.String)
+                            if (xTagInSsdOverride.ValueDataType == (int)TagDataType.DataType_Char)
                             {
                                 sValueString = xTagCVTBOverride.CharVal;
                             }
@@ -758,7 +758,7 @@ namespace WelraRel
                             || xTagCVTBOverride.AvgQual == (int)TagQualityType.ContainsRecentChanges
                             || xTagCVTBOverride.AvgQual == (int)TagQualityType.ManuallyEntered)
                         {
-                            if (xTagInSsdOverride.ValueDataType == (int)TagDataType.String)
+                            if (xTagInSsdOverride.ValueDataType == (int)TagDataType.DataType_Char)
                             {
                                 sValueString = xTagCVTBOverride.CharVal;
                                 xTagCVTB.ValueSourceForModelRun = ValueSourceEnum.OverrideTagValue;
@@ -786,7 +786,7 @@ namespace WelraRel
                     }
                 }
 
-                if (ValueDataType == (int)TagDataType.String)
+                if (ValueDataType == (int)TagDataType.DataType_Char)
                 {
                     xTagCVTB.ValueSourceForModelRun = ValueSourceEnum.OverrideValueString;
                     sValueString = OverrideValueString;
@@ -817,7 +817,7 @@ namespace WelraRel
                 // checks accept. Numeric values are narrowed to float, so a value beyond float
                 // range becomes infinity.
                 xTagCVTB.ValQual = (int)TagQualityType.ManuallyEntered;
-                if (ValueDataType == (int)TagDataType.String)
+                if (ValueDataType == (int)TagDataType.DataType_Char)
                 {
                     xTagCVTB.CharVal = sValueString;
                 }
@@ -864,7 +864,7 @@ namespace WelraRel
                     xTagCVTB.OverrideSourceDuringConditionValuePass = OverrideSourceEnum.NotAvailable;
                     xTagCVTB.OverrideSourceDuringAveragePass = OverrideSourceEnum.NotAvailable;
                 }
-                if (TagType == (int)TagTypeConst.Constant)
+                if (TagType == (int)TagTypeConst.GBLMANUAL)
                 {
                     goto ExitHandler;
                 }
@@ -925,7 +925,7 @@ namespace WelraRel
                              || xTagCVTBOverride.ValQual == (int)TagQualityType.ContainsRecentChanges
                             || xTagCVTBOverride.ValQual == (int)TagQualityType.ManuallyEntered)
                         {
-                            if (xTagInSsdOverride.ValueDataType == (int)TagDataType.String)
+                            if (xTagInSsdOverride.ValueDataType == (int)TagDataType.DataType_Char)
                             {
                                 sValueString = xTagCVTBOverride.CharVal;
                             }
@@ -944,7 +944,7 @@ namespace WelraRel
                             || xTagCVTBOverride.AvgQual == (int)TagQualityType.ContainsRecentChanges
                             || xTagCVTBOverride.AvgQual == (int)TagQualityType.ManuallyEntered)
                         {
-                            if (xTagInSsdOverride.ValueDataType == (int)TagDataType.String)
+                            if (xTagInSsdOverride.ValueDataType == (int)TagDataType.DataType_Char)
                             {
                                 sValueString = xTagCVTBOverride.CharVal;
                                 iValueSource = ValueSourceEnum.OverrideTagValue;
@@ -965,7 +965,7 @@ namespace WelraRel
                 // String tags always take OverrideValueString, even an empty one.
                 if (iValueSource != ValueSourceEnum.OverrideTagValue && iValueSource != ValueSourceEnum.OverrideTagAverageValue)
                 {
-                    if (ValueDataType == (int)TagDataType.String)
+                    if (ValueDataType == (int)TagDataType.DataType_Char)
                     {
                         sValueString = OverrideValueString;
                         bOverrideValueAvailable = true;
@@ -998,7 +998,7 @@ namespace WelraRel
                 else
                 {
                     xTagCVTB.ValQual = (int)TagQualityType.ManuallyEntered;
-                    if (ValueDataType == (int)TagDataType.String)
+                    if (ValueDataType == (int)TagDataType.DataType_Char)
                     {
                         xTagCVTB.CharVal = sValueString;
                     }
@@ -1036,7 +1036,7 @@ namespace WelraRel
             try
             {
                 TagCVTB xTagCVTB = AppContentBase.m_dicTIDTagCVTB[TID.ToString()];
-                if (TagType == (int)TagTypeConst.Constant)
+                if (TagType == (int)TagTypeConst.GBLMANUAL)
                 {
                     goto ExitHandler;
                 }
@@ -1096,7 +1096,7 @@ namespace WelraRel
                             || xTagCVTBOverride.AvgQual == (int)TagQualityType.ContainsRecentChanges
                             || xTagCVTBOverride.AvgQual == (int)TagQualityType.ManuallyEntered)
                         {
-                            if (xTagInSsdOverride.ValueDataType == (int)TagDataType.String)
+                            if (xTagInSsdOverride.ValueDataType == (int)TagDataType.DataType_Char)
                             {
                                 sValueString = xTagCVTBOverride.CharVal;
                                 xTagCVTB.OverrideSourceDuringAveragePass = OverrideSourceEnum.OverrideTagValue;
@@ -1114,7 +1114,7 @@ namespace WelraRel
                 if (bOverrideValueAvailable)
                 {
                     xTagCVTB.ValQual = (int)TagQualityType.ManuallyEntered;
-                    if (ValueDataType == (int)TagDataType.String)
+                    if (ValueDataType == (int)TagDataType.DataType_Char)
                     {
                         xTagCVTB.CharVal = sValueString;
                     }
@@ -1189,7 +1189,7 @@ namespace WelraRel
                         break;
                     case IfTagNotGoodEnum.OverrideOnBad:
                         // A string fixed override is always available, so string tags always pass.
-                        if (ValueDataType == (int)TagDataType.String)
+                        if (ValueDataType == (int)TagDataType.DataType_Char)
                         {
                             bHasGoodQuality = true;
                             break;
@@ -1251,7 +1251,7 @@ namespace WelraRel
                         break;
                     case IfTagNotGoodEnum.OverrideAlways:
                         // OverrideAlways ignores this tag's own quality entirely.
-                        if (ValueDataType == (int)TagDataType.String)
+                        if (ValueDataType == (int)TagDataType.DataType_Char)
                         {
                             bHasGoodQuality = true;
                         }

@@ -111,7 +111,7 @@ namespace WelraRel
 			string result = "";
 			try
 			{
-				result = GetVarFullName(0, "");
+				result = GetVarFullName(TrainingObjID, Name.GetStringValue());
 			}
 			catch (Exception ex)
 			{

@@ -111,10 +111,21 @@ namespace WelraRel
 
             try
             {
+                // Each row of the Units table is stored in the unit type its TypeID names.
                 foreach (DataRow dr in rs.Rows)
                 {
-                    Units DummyUnites = new Units();
-                    string sCondId = dr["CondID"].ToString();
+                    string sUTypeID = dr["TypeID"].ToString();
+                    if (!dicUnitType.ContainsKey(sUTypeID))
+                    {
+                        sErrMsg = string.Format(AOLLocalization.Properties.Resources.TheKeyForPhysicalTypeIsNotRecognized, sUTypeID);
+                        break;
+                    }
+                    UnitType objUT = dicUnitType[sUTypeID];
+                    objUT.AddUnits((Int32)dr["UID"], dr["Name"].ToString(), objUT.ID, objUT.Name.GetStringValue(),
+                                   (double)dr["Factor"], (double)dr["Offset"], (bool)dr["IsBaseUnits"], (bool)dr["Removable"],
+                                   dr["UsedInAPlus"] == System.DBNull.Value || (bool)dr["UsedInAPlus"],
+                                   dr["NameInHYSYS"].ToString(), dr["NameInACM"].ToString(), dr["NameInEDR"].ToString());
+                    objUT.InvalidateOrder();
                 }
             }
             catch (System.Exception ex)

@@ -18,11 +18,18 @@ namespace BelneLia.AspenCxs
         CX_BOOL = 4
     }
 
+    /// <summary>The kind of simulator model behind a case, numbered as the project's model types
+    /// (IEngModel.ModelType) where they meet: 5 is ModelTypeEnum.HSC; the EO form has no project model type.</summary>
+    public enum CxsModelTypeEnum
+    {
+        HYSYS = 5,
+        HYSYSEO = 11
+    }
+
     /// <summary>The kind of an object in a simulator case (the project stores it as a number).</summary>
     public enum CxsObjectTypeEnum
     {
-        UNKNOWN = 0,
-        VARIABLE = 1
+        VARIABLE = 7 // the ObjectType the variable list gives a variable (AOLObjectTypeEnum.Others)
     }
 
     public enum CxsMessageType

@@ -322,4 +322,40 @@ namespace Microsoft.Office.Interop.Excel
         //     A single quote character.
         xlTextQualifierSingleQuote = 2,
     }
+
+    //
+    // Summary:
+    //     Specifies the type of cells (Range.SpecialCells).
+    [TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlCellType")]
+    public enum XlCellType
+    {
+        //
+        // Summary:
+        //     The last cell in the used range.
+        xlCellTypeLastCell = 11,
+    }
+
+    //
+    // Summary:
+    //     Specifies the file format when saving the worksheet.
+    [TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlFileFormat")]
+    public enum XlFileFormat
+    {
+        //
+        // Summary:
+        //     Open XML Workbook Macro Enabled (*.xlsm).
+        xlOpenXMLWorkbookMacroEnabled = 52,
+    }
+
+    //
+    // Summary:
+    //     Specifies the access mode for the Save As function.
+    [TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlSaveAsAccessMode")]
+    public enum XlSaveAsAccessMode
+    {
+        //
+        // Summary:
+        //     Default (does not change the access mode).
+        xlNoChange = 1,
+    }
 }

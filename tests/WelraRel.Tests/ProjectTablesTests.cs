@@ -1,0 +1,144 @@
+using System;
+using System.Data;
+using WelraRel;
+using Xunit;
+
+namespace WelraRel.Tests
+{
+    // J2 project tables in memory (ProjInfo and its groups), J3 grid views and column filters.
+    public class ProjectTablesTests
+    {
+        // Tags slots read here: 0 TagName, 1 Description, 4 TagType, 14 LowLimit, 77 TID; 78/79 added/deleted.
+        static DataTable Tags(params object[][] rows)
+        {
+            DataTable rs = new DataTable("Tags");
+            rs.Columns.Add("TID", typeof(int));
+            foreach (string s in new[] { "TagName", "Description" }) { rs.Columns.Add(s, typeof(string)); rs.Columns.Add(s + "UserEntered", typeof(bool)); }
+            rs.Columns.Add("TagType", typeof(short)); rs.Columns.Add("TagTypeUserEntered", typeof(bool));
+            rs.Columns.Add("LowLimit", typeof(double)); rs.Columns.Add("LowLimitUserEntered", typeof(bool));
+            foreach (object[] r in rows)
+                rs.Rows.Add(r[0], r[1], false, r[2], false, (short)1, false, r[3], false);
+            return rs;
+        }
+
+        static bool[] Flags(int n, params int[] slots)
+        {
+            bool[] a = new bool[n];
+            foreach (int i in slots) a[i] = true;
+            return a;
+        }
+
+        static ProjInfo Project()
+        {
+            Assert.Equal("", AOLSystemHelper.InitializeSchema());
+            ProjInfo p = new ProjInfo();
+            Assert.Equal("", p.theTagGroup.SetTags(Tags(new object[] { 3, "FIC101", "Feed flow", 10.0 },
+                new object[] { 1, "TI200", "Reactor temperature", 150.0 }, new object[] { 2, "FIC102", "Reflux", 55.5 }),
+                Flags(80, 0, 1, 4, 14, 77, 78, 79)));
+
+            DataTable rs = new DataTable("Variables");
+            rs.Columns.Add("VarID", typeof(int)); rs.Columns.Add("MID", typeof(int));
+            foreach (string s in new[] { "Name", "Description" }) { rs.Columns.Add(s, typeof(string)); rs.Columns.Add(s + "UserEntered", typeof(bool)); }
+            rs.Rows.Add(7, 1, "FEED", false, "Feed rate", false);
+            rs.Rows.Add(4, 1, "DUTY", false, "Reboiler duty", false);
+            Assert.Equal("", p.theVarGroup.SetVariables(rs, Flags(86, (int)Variables_Column.Name, (int)Variables_Column.MID,
+                (int)Variables_Column.Description, (int)Variables_Column.VarID, (int)Variables_Column.Order, (int)Variables_Column.Records)));
+            return p;
+        }
+
+        static string Text(ProjInfo p, string sTable, string sField, string sID)
+        {
+            object o;
+            Assert.Equal("", p.GetProp(sTable, sField, sID, "", out o));
+            return Convert.ToString(((AOLFieldValue)o).TheValue);
+        }
+
+        static string Filtered(ProjInfo p, string sField, ComparisonPair xPair)
+        {
+            TagTableView v = new TagTableView("t");
+            Assert.Equal("", v.AddFieldNameList(new System.Collections.Generic.List<string> { "TagName", "Description", "LowLimit" }));
+            ColumnFilter f = v.DicFieldNameUFilter[sField.ToUpper()];
+            if (xPair is StrComparisonPair) f.StrComparisonPair = (StrComparisonPair)xPair;
+            else f.DoubleComparisonPair = (DoubleComparisonPair)xPair;
+            string sIDs;
+            Assert.Equal("", p.theTagGroup.GetDisplayedIDs(v, AOLSystemHelper.GetOrderIndex("Tags", "TagName"),
+                p.thePChangeGroup, p.theUnitsGroup, p.theSectionsGroup, out sIDs));
+            return sIDs;
+        }
+
+        [Fact]
+        public void LoadedTagsAndVariables_ReadBackByNameAndID()
+        {
+            ProjInfo p = Project();
+            string sName, sOut;
+            Assert.Equal("Reflux", Text(p, "TAGS", "Description", "2"));
+            Assert.Equal("", p.theTagGroup.ValidateTagName("fic102", out sName));
+            Assert.Equal("FIC102", sName);
+            Assert.Equal("Reboiler duty", Text(p, "VARIABLES", "Description", "4"));
+            Assert.Equal("", p.ValidateVarNameByMID(1, "duty", out sOut));
+            Assert.Equal("DUTY", sOut);
+        }
+
+        [Fact]
+        public void TagFilter_StringAndNumericComparisonPair()
+        {
+            ProjInfo p = Project();
+            StrComparisonPair s = new StrComparisonPair();
+            s.FirstStrComparison = new StrComparison { CompOperator = ComparisonOperatorTypeEnum.BeginsWith, StringConstant = "fic" };
+            Assert.Equal("3;2", Filtered(p, "TagName", s));
+
+            DoubleComparisonPair d = new DoubleComparisonPair { IsOr = false };
+            d.FirstDoubleComparison = new DoubleComparison { CompOperator = ComparisonOperatorTypeEnum.GreaterThan, DoubleConstant = 20 };
+            d.SecondDoubleComparison = new DoubleComparison { CompOperator = ComparisonOperatorTypeEnum.LessThanOrEqualTo, DoubleConstant = 150 };
+            Assert.Equal("1;2", Filtered(p, "LowLimit", d));
+        }
+
+        [Fact]
+        public void PendingChange_OverridesStoredValue()
+        {
+            ProjInfo p = Project();
+            Assert.Equal("", p.thePChangeGroup.AddChange("Tags", "Description", "1", "", "Reactor temperature", "Feed preheat"));
+            StrComparisonPair s = new StrComparisonPair();
+            s.FirstStrComparison = new StrComparison { CompOperator = ComparisonOperatorTypeEnum.Contains, StringConstant = "feed" };
+            Assert.Equal("3;1", Filtered(p, "Description", s));
+            Assert.Equal("", p.ClearCache());
+            Assert.Empty(p.thePChangeGroup.dicPChange);
+        }
+
+        [Fact]
+        public void Names_InvalidOrDuplicateGiveErrorText_RenameMovesTheName()
+        {
+            ProjInfo p = Project();
+            string sOut;
+            Assert.Contains(string.Format(AOLLocalization.Properties.Resources.TagNameIsInvalid, "NOPE"), p.theTagGroup.ValidateTagName("NOPE", out sOut));
+            Assert.Contains(string.Format(AOLLocalization.Properties.Resources.VariableNameIsInvalid, "FEED"), p.ValidateVarNameByMID(2, "FEED", out sOut));
+            Assert.NotEqual("", p.theTagGroup.RenameATag("1", "TI200", "FIC101"));   // duplicate name
+            Assert.Equal("", p.theTagGroup.RenameATag("2", "FIC102", "FIC900"));
+            Assert.Equal("", p.theTagGroup.ValidateTagName("FIC900", out sOut));
+            Assert.NotEqual("", p.theTagGroup.ValidateTagName("FIC102", out sOut));
+        }
+
+        [Fact]
+        public void OrderedIDs_FollowRowOrder_UnknownIDGivesErrorText()
+        {
+            ProjInfo p = Project();
+            string sIDs;
+            Assert.Equal("", p.theTagGroup.GetOrderEx(AOLSystemHelper.GetOrderIndex("Tags", "TagName"), 127, "*", out sIDs));
+            Assert.Equal("3;1;2", sIDs);
+            object o;
+            Assert.Contains(string.Format(AOLLocalization.Properties.Resources.TagIDNotRecognized, "99"), p.GetProp("TAGS", "Description", "99", "", out o));
+            Assert.Contains(string.Format(AOLLocalization.Properties.Resources.UnknownTableNameEncountered, "NOTABLE"), p.GetProp("NOTABLE", "X", "1", "", out o));
+        }
+
+        [Fact]
+        public void ChangedColumnsLoad_KeepsColumnsNotFlagged()
+        {
+            ProjInfo p = Project();
+            // Only Description is flagged: TagName and LowLimit of tag 3 stay as loaded.
+            Assert.Equal("", p.theTagGroup.SetTags(Tags(new object[] { 3, "XXX", "New text", 0.0 }), Flags(80, 1)));
+            Assert.Equal("New text", Text(p, "TAGS", "Description", "3"));
+            Assert.Equal("FIC101", Text(p, "TAGS", "TagName", "3"));
+            Assert.Equal("10", Text(p, "TAGS", "LowLimit", "3"));
+        }
+    }
+}
