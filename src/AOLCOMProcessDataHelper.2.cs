@@ -22,11 +22,11 @@ namespace WelraRel
             try
             {
                 string routineName = "";
-                if (m_DebugPrintLevel >= 10)
+                if (AppContentBase.m_DebugPrintLevel >= 10)
                 {
                     routineName = MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
                 }
-                if (m_DebugPrintLevel >= 10)
+                if (AppContentBase.m_DebugPrintLevel >= 10)
                 {
                     MessageUtils.LogProcessDataMessage(routineName, "Retrieving attribute values for tag (" + tagName + ")...");
                 }
@@ -45,7 +45,7 @@ namespace WelraRel
 
                 // The buffer was just cleared, so this tag is the only one that Read acts on.
                 dataSource.Tags.Add(tagName);
-                Tag tag = dataSource.Tags.Item(tagName);
+                BelneLia.ProcessData.Tag tag = dataSource.Tags.Item(tagName);
                 if (tag == null)
                 {
                     res = String.Format(AOLLocalization.Properties.Resources.TagCouldNotBeAddedToDataSource, dataSourceName);
@@ -81,7 +81,7 @@ namespace WelraRel
                     attrValues.Add(val);
                 }
 
-                if (m_DebugPrintLevel >= 10)
+                if (AppContentBase.m_DebugPrintLevel >= 10)
                 {
                     MessageUtils.LogProcessDataMessage(routineName, "Attribute values for tag (" + tagName + ") retrieved.");
                 }

@@ -1,6 +1,5 @@
 using AOLLocalization.Properties;
 using BelneLia.ProcessData;
-using BelneLia.ProcessData.Samples;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -65,7 +64,7 @@ namespace WelraRel
 						// stay registered until ClearTags removes them.
 						dataSource.Tags.Add(tagNameAndDataSourceName.Item1);
 
-						Tag poTag = dataSource.Tags.Item(tagNameAndDataSourceName.Item1);
+						BelneLia.ProcessData.Tag poTag = dataSource.Tags.Item(tagNameAndDataSourceName.Item1);
 
 						HistoryQuery oQuery = poTag.History.Query;
 

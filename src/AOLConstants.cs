@@ -664,6 +664,25 @@ namespace WelraRel
             converged = APStatusCode.Results, warnings = APStatusCode.Warnings, errors = APStatusCode.Errors,
             incomplete_input = APStatusCode.InputIncomplete
         }
+        /// <summary>AOL data type IDs of the schema (AOLFieldInfo.DataTypeID) as the text-table
+        /// builder names them: Int 1, Float 2, the text types above Float and below Tag, Tag 7 (a
+        /// reference kept as an ID, written by name in the text tables), Dbl and Edt 8, Bool 9, NType
+        /// 11 (auto number); Void is no data type and gets no column.</summary>
+        public enum AOLDataType : short
+        {
+            Void = 0, Int = AOLDataTypeEnum.AOL_INTEGER, Float = AOLDataTypeEnum.AOL_REAL, Str = AOLDataTypeEnum.AOL_STRING,
+            Tag = AOLDataTypeEnum.AOL_LONG_INTEGER, Dbl = AOLDataTypeEnum.AOL_DOUBLE, Edt = AOLDataTypeEnum.AOL_DOUBLE,
+            Bool = AOLDataTypeEnum.AOL_BOOLEAN, NType = AOLDataTypeEnum.AOL_AUTONUMBER
+        }
+        /// <summary>SMO column types the text-table builder compares against: the text types of the
+        /// AOL-to-SQL map (SQLDBUtils.InitializeDataTypeMap) are NVarChar.</summary>
+        public enum SQLDataType
+        {
+            VarChar = Microsoft.SqlServer.Management.Smo.SqlDataType.NVarChar
+        }
+        /// <summary>The text copy of the Tags table and its Bool field that keeps the point type.</summary>
+        public const string TextTagTableName = "textTags";
+        public const string PointTyping = "PointTyping";
         public static string StringEmpty = "";
         public static string StringDot = ".";
         public static string StringSpace = " ";

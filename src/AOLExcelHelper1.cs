@@ -1946,7 +1946,7 @@ namespace WelraRel
             return strLog;
         }
         #region Format datasets value from excelrange list and format list data to dataset class
-        public (string retMsg, ExcelDatasets excelDatasets) ReadExcelDatasetsValues(
+        public (string sErr, ExcelDatasets xExcelDatasets) ReadExcelDatasetsValues(
             ICallBackAgent xCallBackAgent,
             Dictionary<int, TagForPlantDataImport> m_dicTagsClass,
             out bool bIsExcelInvalid,

@@ -237,7 +237,7 @@ namespace WelraRel
                     m_dataSource.Status == apdDataSourceStatusEnum.apdConnected)
                 {
                     tagList.Clear();
-                    foreach (Tag tag in m_dataSource.Tags)
+                    foreach (BelneLia.ProcessData.Tag tag in m_dataSource.Tags)
                     {
                         tagList.Add(tag.Name);
                     }
@@ -267,7 +267,7 @@ namespace WelraRel
                 // The tag is added before lookup so Item can find it. Adding a tag that already
                 // exists is assumed to be accepted by the data source.
                 m_dataSource.Tags.Add(tagName);
-                Tag tag = m_dataSource.Tags.Item(tagName);
+                BelneLia.ProcessData.Tag tag = m_dataSource.Tags.Item(tagName);
 
                 if (tag == null)
                 {
@@ -326,7 +326,7 @@ namespace WelraRel
             try
             {
                 m_dataSource.Tags.Add(tagName);
-                Tag tag = m_dataSource.Tags.Item(tagName);
+                BelneLia.ProcessData.Tag tag = m_dataSource.Tags.Item(tagName);
 
                 HistoryQuery historyQuery = tag.History.Query;
 
@@ -509,7 +509,7 @@ namespace WelraRel
                 }
 
                 m_dataSource.Tags.Add(tagName);
-                Tag tag = m_dataSource.Tags.Item(tagName);
+                BelneLia.ProcessData.Tag tag = m_dataSource.Tags.Item(tagName);
 
                 HistoryQuery historyQuery = tag.History.Query;
                 if (historyQuery == null)
@@ -685,7 +685,7 @@ namespace WelraRel
                 // read the only one.
                 m_dataSource.Tags.RemoveAll();
                 m_dataSource.Tags.Add(TagName);
-                Tag tag = m_dataSource.Tags.Item(TagName);
+                BelneLia.ProcessData.Tag tag = m_dataSource.Tags.Item(TagName);
                 if (tag == null)
                 {
                     exceptionMessage = string.Format(Resources.TagCouldNotBeAddedToDataSource, m_dataSource.Name);

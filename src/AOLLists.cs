@@ -214,7 +214,7 @@ namespace WelraRel
                             Resources.Debug
                         };
                         // "DCS" and "SSD" stay untranslated because other code compares against
-                        // these exact words. Keep positions aligned with TAGTYPEINTERNAL.
+                        // these exact words. Keep positions aligned with TAGTYPEENUS.
                         m_arrArr[(short)AOLConstListEnum.TAGTYPE] = new string[]
                         {
                             null,
@@ -251,7 +251,7 @@ namespace WelraRel
                             Resources.ClampedAlternate,
                             Resources.Overridden
                         };
-                        // One-letter codes with the same positions as QUALITYSTATUS. Changing
+                        // One-letter codes with the same positions as QUALITY. Changing
                         // either list without the other breaks the pairing.
                         m_arrArr[(short)AOLConstListEnum.QUALITYSYMBOL] = new string[]
                         {

@@ -1,4 +1,3 @@
-using BelneLia.Cip.PMEx;
 using System;
 using System.ComponentModel; // required for BackgroundWorker class
 using System.Collections.Generic;

@@ -1,7 +1,4 @@
 using AOLLocalization;
-using BelneLia.AspenCxs;
-using BelneLia.PME.ProcessData;
-using BelneLia.PME.ProcessData.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;

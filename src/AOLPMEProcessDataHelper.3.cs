@@ -2,13 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using BelneLia.CxS;
-using BelneLia.CxS.Client.Content;
-using BelneLia.CxS.Client.Data;
-using BelneLia.CxS.Client.Model;
-using BelneLia.CxS.Server.Services.Serialization;
-using BelneLia.CxS.Services.Controls;
-using BelneLia.Desktop.CxSessions;
 
 namespace WelraRel
 {
@@ -76,10 +69,10 @@ namespace WelraRel
                         // to the application's host computer.
                         // Bad stuff happened while connecting since the last time a connect
                         // was attempted.  Retry if the error was network related.
-                        if (oDataSource.ServiceStatus != null &&
+                        if (oDataSource.ServerStatus != null &&
                             (int) oDataSource.ServerStatus.Status != 2)
                         {
-                            sRetVal = oDataSource.ServiceStatus.Text;
+                            sRetVal = oDataSource.ServerStatus.Text;
                             if (bDebugPrint)
                                 MessageUtils.LogProcessDataMessage(sDescription,
                                     "Service text for data source (" + sDataSourceStr + "): " +
@@ -122,7 +115,7 @@ namespace WelraRel
                                 // text is empty.
                                 if (sRetVal.Length == 0)
                                 {
-                                    sRetVal = oDataSource.ServiceStatus.Text;
+                                    sRetVal = oDataSource.ServerStatus.Text;
 
                                     if (sRetVal.Length == 0)
                                     {
@@ -140,7 +133,7 @@ namespace WelraRel
 
                                 if (string.IsNullOrEmpty(DSConnectionError))
                                 {
-                                    DSConnectionError = oDataSource.ServiceStatus.Text;
+                                    DSConnectionError = oDataSource.ServerStatus.Text;
                                 }
 
                                 if (bDebugPrint)

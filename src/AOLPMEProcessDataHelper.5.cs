@@ -47,8 +47,8 @@ namespace WelraRel
                 dynamic histQuery = Activator.CreateInstance(_histQueryType);
                 if (histQuery != null)
                 {
-                    if (historyType == AOLHistoryTypeEnum.Raw)
-                        histQuery.Type = Enum.GetValues(_queryType).GetValue((int)QueryType.Raw);
+                    if (historyType == AOLHistoryTypeEnum.Actual)
+                        histQuery.Type = Enum.GetValues(_queryType).GetValue((int)PMEQueryType.Raw);
                     else if (historyType == AOLHistoryTypeEnum.Average)
                     {
                         // This may move dtFrom and dtTo; any error message it returns ends the
@@ -102,7 +102,7 @@ namespace WelraRel
 
                     foreach (dynamic histTag in lstHistTags)
                     {
-                        if (histTag.HistoryRequest.QueryResult.Status == Enum.GetValues(_queryStatusType).GetValue((int)QueryStatus.Complete))
+                        if (histTag.HistoryRequest.QueryResult.Status == Enum.GetValues(_queryStatusType).GetValue((int)QueryStatus.MoreData))
                         {
                             bHasCompleteData = true;
                             break;

@@ -222,8 +222,8 @@ namespace WelraRel
         #region AOL Schema and object creation
 
         /// <summary>
-        /// This is keyed by table name with the default ordinal comparer, so keys are
-        /// case-sensitive. It starts empty and is filled elsewhere.
+        /// This is keyed by upper-case table name with the default ordinal comparer, so keys are
+        /// case-sensitive. It starts empty and is filled by InitializeSchema.
         /// </summary>
         public static Dictionary<string, AOLTableInfo> dicAOLTableInfo = new Dictionary<string, AOLTableInfo>();
         //Begin: want to move to .dll from the main application to faster the loading time
@@ -273,9 +273,10 @@ namespace WelraRel
 
         /// <summary>
         /// This caches column widths by name. It is empty until widths are recorded, so a lookup
-        /// can miss.
+        /// can miss. Keys match without regard to case: they are added in mixed case and looked up
+        /// upper-cased.
         /// </summary>
-        private static Dictionary<string, int> dicColumnWidth = new Dictionary<string, int>();
+        private static Dictionary<string, int> dicColumnWidth = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 
         #endregion Column width
 
@@ -386,8 +387,8 @@ namespace WelraRel
         #region Field Information
 
         /// <summary>
-        /// This is keyed by field name with case-sensitive matching. It is shared by all callers
-        /// and filled elsewhere.
+        /// This is keyed by TABLE_FIELD in upper case (StringUtils.GetKey), with case-sensitive
+        /// matching. It is shared by all callers and filled by InitializeSchema.
         /// </summary>
         public static Dictionary<string, AOLFieldInfo> dicAOLFieldInfo = new Dictionary<string, AOLFieldInfo>();
 

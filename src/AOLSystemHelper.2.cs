@@ -354,9 +354,9 @@ namespace WelraRel
             try
             {
                 dicColumnWidth.Clear();
-                // After this the dictionary reference is null, so the column-width routines above
-                // come back with exception text until something assigns a new dictionary.
-                dicColumnWidth = null;
+                // The widths go back to their defaults, so the column-width routines above keep
+                // working after a clear.
+                sError = InitializeColumnWidth();
             }
             catch (Exception ex)
             {

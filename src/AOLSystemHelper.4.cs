@@ -1,5 +1,4 @@
 using AOLLocalization.Properties;
-using BelneLia.Aps.RemoteServices;
 using Microsoft.SqlServer.Management.Common;
 using System;
 using System.Collections.Generic;

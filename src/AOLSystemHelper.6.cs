@@ -46,8 +46,8 @@ namespace WelraRel
                 {
                     // A table whose columns are all FLOAT or DOUBLE yields an empty array, not an
                     // error.
-                    if(xAOLFieldInfo.DataTypeID!= (short)AOLTypes.AOLDataTypeEnum.FLOAT &&
-                        xAOLFieldInfo.DataTypeID!= (short)AOLTypes.AOLDataTypeEnum.DOUBLE)
+                    if(xAOLFieldInfo.DataTypeID!= (short)AOLDataTypeEnum.AOL_REAL &&
+                        xAOLFieldInfo.DataTypeID!= (short)AOLDataTypeEnum.AOL_DOUBLE)
                         lst.Add(xAOLFieldInfo.AttributeName);
 
                 }
@@ -629,8 +629,8 @@ namespace WelraRel
 
                 foreach (AOLFieldInfo xField in xAOLInfo.dicAOLFieldInfo.Values)
                 {
-                    if (xField.DataTypeID==(short)AOLTypes.AOLDataTypeEnum.FLOAT ||
-                        xField.DataTypeID==(short)AOLTypes.AOLDataTypeEnum.DOUBLE)
+                    if (xField.DataTypeID==(short)AOLDataTypeEnum.AOL_REAL ||
+                        xField.DataTypeID==(short)AOLDataTypeEnum.AOL_DOUBLE)
                     {
                         sAttributeName = xField.AttributeName;
 
@@ -765,8 +765,8 @@ namespace WelraRel
                     if (xAOLInfo.dicAOLFieldInfo.ContainsKey(sFieldNameInUpper))
                     {
                         iDataTypeID = xAOLInfo.dicAOLFieldInfo[sFieldNameInUpper].DataTypeID;
-                        if (iDataTypeID==(short)AOLTypes.AOLDataTypeEnum.FLOAT ||
-                            iDataTypeID==(short)AOLTypes.AOLDataTypeEnum.DOUBLE)
+                        if (iDataTypeID==(short)AOLDataTypeEnum.AOL_REAL ||
+                            iDataTypeID==(short)AOLDataTypeEnum.AOL_DOUBLE)
                         {
                             lstFieldsAvailable.Add(sTextTable + "." + sFieldName + "=cast(" + sTableName + "." + sFieldName + " as NVARCHAR)");
                         }

@@ -1,8 +1,6 @@
-using ACOL = AspenCollaboration;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using MConn = WelraRel.AOLForModelConnector;
 using AOLLocalization.Properties;
 using System.Resources;
 
@@ -85,7 +83,7 @@ namespace WelraRel
                 // Any export type other than these two, in practice automigration, reaches the
                 // else branch. There the OverrideTag update is added only when the old Tags table
                 // still has the column.
-                if (iExportType == ProjectExportTypeEnum.EntireProject || iExportType == ProjectExportTypeEnum.DataConditioningRunInput)
+                if (iExportType == ProjectExportTypeEnum.EntireProjectFromCurrentVersion || iExportType == ProjectExportTypeEnum.DataConditioningRunInput)
                 { lstCommands.Add(CmdSelfJoinI2S("Tags", "OverrideTag", "TID", "TagName")); }
                 else // iExportType == ProjectExportTypeEnum.EntireProjectForAutomigration
                 {
@@ -125,7 +123,7 @@ namespace WelraRel
                     // Only EntireProject and automigration can set this flag. No other export type
                     // reaches this block except those two.
                     bFieldExists = false;                    
-                    if (iExportType == ProjectExportTypeEnum.EntireProject)
+                    if (iExportType == ProjectExportTypeEnum.EntireProjectFromCurrentVersion)
                     { bFieldExists = true; }
                     else if (iExportType == ProjectExportTypeEnum.EntireProjectForAutomigration)
                     {

@@ -21,14 +21,14 @@ namespace WelraRel
             // Defaults to true so that any failure, a non-Integer/User type, or a missing default
             // all report the value as user entered.
             userEntered = true;
-            AOLDataType aolDataType;
+            Int16 aolDataType;
             string ret = "";
             try
             {
                 AOLSystemHelper.GetAOLDataType(sTableNameU, fieldname.ToUpper(), out aolDataType);
-                // Only Integer and User typed fields are compared against their default; every
+                // Only integer and double typed fields are compared against their default; every
                 // other type is treated as user entered.
-                if (aolDataType == AOLDataType.Integer || aolDataType == AOLDataType.User)
+                if (aolDataType == (short)AOLDataTypeEnum.AOL_INTEGER || aolDataType == (short)AOLDataTypeEnum.AOL_DOUBLE)
                 {
                     object fieldValue = null;
                     AOLSystemHelper.GetFldDefault(sTableNameU, fieldname, out fieldValue);
@@ -313,7 +313,7 @@ namespace WelraRel
                 // Dictionary.Add.
                 void AddSignal(int ordinal, string sigName, string description, string defTagName, bool firstFlag, int statID, bool modelWise, bool lastFlag)
                 {
-                    AOLSignalInDBList.Add(new SignalDef(ordinal, sigName, description, defTagName, firstFlag, statID, modelWise, lastFlag));
+                    AOLSignalInDBList.Add(new SignalDef(ordinal, sigName, description, defTagName, firstFlag, (short)statID, modelWise, lastFlag));
                     if (modelWise)
                     {
                         m_dicModelWiseSigNameUDefTagName.Add(sigName.ToUpperInvariant(), defTagName);

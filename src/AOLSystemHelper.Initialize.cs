@@ -1,5 +1,6 @@
 #region NameSpaces
 using System;
+using System.Globalization;
 using System.Reflection;
 #endregion NameSpaces
 
@@ -504,6 +505,131 @@ namespace WelraRel
 			return strErrMsg;
 		}
 		#endregion Initialize - Tags
+		#region Initialize - Schema
+		private static bool m_bSchemaInitialized = false;
+		private static readonly object m_SchemaLock = new object();
+
+		/// <summary>
+		/// Name of the schema data that ships inside this assembly (Schema\AOLSchema.txt): one
+		/// TABLE line per table and one FIELD line per field, tab separated, in the column order of
+		/// the AOLTableInfo and AOLFieldInfo constructors.
+		/// </summary>
+		public const string SchemaResourceName = "WelraRel.Schema.AOLSchema.txt";
+
+		/// <summary>
+		/// Builds the table and field metadata once per process: fills dicAOLTableInfo and
+		/// dicAOLFieldInfo from the shipped schema data, then the timestamp slots and table schemas,
+		/// the column widths, the order indices, the fixed lists, the attribute group numbers and the
+		/// read-only variable fields. Returns an empty string on success, or the error text with the
+		/// routine name; after a failure the next call tries again. Callers on other
+		/// threads wait until the first call has finished.
+		/// </summary>
+		public static string InitializeSchema()
+		{
+			string strErrMsg = "";
+
+			try
+			{
+				lock (m_SchemaLock)
+				{
+					if (m_bSchemaInitialized == false)
+					{
+						dicAOLTableInfo.Clear();
+						dicAOLFieldInfo.Clear();
+
+						using (System.IO.Stream xStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(SchemaResourceName))
+						using (System.IO.StreamReader xReader = new System.IO.StreamReader(xStream))
+						{
+							strErrMsg = LoadSchema(xReader);
+						}
+
+						if (strErrMsg.Length == 0)
+							strErrMsg = InitializeCfgTimeStamp();
+						if (strErrMsg.Length == 0)
+							strErrMsg = InitializeColumnWidth();
+						if (strErrMsg.Length == 0)
+							strErrMsg = InitializeOrderIndices();
+						if (strErrMsg.Length == 0)
+							AOLLists.Initialize();
+						if (strErrMsg.Length == 0)
+							strErrMsg = InitializeTagAttributeGroupNumbers();
+						if (strErrMsg.Length == 0)
+							strErrMsg = InitializeVarAttributeGroupNumbers();
+						if (strErrMsg.Length == 0)
+							strErrMsg = InitializeHsVariablesReadOnlyFieldNameU();
+
+						if (strErrMsg.Length == 0)
+							m_bSchemaInitialized = true;
+					}
+				}
+			}
+			catch(Exception exc)
+			{
+				strErrMsg = exc.Message + "\r\n" + exc.StackTrace;
+			}
+
+			if (strErrMsg.Length > 0)
+				strErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+
+			return strErrMsg;
+		}
+
+		/// <summary>
+		/// Reads the schema lines into dicAOLTableInfo (keyed by upper-case table name) and
+		/// dicAOLFieldInfo (keyed by TABLE_FIELD in upper case, as StringUtils.GetKey builds it).
+		/// Blank lines and lines starting with '#' are skipped.
+		/// </summary>
+		private static string LoadSchema(System.IO.TextReader xReader)
+		{
+			string strErrMsg = "";
+			string sLine = "";
+			int iLine = 0;
+
+			try
+			{
+				while ((sLine = xReader.ReadLine()) != null)
+				{
+					iLine++;
+					if (sLine.Trim().Length == 0 || sLine.StartsWith("#"))
+						continue;
+
+					string[] f = sLine.Split('\t');
+					if (f[0] == "TABLE")
+					{
+						AOLTableInfo xAOLTableInfo = new AOLTableInfo(int.Parse(f[1], CultureInfo.InvariantCulture), f[2], f[3], f[4], f[5], f[6] == "1",
+							short.Parse(f[7], CultureInfo.InvariantCulture), short.Parse(f[8], CultureInfo.InvariantCulture), short.Parse(f[9], CultureInfo.InvariantCulture),
+							short.Parse(f[10], CultureInfo.InvariantCulture), f[11] == "1", f[12]);
+						dicAOLTableInfo.Add(xAOLTableInfo.NameU, xAOLTableInfo);
+					}
+					else if (f[0] == "FIELD")
+					{
+						AOLFieldInfo xAOLFieldInfo = new AOLFieldInfo(int.Parse(f[2], CultureInfo.InvariantCulture), f[3],
+							int.Parse(f[4], CultureInfo.InvariantCulture), int.Parse(f[5], CultureInfo.InvariantCulture), f[6], f[7] == "1",
+							f[8] == "1", short.Parse(f[9], CultureInfo.InvariantCulture), f[10] == "1", short.Parse(f[11], CultureInfo.InvariantCulture), f[12] == "1",
+							f[13] == "1", f[14], f[15], f[16], f[17], f[18], f[19], f[20], f[21], f[22] == "1", f[23] == "1", f[24] == "1");
+						strErrMsg = dicAOLTableInfo[f[1].ToUpper()].AddAOLFieldInfo(xAOLFieldInfo);
+						if (strErrMsg.Length > 0)
+							break;
+						dicAOLFieldInfo.Add(StringUtils.GetKey(f[1], xAOLFieldInfo.AttributeName), xAOLFieldInfo);
+					}
+					else
+					{
+						strErrMsg = string.Format(AOLLocalization.Properties.Resources.UnknownKeyEncountered, f[0]);
+						break;
+					}
+				}
+			}
+			catch(Exception exc)
+			{
+				strErrMsg = exc.Message + "\r\n" + exc.StackTrace;
+			}
+
+			if (strErrMsg.Length > 0)
+				strErrMsg += "\r\nLine " + iLine.ToString() + ": " + sLine + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+
+			return strErrMsg;
+		}
+		#endregion Initialize - Schema
 		#endregion Initialize
 	}
 }

@@ -16,7 +16,7 @@ namespace WelraRel
     /// resolve on first read and cache the result. Lookup failures are rethrown as exceptions with
     /// the routine name appended.
     /// </summary>
-    public class AppContentBase
+    public class AppContentBase : IAppContentBase
     {
         /// <summary>
         /// SsdMethod2 only ever writes 0 to these two flags.

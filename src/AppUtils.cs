@@ -18,7 +18,6 @@ using AOLLocalization.Properties;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using AspenCustomModelerLibrary;
-using AspenCxsObjectUtilsLibrary;
 
 namespace WelraRel
 {

@@ -186,7 +186,7 @@ namespace WelraRel
 					// foundVariables is still null, the lookups below throw, and the catch returns
 					// the message as the error text.
 					int iNodeCounter = -1;
-					for (int i = 0; i < m_BlockStreamCount; i++)
+					for (int i = 0; i <= m_BlockStreamCount; i++)
 					{
 						if (m_arrBlockStreamName[i,3].EndsWith("Hierarchy", StringComparison.InvariantCulture))
 						{
@@ -290,7 +290,7 @@ namespace WelraRel
 				else if (VarName.EndsWith("Blocks", StringComparison.InvariantCulture) || 
 					VarName.EndsWith("Streams", StringComparison.InvariantCulture))
 				{
-					for (int i = 0; i < m_BlockStreamCount; i++)
+					for (int i = 0; i <= m_BlockStreamCount; i++)
 					{
 						// Column 2 holds the folder path an entry belongs under. Every row that
 						// matches is added, not just the first.
@@ -339,7 +339,7 @@ namespace WelraRel
 				}
 				else
 				{
-					for (int i = 0; i < m_BlockStreamCount; i++)
+					for (int i = 0; i <= m_BlockStreamCount; i++)
 					{
 						if (VarName == m_arrBlockStreamName[i, 3])
 						{

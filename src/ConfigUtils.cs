@@ -82,6 +82,11 @@ namespace WelraRel
 
                 CxsUtils.InitializeHashSetsForOff2On();
 
+                // The attribute lists that GetAttributesForAListOfPaths asks the case for.
+                sErrorMsg = CxsUtils.InitializeCxsAttributes();
+                if (sErrorMsg != "")
+                    goto Err;
+
                 m_Off2OnCallBackAgent = xCallBackAgent;
 
                 m_NumberOfNodesProcessed = 0;

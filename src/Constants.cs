@@ -43,8 +43,10 @@ namespace WelraRel
         public const short CIMQual_Average = 5;
         public const short CIMQual_Minimum = 6;
 
-        // Host field types of a format-file column (SQLDBUtils bulk copy).
-        public const int FieldType_NONE = 0;
+        // Host field types of a format-file column (SQLDBUtils bulk copy). The builders switch on
+        // the schema's DataTypeID (AOLDataTypeEnum), so each is the id it stands for: 1 smallint
+        // (14 bytes), 2 real and 8 double (text only), 3-5 strings, 6 long text (unbounded),
+        // 7 long integer (24 bytes, or its text when StringInText), 9 bit (one character).
         public const int FieldType_INT32 = 1;
         public const int FieldType_DOUBLE = 2;
         public const int FieldType_STRING = 3;
@@ -52,6 +54,7 @@ namespace WelraRel
         public const int FieldType_ENUM_STRING = 5;
         public const int FieldType_RAWSTRING = 6;
         public const int FieldType_DATETIME = 7;
-        public const int FieldType_USHORT = 8;
+        public const int FieldType_NONE = 8;
+        public const int FieldType_USHORT = 9;
     }
 }

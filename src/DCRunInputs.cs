@@ -1009,6 +1009,10 @@ namespace WelraRel
                     xTagItem.SSTrendTol = double.Parse(sFields[iTrendToleranceIndex], NumberStyles.Any, AOLConstants.Culture_enUS);
                     xTagItem.LightFilter = double.Parse(sFields[iLightFilterIndex], NumberStyles.Any, AOLConstants.Culture_enUS);
                     xTagItem.HeavyFilter = double.Parse(sFields[iHeavyFilterIndex], NumberStyles.Any, AOLConstants.Culture_enUS);
+                    if (iTrendOnIndex >= 0)
+                    {
+                        xTagItem.TrendOn = (int.Parse(sFields[iTrendOnIndex]) == 0) ? false : true;
+                    }
 
                     if (iSectionIndex >= 0)
                     {

@@ -209,6 +209,51 @@ namespace WelraRel
         Routine_Enter_Exit_Parameters = 10,
     }
 
+    // The next enums give positions in the enums of the PME process-data assembly, which
+    // AOLPMEProcessDataHelper reads by reflection: Enum.GetValues(type).GetValue((int)member).
+    public enum PMEQueryType
+    {
+        Raw             = 0,
+        TimeBased       = 1,
+        ByPeriod        = 2,
+    }
+
+    public enum PMEHistoryMethod
+    {
+        Average         = 0,
+    }
+
+    public enum PMEHistoryAnchor
+    {
+        TimeUTC         = 0,
+    }
+
+    public enum PMEHistoryStart
+    {
+        TimeBased       = 0,
+    }
+
+    public enum HistUnits
+    {
+        Minutes         = 0,
+    }
+
+    /// <summary>
+    /// Position in the stepped enum; reads pass the same third value as a bare 2.
+    /// </summary>
+    public enum SvcHistSteppedOption
+    {
+        LinearCont      = 2,
+    }
+
+    /// <summary>
+    /// Position in the query status enum; position 5 (complete) is used as a bare 5.
+    /// </summary>
+    public enum QueryStatus
+    {
+        MoreData        = 7,
+    }
+
     public enum AOLHistoryTypeEnum
     {
         Actual          = 0,

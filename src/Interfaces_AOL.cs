@@ -976,6 +976,11 @@ namespace WelraRel
 	}
 
 
+	/// <summary>The application content that AppContentBase implements; the window application's content extends it.</summary>
+	public interface IAppContentBase
+	{
+	}
+
 	public interface IWinAppContent: IAppContentBase
 	{
 		bool ContinueAfterStartupWindow { get; set; }

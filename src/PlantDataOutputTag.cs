@@ -126,7 +126,7 @@ namespace WelraRel
                         // it with the stack trace.
                         switch (dicTIDTagInSsd[TID].ValueDataType)
                         {
-                            case (int)AOLConstListEnum.AOLVALUEDATATYPE.CharacterRaw:
+                            case (int)TagDataType.DataType_Char:
                                 PDTag = new PlantDataOutputTag(sTagNameU, sTagVal, sQuality);
                                 break;
                             default:

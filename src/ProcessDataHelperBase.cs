@@ -24,7 +24,7 @@ namespace WelraRel
         /// view through DataSourceNames.
         /// </summary>
         protected readonly List<string> m_lstDataSourceName = new List<string>();//暂不支持动态修改
-        protected readonly List<object> _dataSourceList = new List<object>();
+        protected readonly List<dynamic> _dataSourceList = new List<dynamic>();
 
         //返回调用AddTag或WriteTag方法时，找不到Tag的Tag
         //返回的list中Tag是偶然的，因为无法知道哪些Tag是真正无效的Tag，只能知道数据源名中部分Tag无效

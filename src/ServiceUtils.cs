@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Reflection;
 using System.IO;
 using System.Collections.Generic;
-using Aspen.Manufacturing.AOL.Helpers;
 
 namespace WelraRel
 {

@@ -92,9 +92,12 @@ namespace Example
         {
             sIDs = "";
             string sErr;
-            List<string> lstFields = AOLSystemHelper.dicAOLTableInfo[sTable.ToUpper()].FieldNameListOrderedByFieldID;
+            bool bTags = sTable.Equals("TAGS", StringComparison.InvariantCultureIgnoreCase);
+            // The grid's visible columns: every field of the table but those the view hides.
+            List<string> lstFields = AOLSystemHelper.dicAOLTableInfo[sTable.ToUpper()].FieldNameListOrderedByFieldID
+                .Where(f => !(bTags ? TagTableView.m_hsInvisibleTagsField : VarTableView.m_hsInvisibleVariablesField).Contains(f)).ToList();
             TableView xView;
-            if (sTable.Equals("TAGS", StringComparison.InvariantCultureIgnoreCase))
+            if (bTags)
             {
                 TagTableView xTagView = new TagTableView("example");
                 sErr = xTagView.AddFieldNameList(lstFields);
@@ -196,7 +199,8 @@ namespace Example
         }
 
         // One text table -> DataTable. Columns take the type the schema gives the field; a value
-        // column whose "…UserEntered" flag column is absent gets one holding false. arrChanged
+        // column whose "…UserEntered" flag column is absent gets one holding false; a picture
+        // (OLE object) field is given as Base64 text. arrChanged
         // flags the timestamp slots of the fields present, plus the added/deleted slots.
         static string ReadTextTable(string sFile, string sTable, out DataTable rs, out bool[] arrChanged)
         {
@@ -225,6 +229,7 @@ namespace Example
                 {
                     if (arrVal[j].Length == 0) xRow[j] = DBNull.Value;
                     else if (rs.Columns[j].DataType == typeof(bool)) xRow[j] = arrVal[j] == "1" || arrVal[j].Equals("true", StringComparison.InvariantCultureIgnoreCase);
+                    else if (rs.Columns[j].DataType == typeof(byte[])) xRow[j] = Convert.FromBase64String(arrVal[j]);
                     else xRow[j] = Convert.ChangeType(arrVal[j], rs.Columns[j].DataType, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 rs.Rows.Add(xRow);
@@ -253,14 +258,15 @@ namespace Example
             if (sFld.EndsWith("UserEntered", StringComparison.InvariantCultureIgnoreCase)) return typeof(bool);
             switch ((AOLDataTypeEnum)iType)
             {
-                case AOLDataTypeEnum.AOL_INTEGER:
+                case AOLDataTypeEnum.AOL_INTEGER: return typeof(short);
                 case AOLDataTypeEnum.AOL_LONG_INTEGER:
                 case AOLDataTypeEnum.AOL_AUTONUMBER:
                 case AOLDataTypeEnum.AOL_STRING_ID:
                 case AOLDataTypeEnum.AOL_STRING_LIST: return typeof(int);
-                case AOLDataTypeEnum.AOL_REAL:
+                case AOLDataTypeEnum.AOL_REAL: return typeof(float);
                 case AOLDataTypeEnum.AOL_DOUBLE: return typeof(double);
                 case AOLDataTypeEnum.AOL_BOOLEAN: return typeof(bool);
+                case AOLDataTypeEnum.AOL_OLE_OBJECT: return typeof(byte[]);   // written as Base64 text
                 default: return typeof(string);
             }
         }
@@ -332,18 +338,43 @@ namespace Example
             }
         }
 
-        // The IDs of a loaded table in the order its loader stored (the table's order field).
+        // The IDs of a loaded table in the order its loader stored: the slot of the table's order
+        // field, else the first filled slot of the usual order fields (name, then ID).
         static string GetOrderedIDs(ProjInfo p, string sTable, out string sIDs)
         {
             sIDs = "";
+            if (sTable.Equals("SETUP", StringComparison.InvariantCultureIgnoreCase)) { sIDs = "1"; return ""; }   // one record
             IProjectDataRecordGroup xGroup;
             string sErr = p.GetProjectDataGroup(sTable, out xGroup);
-            if (sErr.Length > 0) return sErr;
+            if (sErr.Length > 0)
+            {
+                // The form display groups keep their own ordered ID list.
+                System.Reflection.FieldInfo fi = typeof(ProjInfo).GetFields().FirstOrDefault(f =>
+                    f.Name.Equals("the" + sTable + "Group", StringComparison.InvariantCultureIgnoreCase));
+                if (fi == null) return sErr;
+                dynamic xDisplayGroup = fi.GetValue(p);
+                List<string> lstID;
+                sErr = xDisplayGroup.GetOrderedIDs(out lstID);
+                sIDs = string.Join(";", lstID);
+                return sErr;
+            }
+            // Groups that keep no order of their own, or sort only on request: records in load order.
+            System.Reflection.FieldInfo fiDic = xGroup.GetType().GetFields().FirstOrDefault(f =>
+                typeof(System.Collections.IDictionary).IsAssignableFrom(f.FieldType) && !f.Name.EndsWith("ByName"));
+            if (fiDic != null) sIDs = string.Join(";", ((System.Collections.IDictionary)fiDic.GetValue(xGroup)).Keys.Cast<object>());
             GroupWithOrder xOrdered = xGroup as GroupWithOrder;
+            if (xOrdered == null) return "";
             AOLTableInfo xInfo;
-            if (xOrdered == null || !AOLSystemHelper.dicAOLTableInfo.TryGetValue(sTable.ToUpper(), out xInfo) || string.IsNullOrEmpty(xInfo.OrderFieldName))
-                return "";
-            sIDs = xOrdered.GetOrder(AOLSystemHelper.GetOrderIndex(sTable, xInfo.OrderFieldName)) ?? "";
+            AOLSystemHelper.dicAOLTableInfo.TryGetValue(sTable.ToUpper(), out xInfo);
+            foreach (string sField in new[] { xInfo == null ? "" : xInfo.OrderFieldName, "TagName", "ModelName", "Name", "AutoID", "ID" })
+            {
+                if (string.IsNullOrEmpty(sField)) continue;
+                short iIndex;
+                try { iIndex = AOLSystemHelper.GetOrderIndex(sTable, sField); }
+                catch (Exception) { continue; }
+                string sOrder = xOrdered.GetOrder(iIndex) ?? "";
+                if (sOrder.Length > 0) { sIDs = sOrder; break; }
+            }
             return "";
         }
     }

@@ -1,7 +1,8 @@
 // The modeling host's interop interfaces (namespace AspenCustomModelerLibrary), moved here from
 // src/Interfaces/Interfaces.cs so that the host stand-in (AspenUtilities.cs) can implement them. As with
 // embedded interop types, the VARIANT (object) members are dynamic, so the project's late-bound calls on
-// them (Flowsheet.Blocks, processId, AOLConfigure ...) compile.
+// them (Flowsheet.Blocks, processId, AOLConfigure ...) compile. They carry no TypeIdentifier (an embedded
+// local type), since the compiler imports no such type from a referenced assembly.
 using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -17,7 +18,6 @@ namespace AspenCustomModelerLibrary
     [Guid("20D4E8E2-0EC4-11D3-82C4-00104B468DE2")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [DefaultMember("Application")]
-    [TypeIdentifier]
     public interface IAspenModeler
     {
         /// <summary>
@@ -72,7 +72,6 @@ namespace AspenCustomModelerLibrary
     [Guid("BD643FF1-1C54-11D0-94D0-00C0DF499899")]
     [DefaultMember("Problem")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-    [TypeIdentifier]
     public interface IAspenModelerDocument
     {
         [DispId(0)]

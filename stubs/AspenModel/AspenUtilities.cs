@@ -11,11 +11,10 @@
 //                              a variable, named by its full dotted path: FeedRate on the flowsheet, B1.T in
 //                              block B1, B1.X(1) an element of array X. It belongs to the deepest block or
 //                              stream whose path starts its name.
-//   task <name>|<read-only 0/1>|<units type>|<units>|<spec>|<value>
-//                              a task variable, listed only by the pattern "~"
-// FindMatchingVariables(pattern) lists the variables of the object it is called on. The pattern is matched
-// against the name relative to that object: * matches any run of characters other than "(", every other
-// character stands for itself, so "*" lists the plain variables and "*(*" the array elements.
+// FindMatchingVariables(pattern) lists the variables of the object it is called on, matching the pattern
+// against the name relative to that object: * stands for any run of characters other than "." and "(",
+// ~ for any run of characters at all, every other character for itself. So "*" lists the plain variables
+// of the object itself, "*(*" its array elements, and "~" all its variables, those of its ports included.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -96,7 +95,7 @@ namespace AspenCustomModelerLibrary
 
     public class AspenVariable
     {
-        internal AspenVariable(string sName, bool bReadOnly, string sUnitsType, string sUnits, string sSpec, string sValue, bool bTask)
+        internal AspenVariable(string sName, bool bReadOnly, string sUnitsType, string sUnits, string sSpec, string sValue)
         {
             Name = sName;
             ReadOnly = bReadOnly;
@@ -104,7 +103,6 @@ namespace AspenCustomModelerLibrary
             Units = sUnits;
             Spec = sSpec;
             ValueText = sValue;
-            IsTask = bTask;
         }
 
         public string Name { get; private set; }
@@ -113,7 +111,6 @@ namespace AspenCustomModelerLibrary
         public string Units { get; private set; }
         public string Spec { get; private set; }
         public string ValueText { get; private set; }
-        internal bool IsTask { get; private set; }
 
         /// <summary>name|read-only|units type|units|spec|value</summary>
         public string GetVarAttributes
@@ -155,12 +152,11 @@ namespace AspenCustomModelerLibrary
         public List<AspenVariable> FindMatchingVariables(string sPattern)
         {
             List<AspenVariable> lst = new List<AspenVariable>();
-            bool bTasks = sPattern == "~";
-            Regex xRegex = bTasks ? null : new Regex("^" + Regex.Escape(sPattern).Replace("\\*", "[^(]*") + "$");
+            Regex xRegex = new Regex("^" + Regex.Escape(sPattern).Replace("\\*", "[^.(]*").Replace("~", ".*") + "$");
             int iPrefix = getpath.Length == 0 ? 0 : getpath.Length + 1;
             foreach (AspenVariable xVar in Variables)
             {
-                if (bTasks ? xVar.IsTask : (!xVar.IsTask && xRegex.IsMatch(xVar.Name.Substring(iPrefix))))
+                if (xRegex.IsMatch(xVar.Name.Substring(iPrefix)))
                     lst.Add(xVar);
             }
             return lst;
@@ -204,7 +200,6 @@ namespace AspenCustomModelerLibrary
                         m_Objects.Add(arr[0], xObj);
                         break;
                     case "var":
-                    case "task":
                         string[] arrField = sRest.Split('|');
                         if (arrField.Length != 6 || m_Variables.ContainsKey(arrField[0].Trim()))
                         {
@@ -212,12 +207,12 @@ namespace AspenCustomModelerLibrary
                             break;
                         }
                         AspenVariable xVar = new AspenVariable(arrField[0].Trim(), arrField[1].Trim() != "0", arrField[2].Trim(),
-                            arrField[3].Trim(), arrField[4].Trim(), arrField[5].Trim(), sKind == "task");
+                            arrField[3].Trim(), arrField[4].Trim(), arrField[5].Trim());
                         Owner(xVar.Name).Variables.Add(xVar);
                         m_Variables.Add(xVar.Name, xVar);
                         break;
                     default:
-                        sError = "block, stream, var or task is expected";
+                        sError = "block, stream or var is expected";
                         break;
                 }
                 if (sError != null)

@@ -15,8 +15,8 @@
 //                            \n in a value stands for a line break.
 //   [solver]                 the section of the solver's attributes (status, RunMode, ...).
 // Attributes worked out when the file does not give them: child_ids (the ids of the children, one a line),
-// has_children, isleaf (true when the node has no children), type ("String" for a node with a value and no
-// children, else "Folder"). The value of a node whose type is Integer, Real or Boolean is returned as an int,
+// has_children, isleaf (true for a node with a value and no children), type ("String" for such a leaf, else
+// "Folder"). The value of a node whose type is Integer, Real or Boolean is returned as an int,
 // a double or a bool; other values as strings. A value is returned in the node's uom; a request for another
 // unit of measure throws, as the stand-in holds no unit conversions.
 using System;
@@ -246,7 +246,7 @@ namespace BelneLia.AspenCxs
                 case "has_children":
                     return bGiven ? ToTyped(sValue, "Boolean") : xNode.Children.Count > 0;
                 case "isleaf":
-                    return bGiven ? ToTyped(sValue, "Boolean") : xNode.Children.Count == 0;
+                    return bGiven ? ToTyped(sValue, "Boolean") : (xNode.Children.Count == 0 && xNode.Attributes.ContainsKey("value"));
                 case "islink":
                 case "is_container":
                 case "is_hierarchy":

@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using BelneLia.AspenCxs;
+using WelraRel;
+
+namespace Example
+{
+    // J18-J20: variable lists from simulator models (case file -> node tree, attributes, variable list;
+    // model description -> AU variable list). The case file's extension gives the model type.
+    public static partial class Program
+    {
+        // tree <case file> <levels>: walks the node tree as the variable-list job does and prints the
+        // snapshot lines of the nodes above <levels>.
+        static int Job_tree(string[] args)
+        {
+            CxsCase xCase;
+            string sErr = StartCaseWalk(args[0], out xCase);
+            if (sErr == "") sErr = ConfigUtils.FetchAttributesForALevel(0);
+            if (sErr != "") return Report(sErr);
+            int iLevels = int.Parse(args[1]);
+            List<string> lstPath = CxsUtils.m_dicAOLCxsNodeAll.Values.Where(x => x.Level < iLevels).Select(x => x.Path).ToList();
+            return PrintSnapshot(xCase, lstPath);
+        }
+
+        // attrs <case file> <path...>: attributes and values of the given paths.
+        static int Job_attrs(string[] args)
+        {
+            CxsCase xCase = new CxsCase { CaseFilePath = Path.GetFullPath(args[0]) };
+            xCase.OpenCase();
+            foreach (string sPath in args.Skip(1))
+            {
+                string sChildIDs;
+                string sErr = CxsUtils.GetChildIDs(xCase, sPath, out sChildIDs);
+                if (sErr != "") return Report(sErr);
+                Console.WriteLine(sPath + "  child_ids: " + sChildIDs.Replace("\n", ", "));
+            }
+            return PrintSnapshot(xCase, args.Skip(1).ToList());
+        }
+
+        // varlist <case file>: OffToOnInsimulator up to the step Mono refuses (creating the variable-list
+        // database), then the rest of GenerateVariableList: the node walk and SaveToVarListDB, whose rows
+        // are printed from the bulk-insert file it writes before the refused bulk insert.
+        static int Job_varlist(string[] args)
+        {
+            string sCaseFile = Path.GetFullPath(args[0]);
+            string sDir = Path.GetDirectoryName(sCaseFile);
+            string sWork = Path.Combine(Path.GetTempPath(), "varlist_" + Path.GetFileNameWithoutExtension(sCaseFile));
+            if (Directory.Exists(sWork)) Directory.Delete(sWork, true);
+            string sErr = LoadSchemaAndUnits();
+            if (sErr != "") return Report(sErr);
+            CxsCase xCase = new CxsCase { CaseFilePath = sCaseFile };
+            xCase.OpenCase();
+            ICallBackAgent xAgent = new CallBackAgent { MessageQueue = new AOLMessageQueue() };
+            IAOLConfig xConfig = (IAOLConfig)new CaseConfigService(Path.GetFileName(sCaseFile), sDir).GetTransparentProxy();
+            sErr = ConfigUtils.OffToOnInsimulator(AppContentBase.m_TheStaticProjInfo, AppContentBase.m_TheStaticProjInfo.theUnitsGroup,
+                xCase, xConfig, "", false, 1, 100, ref xAgent, false);
+            Console.WriteLine("OffToOnInsimulator: " + (sErr == "" ? "done" : sErr));
+
+            sErr = StartCaseWalk(sCaseFile, out xCase);
+            if (sErr == "") sErr = ConfigUtils.FetchAttributesForALevel(0);
+            if (sErr != "") return Report(sErr);
+            ConfigUtils.m_ModelName = Path.GetFileName(sCaseFile);
+            ConfigUtils.AOLSysWorkDirModifiedProjectNameConfig = sWork;
+            System.Data.SqlClient.SqlConnection cn = null;
+            sErr = ConfigUtils.SaveToVarListDB(ref cn);
+            foreach (string sFile in Directory.GetFiles(sWork, "*.txt", SearchOption.AllDirectories))
+                Console.WriteLine(File.ReadAllText(sFile));
+            return Report(sErr);
+        }
+
+        // auvarlist <model file> <inputs>: AUOffToOn with the host model object, as the COM host calls it;
+        // then the model walk that follows the refused database steps (GenerateVarListDBForAU), whose rows
+        // are printed from the bulk-insert file CommitRowsForAU writes.
+        static int Job_auvarlist(string[] args)
+        {
+            var xHost = new AspenCustomModelerLibrary.AspenUtilities(args[0]);
+            string sErr = new TheAOLComClass().AUOffToOn(xHost, args[1]);
+            Console.WriteLine("AUOffToOn: " + (sErr == "" ? "done" : sErr));
+
+            string[] arrInputs = args[1].Split('|');
+            ICallBackAgent xAgent = null;
+            ConfigUtils.m_AMApp = new AspenCustomModelerLibrary.AspenUtilities(args[0]);
+            ConfigUtils.AOLSysWorkDirModifiedProjectNameConfig = Path.Combine(arrInputs[ConfigUtils.AUOffOnIdx_AOLSysWorkDir], arrInputs[ConfigUtils.AUOffOnIdx_ProjectNameModified], "Config");
+            sErr = ConfigUtils.InitializationForAUOff2On(arrInputs[ConfigUtils.AUOffOnIdx_OnDir], arrInputs[ConfigUtils.AUOffOnIdx_ModelName], ref xAgent);
+            if (sErr == "") sErr = ConfigUtils.LoadModelNames();
+            int iRootID = 0;
+            if (sErr == "") sErr = ConfigUtils.AddANodeToAUTree(0, 2, "Root", "", "", "", 44, 554, ref iRootID, ref ConfigUtils.m_XID, "Root", 0, 9999);
+            if (sErr == "") sErr = ConfigUtils.BuildAUTree("Root", "Root", iRootID);
+            if (sErr == "") sErr = ConfigUtils.CommitRowsForAU();
+            foreach (string sFile in Directory.GetFiles(ConfigUtils.AOLSysWorkDirModifiedProjectNameConfig, "*.txt", SearchOption.AllDirectories))
+                Console.WriteLine(File.ReadAllText(sFile));
+            return Report(sErr);
+        }
+
+        // Opens the case and sets up the node walk as OffToOnInsimulator and GenerateVariableList do.
+        static string StartCaseWalk(string sCaseFile, out CxsCase xCase)
+        {
+            xCase = new CxsCase { CaseFilePath = Path.GetFullPath(sCaseFile) };
+            xCase.OpenCase();
+            string sErr0 = AppContentBase.m_TheStaticProjInfo == null ? LoadSchemaAndUnits() : "";
+            if (sErr0 != "") return sErr0;
+            ICallBackAgent xAgent = null;
+            string sDir = Path.GetDirectoryName(xCase.CaseFilePath);
+            string sErr = ConfigUtils.InitializationForOff2On(TypeUtils.GetModelType(sCaseFile), sDir, sDir, 100, ref xAgent);
+            ConfigUtils.m_CxsInUse = false;
+            ConfigUtils.m_CxsCase = xCase;
+            AOLCxsNode.NextID = 0;
+            AOLCxsNode.NumberOfNodesReadyToBeSavedToDB = 0;
+            CxsUtils.m_dicAOLCxsNodeAll = new Dictionary<string, AOLCxsNode>();
+            ConfigUtils.m_TopAOLCxsNode = new AOLCxsNode(0, null, "Top", "Top");
+            return sErr;
+        }
+
+        // The schema and the built-in units, as TheAOLComClass.OneTimeInitialization loads them.
+        static string LoadSchemaAndUnits()
+        {
+            string sErr = AOLSystemHelper.InitializeSchema();
+            if (sErr != "") return sErr;
+            AppContentBase.m_TheStaticProjInfo = new ProjInfo();
+            return AppContentBase.m_TheStaticProjInfo.LoadBuildInUnits();
+        }
+
+        // Snapshot lines of the paths (CxsUtils.GetAttributesForAListOfPaths, AOLCxsNode.ToSnapshotLine).
+        static int PrintSnapshot(CxsCase xCase, List<string> lstPath)
+        {
+            AOLCxsNode xWalked = null;
+            var dic = lstPath.ToDictionary(s => s.ToUpper(), s => new AOLCxsNode(s, s.ToUpper(),
+                CxsUtils.m_dicAOLCxsNodeAll != null && CxsUtils.m_dicAOLCxsNodeAll.TryGetValue(s.ToUpper(), out xWalked) ? xWalked.Description : ""));
+            string sErr = CxsUtils.GetAttributesForAListOfPaths(xCase, lstPath, ref dic);
+            if (sErr != "") return Report(sErr);
+            string sLine;
+            AOLCxsNode.HeadingForSnapshot(out sLine);
+            Console.WriteLine(sLine);
+            foreach (AOLCxsNode x in dic.Values)
+            {
+                sErr = x.ToSnapshotLine(out sLine);
+                if (sErr != "") return Report(sErr);
+                Console.WriteLine(sLine);
+            }
+            return 0;
+        }
+
+        // The configuration service the caller hands to OffToOnInsimulator: model 1 is the case file in
+        // its folder; files are deleted for real; any other call is refused.
+        class CaseConfigService : RealProxy
+        {
+            readonly string m_ModelName, m_Dir;
+
+            public CaseConfigService(string sModelName, string sDir) : base(typeof(IAOLConfig))
+            {
+                m_ModelName = sModelName;
+                m_Dir = sDir;
+            }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var xCall = (IMethodCallMessage)msg;
+                object[] arr = xCall.Args;
+                object xRet = "";
+                switch (xCall.MethodName)
+                {
+                    case "get_ProjectName": xRet = Path.GetFileNameWithoutExtension(m_ModelName); break;
+                    case "GetModelAttrsByMID":
+                        arr[1] = (short)APlusRunType.SM; arr[2] = false; arr[3] = m_ModelName; arr[4] = m_Dir; arr[5] = m_Dir; arr[6] = ""; arr[7] = "";
+                        break;
+                    case "DynamicModelBaselineTextFilePathName": arr[2] = Path.Combine(m_Dir, m_ModelName + ".baseline.txt"); break;
+                    case "DeleteFileIfExists":
+                    case "DeleteSQLDBFiles":
+                        if (File.Exists((string)arr[0])) File.Delete((string)arr[0]);
+                        break;
+                    case "GetIncludeFlags": arr[2] = false; arr[3] = false; arr[4] = false; arr[5] = true; break;
+                    default: return new ReturnMessage(new NotSupportedException(xCall.MethodName), xCall);
+                }
+                return new ReturnMessage(xRet, arr, arr.Length, xCall.LogicalCallContext, xCall);
+            }
+        }
+    }
+}

@@ -1,0 +1,369 @@
+// Stand-in for the product's configuration service (the IAOLConfig that a client program hands to
+// ClientAppContent), which keeps a project on SQL Server. Here the project is a folder of
+// per-table text files, <Table>.txt: a header line of field names, one row a line, fields
+// separated by ';' (the project's text-table format). A table's change time is its file's write
+// time: a read with an older client timestamp gets the table (and the newer timestamp), a read
+// with the current one gets nothing. Column types and missing columns come from the project's
+// schema (AOLSystemHelper). A transparent proxy dispatches the members the library calls by name;
+// any other member reports NotSupportedException.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+
+namespace WelraRel.Services
+{
+    public class ConfigServiceStandIn : RealProxy
+    {
+        private readonly string m_Folder;
+        private string m_ProjectName;
+
+        private ConfigServiceStandIn(string sFolder) : base(typeof(IAOLConfig))
+        {
+            m_Folder = sFolder;
+            m_ProjectName = new DirectoryInfo(sFolder).Name;
+        }
+
+        /// <summary>The configuration service of the project kept in sFolder.</summary>
+        public static IAOLConfig Create(string sFolder)
+        {
+            return (IAOLConfig)new ConfigServiceStandIn(sFolder).GetTransparentProxy();
+        }
+
+        public override IMessage Invoke(IMessage msg)
+        {
+            IMethodCallMessage xCall = (IMethodCallMessage)msg;
+            object[] a = xCall.Args;
+            object oRet = "";
+            try
+            {
+                DataTable rs;
+                switch (xCall.MethodName + "/" + a.Length)
+                {
+                    case "get_ProjectName/0": oRet = m_ProjectName; break;
+                    case "set_ProjectName/1": m_ProjectName = (string)a[0]; oRet = null; break;
+                    // GetTable(sPw, Table_ID, ref arrChanged, ref TimeStamp, ref rs)
+                    case "GetTable/5":
+                        oRet = ReadTable(TableNameByID((int)a[1]), (double[])a[3], (bool[])a[2], out rs); a[4] = rs; break;
+                    // GetSetup(sPw, ref Changed, ref TimeStamp, out rs)
+                    case "GetSetup/4":
+                        oRet = ReadTable("Setup", (double[])a[2], (bool[])a[1], out rs); a[3] = rs; break;
+                    // GetSetupForPlantData(sPw, arrFieldName, arrIndex, ref arrChanged, ref arrTimeStamp, out rs)
+                    case "GetSetupForPlantData/6":
+                        oRet = ReadTable("Setup", (double[])a[4], (bool[])a[3], out rs); a[5] = rs; break;
+                    // GetModelList(sPw, out rs, ref TimeStamp)
+                    case "GetModelList/3":
+                        oRet = ReadTable("Models", (double[])a[2], null, out rs); a[1] = rs; break;
+                    // GetTagList(sPw, out rsTags, ref TimeStamp)
+                    case "GetTagList/3":
+                        oRet = ReadTable("Tags", (double[])a[2], null, out rs); a[1] = rs; break;
+                    // Get<table>(sPw, bHasOrder, ref TimeStamp, iOrder, out rs)
+                    case "GetFormula/5":
+                    case "GetCimIO/5":
+                    case "GetTagAveragePeriodCheckFrozen/5":
+                        oRet = ReadTable("Tags", (double[])a[2], null, out rs); a[4] = rs; break;
+                    case "GetDCRuns/5":
+                    case "GetRunSequences/5":
+                    case "GetResultSets/5":
+                    case "GetSnapshots/5":
+                    case "GetModelRunInputs/5":
+                        oRet = ReadTable(xCall.MethodName.Substring(3), (double[])a[2], null, out rs); a[4] = rs; break;
+                    case "GetModelScheduleDef/5":
+                        oRet = ReadTable("Models", (double[])a[2], null, out rs); a[4] = rs; break;
+                    // GetTagDef(sPw, bHasOrder, ref TimeStamp, iOrder, out rsTags, ref UnitsTimeStamp, out rsUnits)
+                    case "GetTagDef/7":
+                        {
+                            oRet = ReadTable("Tags", (double[])a[2], null, out rs); a[4] = rs;
+                            double[] arrUnitsTS = { (double)a[5] };
+                            if ((string)oRet == "") { oRet = ReadTable("Units", arrUnitsTS, null, out rs); a[6] = rs; a[5] = arrUnitsTS[0]; }
+                            break;
+                        }
+                    // GetAllUnits(sPw, bHasOrder, sSQL, out rs, out rsUnits, ref TimeStamp): rs the unit IDs
+                    // by type, rsUnits the custom units when they changed.
+                    case "GetAllUnits/6":
+                        {
+                            double[] arrTS = { (double)a[5] };
+                            oRet = ReadTable("Units", arrTS, null, out rs);
+                            a[4] = rs; a[5] = arrTS[0];
+                            if ((string)oRet == "") { oRet = ReadTable("Units", new[] { double.MinValue }, null, out rs); a[3] = rs; }
+                            break;
+                        }
+                    // GetWholeTable(sPw, sTableName, iIndex, sOrderFld, out rs, ref TimeStamp)
+                    case "GetWholeTable/6":
+                        {
+                            double[] arrTS = { (double)a[5] };
+                            oRet = ReadTable((string)a[1], arrTS, null, out rs);
+                            a[4] = rs; a[5] = arrTS[0];
+                            break;
+                        }
+                    // GetRSForATagsView(sPw, iFirstUOMIndex, bHasOrder, lstFieldName, ref arrTimeStamp, iOrder,
+                    //   out txtTags, ref dUnitsTimeStamp, out rsUnits, sClientFolder)
+                    case "GetRSForATagsView/10":
+                        {
+                            string sText;
+                            oRet = ReadTableText("Tags", (List<string>)a[3], (double[])a[4], out sText); a[6] = sText;
+                            if ((string)oRet == "" && (int)a[1] >= 0)
+                            {
+                                double[] arrUnitsTS = { (double)a[7] };
+                                oRet = ReadTable("Units", arrUnitsTS, null, out rs); a[8] = rs; a[7] = arrUnitsTS[0];
+                            }
+                            break;
+                        }
+                    // GetRSForAVariablesView(sPw, FirstUOMIndex, HasTagReference, HasOrder, iOrder, lstFieldName,
+                    //   ref TimeStamp, out sVariableTexts, ref UnitsTimeStamp, out rsUnits, ref TagTS, out rsTags,
+                    //   ref ModelTS, out rsModels, sClientFolder)
+                    case "GetRSForAVariablesView/15":
+                        {
+                            string sText;
+                            oRet = ReadTableText("Variables", (List<string>)a[5], (double[])a[6], out sText); a[7] = sText;
+                            double[] arrUnitsTS = { (double)a[8] };
+                            if ((string)oRet == "" && (int)a[1] >= 0) { oRet = ReadTable("Units", arrUnitsTS, null, out rs); a[9] = rs; a[8] = arrUnitsTS[0]; }
+                            if ((string)oRet == "" && (bool)a[2]) { oRet = ReadTable("Tags", (double[])a[10], null, out rs); a[11] = rs; }
+                            if ((string)oRet == "") { oRet = ReadTable("Models", (double[])a[12], null, out rs); a[13] = rs; }
+                            break;
+                        }
+                    // CC(sClientFolderName, CID, DoFix, out nFound, out sRpt)
+                    case "CC/5":
+                        {
+                            int nFound;
+                            string sRpt;
+                            oRet = ConsistencyCheck((short)a[1], out nFound, out sRpt);
+                            a[3] = nFound; a[4] = sRpt;
+                            break;
+                        }
+                    // VVPairCC(sPw, out sReport): validity expressions and their variable pairs.
+                    case "VVPairCC/2":
+                        {
+                            string sRpt;
+                            oRet = DanglingReferences("VVPairs", new[] { "VarID" }, "Variables", "VarID", out int nFound, out sRpt);
+                            a[1] = sRpt;
+                            break;
+                        }
+                    default:
+                        throw new NotSupportedException("The configuration service stand-in does not answer " + xCall.MethodName);
+                }
+            }
+            catch (Exception ex)
+            {
+                return new ReturnMessage(ex, xCall);
+            }
+            return new ReturnMessage(oRet, a, a.Length, xCall.LogicalCallContext, xCall);
+        }
+
+        private static string TableNameByID(int iTableID)
+        {
+            AOLSystemHelper.InitializeSchema();
+            foreach (AOLTableInfo x in AOLSystemHelper.dicAOLTableInfo.Values)
+                if (x.CFGTableID == iTableID) return x.Name;
+            return ((CFGTablesEnum)iTableID).ToString().Substring(2);
+        }
+
+        private string FilePath(string sTable)
+        {
+            return Path.Combine(m_Folder, sTable + ".txt");
+        }
+
+        /// <summary>
+        /// The table's change time (an OLE date, as the configuration timestamps are); a table
+        /// without a file has no rows and has never changed.
+        /// </summary>
+        private double TableStamp(string sTable)
+        {
+            string sFile = FilePath(sTable);
+            return File.Exists(sFile) ? File.GetLastWriteTime(sFile).ToOADate() : double.MinValue;
+        }
+
+        /// <summary>
+        /// Rows of sTable as a typed DataTable when the table changed after the oldest of the
+        /// client's timestamps (which then take the table's time, and their changed flags are
+        /// set); otherwise rs stays null and nothing is flagged.
+        /// </summary>
+        private string ReadTable(string sTable, double[] arrTimeStamp, bool[] arrChanged, out DataTable rs)
+        {
+            rs = null;
+            double dStamp = TableStamp(sTable);
+            if (!IsNewer(dStamp, arrTimeStamp, arrChanged)) return "";
+            List<string> lstField;
+            List<string[]> lstRow;
+            string sErr = ReadRows(sTable, out lstField, out lstRow);
+            if (sErr.Length > 0) return sErr;
+
+            AOLTableInfo xTableInfo;
+            AOLSystemHelper.dicAOLTableInfo.TryGetValue(sTable.ToUpperInvariant(), out xTableInfo);
+            rs = new DataTable(sTable);
+            List<AOLFieldInfo> lstFieldInfo = new List<AOLFieldInfo>();
+            foreach (string sField in lstField)
+            {
+                AOLFieldInfo xField = null;
+                if (xTableInfo != null) xTableInfo.dicAOLFieldInfo.TryGetValue(sField.ToUpperInvariant(), out xField);
+                lstFieldInfo.Add(xField);
+                rs.Columns.Add(sField, sField.EndsWith("UserEntered", StringComparison.OrdinalIgnoreCase) ? typeof(bool) : ColumnType(xField));
+            }
+            // Schema fields that the file leaves out take their defaults; a user-entered flag not in
+            // the file is false.
+            List<KeyValuePair<DataColumn, object>> lstDefault = new List<KeyValuePair<DataColumn, object>>();
+            if (xTableInfo != null)
+            {
+                foreach (AOLFieldInfo xField in xTableInfo.dicAOLFieldInfo.Values)
+                {
+                    if (!rs.Columns.Contains(xField.AttributeName))
+                    {
+                        object xDefault;
+                        xField.GetFieldDefaultValue(out xDefault);
+                        DataColumn c = rs.Columns.Add(xField.AttributeName, ColumnType(xField));
+                        lstDefault.Add(new KeyValuePair<DataColumn, object>(c, Convert(xDefault == null ? "" : xDefault.ToString(), c.DataType)));
+                    }
+                    if (!rs.Columns.Contains(xField.AttributeName + "UserEntered"))
+                        lstDefault.Add(new KeyValuePair<DataColumn, object>(rs.Columns.Add(xField.AttributeName + "UserEntered", typeof(bool)), false));
+                }
+            }
+            foreach (string[] arrValue in lstRow)
+            {
+                DataRow r = rs.NewRow();
+                for (int i = 0; i < lstField.Count && i < arrValue.Length; i++)
+                    r[i] = Convert(arrValue[i], rs.Columns[i].DataType);
+                foreach (KeyValuePair<DataColumn, object> kv in lstDefault) r[kv.Key] = kv.Value;
+                rs.Rows.Add(r);
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// The same rows as text: a header line of TID and the asked fields, then one row a line,
+        /// ';'-separated.
+        /// </summary>
+        private string ReadTableText(string sTable, List<string> lstFieldName, double[] arrTimeStamp, out string sText)
+        {
+            sText = "";
+            if (!IsNewer(TableStamp(sTable), arrTimeStamp, null)) return "";
+            List<string> lstField;
+            List<string[]> lstRow;
+            string sErr = ReadRows(sTable, out lstField, out lstRow);
+            if (sErr.Length > 0) return sErr;
+            List<int> lstIndex = new List<int>();
+            List<string> lstHeader = new List<string>();
+            foreach (string sField in new[] { lstField[0] }.Concat(lstFieldName))
+            {
+                int i = lstField.FindIndex(f => f.Equals(sField, StringComparison.OrdinalIgnoreCase));
+                if (i < 0 || lstHeader.Contains(lstField[i])) continue;
+                lstIndex.Add(i); lstHeader.Add(lstField[i]);
+            }
+            List<string> lstLine = new List<string> { string.Join(";", lstHeader) };
+            foreach (string[] arrValue in lstRow)
+                lstLine.Add(string.Join(";", lstIndex.Select(i => i < arrValue.Length ? arrValue[i] : "")));
+            sText = string.Join("\r\n", lstLine);
+            return "";
+        }
+
+        private static bool IsNewer(double dStamp, double[] arrTimeStamp, bool[] arrChanged)
+        {
+            bool bNewer = false;
+            for (int i = 0; i < arrTimeStamp.Length; i++)
+            {
+                if (arrTimeStamp[i] < dStamp)
+                {
+                    bNewer = true;
+                    arrTimeStamp[i] = dStamp;
+                    if (arrChanged != null) arrChanged[i] = true;
+                }
+            }
+            return bNewer;
+        }
+
+        private string ReadRows(string sTable, out List<string> lstField, out List<string[]> lstRow)
+        {
+            lstField = null;
+            lstRow = new List<string[]>();
+            string sFile = FilePath(sTable);
+            if (!File.Exists(sFile)) return "The configuration has no table " + sTable + " (" + sFile + ")";
+            string[] arrLine = File.ReadAllLines(sFile).Where(l => l.Trim().Length > 0).ToArray();
+            if (arrLine.Length == 0) return "The table " + sTable + " has no header line (" + sFile + ")";
+            lstField = arrLine[0].Split(';').Select(f => f.Trim()).ToList();
+            foreach (string sLine in arrLine.Skip(1)) lstRow.Add(sLine.Split(';'));
+            return "";
+        }
+
+        private static Type ColumnType(AOLFieldInfo xField)
+        {
+            if (xField == null) return typeof(string);
+            switch ((AOLDataTypeEnum)xField.DataTypeID)
+            {
+                case AOLDataTypeEnum.AOL_INTEGER: return typeof(short);
+                case AOLDataTypeEnum.AOL_REAL: return typeof(float);
+                case AOLDataTypeEnum.AOL_LONG_INTEGER:
+                case AOLDataTypeEnum.AOL_AUTONUMBER: return typeof(int);
+                case AOLDataTypeEnum.AOL_DOUBLE: return typeof(double);
+                case AOLDataTypeEnum.AOL_BOOLEAN: return typeof(bool);
+                case AOLDataTypeEnum.AOL_DATETIME: return typeof(DateTime);
+                default: return typeof(string);
+            }
+        }
+
+        private static object Convert(string sValue, Type xType)
+        {
+            sValue = sValue.Trim();
+            if (xType == typeof(string)) return sValue.Trim('"');
+            if (sValue.Length == 0) return DBNull.Value;
+            if (xType == typeof(bool))
+                return sValue == "1" || sValue == "-1" || sValue.Equals("true", StringComparison.OrdinalIgnoreCase);
+            if (xType == typeof(DateTime))
+                return DateTime.Parse(sValue, CultureInfo.InvariantCulture);
+            return System.Convert.ChangeType(double.Parse(sValue, NumberStyles.Float, CultureInfo.InvariantCulture), xType, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The checks the server makes for ClientAppContent.ConfigDBConsistencyCheck: references to
+        /// tags that the Tags table does not hold.
+        /// </summary>
+        private string ConsistencyCheck(short iCheckID, out int nFound, out string sRpt)
+        {
+            nFound = 0;
+            sRpt = "";
+            switch ((CC2TypeEnum)iCheckID)
+            {
+                case CC2TypeEnum.DanglingTagReference:
+                    return DanglingReferences("Tags", new[] { "OverrideTag", "InitTag", "SSOutputTag", "AverageTag" }, "Tags", "TID", out nFound, out sRpt);
+                default:
+                    return "";
+            }
+        }
+
+        /// <summary>
+        /// Rows of sTable whose reference fields name an ID that sRefTable's sRefField lacks (0 or
+        /// empty is no reference); one report line for each.
+        /// </summary>
+        private string DanglingReferences(string sTable, string[] arrRefField, string sRefTable, string sRefField, out int nFound, out string sRpt)
+        {
+            nFound = 0;
+            sRpt = "";
+            if (!File.Exists(FilePath(sTable)) || !File.Exists(FilePath(sRefTable))) return "";
+            List<string> lstField, lstRefField;
+            List<string[]> lstRow, lstRefRow;
+            string sErr = ReadRows(sTable, out lstField, out lstRow);
+            if (sErr.Length == 0) sErr = ReadRows(sRefTable, out lstRefField, out lstRefRow);
+            else return sErr;
+            if (sErr.Length > 0) return sErr;
+            int iRef = lstRefField.FindIndex(f => f.Equals(sRefField, StringComparison.OrdinalIgnoreCase));
+            HashSet<string> hsID = new HashSet<string>(lstRefRow.Select(r => iRef < r.Length ? r[iRef].Trim() : ""));
+            List<string> lstLine = new List<string>();
+            foreach (string[] r in lstRow)
+            {
+                foreach (string sField in arrRefField)
+                {
+                    int i = lstField.FindIndex(f => f.Equals(sField, StringComparison.OrdinalIgnoreCase));
+                    if (i < 0 || i >= r.Length) continue;
+                    string sID = r[i].Trim();
+                    if (sID.Length == 0 || sID == "0" || hsID.Contains(sID)) continue;
+                    nFound++;
+                    lstLine.Add(sTable + " " + lstField[0] + "=" + r[0].Trim() + ": " + sField + " " + sID + " is not in " + sRefTable);
+                }
+            }
+            if (lstLine.Count > 0) sRpt = "\r\n" + string.Join("\r\n", lstLine);
+            return "";
+        }
+    }
+}

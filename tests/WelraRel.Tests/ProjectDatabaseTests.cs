@@ -1,0 +1,94 @@
+using System;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using WelraRel;
+using Xunit;
+
+namespace WelraRel.Tests
+{
+    // J21 SQL Server project database layer: format text, lock files, and the connection path up
+    // to the step the platform refuses.
+    public class ProjectDatabaseTests
+    {
+        static string NewTempDir()
+        {
+            string s = Path.Combine(Path.GetTempPath(), "wr_db_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(s);
+            return s;
+        }
+
+        [Fact]
+        public void BulkFormat_ListsTheTableFieldsInOrderWithTheirTypes()
+        {
+            string sErr = AOLSystemHelper.GetTextTableFlds("Journals", out string[] arrTypes, out string[] arrFields);
+            Assert.Equal("", sErr);
+            sErr = SQLDBUtils.GetSQLSchemaForConfigTableBulkInsert("Journals", ";", arrFields, true, out string sFormat);
+            Assert.Equal("", sErr);
+            string[] arrLine = sFormat.Split(new[] { "\r\n" }, StringSplitOptions.None);
+            Assert.Equal("12.0", arrLine[0]);
+            Assert.Equal(arrFields.Length.ToString(), arrLine[1]);
+            for (int i = 0; i < arrFields.Length; i++)
+            {
+                string[] arrCol = arrLine[2 + i].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                AOLFieldInfo xField = AOLSystemHelper.dicAOLTableInfo["JOURNALS"].dicAOLFieldInfo[arrFields[i].ToUpper()];
+                Assert.Equal((i + 1).ToString(), arrCol[0]);
+                Assert.Equal("SQLNCHAR", arrCol[1]);
+                Assert.Equal(xField.ColumnNumberInTextTable.ToString(), arrCol[5]);
+                Assert.Equal(arrFields[i], arrCol[6]);
+                // Text columns carry the collation, numbers none.
+                Assert.Equal(arrTypes[i] == "Text" || arrTypes[i] == "LongChar" ? "SQL_Latin1_General_CP1_CI_AS" : "\"\"", arrCol[7]);
+                Assert.Equal(i == arrFields.Length - 1 ? "\"\\r\\0\\n\\0\"" : "\";\\0\"", arrCol[4]);
+            }
+            Assert.Equal("", arrLine[2 + arrFields.Length]);
+            // Host lengths in bytes by type: autonumber and long 24, smallint 14, a 255-character name 510.
+            Assert.Equal(new[] { "AutoID 24", "Name 510", "ID 14", "MID 24" }, new[] { 2, 3, 4, 5 }.Select(i =>
+                arrLine[i].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[6] + " " + arrLine[i].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[3]));
+
+            sErr = SQLDBUtils.GetSQLSchemaForConfigTableBulkInsert("Journals", ";", new[] { "NoSuchField" }, true, out sFormat);
+            Assert.Contains(string.Format(AOLLocalization.Properties.Resources.FieldNameIsNotRecognizedForTable, "NoSuchField", "Journals"), sErr);
+            Assert.Equal("", sFormat);
+        }
+
+        [Fact]
+        public void Lock_SecondTakerIsRefusedWhileTheFirstHoldsIt()
+        {
+            string sDir = NewTempDir();
+            string sDataFile = Path.Combine(sDir, "Plant_VarsData.mdf");
+            string sLock = VarListDBUtils.DataFilePathNameToLockFilePathName(sDataFile);
+            Assert.Equal(Path.Combine(sDir, "Plant_VarsData.lck"), sLock);
+
+            Assert.Equal("", VarListDBUtils.ObtainLock(sLock, out bool bFirst));
+            Assert.True(bFirst);
+            bool bSecond = true;
+            Thread waiter = new Thread(() => VarListDBUtils.ObtainLock(sLock, out bSecond));
+            waiter.Start();
+            Assert.False(waiter.Join(300));                 // waits while the lock is held
+            Assert.Equal("", VarListDBUtils.UnlockVarListDB(sDataFile));
+            Assert.True(waiter.Join(5000));
+            Assert.False(bSecond);                          // and is refused, not handed the lock
+            Assert.False(File.Exists(sLock));
+            Directory.Delete(sDir, true);
+        }
+
+        [Fact]
+        public void Connect_ByProjectAndDataFile_EndsInTheRefusedPlatformStep()
+        {
+            string sDir = NewTempDir();
+            string sDataFile = Path.Combine(sDir, "Plant_VarsData.mdf");
+            string sErr = SQLDBUtils.ConnectToDBByProjectNameDataFilePathName("Plant", sDataFile, out SqlConnection cn);
+            Assert.StartsWith(string.Format(AOLLocalization.Properties.Resources.FileDoesNotExist, sDataFile), sErr);
+
+            File.WriteAllText(sDataFile, "");
+            sErr = SQLDBUtils.ConnectToDBByProjectNameDataFilePathName("Plant", sDataFile, out cn);
+            Assert.Null(cn);
+            // The attach step asks whether the user is LocalSystem (WindowsIdentity.User), which
+            // Mono does not implement; the code's own error text carries each routine on the way.
+            Assert.Contains("Routine=NetUtils.Boolean IsCurrentUserLocalSystem()", sErr);
+            Assert.Contains("Routine=SQLDBUtils.System.String AttachDB(", sErr);
+            Assert.Contains("Routine=SQLDBUtils.System.String ConnectToDBByProjectNameDataFilePathName(", sErr);
+            Directory.Delete(sDir, true);
+        }
+    }
+}

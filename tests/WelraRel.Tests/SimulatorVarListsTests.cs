@@ -1,0 +1,247 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using AOLLocalization.Properties;
+using BelneLia.AspenCxs;
+using WelraRel;
+using Xunit;
+
+namespace WelraRel.Tests
+{
+    // J18-J20: variable lists from a case of the simulator-automation stand-in and from the modeling
+    // host's model object. The callers (the product's programs, the COM host) are played here.
+    [Collection("AppContentBase statics")]
+    public class SimulatorVarListsTests
+    {
+        const string ThreeLevelCase = @"
+[Top.Data]
+description = Data folder
+[Top.Data.T1]
+type = Real
+value = 12.5
+uom = C
+dimension = TEMPERATURE
+status = Specified
+description = Inlet temperature
+[Top.Data.MODE]
+type = String
+value = Auto
+[Top.Skip]
+type = Case Studies
+[Top.Skip.X]
+type = Real
+value = 1
+";
+
+        static string WriteTemp(string sName, string sContent)
+        {
+            string sDir = Path.Combine(Path.GetTempPath(), "j19_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(sDir);
+            string sFile = Path.Combine(sDir, sName);
+            File.WriteAllText(sFile, sContent);
+            return sFile;
+        }
+
+        static void LoadUnits()
+        {
+            Assert.Equal("", AOLSystemHelper.InitializeSchema());
+            AppContentBase.m_TheStaticProjInfo = new ProjInfo();
+            Assert.Equal("", AppContentBase.m_TheStaticProjInfo.LoadBuildInUnits());
+        }
+
+        static CxsCase Open(string sFile)
+        {
+            CxsCase xCase = new CxsCase { CaseFilePath = sFile };
+            xCase.OpenCase();
+            return xCase;
+        }
+
+        // The set-up of OffToOnInsimulator and GenerateVariableList, then the level walk.
+        static CxsCase Walk(string sCaseContent)
+        {
+            LoadUnits();
+            string sFile = WriteTemp("case.bkp", sCaseContent);
+            CxsCase xCase = Open(sFile);
+            ICallBackAgent xAgent = null;
+            ConfigUtils.m_CxsInUse = false;
+            Assert.Equal("", ConfigUtils.InitializationForOff2On(TypeUtils.GetModelType(sFile), Path.GetDirectoryName(sFile), Path.GetDirectoryName(sFile), 100, ref xAgent));
+            ConfigUtils.m_CxsInUse = false;
+            ConfigUtils.m_CxsCase = xCase;
+            AOLCxsNode.NextID = 0;
+            AOLCxsNode.NumberOfNodesReadyToBeSavedToDB = 0;
+            CxsUtils.m_dicAOLCxsNodeAll = new Dictionary<string, AOLCxsNode>();
+            ConfigUtils.m_TopAOLCxsNode = new AOLCxsNode(0, null, "Top", "Top");
+            Assert.Equal("", ConfigUtils.FetchAttributesForALevel(0));
+            return xCase;
+        }
+
+        [Fact]
+        public void ThreeLevelCase_GivesNodesAndSnapshotLines()
+        {
+            CxsCase xCase = Walk(ThreeLevelCase);
+            Assert.Equal(new[] { "Top", "Top.Data", "Top.Data.T1", "Top.Data.MODE" },
+                CxsUtils.m_dicAOLCxsNodeAll.Values.OrderBy(x => x.ID).Select(x => x.Path));
+            AOLCxsNode xT1 = CxsUtils.m_dicAOLCxsNodeAll["TOP.DATA.T1"];
+            Assert.Equal(2, xT1.Level);
+            Assert.Equal("Top.Data", xT1.Parent.Path);
+            Assert.Equal(AOLCxsNodeStatusEnum.ReadyToBeSavedToDB, xT1.NodeStatus);
+
+            List<string> lstPath = new List<string> { "Top.Data.T1", "Top.Data.MODE" };
+            var dic = lstPath.ToDictionary(s => s.ToUpper(), s => new AOLCxsNode(s, s.ToUpper(), ""));
+            Assert.Equal("", CxsUtils.GetAttributesForAListOfPaths(xCase, lstPath, ref dic));
+            string sLine1, sLine2;
+            Assert.Equal("", dic["TOP.DATA.T1"].ToSnapshotLine(out sLine1));
+            Assert.Equal("", dic["TOP.DATA.MODE"].ToSnapshotLine(out sLine2));
+            Assert.Equal("\"Top.Data.T1\";;TEMPERATURE;C;2;12.5;" + (int)AOLSpecEnum.Input, sLine1);
+            Assert.Equal("\"Top.Data.MODE\";;;;3;\"Auto\";" + (int)AOLSpecEnum.Blank, sLine2);
+        }
+
+        [Fact]
+        public void AttributesOfTwoPaths()
+        {
+            LoadUnits();
+            CxsCase xCase = Open(WriteTemp("case.bkp", ThreeLevelCase));
+            CxsUtils.m_arrAttribute = null;
+            Assert.Equal("", CxsUtils.InitializeCxsAttributes());
+            CxsUtils.m_dicAttribute = new Dictionary<string, string>();
+            CxsUtils.m_dicNodeType = new Dictionary<string, string>();
+            CxsUtils.m_dicAOLCxsNodeAll = new Dictionary<string, AOLCxsNode>();
+            new AOLCxsNode(-1, null, "Top.Data", "");
+            new AOLCxsNode(-1, null, "Top.Data.T1", "");
+            Assert.Equal("", CxsUtils.GetAttributesForAListOfPaths(xCase, -1, new List<string> { "TOP.DATA", "TOP.DATA.T1" }, false, false));
+            AOLCxsNode xData = CxsUtils.m_dicAOLCxsNodeAll["TOP.DATA"], xT1 = CxsUtils.m_dicAOLCxsNodeAll["TOP.DATA.T1"];
+            string sChildIDs;
+            Assert.Equal("", CxsUtils.GetChildIDs(xCase, "Top.Data", out sChildIDs));
+            Assert.Equal("T1\nMODE", sChildIDs);
+            Assert.True(xData.HasChildren);
+            Assert.False(xData.IsLeaf);
+            Assert.Equal("Data folder", xData.Description);
+            Assert.True(xT1.IsLeaf);
+            Assert.Equal("Real", xT1.NodeType);
+            Assert.Equal("Specified", xT1.Status);
+            Assert.Equal("C", xT1.Units);
+            Assert.Equal("TEMPERATURE", xT1.Dimension);
+        }
+
+        [Fact]
+        public void ExcludedNodeType_IsSkippedWithItsChildren()
+        {
+            Walk(ThreeLevelCase);
+            Assert.False(CxsUtils.m_dicAOLCxsNodeAll.ContainsKey("TOP.SKIP"));
+            Assert.False(CxsUtils.m_dicAOLCxsNodeAll.ContainsKey("TOP.SKIP.X"));
+        }
+
+        [Fact]
+        public void AUModel_BlocksAndStreams_GiveExpectedRows()
+        {
+            LoadUnits();
+            string sModel = WriteTemp("plant.auf", @"
+block B1 Boiler
+block H1 AM_HTYPE_Area
+block H1.B2 Turbine
+stream S1
+var FeedRate|0|Flow_mass|t/h|Fixed|120
+var B1.T|0|Temperature|C|Free|450
+var H1.B2.W|0|Power|MW|Free|30
+var S1.F|0|Flow_mass|t/h|Free|118
+");
+            ICallBackAgent xAgent = null;
+            ConfigUtils.m_AMApp = new AspenCustomModelerLibrary.AspenUtilities(sModel);
+            Assert.Equal("", ConfigUtils.InitializationForAUOff2On(Path.GetDirectoryName(sModel), "plant.auf", ref xAgent));
+            Assert.Equal("", ConfigUtils.LoadModelNames());
+            int iRootID = 0;
+            Assert.Equal("", ConfigUtils.AddANodeToAUTree(0, 2, "Root", "", "", "", 44, 554, ref iRootID, ref ConfigUtils.m_XID, "Root", 0, 9999));
+            Assert.Equal("", ConfigUtils.BuildAUTree("Root", "Root", iRootID));
+            ConfigUtils.m_AMApp = null;
+
+            int n = ConfigUtils.m_Pos + 1;
+            var rows = Enumerable.Range(0, n).ToDictionary(i => ConfigUtils.m_arrLongName[i]);
+            Assert.Equal(new[] { "Root", "Root.Flowsheet Vars", "Root.Flowsheet Vars.FeedRate", "Root.Blocks", "Root.Blocks.B1",
+                "Root.Blocks.B1.T", "Root.Blocks.H1", "Root.Blocks.H1.H1 Vars", "Root.Blocks.H1.Blocks", "Root.Blocks.H1.Blocks.B2",
+                "Root.Blocks.H1.Blocks.B2.W", "Root.Blocks.H1.Streams", "Root.Streams", "Root.Streams.S1", "Root.Streams.S1.F" },
+                rows.Keys);
+            Func<string, int> ID = s => ConfigUtils.m_arrID[rows[s]];
+            Assert.Equal(0, ConfigUtils.m_arrParentID[rows["Root"]]);
+            Assert.Equal(ID("Root"), ConfigUtils.m_arrParentID[rows["Root.Streams"]]);
+            Assert.Equal(ID("Root.Streams.S1"), ConfigUtils.m_arrParentID[rows["Root.Streams.S1.F"]]);
+            Assert.Equal(ID("Root.Blocks.H1.Blocks"), ConfigUtils.m_arrParentID[rows["Root.Blocks.H1.Blocks.B2"]]);
+            Assert.Equal(new[] { 2, 6, 1 }, new[] { "Root.Blocks.B1", "Root.Blocks.H1", "Root.Streams.S1" }.Select(s => ConfigUtils.m_arrObjectType[rows[s]]));
+            Assert.Equal(AOLConstants.NOTETYPE_LEAF, ConfigUtils.m_arrNodeType[rows["Root.Blocks.B1.T"]]);
+            Assert.Equal(((int)AOLSpecEnum.Fixed).ToString(), ConfigUtils.m_arrSpec[rows["Root.Flowsheet Vars.FeedRate"]]);
+        }
+
+        [Fact]
+        public void EOVariableName_ConvertsToCaseNameAndBack()
+        {
+            CxsCase xCase = Open(WriteTemp("case.bkp", @"
+[Top.appModel.Streams.S1]
+[Top.appModel.Flowsheeting Options.Measurement]
+[Top.appModel.Flowsheeting Options.Design-Spec]
+[Top.appModel.Flowsheeting Options.Calculator]
+[Top.appModel.Reactions.Reactions]
+[Top.appModel.Blocks.B1]
+[Top.appModel.Blocks.H1]
+type = Hierarchy
+[Top.appModel.Blocks.H1.Data.Streams]
+[Top.appModel.Blocks.H1.Data.Flowsheeting Options.Measurement]
+[Top.appModel.Blocks.H1.Data.Flowsheeting Options.Design-Spec]
+[Top.appModel.Blocks.H1.Data.Flowsheeting Options.Calculator]
+[Top.appModel.Blocks.H1.Data.Blocks.B2]
+"));
+            Assert.Equal("", NameUtils.InitializeAPEOVarNameCxsNameDictionary(xCase, true));
+            string sCxs, sBack;
+            bool bDangling;
+            Assert.Equal("", NameUtils.GetCxsVarFullNameByAPEOVarFullName(NameUtils.m_dicAPEOVarNamePathCxsNamePath, "Root.H1.B2.TEMP.OUT", out sCxs, out bDangling));
+            Assert.Equal("Top.appModel.EO Flowsheet.appModel.Blocks.H1.Blocks.B2.Variables.\"TEMP.OUT\"", sCxs);
+            Assert.Equal("", NameUtils.GetAPEOVarFullNameByCxsFullName(sCxs, out sBack));
+            Assert.Equal("Root.H1.B2.TEMP.OUT", sBack);
+            Assert.NotEqual("", NameUtils.GetCxsVarFullNameByAPEOVarFullName(NameUtils.m_dicAPEOVarNamePathCxsNamePath, "Root.B9.X", out sCxs, out bDangling));
+            Assert.True(bDangling);
+        }
+
+        [Fact]
+        public void SecondVariableListRun_IsNotRefusedAsBusy()
+        {
+            LoadUnits();
+            string sFile = WriteTemp("case.bkp", ThreeLevelCase);
+            IAOLConfig xConfig = (IAOLConfig)new ConfigStandIn(Path.GetFileName(sFile), Path.GetDirectoryName(sFile)).GetTransparentProxy();
+            ConfigUtils.m_CxsInUse = false;
+            for (int i = 0; i < 2; i++)
+            {
+                ICallBackAgent xAgent = new CallBackAgent { MessageQueue = new AOLMessageQueue() };
+                string sErr = ConfigUtils.OffToOnInsimulator(AppContentBase.m_TheStaticProjInfo, AppContentBase.m_TheStaticProjInfo.theUnitsGroup,
+                    Open(sFile), xConfig, "", false, 1, 100, ref xAgent, false);
+                // Each run gets as far as creating the variable-list database, which Mono refuses.
+                Assert.Contains("CreateVarDB", sErr);
+                Assert.DoesNotContain(Resources.ConfigurationServerIsBusyPleaseTryAgainLater, sErr);
+                Assert.False(ConfigUtils.m_CxsInUse);
+            }
+        }
+
+        // The configuration service OffToOnInsimulator is handed: model 1 is the case file.
+        class ConfigStandIn : RealProxy
+        {
+            readonly string m_Model, m_Dir;
+
+            public ConfigStandIn(string sModel, string sDir) : base(typeof(IAOLConfig)) { m_Model = sModel; m_Dir = sDir; }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var xCall = (IMethodCallMessage)msg;
+                object[] arr = xCall.Args;
+                switch (xCall.MethodName)
+                {
+                    case "get_ProjectName": return new ReturnMessage("case", null, 0, xCall.LogicalCallContext, xCall);
+                    case "GetModelAttrsByMID": arr[1] = (short)APlusRunType.SM; arr[2] = false; arr[3] = m_Model; arr[4] = m_Dir; arr[5] = m_Dir; arr[6] = ""; arr[7] = ""; break;
+                    case "DynamicModelBaselineTextFilePathName": arr[2] = Path.Combine(m_Dir, "baseline.txt"); break;
+                    case "DeleteFileIfExists": case "DeleteSQLDBFiles": break;
+                    default: return new ReturnMessage(new NotSupportedException(xCall.MethodName), xCall);
+                }
+                return new ReturnMessage("", arr, arr.Length, xCall.LogicalCallContext, xCall);
+            }
+        }
+    }
+}
