@@ -376,6 +376,8 @@ namespace WelraRel
                     sMemberName = sFieldName;
                 }
 
+                // The MID column is held in the member MIDB.
+                if (sMemberName.Equals("MID", StringComparison.InvariantCultureIgnoreCase)) sMemberName = "MIDB";
                 fieldinfo = this.GetType().GetField(sMemberName);
                 if (fieldinfo == null)
                 {
@@ -426,6 +428,8 @@ namespace WelraRel
                     sMemberName = sFieldName;
                 }
 
+                // The MID column is held in the member MIDB.
+                if (sMemberName.Equals("MID", StringComparison.InvariantCultureIgnoreCase)) sMemberName = "MIDB";
                 fieldinfo = this.GetType().GetField(sMemberName);
                 if (fieldinfo == null)
                 {

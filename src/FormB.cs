@@ -90,6 +90,8 @@ namespace WelraRel
                     goto THE_EXIT;
                 }
 
+                // The Left column is held in the member Left_Renamed.
+                if (sFN.Equals("Left", StringComparison.InvariantCultureIgnoreCase)) sFN = "Left_Renamed";
                 xFieldInfo = this.GetType().GetField(sFN);
                 if (xFieldInfo == null)
                 {
@@ -129,6 +131,8 @@ namespace WelraRel
                     goto THE_EXIT;
                 }
 
+                // The Left column is held in the member Left_Renamed.
+                if (sFN.Equals("Left", StringComparison.InvariantCultureIgnoreCase)) sFN = "Left_Renamed";
                 xFieldInfo = this.GetType().GetField(sFN);
                 if (xFieldInfo == null)
                 {

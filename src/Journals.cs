@@ -86,6 +86,8 @@ namespace WelraRel
 				
 				// GetField(string) matches case-sensitively, so sFieldName must match the declared
 				// field name exactly.
+				// The MID column is held in the member MIDB.
+				if (sFieldName.Equals("MID", StringComparison.InvariantCultureIgnoreCase)) sFieldName = "MIDB";
 				xFI = this.GetType().GetField(sFieldName);
 				
 				if (xFI == null) 
@@ -127,6 +129,8 @@ namespace WelraRel
 					goto ExitHandler;
 				}
 				
+				// The MID column is held in the member MIDB.
+				if (sFieldName.Equals("MID", StringComparison.InvariantCultureIgnoreCase)) sFieldName = "MIDB";
 				xFI = this.GetType().GetField(sFieldName);
 				
 				if (xFI == null) 

@@ -73,6 +73,8 @@ namespace WelraRel
 				
 				// GetField is case-sensitive and only sees public fields, so the mapped name must
 				// match a declared field exactly.
+				// The MID column is held in the member MIDB.
+				if (sPosFieldNameU.Equals("MID", StringComparison.InvariantCultureIgnoreCase)) sPosFieldNameU = "MIDB";
 				xField = this.GetType().GetField(sPosFieldNameU);
 
 				if (xField == null)
@@ -112,6 +114,8 @@ namespace WelraRel
 					goto ErrorExit;
 
 				//====================================				
+				// The MID column is held in the member MIDB.
+				if (sPosFieldNameU.Equals("MID", StringComparison.InvariantCultureIgnoreCase)) sPosFieldNameU = "MIDB";
 				xField = this.GetType().GetField(sPosFieldNameU);
 
 				if (xField == null)

@@ -282,12 +282,15 @@ namespace WelraRel
                 if (sMyObjectName.Equals("TagType", StringComparison.InvariantCultureIgnoreCase))
                 {
                     xPropInfo = GetType().GetProperty(sMyObjectName);
-                    if (xPropInfo == null)
+                    // TagType is a field of this class (SetProp writes it as one), so read it as
+                    // a field when there is no property of that name.
+                    xFieldInfo = xPropInfo == null ? GetType().GetField(sMyObjectName) : null;
+                    if (xPropInfo == null && xFieldInfo == null)
                     {
                         sErrMsg = string.Format(AOLLocalization.Properties.Resources.PropertyNameIsNotRecognizedForClass, sPropertyName, GetType().Name);
                         goto Done1;
                     }
-                    xObj = xPropInfo.GetValue(this);
+                    xObj = xPropInfo != null ? xPropInfo.GetValue(this) : xFieldInfo.GetValue(this);
                 }
                 else
                 {

@@ -70,6 +70,8 @@ namespace WelraRel
                 if (sMsg.Length == 0)
                 {
                     Type myType = GetType();
+                    // The MID column is held in the member MIDB.
+                    if (sFieldName.Equals("MID", StringComparison.InvariantCultureIgnoreCase)) sFieldName = "MIDB";
                     aField = myType.GetField(sFieldName);
 
                     if (aField == null)
@@ -109,6 +111,8 @@ namespace WelraRel
                 if (sMsg.Length == 0)
                 {
                     Type myType = GetType();
+                    // The MID column is held in the member MIDB.
+                    if (sFieldName.Equals("MID", StringComparison.InvariantCultureIgnoreCase)) sFieldName = "MIDB";
                     aField = myType.GetField(sFieldName);
 
                     if (aField == null)

@@ -91,7 +91,7 @@ namespace Example
             sErr = FileFolderUtils.CleanUpFiles(Path.Combine(AppContentBase.ProjectTopDir, "CleanUp.log"), lstRule,
                 new List<string>(), new List<short>(), new List<short>());
             if (sErr.Length > 0) return Report(sErr);
-            foreach (string s in arrBefore)
+            foreach (string s in arrBefore.OrderBy(x => x))
                 Console.WriteLine((File.Exists(s) ? "kept    " : "removed ") + Path.GetFileName(s));
             return 0;
         }

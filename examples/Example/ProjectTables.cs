@@ -180,6 +180,7 @@ namespace Example
             xProj = new ProjInfo();
             lstTables = new List<string>();
             string sErr = AOLSystemHelper.InitializeSchema();
+            if (sErr.Length == 0) sErr = xProj.LoadBuildInUnits();   // unit types and units the unit columns refer to
             if (sErr.Length > 0) return sErr;
             // Tags and models first: variables and the other tables refer to them.
             string[] arrFirst = { "TAGS", "MODELS", "SETUP" };

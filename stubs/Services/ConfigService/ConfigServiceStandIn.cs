@@ -62,22 +62,23 @@ namespace WelraRel.Services
                     case "GetTagList/3":
                         oRet = ReadTable("Tags", (double[])a[2], null, out rs); a[1] = rs; break;
                     // Get<table>(sPw, bHasOrder, ref TimeStamp, iOrder, out rs)
+                    // (a client without the order gets the rows in that order whatever the timestamps)
                     case "GetFormula/5":
                     case "GetCimIO/5":
                     case "GetTagAveragePeriodCheckFrozen/5":
-                        oRet = ReadTable("Tags", (double[])a[2], null, out rs); a[4] = rs; break;
+                        oRet = ReadTable("Tags", (double[])a[2], null, out rs, !(bool)a[1], (short)a[3]); a[4] = rs; break;
                     case "GetDCRuns/5":
                     case "GetRunSequences/5":
                     case "GetResultSets/5":
                     case "GetSnapshots/5":
                     case "GetModelRunInputs/5":
-                        oRet = ReadTable(xCall.MethodName.Substring(3), (double[])a[2], null, out rs); a[4] = rs; break;
+                        oRet = ReadTable(xCall.MethodName.Substring(3), (double[])a[2], null, out rs, !(bool)a[1], (short)a[3]); a[4] = rs; break;
                     case "GetModelScheduleDef/5":
-                        oRet = ReadTable("Models", (double[])a[2], null, out rs); a[4] = rs; break;
+                        oRet = ReadTable("Models", (double[])a[2], null, out rs, !(bool)a[1], (short)a[3]); a[4] = rs; break;
                     // GetTagDef(sPw, bHasOrder, ref TimeStamp, iOrder, out rsTags, ref UnitsTimeStamp, out rsUnits)
                     case "GetTagDef/7":
                         {
-                            oRet = ReadTable("Tags", (double[])a[2], null, out rs); a[4] = rs;
+                            oRet = ReadTable("Tags", (double[])a[2], null, out rs, !(bool)a[1], (short)a[3]); a[4] = rs;
                             double[] arrUnitsTS = { (double)a[5] };
                             if ((string)oRet == "") { oRet = ReadTable("Units", arrUnitsTS, null, out rs); a[6] = rs; a[5] = arrUnitsTS[0]; }
                             break;
@@ -105,7 +106,7 @@ namespace WelraRel.Services
                     case "GetRSForATagsView/10":
                         {
                             string sText;
-                            oRet = ReadTableText("Tags", (List<string>)a[3], (double[])a[4], out sText); a[6] = sText;
+                            oRet = ReadTableText("Tags", (List<string>)a[3], (double[])a[4], out sText, !(bool)a[2], (short)a[5]); a[6] = sText;
                             if ((string)oRet == "" && (int)a[1] >= 0)
                             {
                                 double[] arrUnitsTS = { (double)a[7] };
@@ -119,7 +120,7 @@ namespace WelraRel.Services
                     case "GetRSForAVariablesView/15":
                         {
                             string sText;
-                            oRet = ReadTableText("Variables", (List<string>)a[5], (double[])a[6], out sText); a[7] = sText;
+                            oRet = ReadTableText("Variables", (List<string>)a[5], (double[])a[6], out sText, !(bool)a[3], (short)a[4]); a[7] = sText;
                             double[] arrUnitsTS = { (double)a[8] };
                             if ((string)oRet == "" && (int)a[1] >= 0) { oRet = ReadTable("Units", arrUnitsTS, null, out rs); a[9] = rs; a[8] = arrUnitsTS[0]; }
                             if ((string)oRet == "" && (bool)a[2]) { oRet = ReadTable("Tags", (double[])a[10], null, out rs); a[11] = rs; }
@@ -182,15 +183,17 @@ namespace WelraRel.Services
         /// client's timestamps (which then take the table's time, and their changed flags are
         /// set); otherwise rs stays null and nothing is flagged.
         /// </summary>
-        private string ReadTable(string sTable, double[] arrTimeStamp, bool[] arrChanged, out DataTable rs)
+        private string ReadTable(string sTable, double[] arrTimeStamp, bool[] arrChanged, out DataTable rs,
+            bool bForce = false, short iOrder = -1)
         {
             rs = null;
             double dStamp = TableStamp(sTable);
-            if (!IsNewer(dStamp, arrTimeStamp, arrChanged)) return "";
+            if (!IsNewer(dStamp, arrTimeStamp, arrChanged) && !(bForce && dStamp > double.MinValue)) return "";
             List<string> lstField;
             List<string[]> lstRow;
             string sErr = ReadRows(sTable, out lstField, out lstRow);
             if (sErr.Length > 0) return sErr;
+            SortRows(sTable, iOrder, lstField, lstRow);
 
             AOLTableInfo xTableInfo;
             AOLSystemHelper.dicAOLTableInfo.TryGetValue(sTable.ToUpperInvariant(), out xTableInfo);
@@ -236,14 +239,17 @@ namespace WelraRel.Services
         /// The same rows as text: a header line of TID and the asked fields, then one row a line,
         /// ';'-separated.
         /// </summary>
-        private string ReadTableText(string sTable, List<string> lstFieldName, double[] arrTimeStamp, out string sText)
+        private string ReadTableText(string sTable, List<string> lstFieldName, double[] arrTimeStamp, out string sText,
+            bool bForce, short iOrder)
         {
             sText = "";
-            if (!IsNewer(TableStamp(sTable), arrTimeStamp, null)) return "";
+            double dStamp = TableStamp(sTable);
+            if (!IsNewer(dStamp, arrTimeStamp, null) && !(bForce && dStamp > double.MinValue)) return "";
             List<string> lstField;
             List<string[]> lstRow;
             string sErr = ReadRows(sTable, out lstField, out lstRow);
             if (sErr.Length > 0) return sErr;
+            SortRows(sTable, iOrder, lstField, lstRow);
             List<int> lstIndex = new List<int>();
             List<string> lstHeader = new List<string>();
             foreach (string sField in new[] { lstField[0] }.Concat(lstFieldName))
@@ -257,6 +263,29 @@ namespace WelraRel.Services
                 lstLine.Add(string.Join(";", lstIndex.Select(i => i < arrValue.Length ? arrValue[i] : "")));
             sText = string.Join("\r\n", lstLine);
             return "";
+        }
+
+        /// <summary>
+        /// Puts the rows in the order of the field whose order index is iOrder (numbers by value,
+        /// text ignoring case; equal keys keep the file order), as the client keeps that order.
+        /// </summary>
+        private static void SortRows(string sTable, short iOrder, List<string> lstField, List<string[]> lstRow)
+        {
+            if (iOrder < 0) return;
+            int iField = lstField.FindIndex(f =>
+            {
+                try { return AOLSystemHelper.GetOrderIndex(sTable, f) == iOrder; }
+                catch (Exception) { return false; }
+            });
+            if (iField < 0) return;
+            Func<string[], string> xKey = r => iField < r.Length ? r[iField].Trim() : "";
+            double d;
+            bool bNumeric = lstRow.All(r => double.TryParse(xKey(r), NumberStyles.Float, CultureInfo.InvariantCulture, out d));
+            List<string[]> lstSorted = bNumeric
+                ? lstRow.OrderBy(r => double.Parse(xKey(r), NumberStyles.Float, CultureInfo.InvariantCulture)).ToList()
+                : lstRow.OrderBy(xKey, StringComparer.OrdinalIgnoreCase).ToList();
+            lstRow.Clear();
+            lstRow.AddRange(lstSorted);
         }
 
         private static bool IsNewer(double dStamp, double[] arrTimeStamp, bool[] arrChanged)
