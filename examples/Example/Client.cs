@@ -53,6 +53,7 @@ namespace Example
 
         public static string LoadClient(string sFolder, out ClientAppContent xClient, out IAOLConfig xConfig)
         {
+            AppContentBase.AOLApplicationType = AOLAppTypeEnum.StandaloneClient;
             ClientAppContent c = xClient = new ClientAppContent();
             IAOLConfig x = xConfig = ConfigServiceStandIn.Create(Path.GetFullPath(sFolder));
             string sErr = AOLSystemHelper.InitializeSchema();
