@@ -7,6 +7,7 @@ using Xunit;
 namespace WelraRel.Tests
 {
     // J13 logs and localized messages, J14 registry, versions, environment and host names.
+    [Collection("SYSTEMROOT")]
     public class LogsVersionsTests
     {
         static string NewTempDir()
@@ -95,6 +96,22 @@ namespace WelraRel.Tests
             Environment.SetEnvironmentVariable("SYSTEMROOT", null);
             Assert.Contains("SYSTEMROOT", AppUtils.GetAOLTcpPort(out iPort));
             Directory.Delete(sDir, true);
+        }
+
+        [Fact]
+        public void Processes_ExistByIdAndName_KillOnlyOnMatchingName()
+        {
+            int iPID = System.Diagnostics.Process.Start("sleep", "30").Id;
+            Assert.Equal("", AppUtils.CollectProcessesByName("sleep", out var lstName, out var lstPID));
+            Assert.Contains(iPID, lstPID);
+            Assert.Equal("", AppUtils.ProcessExists(iPID, "SLEEP", out bool bExists));
+            Assert.True(bExists);
+            Assert.Equal("", AppUtils.KillProcess(iPID, "other", true, out bool bDone));
+            Assert.False(bDone);
+            Assert.Equal("", AppUtils.KillProcess(iPID, "sleep", true, out bDone));
+            Assert.True(bDone);
+            Assert.Equal("", AppUtils.ExecuteFile("echo", "hi", out string sOutput));
+            Assert.Equal("hi", sOutput.Trim());
         }
 
         [Fact]

@@ -10,6 +10,7 @@ namespace WelraRel.Tests
 {
     // J21 SQL Server project database layer: format text, lock files, and the connection path up
     // to the step the platform refuses.
+    [Collection("AppContentBase statics")]
     public class ProjectDatabaseTests
     {
         static string NewTempDir()

@@ -131,6 +131,33 @@ namespace WelraRel.Tests
         }
 
         [Fact]
+        public void NameIndexes_FilledOnLoad_DroppedWithDanglingRecords()
+        {
+            ProjInfo p = Project();
+            DataTable rs = new DataTable("PatternTags");
+            rs.Columns.Add("AutoID", typeof(int)); rs.Columns.Add("Name", typeof(string));
+            rs.Rows.Add(5, "PTG-1");
+            string sOut;
+            Assert.Equal("", p.thePatternTagsGroup.SetPatternTags(rs, Flags(20, 0, 17, 19)));
+            Assert.Equal("", p.thePatternTagsGroup.ValidateVarName(0, "ptg-1", out sOut));
+            System.Collections.Generic.List<string> lstNames;
+            Assert.Equal("", p.thePatternTagsGroup.GetDefaultName(1, out lstNames));
+            Assert.Equal("PTG-2", lstNames[0]);
+            rs.Rows.Clear();
+            Assert.Equal("", p.thePatternTagsGroup.SetPatternTags(rs, Flags(20, 19)));
+            Assert.NotEqual("", p.thePatternTagsGroup.ValidateVarName(0, "PTG-1", out sOut));
+
+            DataTable rsSig = new DataTable("SigTIDMIDs");
+            foreach (string s in new[] { "AutoID", "SigName", "MID", "IsOutput", "StatID" }) rsSig.Columns.Add(s, typeof(string));
+            rsSig.Columns.Add("Description"); rsSig.Columns.Add("DescriptionUserEntered", typeof(bool));
+            rsSig.Columns.Add("TID"); rsSig.Columns.Add("TIDUserEntered", typeof(bool));
+            rsSig.Rows.Add("9", "S1", "2", "False", "0", "", false, "3", false);
+            Assert.Equal("", p.theSigTIDMIDsGroup.SetSigTIDMIDs(rsSig));
+            Assert.Equal("", p.theSigTIDMIDsGroup.ValidateVarName(2, "s1", out sOut));
+            Assert.NotEqual("", p.theSigTIDMIDsGroup.ValidateVarName(1, "S1", out sOut));
+        }
+
+        [Fact]
         public void ChangedColumnsLoad_KeepsColumnsNotFlagged()
         {
             ProjInfo p = Project();

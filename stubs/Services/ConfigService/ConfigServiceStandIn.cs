@@ -266,14 +266,20 @@ namespace WelraRel.Services
         }
 
         /// <summary>
-        /// Puts the rows in the order of the field whose order index is iOrder (numbers by value,
-        /// text ignoring case; equal keys keep the file order), as the client keeps that order.
+        /// Puts the rows in the order of the field whose order index is iOrder, or without one in
+        /// the table's order field, else its name (numbers by value, text ignoring case; equal keys
+        /// keep the file order): the client takes the row order as that field's order.
         /// </summary>
         private static void SortRows(string sTable, short iOrder, List<string> lstField, List<string[]> lstRow)
         {
-            if (iOrder < 0) return;
+            AOLTableInfo xTableInfo;
+            AOLSystemHelper.dicAOLTableInfo.TryGetValue(sTable.ToUpperInvariant(), out xTableInfo);
+            string sOrderField = xTableInfo != null ? xTableInfo.OrderFieldName : "";
             int iField = lstField.FindIndex(f =>
             {
+                if (iOrder < 0)
+                    return string.IsNullOrEmpty(sOrderField) ? f.EndsWith("Name", StringComparison.OrdinalIgnoreCase)
+                        : f.Equals(sOrderField, StringComparison.OrdinalIgnoreCase);
                 try { return AOLSystemHelper.GetOrderIndex(sTable, f) == iOrder; }
                 catch (Exception) { return false; }
             });
