@@ -662,7 +662,7 @@ namespace WelraRel
             // The switch is matched with a leading and a trailing space, in upper case against an
             // upper-cased command line. It therefore matches only when more text follows the
             // switch, as LaunchAndAttachAPlus always adds the model path.
-            string   sArgumentsWithSwitch = " -Automation ".ToUpper();
+            string   sArgumentsWithSwitch = " /Automation ".ToUpper();
             //
             ManagementClass oMgmtClass   = new ManagementClass("Win32_Process");
             foreach ( ManagementObject oMgmtObj  in oMgmtClass.GetInstances() )

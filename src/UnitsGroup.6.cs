@@ -12,8 +12,23 @@ namespace WelraRel
     /// A catalogue unit that is not an Aspen Plus unit brings its own factor and offset; the
     /// factor and offset of an Aspen Plus unit are worked out from its name (GetBuildInFactor).
     /// </summary>
-    public partial class UnitsGroup : IDisposable
+    public partial class UnitsGroup : IDisposable, IProjectDataRecordGroup
     {
+        /// <summary>
+        /// The unit type of the given ID, as the record of ProjInfo's UNITSTYPES and UNITS tables
+        /// (a unit type is itself the group of its units).
+        /// </summary>
+        public string GetProjectDataRecord(string sKey, out IProjectDataRecord xProjectDataRecord)
+        {
+            string sErrMsg = "";
+            xProjectDataRecord = null;
+            if (dicUnitType.ContainsKey(sKey))
+                xProjectDataRecord = dicUnitType[sKey];
+            else
+                sErrMsg = string.Format(AOLLocalization.Properties.Resources.KeyNotRecognized, sKey) + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+            return sErrMsg;
+        }
+
         /// <summary>
         /// Clears this group and loads the built-in unit types and units. The untyped type is
         /// always ID 44 (UnitsPhysicalTypeIDEnum.APlusVariablesStructure) and its units '*' always

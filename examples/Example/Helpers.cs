@@ -51,7 +51,7 @@ namespace Example
             return 2;
         }
 
-        // time <text>: an AOL folder timestamp such as Wed_Sep-05-2007_11-56-31, or
+        // time <text>: an AOL folder timestamp such as Wed,_Sep-05-2007_11-56-31, or
         // time <value> <units>: a time span converted to days and back to seconds.
         static int Job_time(string[] args)
         {
