@@ -14,6 +14,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Text.RegularExpressions;
 
 namespace WelraRel.Services
 {
@@ -144,6 +145,9 @@ namespace WelraRel.Services
                             a[1] = sRpt;
                             break;
                         }
+                    // Table2TxtFile(sPw, sTableName, sSchemaIni, sCommand, sClientFolderName, sFileContentHeader)
+                    case "Table2TxtFile/6":
+                        oRet = TableToTextFile((string)a[1], (string)a[2], (string)a[3], (string)a[4], (string)a[5]); break;
                     default:
                         throw new NotSupportedException("The configuration service stand-in does not answer " + xCall.MethodName);
                 }
@@ -292,6 +296,87 @@ namespace WelraRel.Services
                 : lstRow.OrderBy(xKey, StringComparer.OrdinalIgnoreCase).ToList();
             lstRow.Clear();
             lstRow.AddRange(lstSorted);
+        }
+
+        /// <summary>
+        /// Writes the rows that sCommand selects to sFolder/sTable.txt: the header line given, then
+        /// one row a line with the delimiter of the schema.ini text (text columns quoted). The
+        /// command is the one the client builds: SELECT [field], ... FROM ... with an optional
+        /// WHERE of comparisons joined by AND and an optional ORDER BY.
+        /// </summary>
+        private string TableToTextFile(string sTable, string sSchemaIni, string sCommand, string sFolder, string sHeader)
+        {
+            string sDelimiter = ";";
+            HashSet<string> hsText = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            foreach (string sLine in sSchemaIni.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string t = sLine.Trim();
+                if (t.StartsWith("Format", StringComparison.OrdinalIgnoreCase))
+                    sDelimiter = t.Contains("CSVDelimited") ? "," : t.Contains("TabDelimited") ? "\t" : t.Substring(t.IndexOf('(') + 1, 1);
+                else if (t.StartsWith("Col", StringComparison.OrdinalIgnoreCase) && t.Contains("="))
+                {
+                    string[] arr = t.Substring(t.IndexOf('=') + 1).Split(' ');
+                    if (arr.Length > 1 && (arr[1].Equals("Text", StringComparison.OrdinalIgnoreCase) || arr[1].Equals("Memo", StringComparison.OrdinalIgnoreCase)))
+                        hsText.Add(arr[0]);
+                }
+            }
+            string sUpper = sCommand.ToUpperInvariant();
+            int iFrom = sUpper.IndexOf(" FROM ");
+            List<string> lstSelect = sCommand.Substring(7, iFrom - 7).Split(',').Select(f => f.Trim().Trim('[', ']')).ToList();
+            int iWhere = sUpper.IndexOf(" WHERE ");
+            int iOrder = sUpper.IndexOf(" ORDER BY ");
+            string sWhere = iWhere < 0 ? "" : sCommand.Substring(iWhere + 7, (iOrder > iWhere ? iOrder : sCommand.Length) - iWhere - 7);
+            string sOrder = iOrder < 0 ? "" : sCommand.Substring(iOrder + 10);
+
+            List<string> lstLine = new List<string> { sHeader };
+            if (File.Exists(FilePath(sTable)))
+            {
+                List<string> lstField;
+                List<string[]> lstRow;
+                string sErr = ReadRows(sTable, out lstField, out lstRow);
+                if (sErr.Length > 0) return sErr;
+                Func<string[], string, string> xValue = (r, f) =>
+                {
+                    int i = lstField.FindIndex(x => x.Equals(f, StringComparison.OrdinalIgnoreCase));
+                    return i >= 0 && i < r.Length ? r[i].Trim().Trim('"') : "";
+                };
+                foreach (string sCondition in Regex.Split(sWhere, " AND ", RegexOptions.IgnoreCase).Where(c => c.Trim().Length > 0))
+                {
+                    Match m = Regex.Match(sCondition.Trim(), @"^\[?(\w+)\]?\s*(<>|<=|>=|=|<|>)\s*(.+)$");
+                    if (!m.Success) return "The configuration service stand-in cannot select " + sCondition;
+                    string sField = m.Groups[1].Value, sOp = m.Groups[2].Value, sValue = m.Groups[3].Value.Trim().Trim('\'');
+                    lstRow = lstRow.Where(r => Compare(xValue(r, sField), sOp, sValue)).ToList();
+                }
+                foreach (string sField in sOrder.Split(',').Select(f => f.Trim().Trim('[', ']')).Where(f => f.Length > 0).Reverse())
+                    lstRow = lstRow.OrderBy(r => xValue(r, sField), Comparer<string>.Create(CompareValues)).ToList();
+                foreach (string[] r in lstRow)
+                    lstLine.Add(string.Join(sDelimiter, lstSelect.Select(f => hsText.Contains(f) ? "\"" + xValue(r, f) + "\"" : xValue(r, f))));
+            }
+            Directory.CreateDirectory(sFolder);
+            File.WriteAllText(Path.Combine(sFolder, sTable + ".txt"), string.Join("\r\n", lstLine));
+            return "";
+        }
+
+        private static int CompareValues(string a, string b)
+        {
+            double da, db;
+            if (double.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out da) && double.TryParse(b, NumberStyles.Float, CultureInfo.InvariantCulture, out db))
+                return da.CompareTo(db);
+            return string.Compare(a, b, StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static bool Compare(string sLeft, string sOp, string sRight)
+        {
+            int c = CompareValues(sLeft, sRight);
+            switch (sOp)
+            {
+                case "=": return c == 0;
+                case "<>": return c != 0;
+                case "<": return c < 0;
+                case "<=": return c <= 0;
+                case ">": return c > 0;
+                default: return c >= 0;
+            }
         }
 
         private static bool IsNewer(double dStamp, double[] arrTimeStamp, bool[] arrChanged)
