@@ -12,11 +12,12 @@ namespace Example
     // (<Table>.txt: a header line of field names, one row a line, ';'-separated).
     public static partial class Program
     {
-        // client <folder>: runs the complete updates of every table, prints the counts and a tags
-        // and a variables view.
+        // client <folder> [export folder]: runs the complete updates of every table, prints the
+        // counts and a tags and a variables view; with an export folder, also writes the
+        // configuration tables there as text tables (TextTables2Files).
         static int Job_client(string[] args)
         {
-            if (args.Length != 1) { Console.Error.WriteLine("usage: client <project folder>"); return 2; }
+            if (args.Length < 1 || args.Length > 2) { Console.Error.WriteLine("usage: client <project folder> [export folder]"); return 2; }
             string sErr = LoadClient(args[0], out ClientAppContent xClient, out IAOLConfig xConfig);
             if (sErr.Length > 0) return Report(sErr);
             ProjInfo p = xClient.TheProjInfo;
@@ -39,6 +40,12 @@ namespace Example
             Console.WriteLine("Variables view (by name):");
             foreach (Var v in p.theVarGroup.dicVar.Values.OrderBy(v => v.Name.GetStringValue()))
                 Console.WriteLine("  " + v.Name.GetStringValue() + "\t" + v.Description.GetStringValue());
+            if (args.Length < 2) return 0;
+
+            sErr = xClient.TextTables2Files(ProjectExportTypeEnum.EntireProjectFromCurrentVersion, 0, xConfig, 38, null, "", "", "",
+                Path.GetFullPath(args[1]), null, null, null, null, null, null, null, null, null, null, null, ";", "", "");
+            if (sErr.Length > 0) return Report(sErr);
+            Console.WriteLine("text tables in " + Path.GetFullPath(args[1]) + ": " + Directory.GetFiles(args[1], "*.txt").Length);
             return 0;
         }
 

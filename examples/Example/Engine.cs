@@ -135,6 +135,7 @@ namespace Example
             AppContentBase.m_NumDataPoints = Math.Max(nPoints, 2);
             AppContentBase.m_arrHeavy = new float[AppContentBase.m_NumDataPoints];
             AppContentBase.m_arrLight = new float[AppContentBase.m_NumDataPoints];
+            AppContentBase.m_arrSSPV = new double[AppContentBase.m_NumDataPoints + 1];
             AppContentBase.m_SSColFreq = 1;
             AppContentBase.ReinitializeTrendIDAndCound();
             AppContentBase.m_dicTIDTagCVTB.Clear();
@@ -248,17 +249,19 @@ namespace Example
             return "";
         }
 
-        // ssd <values file> [tolerance] [trend tolerance] [window]: one value a line (optionally
-        // followed by a tab and a quality letter G/B/...), one sample a minute; prints for each
-        // sample the conditioned quality and the steady-state indicator, then the section report.
+        // ssd <values file> [tolerance] [trend tolerance] [window] [method]: one value a line
+        // (optionally followed by a tab and a quality letter G/B/...), one sample a minute; method 0
+        // (default) is the filter test, 1 the statistical test. Prints for each sample the
+        // conditioned quality and the steady-state indicator, then the section report.
         static int Job_ssd(string[] args)
         {
-            if (args.Length < 1) { Console.Error.WriteLine("usage: ssd <values file> [tolerance] [trend tolerance] [window]"); return 2; }
+            if (args.Length < 1) { Console.Error.WriteLine("usage: ssd <values file> [tolerance] [trend tolerance] [window] [method]"); return 2; }
             double dTol = args.Length > 1 ? double.Parse(args[1], CultureInfo.InvariantCulture) : 0.5;
             double dTrendTol = args.Length > 2 ? double.Parse(args[2], CultureInfo.InvariantCulture) : 1.0;
             int iWindow = args.Length > 3 ? int.Parse(args[3]) : 5;
+            short iMethod = args.Length > 4 ? short.Parse(args[4]) : (short)0;
             string sErr = DetectSteadyState(File.ReadAllLines(args[0]).Where(l => l.Trim().Length > 0).ToArray(), dTol, dTrendTol, iWindow,
-                out List<string> lstLine, out string sReport);
+                out List<string> lstLine, out string sReport, iMethod);
             foreach (string s in lstLine) Console.WriteLine(s);
             if (sErr.Length > 0) return Report(sErr);
             Console.WriteLine(sReport);
@@ -267,7 +270,8 @@ namespace Example
 
         // The data server's steady-state pass over one tag of one section: the tag's values go
         // through its trend buffer (frozen-value check), the filter test, and the section.
-        public static string DetectSteadyState(string[] arrLine, double dTol, double dTrendTol, int iWindow, out List<string> lstLine, out string sReport)
+        public static string DetectSteadyState(string[] arrLine, double dTol, double dTrendTol, int iWindow, out List<string> lstLine, out string sReport,
+            short iMethod = 0)
         {
             lstLine = new List<string>();
             sReport = "";
@@ -278,7 +282,7 @@ namespace Example
             AppContentBase.m_dicIDSection.Clear(); AppContentBase.m_lstSectionID.Clear();
             AppContentBase.m_dicIDSection["1"] = xSection; AppContentBase.m_lstSectionID.Add("1");
             TagInSsd xTag = new TagInSsd { Name = "TAG1", TID = 1, TagType = (short)TagTypeConst.GBLDCS, SSTimeSpan = iWindow, SSType = 1,
-                SSMethod = 0, SSTol = dTol, SSTrendTol = dTrendTol, LightFilter = 0.5, HeavyFilter = 0.1, BadFlagFrozenVal = 1, Section = 1,
+                SSMethod = iMethod, SSTol = dTol, SSTrendTol = dTrendTol, LightFilter = 0.5, HeavyFilter = 0.1, BadFlagFrozenVal = 1, Section = 1,
                 ValueDataType = (short)TagDataType.DataType_Single, LowLimit = -1e30, UpperLimit = 1e30 };
             AppContentBase.m_dicTIDTagInSsd = new Dictionary<string, TagInSsd> { { "1", xTag } };
             string sErr = InitializeDataServer(new[] { xTag }, arrLine.Length);

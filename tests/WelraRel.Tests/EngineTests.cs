@@ -94,6 +94,12 @@ namespace WelraRel.Tests
             Assert.NotEqual(AOLLocalization.Properties.Resources.Steady, lstLine.Last().Split('\t')[2]);
             Assert.Equal(0, AppContentBase.m_SteadyState);
             Assert.Contains(AOLLocalization.Properties.Resources.NotOK, sReport);
+
+            // The statistical test (SsdMethod2) on the same series.
+            Assert.Equal("", Example.Program.DetectSteadyState(arrSteady, 0.5, 1.0, 4, out lstLine, out sReport, 1));
+            Assert.Equal(1, AppContentBase.m_SteadyState);
+            Assert.Equal("", Example.Program.DetectSteadyState(arrRamp, 0.5, 1.0, 4, out lstLine, out sReport, 1));
+            Assert.Equal(AOLLocalization.Properties.Resources.NotSteadyStatistical, lstLine.Last().Split('\t')[2]);
         }
 
         [Fact]

@@ -4,8 +4,11 @@
 // separated by ';' (the project's text-table format). A table's change time is its file's write
 // time: a read with an older client timestamp gets the table (and the newer timestamp), a read
 // with the current one gets nothing. Column types and missing columns come from the project's
-// schema (AOLSystemHelper). A transparent proxy dispatches the members the library calls by name;
-// any other member reports NotSupportedException.
+// schema (AOLSystemHelper). Table2TxtFile writes the rows a text-table export selects to a text
+// file, and the consistency check's fix writes the cleared references back; the commands that
+// edit tables through SQL are not answered. A transparent proxy
+// dispatches the members the library calls by name; any other member reports
+// NotSupportedException.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -133,7 +136,7 @@ namespace WelraRel.Services
                         {
                             int nFound;
                             string sRpt;
-                            oRet = ConsistencyCheck((short)a[1], out nFound, out sRpt);
+                            oRet = ConsistencyCheck((short)a[1], (bool)a[2], out nFound, out sRpt);
                             a[3] = nFound; a[4] = sRpt;
                             break;
                         }
@@ -141,10 +144,17 @@ namespace WelraRel.Services
                     case "VVPairCC/2":
                         {
                             string sRpt;
-                            oRet = DanglingReferences("VVPairs", new[] { "VarID" }, "Variables", "VarID", out int nFound, out sRpt);
+                            oRet = DanglingReferences("VVPairs", new[] { "VarID" }, "Variables", "VarID", false, out int nFound, out sRpt);
                             a[1] = sRpt;
                             break;
                         }
+                    // File work on the server, which is this machine: the error text, or "".
+                    case "CheckDir/1":
+                        oRet = FileWork(() => Directory.CreateDirectory((string)a[0])); break;
+                    case "CopyFile/3":
+                        oRet = FileWork(() => File.Copy((string)a[0], (string)a[1], (bool)a[2])); break;
+                    case "DeleteFileIfExists/1":
+                        oRet = FileWork(() => File.Delete((string)a[0])); break;
                     // Table2TxtFile(sPw, sTableName, sSchemaIni, sCommand, sClientFolderName, sFileContentHeader)
                     case "Table2TxtFile/6":
                         oRet = TableToTextFile((string)a[1], (string)a[2], (string)a[3], (string)a[4], (string)a[5]); break;
@@ -157,6 +167,19 @@ namespace WelraRel.Services
                 return new ReturnMessage(ex, xCall);
             }
             return new ReturnMessage(oRet, a, a.Length, xCall.LogicalCallContext, xCall);
+        }
+
+        private static string FileWork(Action xWork)
+        {
+            try
+            {
+                xWork();
+                return "";
+            }
+            catch (Exception ex)
+            {
+                return ex.Message;
+            }
         }
 
         private static string TableNameByID(int iTableID)
@@ -316,7 +339,7 @@ namespace WelraRel.Services
                 else if (t.StartsWith("Col", StringComparison.OrdinalIgnoreCase) && t.Contains("="))
                 {
                     string[] arr = t.Substring(t.IndexOf('=') + 1).Split(' ');
-                    if (arr.Length > 1 && (arr[1].Equals("Text", StringComparison.OrdinalIgnoreCase) || arr[1].Equals("Memo", StringComparison.OrdinalIgnoreCase)))
+                    if (arr.Length > 1 && new[] { "Text", "LongChar", "Memo" }.Contains(arr[1], StringComparer.OrdinalIgnoreCase))
                         hsText.Add(arr[0]);
                 }
             }
@@ -437,16 +460,17 @@ namespace WelraRel.Services
 
         /// <summary>
         /// The checks the server makes for ClientAppContent.ConfigDBConsistencyCheck: references to
-        /// tags that the Tags table does not hold.
+        /// tags that the Tags table does not hold (with bDoFix the references are cleared in the
+        /// table); the other checks find nothing here.
         /// </summary>
-        private string ConsistencyCheck(short iCheckID, out int nFound, out string sRpt)
+        private string ConsistencyCheck(short iCheckID, bool bDoFix, out int nFound, out string sRpt)
         {
             nFound = 0;
             sRpt = "";
             switch ((CC2TypeEnum)iCheckID)
             {
                 case CC2TypeEnum.DanglingTagReference:
-                    return DanglingReferences("Tags", new[] { "OverrideTag", "InitTag", "SSOutputTag", "AverageTag" }, "Tags", "TID", out nFound, out sRpt);
+                    return DanglingReferences("Tags", new[] { "OverrideTag", "InitTag", "SSOutputTag", "AverageTag" }, "Tags", "TID", bDoFix, out nFound, out sRpt);
                 default:
                     return "";
             }
@@ -454,9 +478,11 @@ namespace WelraRel.Services
 
         /// <summary>
         /// Rows of sTable whose reference fields name an ID that sRefTable's sRefField lacks (0 or
-        /// empty is no reference); one report line for each.
+        /// empty is no reference); one report line for each. bDoFix sets them to 0 and writes the
+        /// table back.
         /// </summary>
-        private string DanglingReferences(string sTable, string[] arrRefField, string sRefTable, string sRefField, out int nFound, out string sRpt)
+        private string DanglingReferences(string sTable, string[] arrRefField, string sRefTable, string sRefField, bool bDoFix,
+            out int nFound, out string sRpt)
         {
             nFound = 0;
             sRpt = "";
@@ -480,8 +506,11 @@ namespace WelraRel.Services
                     if (sID.Length == 0 || sID == "0" || hsID.Contains(sID)) continue;
                     nFound++;
                     lstLine.Add(sTable + " " + lstField[0] + "=" + r[0].Trim() + ": " + sField + " " + sID + " is not in " + sRefTable);
+                    if (bDoFix) r[i] = "0";
                 }
             }
+            if (bDoFix && nFound > 0)
+                File.WriteAllLines(FilePath(sTable), new[] { string.Join(";", lstField) }.Concat(lstRow.Select(r => string.Join(";", r))));
             if (lstLine.Count > 0) sRpt = "\r\n" + string.Join("\r\n", lstLine);
             return "";
         }

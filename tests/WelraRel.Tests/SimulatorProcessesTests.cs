@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using BelneLia.AspenCxs;
+using Microsoft.Win32;
+using WelraRel;
+using Xunit;
+
+namespace WelraRel.Tests
+{
+    // J20 simulator processes: model type + model file -> launched, attached and cleaned processes. The
+    // processes cleaned here are `sleep` processes the tests start; the process lists of the simulators'
+    // own clean-up (WMI) are refused by Mono.
+    public class SimulatorProcessesTests
+    {
+        static string NewTempDir()
+        {
+            string s = Path.Combine(Path.GetTempPath(), "wr_proc_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(s);
+            return s;
+        }
+
+        static bool Exists(int iPID, string sName)
+        {
+            bool bExists;
+            Assert.Equal("", AppUtils.ProcessExists(iPID, sName, out bExists));
+            return bExists;
+        }
+
+        // The engine's model object, as ModelUtils reads it.
+        class EngModel : RealProxy
+        {
+            readonly string m_File;
+            readonly int m_PID;
+            public EngModel(string sFile, int iPID) : base(typeof(IEngModel)) { m_File = sFile; m_PID = iPID; }
+            public override IMessage Invoke(IMessage msg)
+            {
+                var xCall = (IMethodCallMessage)msg;
+                object xRet = xCall.MethodName == "get_ModelName" ? Path.GetFileName(m_File)
+                    : xCall.MethodName == "get_OnDirModelFolder" ? Path.GetDirectoryName(m_File) : (object)m_PID;
+                return new ReturnMessage(xRet, null, 0, xCall.LogicalCallContext, xCall);
+            }
+        }
+
+        [Fact]
+        public void CleaningASequentialModularModel_KillsItsProcessByPID()
+        {
+            Process p = Process.Start("sleep", "60");
+            var xModel = (IEngModel)new EngModel(Path.Combine(NewTempDir(), "Plant.bkp"), p.Id).GetTransparentProxy();
+            bool bTerminated;
+            ModelUtils.CleanModelProcessesByModelFilePathNameAndThenByPID(xModel, out bTerminated);
+            Assert.True(bTerminated);
+            Assert.True(p.WaitForExit(5000));
+            Assert.False(Exists(p.Id, "sleep"));
+        }
+
+        [Fact]
+        public void Launch_StartsTheRegisteredExecutableWithTheModelArguments_ThenAttaches()
+        {
+            string sDir = NewTempDir();
+            string sModel = Path.Combine(sDir, "Exchanger.edr");
+            File.WriteAllText(sModel, "[Top.Data.T1]\ntype = Real\nvalue = 1\n");
+            string sExe = Path.Combine(sDir, FileNames.ASPENEDR_EXE);
+            File.WriteAllText(sExe, "#!/bin/sh\necho \"$@\" > \"" + sDir + "/args.txt\"\n");
+            Process.Start("chmod", "+x \"" + sExe + "\"").WaitForExit();
+            using (RegistryKey k = Registry.LocalMachine.CreateSubKey(RegUtils.GetKeyPathAspenEDRInternalVersion()))
+                k.SetValue("HtmlHelpExtractor", Path.Combine(sDir, "HtmlHelpExtractor.exe"));
+
+            CxsCase xCase = new CxsCase { CaseFilePath = sModel };
+            Assert.Equal("", EDRModelUtils.LaunchAndAttachEDR(sModel, xCase));
+            Assert.Equal(sModel + " -AOL", File.ReadAllText(Path.Combine(sDir, "args.txt")).Trim());
+            string sChildIDs;
+            Assert.Equal("", CxsUtils.GetChildIDs(xCase, "Top.Data", out sChildIDs));
+            Assert.Equal("T1", sChildIDs.Trim());
+        }
+
+        [Fact]
+        public void ProcessExistsAndKillProcess_GoByPIDAndName()
+        {
+            Process p = Process.Start("sleep", "60");
+            try
+            {
+                bool bDone;
+                Assert.True(Exists(p.Id, "SLEEP"));
+                Assert.False(Exists(p.Id, FileNames.ASPENPLUS));
+                Assert.False(Exists(0, "sleep"));
+                Assert.Equal("", AppUtils.KillProcess(p.Id, FileNames.ASPENPLUS, true, out bDone));
+                Assert.False(bDone);
+                Assert.True(Exists(p.Id, "sleep"));
+                Assert.Equal("", AppUtils.KillProcess(p.Id, "sleep", true, out bDone));
+                Assert.True(bDone);
+                Assert.True(p.WaitForExit(5000));
+                Assert.False(Exists(p.Id, "sleep"));
+                Assert.StartsWith(string.Format(AOLLocalization.Properties.Resources.FailedToGetProcessObjectForGivenProcessID, p.Id),
+                    AppUtils.KillProcess(p.Id, "sleep", true, out bDone));
+            }
+            finally { if (!p.HasExited) p.Kill(); }
+        }
+
+        [Fact]
+        public void KillListOfProcesses_KillsTheNamedOnes_AndListsTheRest()
+        {
+            Process p1 = Process.Start("sleep", "60"), p2 = Process.Start("sleep", "60");
+            try
+            {
+                List<string> lstMessage;
+                Assert.Equal("", AppUtils.KillListOfProcesses(FileNames.ASPENHYSYS, FileNames.ASPENHYSYS_EXE, new List<int> { p1.Id }, out lstMessage));
+                Assert.Equal(FileNames.ASPENHYSYS_EXE + " process (PID=" + p1.Id + ") not terminated.", Assert.Single(lstMessage));
+                Assert.Equal("", AppUtils.KillListOfProcesses("sleep", "sleep.exe", new List<int> { p1.Id, p2.Id }, out lstMessage));
+                Assert.Empty(lstMessage);
+                Assert.True(p1.WaitForExit(5000) && p2.WaitForExit(5000));
+                Assert.Equal("", AppUtils.KillListOfProcesses("sleep", "sleep.exe", new List<int> { p1.Id }, out lstMessage));
+                Assert.Single(lstMessage);
+            }
+            finally { foreach (Process p in new[] { p1, p2 }) if (!p.HasExited) p.Kill(); }
+        }
+
+        [Fact]
+        public void KillExeViaPIDFile_KillsTheListedProcessesAndDeletesTheFile()
+        {
+            string sDir = NewTempDir();
+            Assert.Equal("", APlusModelUtils.KillExeViaPIDFile(sDir, "pids.txt", "sleep"));
+            Process p = Process.Start("sleep", "60");
+            File.WriteAllText(Path.Combine(sDir, "pids.txt"), "not a pid\r\n" + p.Id + "\r\n");
+            Assert.Equal("", APlusModelUtils.KillExeViaPIDFile(sDir, "pids.txt", "sleep"));
+            Assert.True(p.WaitForExit(5000));
+            Assert.False(File.Exists(Path.Combine(sDir, "pids.txt")));
+        }
+
+        [Fact]
+        public void ModelFileOnList_MatchesTheModelIgnoringCase_AndForEOAlsoItsInputAndDynamicsFiles()
+        {
+            string sNames = "plant.BKP|Other.bkp|PLANT.INP|Plant.appdf|Plant.bkp", sTypes = "0|0|0|0|1", sFiles;
+            Assert.Equal("", ModelUtils.ModelFileOnList("Plant.bkp", ModelTypeEnum.BKP, APlusRunType.SM, sNames, sTypes, out sFiles));
+            Assert.Equal("plant.BKP", sFiles);
+            Assert.Equal("", ModelUtils.ModelFileOnList("Plant.bkp", ModelTypeEnum.BKP, APlusRunType.EO, sNames, sTypes, out sFiles));
+            Assert.Equal("plant.BKP, PLANT.INP, Plant.appdf", sFiles);
+            Assert.Equal("", ModelUtils.ModelFileOnList("Plant.hsc", ModelTypeEnum.HSC, APlusRunType.EO, "PLANT.INP", "0", out sFiles));
+            Assert.Equal("", sFiles);
+            Assert.Equal("", ModelUtils.ModelFileOnList("Plant.bkp", ModelTypeEnum.BKP, APlusRunType.SM, "", null, out sFiles));
+            Assert.Equal("", sFiles);
+        }
+
+        [Fact]
+        public void CleanByModelFile_NothingForSequentialModular_ErrorForAnUnknownType()
+        {
+            List<string> lstMessage;
+            Assert.Equal("", ModelUtils.CleanModelProcessesByModelFilePathName("/m/Plant.bkp", ModelTypeEnum.BKP, out lstMessage));
+            Assert.Empty(lstMessage);
+            Assert.StartsWith(string.Format(AOLLocalization.Properties.Resources.UnexpectedModelTypeEncountered, "UNKNOWN") + "\r\nRoutine=ModelUtils.",
+                ModelUtils.CleanModelProcessesByModelFilePathName("/m/Plant.xyz", ModelTypeEnum.UNKNOWN, out lstMessage));
+        }
+
+        [Fact]
+        public void ExecuteFile_ReturnsOutput_StandardErrorOrAMissingExecutableIsTheError()
+        {
+            string sOut;
+            Assert.Equal("", AppUtils.ExecuteFile("sh", "-c \"echo hi\"", out sOut));
+            Assert.Equal("hi", sOut.Trim());
+            Assert.StartsWith("bad", AppUtils.ExecuteFile("sh", "-c \"echo bad >&2\"", out sOut));
+            Assert.Contains("Routine=AppUtils.", AppUtils.ExecuteFile(Path.Combine(NewTempDir(), FileNames.ASPENPLUS_EXE), "", null, false, out sOut));
+        }
+
+        [Fact]
+        public void ServiceHostsAreFoundByProcessName_AndHangingEngineProcessesAreKilled()
+        {
+            string sDir = NewTempDir();
+            Func<string, Process> Start = sName =>
+            {
+                string sExe = Path.Combine(sDir, sName);
+                File.Copy("/bin/sleep", sExe);
+                Process.Start("chmod", "+x \"" + sExe + "\"").WaitForExit();
+                return Process.Start(sExe, "60");
+            };
+            Process pService = Start(FileNames.AOLServiceNNN), pEngine = Start(FileNames.APOEngineNNN);
+            try
+            {
+                bool bRunning;
+                int iPID;
+                Assert.Equal("", ServiceUtils.IsAOLServiceRunning(out bRunning, out iPID));
+                Assert.True(bRunning);
+                Assert.Equal(pService.Id, iPID);
+                Assert.Equal("", ServiceUtils.CleanHangingProcesses());
+                Assert.True(pEngine.WaitForExit(5000));
+                Assert.False(pService.HasExited);
+            }
+            finally { foreach (Process p in new[] { pService, pEngine }) if (!p.HasExited) p.Kill(); }
+        }
+
+        [Fact]
+        public void OpeningAModelerModel_DropsAWorkingFolderSettingWhoseFolderIsGone()
+        {
+            string sKey = Path.Combine(RegUtils.GetKeyPathBelneLia(), "Aspen Custom Modeler", VersionHelper.InternalVersion, "Simulation");
+            string sDir = NewTempDir();
+            using (RegistryKey k = Registry.CurrentUser.CreateSubKey(sKey)) k.SetValue("WorkingDirectory", sDir);
+            Assert.Equal("", AMModelUtils.DeleteAMWorkingDirectoryRegValueIfFolderDoesNotExist(ModelTypeEnum.ACMF));
+            using (RegistryKey k = Registry.CurrentUser.OpenSubKey(sKey)) Assert.Equal(sDir, k.GetValue("WorkingDirectory"));
+            Directory.Delete(sDir);
+            Assert.Equal("", AMModelUtils.DeleteAMWorkingDirectoryRegValueIfFolderDoesNotExist(ModelTypeEnum.ACMF));
+            using (RegistryKey k = Registry.CurrentUser.OpenSubKey(sKey)) Assert.Null(k.GetValue("WorkingDirectory"));
+        }
+    }
+}
