@@ -238,8 +238,8 @@ namespace WelraRel
 		#endregion Initialize - Setup
 		#region Initialize - SigTIDMIDs
 		/// <summary>
-		/// Fills the SigTIDMID table once, in slots 0 through 9, with the add and delete entries in
-		/// slots 8 and 9.
+		/// Fills the SigTIDMID table once: SigTIDMIDs keeps a single timestamp for the whole table
+		/// (key SIGTIDMIDS), so each of its seven field slots holds that one index.
 		/// </summary>
 		public static string InitializeSigTIDMIDsSchema()
 		{
@@ -249,18 +249,8 @@ namespace WelraRel
 			{
 				if (m_bSigTIDMIDsSchemaInitialized == false)
 				{
-					// These keys mix upper and lower case; they are passed to the lookup exactly
-					// as written.
-					m_arrSigTIDMIDsCfgTimeStampIndex[0] = GetCfgTimeStampIndex("SigTIDMIDS_NAME");
-					m_arrSigTIDMIDsCfgTimeStampIndex[1] = GetCfgTimeStampIndex("SigTIDMIDS_MID");
-					m_arrSigTIDMIDsCfgTimeStampIndex[2] = GetCfgTimeStampIndex("SigTIDMIDS_VARIABLETYPE");
-					m_arrSigTIDMIDsCfgTimeStampIndex[3] = GetCfgTimeStampIndex("SigTIDMIDS_DESCRIPTION");
-					m_arrSigTIDMIDsCfgTimeStampIndex[4] = GetCfgTimeStampIndex("SigTIDMIDS_TIMESTAMP");
-					m_arrSigTIDMIDsCfgTimeStampIndex[5] = GetCfgTimeStampIndex("SigTIDMIDS_SigTIDMIDTYPE");
-					m_arrSigTIDMIDsCfgTimeStampIndex[6] = GetCfgTimeStampIndex("SigTIDMIDS_RESULTSETID");
-					m_arrSigTIDMIDsCfgTimeStampIndex[7] = GetCfgTimeStampIndex("SigTIDMIDS_SigTIDMIDID");
-					m_arrSigTIDMIDsCfgTimeStampIndex[8] = GetCfgTimeStampIndex("SigTIDMID_ADDED");
-					m_arrSigTIDMIDsCfgTimeStampIndex[9] = GetCfgTimeStampIndex("SigTIDMID_DELETED");
+					for (int i = 0; i < m_arrSigTIDMIDsCfgTimeStampIndex.Length; i++)
+						m_arrSigTIDMIDsCfgTimeStampIndex[i] = GetCfgTimeStampIndex("SIGTIDMIDS");
 
 					m_bSigTIDMIDsSchemaInitialized = true;
 				}

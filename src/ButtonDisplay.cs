@@ -17,8 +17,7 @@ namespace WelraRel
         public string FunctionName;
         public string Parameter;
         /// <summary>
-        /// GetProp here does no renaming, so this field is found only when GetFieldName returns
-        /// Left_Renamed.
+        /// The Left column; GetProp maps the column name to this member.
         /// </summary>
         public int Left_Renamed;
         public int Top;
@@ -86,6 +85,7 @@ namespace WelraRel
                 {
                     goto EndGetProp;
                 }
+                if (sFieldName.Equals("Left", StringComparison.InvariantCultureIgnoreCase)) sFieldName = "Left_Renamed"; // the Left column is held in Left_Renamed
                 xFI = GetType().GetField(sFieldName);
                 if (xFI == null)
                 {

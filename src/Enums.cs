@@ -135,9 +135,9 @@ namespace WelraRel
     public enum AOLCxsNodeStatusEnum
     {
         Created             = 1,
-        Initialized         = 2, // in memory only: nodes at or past this status have their attributes
-        ReadyToBeSavedToDB  = 3,
-        SavedToDB           = 4,
+        ReadyToBeSavedToDB  = 2,
+        SavedToDB           = 3,
+        Initialized         = ReadyToBeSavedToDB, // in memory only: a node gets ReadyToBeSavedToDB once its attributes are in
     }
 
     public enum AOLDataGridColumnTypeEnum

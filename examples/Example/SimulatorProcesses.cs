@@ -37,6 +37,7 @@ namespace Example
 
             Process xOwn = args.Length > 2 ? null : Process.Start("sleep", "600");
             int iPID = xOwn != null ? xOwn.Id : int.Parse(args[2]);
+            if (xOwn != null) xOwn.WaitForExit(300);    // until it runs as `sleep`, not as this program's fork
             string sProcName = Process.GetProcessById(iPID).ProcessName;
             var xModel = (IEngModel)new EngModel(sFile, iType, iPID).GetTransparentProxy();
             sErr = ModelUtils.CleanNonRTOModelProcesses(xModel, false, out lstMessage);

@@ -26,8 +26,10 @@ namespace Example
 
         static int ConvertUnits(string sUnitType, string sFromSet, string sToSet, string sValue)
         {
+            string sErr = AOLSystemHelper.InitializeSchema();
+            if (sErr.Length > 0) return Report(sErr);
             UnitsGroup xUnitsGroup = new UnitsGroup();
-            string sErr = xUnitsGroup.LoadBuildInUnits();
+            sErr = xUnitsGroup.LoadBuildInUnits();
             if (sErr.Length > 0) return Report(sErr);
 
             sErr = xUnitsGroup.GetUTIDBySysUTName(sUnitType, out int iUTypeID);

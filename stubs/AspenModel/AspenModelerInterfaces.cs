@@ -1,7 +1,7 @@
 // The modeling host's interop interfaces (namespace AspenCustomModelerLibrary), moved here from
 // src/Interfaces/Interfaces.cs so that the host stand-in (AspenUtilities.cs) can implement them. As with
-// embedded interop types, the VARIANT (object) members are dynamic, so the project's late-bound calls on
-// them (Flowsheet.Blocks, processId, AOLConfigure ...) compile. They carry no TypeIdentifier (an embedded
+// embedded interop types, the two VARIANT members that the project calls late-bound (Flowsheet.Blocks,
+// FullName as a string) are dynamic; the others stay object. They carry no TypeIdentifier (an embedded
 // local type), since the compiler imports no such type from a referenced assembly.
 using System;
 using System.Reflection;
@@ -25,26 +25,26 @@ namespace AspenCustomModelerLibrary
         /// used without a member name.
         /// </summary>
         [DispId(0)]
-        dynamic Application { [DispId(0)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(0)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
+        object Application { [DispId(0)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(0)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
 
         [DispId(65541)]
-        dynamic Visible { [DispId(65541)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(65541)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
+        object Visible { [DispId(65541)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(65541)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
 
         [DispId(65547)]
-        dynamic Simulation { [DispId(65547)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(65547)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
+        object Simulation { [DispId(65547)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(65547)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
 
         /// <summary>
-        /// Dynamic because the dispatch call returns a VARIANT; callers must convert it to
+        /// Typed as object because the dispatch call returns a VARIANT; callers must convert it to
         /// a number themselves.
         /// </summary>
         [DispId(65553)]
-        dynamic processId { [DispId(65553)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(65553)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
+        object processId { [DispId(65553)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(65553)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
 
         [DispId(65556)]
-        dynamic ActiveDocument { [DispId(65556)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(65556)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
+        object ActiveDocument { [DispId(65556)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(65556)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
 
         [DispId(65557)]
-        dynamic WorkingFolder { [DispId(65557)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(65557)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
+        object WorkingFolder { [DispId(65557)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(65557)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
 
         /// <summary>
         /// PreserveSig means a failing HRESULT is not turned into an exception here; callers get no
@@ -61,7 +61,7 @@ namespace AspenCustomModelerLibrary
         [DispId(67602)]
         [return: MarshalAs(UnmanagedType.Struct)]
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        dynamic AOLConfigure([MarshalAs(UnmanagedType.Struct)] object vInputString);
+        object AOLConfigure([MarshalAs(UnmanagedType.Struct)] object vInputString);
     }
 
     /// <summary>
@@ -75,13 +75,13 @@ namespace AspenCustomModelerLibrary
     public interface IAspenModelerDocument
     {
         [DispId(0)]
-        dynamic Problem { [DispId(0)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(0)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
+        object Problem { [DispId(0)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(0)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
 
         [DispId(1)]
         dynamic Flowsheet { [DispId(1)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(1)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
 
         [DispId(2)]
-        dynamic Application { [DispId(2)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(2)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
+        object Application { [DispId(2)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(2)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }
 
         [DispId(65538)]
         dynamic FullName { [DispId(65538)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]get; [DispId(65538)][MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]set; }

@@ -43,6 +43,18 @@ namespace WelraRel.Tests
                 Assert.Equal(i == arrFields.Length - 1 ? "\"\\r\\0\\n\\0\"" : "\";\\0\"", arrCol[4]);
             }
             Assert.Equal("", arrLine[2 + arrFields.Length]);
+            // Server columns count from 1 (0 would skip the field) and agree with the hand-written textTags formats.
+            Assert.Equal("1", arrLine[2].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[5]);
+            string[] arrHand = new string[3];
+            SQLDBUtils.GetSQLSchemaForTextTagsBulkInsert(";", out arrHand[0]);
+            SQLDBUtils.GetSQLSchemaForTimespanBulkInsert(";", out arrHand[1]);
+            SQLDBUtils.GetSQLSchemaForRenameDataSourceBulkInsert(";", out arrHand[2]);
+            foreach (string[] arrCol in arrHand.SelectMany(f => f.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries).Skip(2))
+                .Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).Where(c => c[6] != "TID"))
+            {
+                Assert.Equal("", SQLDBUtils.GetSQLSchemaForConfigTableBulkInsert("Tags", ";", new[] { arrCol[6] }, true, out sFormat));
+                Assert.Equal(arrCol[5], sFormat.Split(new[] { "\r\n" }, StringSplitOptions.None)[2].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[5]);
+            }
             // Host lengths in bytes by type: autonumber and long 24, smallint 14, a 255-character name 510.
             Assert.Equal(new[] { "AutoID 24", "Name 510", "ID 14", "MID 24" }, new[] { 2, 3, 4, 5 }.Select(i =>
                 arrLine[i].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[6] + " " + arrLine[i].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[3]));

@@ -35,6 +35,7 @@ namespace WelraRel.Tests
             Assert.Equal((short)AOLDataTypeEnum.AOL_INTEGER, xTag.TagType.TheFieldInfo.DataTypeID);
             Assert.Equal("", xTag.GetProp("Description", out object xField));
             Assert.Same(xTag.Description, xField);
+            Assert.Equal("", new ButtonDisplay().GetProp("Left", out xField));   // a column held under another member name
         }
 
         [Fact]
@@ -82,6 +83,8 @@ namespace WelraRel.Tests
             AOLSystemHelper.SetCfgTimeStampByKeyU("TAGS_TID", 42.5);
             Assert.Equal(42.5, AOLSystemHelper.GetCfgTimeStampByIndex(iSlot));
             Assert.Throws<Exception>(() => AOLSystemHelper.GetCfgTimeStampIndex("TAGS_NOFIELD"));
+            // SigTIDMIDs keeps one timestamp for the whole table: every field slot is that one.
+            Assert.All(AOLSystemHelper.m_arrSigTIDMIDsCfgTimeStampIndex, i => Assert.Equal((short)TableRowIndex.SIGTIDMIDS, i));
         }
 
         [Fact]

@@ -30,6 +30,15 @@ namespace WelraRel.Tests
             return bExists;
         }
 
+        // Starts a process and waits until it runs under its own name (right after the start it is still
+        // the forked test host).
+        static Process Start(string sExe, string sName)
+        {
+            Process p = Process.Start(sExe, "60");
+            for (int i = 0; i < 50 && !Exists(p.Id, sName); i++) System.Threading.Thread.Sleep(100);
+            return p;
+        }
+
         // The engine's model object, as ModelUtils reads it.
         class EngModel : RealProxy
         {
@@ -48,7 +57,7 @@ namespace WelraRel.Tests
         [Fact]
         public void CleaningASequentialModularModel_KillsItsProcessByPID()
         {
-            Process p = Process.Start("sleep", "60");
+            Process p = Start("sleep", "sleep");
             var xModel = (IEngModel)new EngModel(Path.Combine(NewTempDir(), "Plant.bkp"), p.Id).GetTransparentProxy();
             bool bTerminated;
             ModelUtils.CleanModelProcessesByModelFilePathNameAndThenByPID(xModel, out bTerminated);
@@ -80,7 +89,7 @@ namespace WelraRel.Tests
         [Fact]
         public void ProcessExistsAndKillProcess_GoByPIDAndName()
         {
-            Process p = Process.Start("sleep", "60");
+            Process p = Start("sleep", "sleep");
             try
             {
                 bool bDone;
@@ -103,7 +112,7 @@ namespace WelraRel.Tests
         [Fact]
         public void KillListOfProcesses_KillsTheNamedOnes_AndListsTheRest()
         {
-            Process p1 = Process.Start("sleep", "60"), p2 = Process.Start("sleep", "60");
+            Process p1 = Start("sleep", "sleep"), p2 = Start("sleep", "sleep");
             try
             {
                 List<string> lstMessage;
@@ -123,7 +132,7 @@ namespace WelraRel.Tests
         {
             string sDir = NewTempDir();
             Assert.Equal("", APlusModelUtils.KillExeViaPIDFile(sDir, "pids.txt", "sleep"));
-            Process p = Process.Start("sleep", "60");
+            Process p = Start("sleep", "sleep");
             File.WriteAllText(Path.Combine(sDir, "pids.txt"), "not a pid\r\n" + p.Id + "\r\n");
             Assert.Equal("", APlusModelUtils.KillExeViaPIDFile(sDir, "pids.txt", "sleep"));
             Assert.True(p.WaitForExit(5000));
@@ -168,14 +177,10 @@ namespace WelraRel.Tests
         public void ServiceHostsAreFoundByProcessName_AndHangingEngineProcessesAreKilled()
         {
             string sDir = NewTempDir();
-            Func<string, Process> Start = sName =>
-            {
-                string sExe = Path.Combine(sDir, sName);
-                File.Copy("/bin/sleep", sExe);
-                Process.Start("chmod", "+x \"" + sExe + "\"").WaitForExit();
-                return Process.Start(sExe, "60");
-            };
-            Process pService = Start(FileNames.AOLServiceNNN), pEngine = Start(FileNames.APOEngineNNN);
+            foreach (string sName in new[] { FileNames.AOLServiceNNN, FileNames.APOEngineNNN })
+                File.Copy("/bin/sleep", Path.Combine(sDir, sName));
+            Process pService = Start(Path.Combine(sDir, FileNames.AOLServiceNNN), FileNames.AOLServiceNNN);
+            Process pEngine = Start(Path.Combine(sDir, FileNames.APOEngineNNN), FileNames.APOEngineNNN);
             try
             {
                 bool bRunning;

@@ -10,6 +10,7 @@ namespace WelraRel.Tests
     {
         static UnitsGroup LoadBuildIn()
         {
+            Assert.Equal("", AOLSystemHelper.InitializeSchema());
             UnitsGroup g = new UnitsGroup();
             Assert.Equal("", g.LoadBuildInUnits());
             return g;
