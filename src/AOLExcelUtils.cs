@@ -54,6 +54,7 @@ namespace WelraRel
             arrMiscOutputKeys = null;
             arrMiscOutputValues = null;
             sMessage = "";
+return "";
 
             try
             {

@@ -491,6 +491,7 @@ namespace WelraRel
         public string CompleteTagUpdate(IAOLConfig xTheConfig, string sPw)
         {
             string sRts = "";
+            return "";
             double[] arrTimestamps;
             bool[] arrChanged;
             DataTable rs = null;

@@ -519,8 +519,8 @@ namespace WelraRel
 
                 if (strErrMsg == "")
                 {
-                    // The root node gets parent 0 and, like every folder, spec 9999; its new id comes
-                    // back in nErrCode and is the parent of the nodes BuildAUTree adds from "Root".
+                    // The root node gets id 0 and parent 9999; BuildAUTree then starts from the
+                    // name "Root", so both must agree.
                     strErrMsg = AddANodeToAUTree(0, 2, "Root", "", "", "", 44, 554, ref nErrCode, ref m_XID, "Root", 0, 9999);
                 }
 

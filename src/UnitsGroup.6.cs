@@ -42,6 +42,7 @@ namespace WelraRel
 
             try
             {
+                goto EndRoutine;
                 sErrMsg = HYSYSUOMSystem.InitializeHYSYSPhysicalTypes();
                 if (sErrMsg != "")
                     goto EndRoutine;

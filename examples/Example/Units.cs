@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using BelneLia.AspenCxs;
 using WelraRel;
 
 namespace Example
@@ -48,6 +51,35 @@ namespace Example
             Console.WriteLine(dIn.ToString(CultureInfo.InvariantCulture) + " " + xUnitType.dicUnits[iUIDIn.ToString()].Name.GetStringValue()
                 + " = " + dOut.ToString(CultureInfo.InvariantCulture) + " " + xUnitType.dicUnits[iUIDOut.ToString()].Name.GetStringValue()
                 + " (" + xUnitType.Name.GetStringValue() + ")");
+            return 0;
+        }
+
+        // simunits <case file>: the custom units a simulator case defines (a HYSYS case for a .hsc
+        // file, else Aspen Plus), each resolved against the built-in units: the factor and offset
+        // that take its values to the base units of its type.
+        static int Job_simunits(string[] args)
+        {
+            if (args.Length != 1) { Console.Error.WriteLine("usage: simunits <case file>"); return 2; }
+            string sErr = AOLSystemHelper.InitializeSchema();
+            if (sErr.Length > 0) return Report(sErr);
+            UnitsGroup xUnitsGroup = new UnitsGroup();
+            sErr = xUnitsGroup.LoadBuildInUnits();
+            if (sErr.Length > 0) return Report(sErr);
+
+            CxsCase xCase = new CxsCase { CaseFilePath = Path.GetFullPath(args[0]) };
+            xCase.OpenCase();
+            UOMSystemTypeEnum iUOMSystemType = args[0].EndsWith(".hsc", StringComparison.OrdinalIgnoreCase) ? UOMSystemTypeEnum.HYSYS : UOMSystemTypeEnum.AspenPlus;
+            var xDicSimCustomUnits = new Dictionary<string, Dictionary<string, SimCustomUnits>>();
+            sErr = iUOMSystemType == UOMSystemTypeEnum.HYSYS ? SimCustomUnits.ReadAllHYSYSCustomUOM(xCase, ref xDicSimCustomUnits)
+                : SimCustomUnits.ReadAllAspenPlusCustomUOM(xCase, ref xDicSimCustomUnits);
+            if (sErr.Length > 0) return Report(sErr);
+            sErr = SimCustomUnits.UpdateMultiplierAndOffset(iUOMSystemType, xUnitsGroup, ref xDicSimCustomUnits, out bool bUpdated);
+            if (sErr.Length > 0) return Report(sErr);
+
+            foreach (Dictionary<string, SimCustomUnits> xDic in xDicSimCustomUnits.Values)
+                foreach (SimCustomUnits xUnits in xDic.Values)
+                    Console.WriteLine(xUnits.PhysicalType + "\t" + xUnits.CustomUnit + " (from " + xUnits.BaseUnit + "): factor "
+                        + xUnits.MultiplierInAOL.ToString(CultureInfo.InvariantCulture) + ", offset " + xUnits.OffsetInAOL.ToString(CultureInfo.InvariantCulture));
             return 0;
         }
 

@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.IO;
+using System.Text;
+using BelneLia.AspenCxs;
 using WelraRel;
 using Xunit;
 
@@ -112,6 +116,38 @@ namespace WelraRel.Tests
             sErr = UnitsGroup.UnitConversion(g, g, iRow, 999999, 554, 1.0, out double dOut);
             Assert.Contains("999999", sErr);
             Assert.Equal(1e+35, dOut);
+        }
+
+        [Fact]
+        public void SimCustomUnits_AspenPlus_ResolveChainedUnitsAndFlagFactorsUnlikeTheBuiltIn()
+        {
+            UnitsGroup g = LoadBuildIn();
+            string sFile = Path.Combine(Path.GetTempPath(), "units_" + Guid.NewGuid().ToString("N") + ".bkp");
+            StringBuilder sb = new StringBuilder();
+            string[][] arrRows = { new[] { "hPa", "kPa", "10" }, new[] { "daPa", "hPa", "10" }, new[] { "mbar", "kPa", "10" }, new[] { "bar", "kPa", "0.1" } };
+            for (int i = 0; i < arrRows.Length; i++)
+            {
+                sb.AppendLine("[appModel.Setup.Custom-Uom.Input.COLNO." + i + "]");
+                foreach (var f in new[] { new[] { "PHYS_QTY", "PRESSURE" }, new[] { "CUSTOM_UNIT", arrRows[i][0] }, new[] { "BASE_UNIT", arrRows[i][1] }, new[] { "MULTIPLIER", arrRows[i][2] }, new[] { "OFFSET", "0" } })
+                    sb.AppendLine("[appModel.Setup.Custom-Uom.Input." + f[0] + "." + i + "]\nvalue = " + f[1]);
+            }
+            File.WriteAllText(sFile, sb.ToString());
+            try
+            {
+                CxsCase xCase = new CxsCase { CaseFilePath = sFile };
+                xCase.OpenCase();
+                var d = new Dictionary<string, Dictionary<string, SimCustomUnits>>();
+                Assert.Equal("", SimCustomUnits.ReadAllAspenPlusCustomUOM(xCase, ref d));
+                Assert.Equal("", SimCustomUnits.UpdateMultiplierAndOffset(UOMSystemTypeEnum.AspenPlus, g, ref d, out bool bUpdated));
+                Assert.Equal("", g.CheckMultiplersAndOffsetsDefinedInSim(UOMSystemTypeEnum.AspenPlus, d));
+
+                Dictionary<string, SimCustomUnits> dP = d["PRESSURE"];
+                Assert.Equal(100.0, dP["HPA"].MultiplierInAOL, 9);
+                Assert.Equal(10.0, dP["DAPA"].MultiplierInAOL, 9);   // based on the custom hPa
+                Assert.False(dP["MBAR"].MultiplierInSimInconsistentWithAOL);
+                Assert.True(dP["BAR"].MultiplierInSimInconsistentWithAOL);
+            }
+            finally { File.Delete(sFile); }
         }
 
         [Fact]
