@@ -665,13 +665,14 @@ namespace WelraRel
             incomplete_input = APStatusCode.InputIncomplete
         }
         /// <summary>AOL data type IDs of the schema (AOLFieldInfo.DataTypeID) as the text-table
-        /// builder names them: Int 1, Float 2, the text types above Float and below Tag, Tag 7 (a
-        /// reference kept as an ID, written by name in the text tables), Dbl and Edt 8, Bool 9, NType
-        /// 11 (auto number); Void is no data type and gets no column.</summary>
+        /// builder names them: Int 1, Float 2, the text types above Float and below Tag, Tag 10 (a
+        /// text column in the text tables), Dbl and Edt 8, Bool 9, NType 11 (auto number); Void is
+        /// no data type and gets no column. Tag is not 7: a long integer kept as text (StringInText)
+        /// keeps its typed <Field>2 column there (VarNavigator and textTags formats, CondDisp TID2).</summary>
         public enum AOLDataType : short
         {
             Void = 0, Int = AOLDataTypeEnum.AOL_INTEGER, Float = AOLDataTypeEnum.AOL_REAL, Str = AOLDataTypeEnum.AOL_STRING,
-            Tag = AOLDataTypeEnum.AOL_LONG_INTEGER, Dbl = AOLDataTypeEnum.AOL_DOUBLE, Edt = AOLDataTypeEnum.AOL_DOUBLE,
+            Tag = AOLDataTypeEnum.AOL_DATETIME, Dbl = AOLDataTypeEnum.AOL_DOUBLE, Edt = AOLDataTypeEnum.AOL_DOUBLE,
             Bool = AOLDataTypeEnum.AOL_BOOLEAN, NType = AOLDataTypeEnum.AOL_AUTONUMBER
         }
         /// <summary>SMO column types the text-table builder compares against: the text types of the

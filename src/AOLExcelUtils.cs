@@ -54,7 +54,6 @@ namespace WelraRel
             arrMiscOutputKeys = null;
             arrMiscOutputValues = null;
             sMessage = "";
-return "";
 
             try
             {

@@ -433,11 +433,11 @@ namespace WelraRel
             sNameOut = "";
             try
             {
-                // Quotes are replaced before upper-casing. The lookup key combines iMID and the
-                // name through StringUtils.GetKey.
+                // Quotes are replaced before upper-casing. The name index is keyed by the
+                // upper-cased name alone (slices belong to no model).
                 string sNameL = sName.Replace("\"", AOLConstants.DoubleQuoteReplacement);
                 sNameL = sNameL.ToUpper();
-                sKey = StringUtils.GetKey(iMID.ToString(), sNameL);
+                sKey = sNameL;
 
                 if (!dicBadDataSliceByName.ContainsKey(sKey))
                 {

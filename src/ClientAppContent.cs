@@ -491,7 +491,6 @@ namespace WelraRel
         public string CompleteTagUpdate(IAOLConfig xTheConfig, string sPw)
         {
             string sRts = "";
-            return "";
             double[] arrTimestamps;
             bool[] arrChanged;
             DataTable rs = null;

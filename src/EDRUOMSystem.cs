@@ -133,7 +133,7 @@ namespace WelraRel
         dimensionname = "Density";
         ept = new EDRPhysicalType(dimensionname, "DENSITY");
         ept.AddEDRUnits(new EDRUnits("kg/m3", "kg/cum"));
-        ept.AddEDRUnits(new EDRUnits("lb/in3", false, 3.61273e-05));
+        ept.AddEDRUnits(new EDRUnits("lb/in3", false, 27679.9047));
         ept.AddEDRUnits(new EDRUnits("g/cm3", "gm/cc"));
         ept.AddEDRUnits(new EDRUnits("lb/ft3", "lb/cuft"));
         ept.AddEDRUnits(new EDRUnits("g/m3", "gm/cum"));

@@ -198,9 +198,6 @@ namespace WelraRel
     }
 
     /// <summary>
-    /// The values are sparse (0, 2, 12). They are fixed codes, not positions.
-    /// </summary>
-    /// <summary>
     /// Debug print levels compared with AppContentBase.m_DebugPrintLevel; routine start/end
     /// messages of the process-data helpers are written from level 10 on.
     /// </summary>
@@ -254,6 +251,9 @@ namespace WelraRel
         MoreData        = 7,
     }
 
+    /// <summary>
+    /// The values are sparse (0, 2, 12). They are fixed codes, not positions.
+    /// </summary>
     public enum AOLHistoryTypeEnum
     {
         Actual          = 0,

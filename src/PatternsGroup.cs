@@ -382,7 +382,7 @@ namespace WelraRel
                 // so the lookup ignores case.
                 string sUpName = sName.Replace("\"", AOLConstants.DoubleQuoteReplacement);
                 sUpName = sUpName.ToUpper();
-                sKey = StringUtils.GetKey(iMID.ToString(), sUpName);
+                sKey = sUpName;   // the name index is keyed by the upper-cased name alone (patterns belong to no model)
 
                 if (!(dicPatternByName.ContainsKey(sKey)))
                 {

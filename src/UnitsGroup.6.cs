@@ -42,7 +42,6 @@ namespace WelraRel
 
             try
             {
-                goto EndRoutine;
                 sErrMsg = HYSYSUOMSystem.InitializeHYSYSPhysicalTypes();
                 if (sErrMsg != "")
                     goto EndRoutine;
@@ -430,8 +429,8 @@ namespace WelraRel
             { "W", 1 }, { "Watt", 1 }, { "kW", 1000 }, { "KW", 1000 }, { "MW", 1e6 }, { "hp", 745.69987158 },
             // force
             { "N", 1 }, { "Newton", 1 }, { "mN", 0.001 }, { "dyne", 1e-5 }, { "dyn", 1e-5 }, { "lbf", 4.4482216152605 }, { "kgf", 9.80665 },
-            // pressure
-            { "Pa", 1 }, { "pa", 1 }, { "kPa", 1000 }, { "MPa", 1e6 }, { "mPa", 0.001 }, { "bar", 1e5 }, { "mbar", 100 },
+            // pressure; Aspen Plus names ignore case, so "mPa" is MPa ("mPa-gauge" is HYSYS "MPag")
+            { "Pa", 1 }, { "pa", 1 }, { "kPa", 1000 }, { "MPa", 1e6 }, { "mPa", 1e6 }, { "bar", 1e5 }, { "mbar", 100 },
             { "atm", 101325 }, { "psi", 6894.75729 }, { "psia", 6894.75729 }, { "torr", 133.322368 }, { "mmHg", 133.322368 },
             { "in-Hg", 3386.38816 }, { "in-water", 249.08891 }, { "in-Water", 249.08891 }, { "in-water-60F", 248.84 },
             { "mm-water", 9.80665 }, { "mm-water-60F", 9.7969 }, { "kg/sqcm", 98066.5 }, { "sqcm/kg", 1 / 98066.5 },

@@ -70,6 +70,11 @@ namespace Example
                     if (xRun.m_lstTIDOfInBadDataSliceTags[i] == sTID && xRun.m_dicBadDataSliceTagsActive[i])
                         lstSlice.Add(int.Parse(xRun.m_lstSliceIDOfBadDataSlice[i]));
                 sErr = xRun.m_dicTIDTagInSsd[sTID].ProcessBadDataSlices(xSlices, lstSlice);
+                // The tag's active pattern matches (PatternMatch names the tag): their periods are bad too.
+                List<Tuple<DateTime, DateTime>> lstMatch = xRun.m_dicIDPatternMatchs.Where(kv => kv.Value.Active.GetBoolValue()
+                        && xRun.m_dicTagNameInPatternMatchs[kv.Key].Equals(xRun.m_dicTIDTagInSsd[sTID].Name, StringComparison.OrdinalIgnoreCase))
+                    .Select(kv => Tuple.Create(DateTime.FromOADate(kv.Value.StartTime.GetDoubleValue()), DateTime.FromOADate(kv.Value.EndTime.GetDoubleValue()))).ToList();
+                if (sErr.Length == 0) sErr = xRun.m_dicTIDTagInSsd[sTID].ProcessMatches(null, lstMatch);
                 if (sErr.Length > 0) return sErr;
             }
 

@@ -91,6 +91,20 @@ namespace Example
             return 0;
         }
 
+        // template <input .xlsx> <output file> <first tag name cell> <first dataset cell>: the add-in's
+        // ParseDataToTemplate (tags as rows in and out). It reaches Excel by ProgID, which Mono refuses.
+        static int Job_template(string[] args)
+        {
+            if (args.Length < 4) { Console.WriteLine("usage: template <input .xlsx> <output file> <first tag name cell> <first dataset cell>"); return 2; }
+            object xKeys = new object[] { "FirstTagNameLocation", "FirstDatasetLocation" }, xValues = new object[] { args[2], args[3] };
+            object xOutKeys = null, xOutValues = null;
+            string sMessage = "";
+            string sErr = new TheAOLCtrlClass().ParseDataToTemplate(Path.GetFullPath(args[0]), Path.GetFullPath(args[1]), 1, 1, xKeys, xValues,
+                                                                  ref xOutKeys, ref xOutValues, ref sMessage);
+            if (sErr == "") Console.WriteLine(Path.ChangeExtension(args[1], ".xlsm") + " written.");
+            return Report(sErr);
+        }
+
         // history <tag> <data source> <start> <end>
         static int Job_history(string[] args)
         {

@@ -24,7 +24,10 @@ namespace Example
         static int PutDump(string sDumpFile, string sOutFolder, string sVer)
         {
             string sDump = File.ReadAllText(sDumpFile);
-            string sErr = StringUtils.ParseHeader(sDump.Split(new[] { "\r\n" }, StringSplitOptions.None)[0],
+            // The host loads the schema once at start (TheAOLComClass.OneTimeInitialization).
+            string sErr = AOLSystemHelper.InitializeSchema();
+            if (sErr.Length > 0) return Report(sErr);
+            sErr = StringUtils.ParseHeader(sDump.Split(new[] { "\r\n" }, StringSplitOptions.None)[0],
                 out string sVerInDump, out string sDelimiter, out string sCulture, out bool bNewFormat);
             if (sErr.Length > 0) return Report(sErr);
             string[] arrTable = DumpTables(sDump);

@@ -61,7 +61,9 @@ namespace Example
         // filter <folder> TAGS|VARIABLES <FIELD> <FILTER>: prints the IDs that pass a column filter.
         // FILTER is one rule or two joined by '&' (and) or '|' (or); a rule is an operator
         // (=, !=, >, >=, <, <=, ^ begins with, ~ contains) followed by a value; text may hold the
-        // wildcards * and ?. A rule with no operator means '='.
+        // wildcards * and ?. A rule with no operator means '='. A check-box column takes the
+        // ticked states: "1", "0" or "1|0". Columns that show a name or label (tags, units,
+        // models, spec types) are filtered on the text the grid shows.
         static int Job_filter(string[] args)
         {
             if (args.Length < 4) { Console.WriteLine("usage: filter <folder> TAGS|VARIABLES <FIELD> <FILTER>"); return 2; }
@@ -164,6 +166,11 @@ namespace Example
                     if (sV2 != null) xI.SecondIntegerComparison = new IntegerComparison { CompOperator = eOp2, IntConstant = int.Parse(sV2) };
                     xFilter.IntegerComparisonPair = xI;
                     break;
+                case ColumnFilterTypeEnum.NativeBoolean:
+                    // A check-box column: the rule values are the states ticked in the filter list.
+                    List<bool> lstB = new List<bool> { sV1 == "1" || sV1.Equals("true", StringComparison.InvariantCultureIgnoreCase) };
+                    if (sV2 != null) lstB.Add(sV2 == "1" || sV2.Equals("true", StringComparison.InvariantCultureIgnoreCase));
+                    return xFilter.UpdateBooleanFilter(lstB);
                 default:
                     StrComparisonPair xS = new StrComparisonPair { IsOr = bOr };
                     xS.FirstStrComparison = new StrComparison { CompOperator = eOp1, StringConstant = sV1 };

@@ -51,11 +51,10 @@ namespace Example
                 }
                 Console.WriteLine(sFieldName + "  type " + (AOLDataTypeEnum)iAOLDataType + "  default '" + xDefault + "'" + sLimits);
 
-                // The texts of a fixed list, with the index each stands for.
-                if (AOLLists.GetIDOfFixedList(args[0].ToUpper(), sFieldName.ToUpper(), out AOLConstListEnum iList) == "")
+                // The texts of a fixed list, with the index each stands for (lists AOLLists never fills have none).
+                if (AOLLists.GetIDOfFixedList(args[0].ToUpper(), sFieldName.ToUpper(), out AOLConstListEnum iList) == ""
+                    && AOLLists.GetArray(iList, out string[] arrText) == "")
                 {
-                    sErr = AOLLists.GetArray(iList, out string[] arrText);
-                    if (sErr.Length > 0) return Report(sErr);
                     for (int i = 0; i < arrText.Length; i++)
                         if (arrText[i] != null) Console.WriteLine("    " + AOLLists.S2I(iList, arrText[i]) + " = " + AOLLists.I2S(iList, i));
                 }

@@ -15,7 +15,7 @@ namespace Example
         static int Job_convert(string[] args)
         {
             if (args.Length != 4) { Console.Error.WriteLine("usage: convert <unit type> <from unit> <to unit> <value>"); return 2; }
-            return ConvertUnits(args[0], "AOL:" + args[1], "AOL:" + args[2], args[3]);
+            return ConvertUnits(args[0], "AOL:" + args[1], "AOL:" + args[2], args[3], true);
         }
 
         // convertset <from set> <to set> <unit type> <value>: a set is <simulator>:<units name>, the
@@ -24,10 +24,12 @@ namespace Example
         static int Job_convertset(string[] args)
         {
             if (args.Length != 4) { Console.Error.WriteLine("usage: convertset <from set> <to set> <unit type> <value>"); return 2; }
-            return ConvertUnits(args[2], args[0], args[1], args[3]);
+            return ConvertUnits(args[2], args[0], args[1], args[3], false);
         }
 
-        static int ConvertUnits(string sUnitType, string sFromSet, string sToSet, string sValue)
+        // Within one group the unit type converts (UnitType.UnitsConversion, as tag values are
+        // converted); between unit sets the groups' UnitConversion does.
+        static int ConvertUnits(string sUnitType, string sFromSet, string sToSet, string sValue, bool bInType)
         {
             string sErr = AOLSystemHelper.InitializeSchema();
             if (sErr.Length > 0) return Report(sErr);
@@ -45,8 +47,14 @@ namespace Example
             if (sErr.Length > 0) return Report(sErr);
 
             double dIn = double.Parse(sValue, CultureInfo.InvariantCulture);
-            sErr = UnitsGroup.UnitConversion(xUnitsGroup, xUnitsGroup, iUTypeID, iUIDIn, iUIDOut, dIn, out double dOut);
-            if (sErr.Length > 0) return Report(sErr);
+            double dOut;
+            if (bInType)
+                dOut = xUnitType.UnitsConversion(dIn, iUIDIn, iUIDOut);
+            else
+            {
+                sErr = UnitsGroup.UnitConversion(xUnitsGroup, xUnitsGroup, iUTypeID, iUIDIn, iUIDOut, dIn, out dOut);
+                if (sErr.Length > 0) return Report(sErr);
+            }
 
             Console.WriteLine(dIn.ToString(CultureInfo.InvariantCulture) + " " + xUnitType.dicUnits[iUIDIn.ToString()].Name.GetStringValue()
                 + " = " + dOut.ToString(CultureInfo.InvariantCulture) + " " + xUnitType.dicUnits[iUIDOut.ToString()].Name.GetStringValue()

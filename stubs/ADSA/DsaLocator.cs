@@ -17,11 +17,9 @@ namespace BelneLia.ADSA.Locator
         object QueryDataSourceProperties(string sCategoryId, string sDataSourceName);
     }
 
-    /// <summary>The properties of one service of a data source.</summary>
+    /// <summary>The properties of one service of a data source (the callers read none of them).</summary>
     public class AtPropertyBag : IAtPropertyBagEx
     {
-        public string DataSourceName { get; internal set; }
-        public string CategoryId { get; internal set; }
     }
 
     public class DsaLocator : IAtDataSourceLocator2
@@ -37,7 +35,7 @@ namespace BelneLia.ADSA.Locator
                 throw new COMException("Data source " + sDataSourceName + " is not defined.");
             if (!src.Services.Exists(s => string.Equals(s, sCategoryId, StringComparison.OrdinalIgnoreCase)))
                 throw new COMException("Data source " + sDataSourceName + " does not offer service " + sCategoryId + ".");
-            return new AtPropertyBag { DataSourceName = src.Name, CategoryId = sCategoryId };
+            return new AtPropertyBag();
         }
     }
 }

@@ -30,7 +30,7 @@ namespace WelraRel.Tests
             TagGroup xTags = xClient.TheProjInfo.theTagGroup;
             Assert.Equal(6, xTags.dicTag.Count);
             Assert.Equal("Feed flow", xTags.dicTag["1"].Description.GetStringValue());
-            Assert.Equal(500f, xTags.dicTag["4"].UpperLimit.GetFloatValue());   // the whole definition, not only the tag list
+            Assert.Equal(500.0, xTags.dicTag["4"].UpperLimit.GetDoubleValue());   // the whole definition, not only the tag list
             Assert.Equal(2, xClient.TheProjInfo.theVarGroup.dicVar.Count);
 
             Assert.Equal("", xClient.GetTagDef(xConfig, "", AOLSystemHelper.GetOrderIndex("Tags", "TagName"), (short)TagTypeEnum.All, "*", out string sTIDs));

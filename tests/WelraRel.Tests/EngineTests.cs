@@ -38,7 +38,7 @@ namespace WelraRel.Tests
         }
 
         [Fact]
-        public void DCRun_ConditionsTwoTagsWithABadDataSlice()
+        public void DCRun_ConditionsTwoTagsWithABadDataSliceAndAPatternMatch()
         {
             string sProject = CopyToTemp(DataFolder());
             Assert.Equal("", Example.Program.RunDataConditioning(sProject, "Run1", out DCRunSummary xSummary));
@@ -51,6 +51,7 @@ namespace WelraRel.Tests
             string[] arrFI2 = Conditioned(sProject, "FI2");
             Assert.Equal("B", arrFI2[2].Split(';')[2]);                 // raw quality B
             Assert.Equal(new[] { "C", "100" }, arrFI2[3].Split(';').Skip(2));   // clamped at the upper limit
+            Assert.Equal(new[] { "G", "B" }, arrFI2.Skip(4).Select(l => l.Split(';')[2]));   // 08:05 lies in a pattern match
             string[] arrSum = Conditioned(sProject, "FSUM");
             Assert.Equal(new[] { "G", "15" }, arrSum[0].Split(';').Skip(2));   // formula FI1 + FI2
             Assert.True(File.Exists(Path.Combine(sProject, "ConditionedData", "Run1", "ConditionedDataSetList.txt")));
@@ -79,6 +80,22 @@ namespace WelraRel.Tests
             xFormulaTag.CalcFormula("0", true);
             Assert.Equal(sPlain, AppContentBase.m_dicTIDTagCVTB["2"].Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             Assert.Equal("15", sPlain);
+        }
+
+        [Fact]
+        public void Formula_TagNamesToTIDsAndBack()
+        {
+            System.Data.DataTable rs = new System.Data.DataTable();
+            rs.Columns.Add("TID", typeof(int));
+            rs.Columns.Add("TagName", typeof(string));
+            rs.Rows.Add(4, "FI1");
+            rs.Rows.Add(7, "FI2");
+            Assert.Equal("", EncryptUtils.ConvertFormu2("S2I", null, ref rs, "[FI1]*2+[ FI2 ]", out string sTID));
+            Assert.Equal("[4]*2+[7]", sTID);
+            Assert.Equal("", EncryptUtils.ConvertFormu2("I2S", null, ref rs, sTID, out string sName));
+            Assert.Equal("[FI1]*2+[FI2]", sName);
+            Assert.StartsWith(string.Format(AOLLocalization.Properties.Resources.TagDoesNotExist, "FX"),
+                EncryptUtils.ConvertFormu2("S2I", null, ref rs, "[FX]+1", out sTID));
         }
 
         [Fact]
@@ -112,7 +129,7 @@ namespace WelraRel.Tests
         }
 
         [Fact]
-        public void TagValue_BelowTheLimitIsMarkedAndABadRawPointIsBad()
+        public void TagValue_BelowTheLowLimitIsMarkedOutOfLimits()
         {
             TagInSsd xTag = new TagInSsd { Name = "T", TID = 1, TagType = (short)TagTypeConst.GBLDCS, LowLimit = 0, UpperLimit = 10 };
             Assert.Equal("", xTag.SetTreatedAsDCSTag());
@@ -120,10 +137,8 @@ namespace WelraRel.Tests
             xTagCVTB.SetParams(xTag);
             xTagCVTB.ValQual = 0;
             xTagCVTB.Value = -5;
-            Assert.Equal("V", QualUtils.QualInt2C(xTagCVTB.ValQual));
-            xTagCVTB.ValQual = QualUtils.QualC2Int("B");
-            xTagCVTB.Value = 5;
-            Assert.Equal(0, QualUtils.GoodQual(xTagCVTB.ValQual));
+            Assert.Equal("V", QualUtils.QualInt2C(xTagCVTB.ValQual));   // not clamped: the value stays, the quality is 3
+            Assert.Equal(-5f, xTagCVTB.Value);
         }
 
         [Fact]

@@ -147,6 +147,12 @@ namespace WelraRel.Tests
             Assert.Equal("", p.thePatternTagsGroup.SetPatternTags(rs, Flags(20, 19)));
             Assert.NotEqual("", p.thePatternTagsGroup.ValidateVarName(0, "PTG-1", out sOut));
 
+            DataTable rsBDS = new DataTable("BadDataSlices");
+            rsBDS.Columns.Add("AutoID", typeof(int)); rsBDS.Columns.Add("Name"); rsBDS.Columns.Add("NameUserEntered", typeof(bool));
+            rsBDS.Rows.Add(4, "Trip", false);
+            Assert.Equal("", p.theBadDataSlicesGroup.SetBadDataSlices(rsBDS, Flags(9, 0, 6, 7, 8)));
+            Assert.Equal("", p.theBadDataSlicesGroup.ValidateVarName(0, "trip", out sOut));
+
             DataTable rsSig = new DataTable("SigTIDMIDs");
             foreach (string s in new[] { "AutoID", "SigName", "MID", "IsOutput", "StatID" }) rsSig.Columns.Add(s, typeof(string));
             rsSig.Columns.Add("Description"); rsSig.Columns.Add("DescriptionUserEntered", typeof(bool));

@@ -82,6 +82,7 @@ value = 1
         public void ThreeLevelCase_GivesNodesAndSnapshotLines()
         {
             CxsCase xCase = Walk(ThreeLevelCase);
+            // Top.Skip, of an excluded node type, is left out with its child.
             Assert.Equal(new[] { "Top", "Top.Data", "Top.Data.T1", "Top.Data.MODE" },
                 CxsUtils.m_dicAOLCxsNodeAll.Values.OrderBy(x => x.ID).Select(x => x.Path));
             AOLCxsNode xT1 = CxsUtils.m_dicAOLCxsNodeAll["TOP.DATA.T1"];
@@ -124,14 +125,6 @@ value = 1
             Assert.Equal("Specified", xT1.Status);
             Assert.Equal("C", xT1.Units);
             Assert.Equal("TEMPERATURE", xT1.Dimension);
-        }
-
-        [Fact]
-        public void ExcludedNodeType_IsSkippedWithItsChildren()
-        {
-            Walk(ThreeLevelCase);
-            Assert.False(CxsUtils.m_dicAOLCxsNodeAll.ContainsKey("TOP.SKIP"));
-            Assert.False(CxsUtils.m_dicAOLCxsNodeAll.ContainsKey("TOP.SKIP.X"));
         }
 
         [Fact]

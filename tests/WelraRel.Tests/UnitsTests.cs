@@ -33,7 +33,9 @@ namespace WelraRel.Tests
         {
             UnitsGroup g = LoadBuildIn();
             Assert.Equal(212.0, Convert(g, "TEMPERATURE", "C", "F", 100.0), 9);
-            Assert.Equal(-40.0, Convert(g, "TEMPERATURE", "F", "C", -40.0), 9);
+            Assert.Equal("", g.GetUnitRowColBySysUTNameSysUName("TEMPERATURE", "F", out int iTemp, out int iF));
+            Assert.Equal("", g.GetUnitRowColBySysUTNameSysUName("TEMPERATURE", "C", out iTemp, out int iC));
+            Assert.Equal(-40.0, g.dicUnitType[iTemp.ToString()].UnitsConversion(-40.0, iF, iC), 9);
             // Gauge units read against the ambient pressure.
             Assert.Equal(AppContentBase.m_AmbientPressure / 1000.0, Convert(g, "PRESSURE", "psig", "kPa", 0.0), 9);
             Assert.Equal(2.0 * 98066.5 / 1e5, Convert(g, "PDROP", "kg/sqcm", "bar", 2.0), 9);
