@@ -442,6 +442,8 @@ namespace WelraRel
             { "rad", 1 }, { "deg", Math.PI / 180 }, { "volt", 1 }, { "mvolt", 0.001 }, { "kvolt", 1000 }, { "amp", 1 }, { "mamp", 0.001 },
             { "debye", 3.33564e-30 }, { "C*m", 1 },
             { "per m3", 1 }, { "per L", 1000 }, { "per cm3", 1e6 },
+            // F-factor: (ft/s) times sqrt(lb/cuft), as its HYSYS name ft/(s/sqrt(lb/ft3)) says
+            { "ft/s-sqrt(lb/cuft)", 0.3048 * Math.Sqrt(0.45359237 / 0.028316846592) },
         };
     }
 }
