@@ -1898,7 +1898,6 @@ namespace WelraRel
                     goto Handler;
                 }
 
-                if (sFieldName.Equals("TypeID", StringComparison.InvariantCultureIgnoreCase)) sFieldName = "ID"; // the TypeID column is held in ID
                 FieldInfo m_FieldType = this.GetType().GetField(sFieldName);
                 if (m_FieldType == null)
                 {

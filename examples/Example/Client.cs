@@ -91,6 +91,7 @@ namespace Example
             if (sErr.Length > 0) return sErr;
             sErr = ClientAppContent.SetArraysPreScanCC(out bool[] arrSelected);
             if (sErr.Length > 0) return sErr;
+            arrSelected[(int)CC2TypeEnum.CimIOSSDMissingDS] = true;   // also the tags' CIM-IO settings
             List<string> lstMessage = new List<string>();
             sErr = xClient.ConfigDBConsistencyCheck(xConfig.ProjectName, xConfig, null, xClient.Pw, Path.GetTempPath(), null, null,
                 ref lstMessage, arrSelected, false, out int[] arrFound);

@@ -51,25 +51,96 @@ namespace Example
         }
 
         // migrate <dump file> <old version> <out folder>: splits the dump as written by <old version>,
-        // which applies that version's fixes, then writes it back as <out folder>/Migrated.txt.
+        // which applies that version's fixes to the per-table files.
         static int Job_migrate(string[] args)
         {
             if (args.Length < 3) { Console.Error.WriteLine("usage: migrate <dump file> <old version> <out folder>"); return 2; }
-            int iRet = PutDump(args[0], args[2], args[1]);
-            if (iRet != 0) return iRet;
-            return Job_undump(new[] { args[2], Path.Combine(args[2], "Migrated.txt") });
+            return PutDump(args[0], args[2], args[1]);
         }
 
-        // undump <folder> <dump file>: puts the per-table files of <folder> back into one dump.
+        // undump <folder> <dump file> [table …]: puts the per-table files of <folder>, as the project
+        // export writes them (each row ending in a line break), back into one dump, in the order given.
         static int Job_undump(string[] args)
         {
-            if (args.Length < 2) { Console.Error.WriteLine("usage: undump <folder> <dump file>"); return 2; }
-            string[] arrTable = Directory.GetFiles(args[0], "*.txt").Select(Path.GetFileNameWithoutExtension)
-                .Where(s => !s.Equals(Path.GetFileNameWithoutExtension(args[1]), StringComparison.OrdinalIgnoreCase)).ToArray();
+            if (args.Length < 2) { Console.Error.WriteLine("usage: undump <folder> <dump file> [table …]"); return 2; }
+            string[] arrTable = args.Length > 2 ? args.Skip(2).ToArray() : Directory.GetFiles(args[0], "*.txt")
+                .Select(Path.GetFileNameWithoutExtension).OrderBy(s => s).ToArray();
             string sErr = FileFolderUtils.GetWholeDump(args[0], ref arrTable, AOLConstants.StringSemicolon, out string sDump);
             if (sErr.Length > 0) return Report(sErr);
             File.WriteAllText(args[1], sDump);
             Console.WriteLine(args[1] + ": " + string.Join(", ", arrTable));
+            return 0;
+        }
+
+        // sqltext <old version> <old build number> [access]: the SQL that fills the foreign-key fields of
+        // the text tables with names when an old project database is exported for automigration (the
+        // old database's fields taken from the shipped schema), then the plant-data tables' ones.
+        static int Job_sqltext(string[] args)
+        {
+            if (args.Length < 2) { Console.Error.WriteLine("usage: sqltext <old version> <old build number> [access]"); return 2; }
+            string sErr = AOLSystemHelper.InitializeSchema();
+            if (sErr.Length == 0) sErr = AOLConstants.InitTTVTMTLinkFldName();     // as ProjInfo does at start
+            if (sErr.Length > 0) return Report(sErr);
+            Func<string, Dictionary<string, string>> Fields = t =>
+            {
+                AOLSystemHelper.GetTextTableFlds(t, out string[] arrType, out string[] arrField);
+                return arrField.ToDictionary(f => f.ToUpper(), f => f);
+            };
+            float fVer = float.Parse(args[0], System.Globalization.CultureInfo.InvariantCulture);
+            int iBuild = int.Parse(args[1]);
+            sErr = AOLSystemHelper.CommandsForFillFKeyFields(args.Length > 2, fVer, iBuild, ProjectExportTypeEnum.EntireProjectForAutomigration,
+                null, null, Fields("Setup"), Fields("Models"), Fields("Tags"), Fields("Variables"), Fields("UnitsTypes"), Fields("Units"),
+                Fields("CaseScripts"), Fields("ReadSupScripts"), Fields("Journals"), Fields("Xfiles"), out string[] arrCommand);
+            if (sErr.Length > 0) return Report(sErr);
+            sErr = AOLSystemHelper.CommandsForFillFKeyFieldsForPlantDataTables(fVer, ProjectExportTypeEnum.EntireProjectForAutomigration, iBuild, out string[] arrPlant);
+            if (sErr.Length > 0) return Report(sErr);
+            foreach (string s in arrCommand.Concat(arrPlant)) Console.WriteLine(s);
+            return 0;
+        }
+
+        // names <project name> <model name>: the database names the project and model lead to and the
+        // project's name-length rules (an empty text means the name is allowed).
+        static int Job_names(string[] args)
+        {
+            if (args.Length < 2) { Console.Error.WriteLine("usage: names <project name> <model name>"); return 2; }
+            string sErr = ProjectUtils.GetRunInfoDBNameByProjectName(args[0], false, out string sRunInfo);
+            string sVarListU = "", sTempU = "";
+            if (sErr.Length == 0) sErr = ProjectUtils.GetVarListDBNamesByProjectNameModelName(args[0], args[1], APlusRunType.EO, false, out sVarListU, out sTempU);
+            if (sErr.Length > 0) return Report(sErr);
+            Console.WriteLine("run info database: " + sRunInfo + "\nvariable list database: " + sVarListU + "\ntemporary list database: " + sTempU);
+            Console.WriteLine("new project: " + ProjectUtils.CheckProjectNameLengthForNewProject(args[0]).Split('\r')[0]);
+            Console.WriteLine("add model: " + ProjectUtils.CheckModelNameLengthForAddModel(args[0], args[1]).Split('\r')[0]);
+            Console.WriteLine("publish to existing project: " + ProjectUtils.CheckProjectNameLengthForPublishToExistingProject(args[0], args[1]).Split('\r')[0]);
+            return 0;
+        }
+
+        // pids <project folder> <model name> <model type> <executable>: snapshots the processes watched
+        // for the model type before and after starting <executable> (a program under a simulator's
+        // name, e.g. a copy of sleep named AspenEDR), records the new ones in the project's online PID
+        // list, then ends the processes that list holds for the model.
+        static int Job_pids(string[] args)
+        {
+            if (args.Length < 4) { Console.Error.WriteLine("usage: pids <project folder> <model name> <model type> <executable>"); return 2; }
+            AppContentBase.ProjectName = "Example";
+            AppContentBase.ProjectPath = Path.GetFullPath(args[0]);
+            ModelTypeEnum iType = (ModelTypeEnum)Enum.Parse(typeof(ModelTypeEnum), args[2], true);
+            string sErr = ATProcessInfo.GeneratePIDFile(args[1], iType, APlusRunType.SM, true, out string sBefore);
+            if (sErr.Length > 0) return Report(sErr);
+            var p = System.Diagnostics.Process.Start(Path.GetFullPath(args[3]), "600");
+            p.WaitForExit(300);
+            sErr = ATProcessInfo.GeneratePIDFile(args[1], iType, APlusRunType.SM, false, out string sAfter);
+            if (sErr.Length > 0) return Report(sErr);
+            sErr = ATProcessInfo.DiffProcessFiles("", args[1], sBefore, sAfter, iType, APlusRunType.SM, out Dictionary<int, ATProcessInfo> dicNew);
+            if (sErr.Length == 0) sErr = ATProcessInfo.AddProcessInfoToFile(dicNew);
+            if (sErr.Length > 0) return Report(sErr);
+            foreach (ATProcessInfo x in dicNew.Values) Console.WriteLine("started: " + x.ProcessName + " " + x.PID + " (" + (x.PID == p.Id) + ")");
+            string sList = ATProcessInfo.GetOnlineModelPIDFilePathName();
+            Console.WriteLine(sList + ": " + (File.ReadAllLines(sList).Length - 1) + " process(es)");
+            sErr = ATProcessInfo.GetModelProcessList(iType, APlusRunType.SM, out Dictionary<string, string> dicName);
+            List<string> lstMessage = null;
+            if (sErr.Length == 0) sErr = ATProcessInfo.DeleteProcessesInPIDFile(sList, dicName, args[1], "", ref lstMessage);
+            if (sErr.Length > 0) return Report(sErr);
+            Console.WriteLine("ended: " + p.WaitForExit(5000) + "; left in the list: " + (File.ReadAllLines(sList).Length - 1));
             return 0;
         }
 

@@ -34,15 +34,15 @@ namespace Example
             return 0;
         }
 
-        // prop <folder> <TABLE> <FIELD> <ID>: prints one value.
+        // prop <folder> <TABLE> <FIELD> <ID> [<ID2>]: prints one value (UNITS: ID = unit type ID, ID2 = unit ID).
         static int Job_prop(string[] args)
         {
-            if (args.Length < 4) { Console.WriteLine("usage: prop <folder> <TABLE> <FIELD> <ID>"); return 2; }
+            if (args.Length < 4) { Console.WriteLine("usage: prop <folder> <TABLE> <FIELD> <ID> [<ID2>]"); return 2; }
             ProjInfo xProj;
             List<string> lstTables;
             string sErr = LoadProjectFolder(args[0], out xProj, out lstTables);
             if (sErr.Length > 0) return Report(sErr);
-            return PrintProp(xProj, args[1], args[2], args[3]);
+            return PrintProp(xProj, args[1], args[2], args[3], args.Length > 4 ? args[4] : "");
         }
 
         // setprop <folder> <TABLE> <FIELD> <ID> <VALUE>: sets one value and prints it back.
@@ -55,7 +55,7 @@ namespace Example
             if (sErr.Length > 0) return Report(sErr);
             sErr = xProj.SetProp(args[1], args[2], args[3], "", args[4]);
             if (sErr.Length > 0) return Report(sErr);
-            return PrintProp(xProj, args[1], args[2], args[3]);
+            return PrintProp(xProj, args[1], args[2], args[3], "");
         }
 
         // filter <folder> TAGS|VARIABLES <FIELD> <FILTER>: prints the IDs that pass a column filter.
@@ -78,10 +78,10 @@ namespace Example
             return 0;
         }
 
-        static int PrintProp(ProjInfo xProj, string sTable, string sField, string sID)
+        static int PrintProp(ProjInfo xProj, string sTable, string sField, string sID, string sID2)
         {
             object xObj;
-            string sErr = xProj.GetProp(sTable, sField, sID, "", out xObj);
+            string sErr = xProj.GetProp(sTable, sField, sID, sID2, out xObj);
             if (sErr.Length > 0) return Report(sErr);
             AOLFieldValue xFV = xObj as AOLFieldValue;
             Console.WriteLine(xFV != null ? Convert.ToString(xFV.TheValue) : Convert.ToString(xObj));

@@ -67,7 +67,7 @@ namespace WelraRel.Tests
         {
             Assert.Equal("", Example.Program.LoadClient(CopyToTemp(), out ClientAppContent xClient, out IAOLConfig xConfig));
             string sErr = xClient.GetWholeTable(xConfig, "NoSuchTable");
-            Assert.Contains("NoSuchTable", sErr);
+            Assert.StartsWith(string.Format(AOLLocalization.Properties.Resources.DicCfgTimeStampIndexDoesNotContainKey, "NoSuchTable"), sErr);
         }
     }
 }

@@ -56,6 +56,14 @@ namespace WelraRel.Tests
             Assert.Equal(new[] { "G", "15" }, arrSum[0].Split(';').Skip(2));   // formula FI1 + FI2
             Assert.True(File.Exists(Path.Combine(sProject, "ConditionedData", "Run1", "ConditionedDataSetList.txt")));
             Assert.True(xSummary.PercentGood < 100);
+
+            // The data server's requests after the last step reach their cases (TID 3 is FI2).
+            short iType = 0;
+            object oVal = null;
+            AppContentBase.GetAValueForDataServer(AOLDealMethodConst.AOLDealMethod_TagSetCfg_Get, (int)TaskIDEnum.TAID_TAGNAME, 3, 1, 0, "", ref iType, ref oVal);
+            Assert.Equal("FI2", oVal);
+            AppContentBase.GetAValueForDataServer(AOLDealMethodConst.AOLDealMethod_AOLTagValue, (int)TaskIDEnum.TAID_VALQUAL, 3, 1, 0, "", ref iType, ref oVal);
+            Assert.Equal("B", oVal);
         }
 
         [Fact]

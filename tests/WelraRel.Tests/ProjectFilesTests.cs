@@ -59,6 +59,53 @@ namespace WelraRel.Tests
         }
 
         [Fact]
+        public void Migrate_FromAnOldVersion_SplitsModelSignalsAndMovesSetupValues()
+        {
+            string sDir = NewTempDir();
+            Assert.Equal("", AOLSystemHelper.InitializeSchema());
+            string sDump = Header + "\r\nTable-Setup\r\n\"ProjectName\";\"ScrInit\";\"Miscellaneous\"\r\n\"P\";\"init.scr\";\"BuildNumber:230\"\r\n"
+                + "\r\nTable-Models\r\n\"ModelName\";\"APRunType\";\"RunModelInRTOMode\"\r\n\"Plant.bkp\";2;1\r\n"
+                + "\r\nTable-CaseScripts\r\n\"AutoID\";\"Name\";\"MID\"\r\n1;\"S1\";1\r\n"
+                + "\r\nTable-SigTIDs\r\n\"SigName\";\"Description\";\"TID\"\r\n\"SigApoStatus\";\"s\";11\r\n\"SigApoElapTime\";\"e\";12\r\n\"SigLastRun\";\"r\";13\r\n";
+            string[] arrTable = { "Setup", "Models", "CaseScripts", "SigTIDs", "SigTIDMIDs", "GridRow", "GridColumn" };
+            int[] arrCount = new int[arrTable.Length];
+            Assert.Equal("", FileFolderUtils.PutWholeDump("", sDir, arrTable, sDump, ";", "36.0", "en-US", out string[] arrFlds, ref arrCount,
+                out string sModel, out var lstMoved, out bool bCurVer, out bool bAddMID, out bool bSplit, out int iBuild));
+            Assert.Equal(230, iBuild);
+            Assert.True(bSplit);
+            Assert.Equal("Plant.bkp", sModel);
+            Assert.Equal("ScrInit=init.scr", string.Join(",", lstMoved.Select(t => t.Item1 + "=" + t.Item2)));
+            Assert.Equal("ProjectName;Miscellaneous", arrFlds[0]);
+            // The model-wise signal moves to SigTIDMIDs under the model, the retired one is dropped.
+            Assert.Equal(new[] { 1, 1 }, new[] { arrCount[3], arrCount[4] });
+            Assert.EndsWith("\"SigApoStatus\";\"s\";11", File.ReadAllText(Path.Combine(sDir, "SigTIDs.txt")));
+            Assert.EndsWith("\"SigApoElapTime\";\"Plant.bkp\";\"e\";\"12\"", File.ReadAllText(Path.Combine(sDir, "SigTIDMIDs.txt")));
+            Directory.Delete(sDir, true);
+        }
+
+        [Fact]
+        public void NamesAndPIDFiles_FollowTheProjectRules()
+        {
+            // A name whose database names pass 128 characters is refused with the count to remove.
+            Assert.Equal("", ProjectUtils.CheckProjectNameLengthForNewProject("Plant"));
+            Assert.Equal("", ProjectUtils.GetDBNameULengthBasedOnProjectNameOnly(new string('P', 120), out int nLength));
+            Assert.StartsWith("Project name (" + new string('P', 120) + ") is too long.  Please shorten it by " + (nLength - 128) + " characters.",
+                ProjectUtils.CheckProjectNameLengthForNewProject(new string('P', 120)));
+
+            // A process is new when the after snapshot lists it and the before one does not, and it is watched for the model type.
+            string sDir = NewTempDir();
+            string sBefore = Path.Combine(sDir, "b.txt"), sAfter = Path.Combine(sDir, "a.txt");
+            var dic = new Dictionary<int, ATProcessInfo> { { 7, new ATProcessInfo("ASPENEDR", 7, "u", "M.edr", "") } };
+            Assert.Equal("", ATProcessInfo.DicToFile(dic, sBefore));
+            dic.Add(8, new ATProcessInfo("ASPENEDR", 8, "u", "M.edr", ""));
+            dic.Add(9, new ATProcessInfo("ASPENPLUS", 9, "u", "M.edr", ""));
+            Assert.Equal("", ATProcessInfo.DicToFile(dic, sAfter));
+            Assert.Equal("", ATProcessInfo.DiffProcessFiles("", "M.edr", sBefore, sAfter, ModelTypeEnum.EDR, APlusRunType.SM, out var dicNew));
+            Assert.Equal(new[] { 8 }, dicNew.Keys.ToArray());
+            Directory.Delete(sDir, true);
+        }
+
+        [Fact]
         public void CleanUp_RemovesOnlyFilesPastTheAgeThatMatchAPattern()
         {
             string sDir = NewTempDir();

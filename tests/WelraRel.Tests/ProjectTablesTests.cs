@@ -164,6 +164,18 @@ namespace WelraRel.Tests
         }
 
         [Fact]
+        public void RunTimeInfo_TextRowsLoadTagsAndForms()
+        {
+            Assert.Equal("", AOLSystemHelper.InitializeSchema());
+            ProjInfo p = new ProjInfo();
+            p.IsRTInfo = true;
+            Assert.Equal("", p.theTagGroup.SetTextTags("5;FIC5;\"Feed; main\";\"Flow\";kg/h;1.5;0;9;0;1;3\n6;TI6;\"T\";\"C\";degC;0;0;100;0;1;3\n"));
+            Assert.Equal("Feed; main", Text(p, "TAGS", "Description", "5"));
+            Assert.Equal("", p.theFormGroup.SetTextForms("FormName;Description;BackColor;Left;Top;Width;Height;WindowState;FID\r\n\"Main\";\"Overview\";0;1;2;3;4;0;7\r\n"));
+            Assert.Equal("Main", Text(p, "FORMS", "FormName", "7"));
+        }
+
+        [Fact]
         public void ChangedColumnsLoad_KeepsColumnsNotFlagged()
         {
             ProjInfo p = Project();

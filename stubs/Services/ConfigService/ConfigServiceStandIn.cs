@@ -461,7 +461,8 @@ namespace WelraRel.Services
         /// <summary>
         /// The checks the server makes for ClientAppContent.ConfigDBConsistencyCheck: references to
         /// tags that the Tags table does not hold (with bDoFix the references are cleared in the
-        /// table); the other checks find nothing here.
+        /// table). The IDs for which the server has no check (1, 6, 9 to 12) find nothing; the
+        /// server's other checks (0, 2, 3, 5, 7, 8) are not answered.
         /// </summary>
         private string ConsistencyCheck(short iCheckID, bool bDoFix, out int nFound, out string sRpt)
         {
@@ -471,6 +472,13 @@ namespace WelraRel.Services
             {
                 case CC2TypeEnum.DanglingTagReference:
                     return DanglingReferences("Tags", new[] { "OverrideTag", "InitTag", "SSOutputTag", "AverageTag" }, "Tags", "TID", bDoFix, out nFound, out sRpt);
+                case CC2TypeEnum.AllMissingTags:
+                case (CC2TypeEnum)2:
+                case (CC2TypeEnum)3:
+                case (CC2TypeEnum)5:
+                case (CC2TypeEnum)7:
+                case (CC2TypeEnum)8:
+                    throw new NotSupportedException("The configuration service stand-in does not answer check " + iCheckID);
                 default:
                     return "";
             }
