@@ -104,7 +104,6 @@ namespace WelraRel
             int iMaxLoopTime = 3600;
             try
             {
-goto Finished;
                 // Between this check and the write another process can also see no file, so two
                 // callers may both succeed.
                 if (File.Exists(sLockFilePathName) == false)

@@ -22,7 +22,7 @@ namespace Example
             if (sErr.Length > 0) return Report(sErr);
             ProjInfo p = xClient.TheProjInfo;
             Console.WriteLine("tags " + p.theTagGroup.dicTag.Count + ", variables " + p.theVarGroup.dicVar.Count
-                + ", models " + p.theModelGroup.dicModel.Count);
+                + ", models " + p.theModelGroup.dicModel.Count + ", sections " + p.theSectionsGroup.dicSections.Count);
 
             sErr = xClient.GetRSForATagsView(xConfig, "", null, new List<string> { "TagName", "Description", "TagType" }, -1,
                 AOLSystemHelper.GetOrderIndex("Tags", "TagName"), true, out string sTIDs, Path.GetTempPath());
@@ -75,6 +75,7 @@ namespace Example
                 () => c.CompleteRunSequenceUpdate(x, sPw), () => c.CompleteResultSetUpdate(x, sPw),
                 () => c.CompleteDCRunUpdate(x, sPw), () => c.CompleteSnapshotUpdate(x, sPw),
                 () => c.CompleteBadDataSliceUpdate(x, sPw), () => c.CompleteBadDataSliceTagUpdate(x, sPw),
+                () => c.GetWholeTable(x, "Sections"),
             };
             foreach (Func<string> xUpdate in arrUpdate)
             {

@@ -14,13 +14,14 @@ namespace Example
     public static partial class Program
     {
         static readonly string[] DCRunInputTables = { "Setup", "Tags", "Sections", "UnitsTypes", "Units",
-            "BadDataSlices", "BadDataSliceTags", "Patterns", "PatternTags", "PatternMatch" };
+            "BadDataSlices", "BadDataSliceTags", "Patterns", "PatternTags", "PatternMatchs" };
 
-        // dcrun <project folder> <run name>: reads the run's input tables from
-        // <project>/DCRunInputs/<run>/<Table>.txt (the text tables of a data-conditioning export,
-        // ';'-separated: a title line, a line of field names, one row a line) and the raw values of
-        // each tag from <project>/RawData/TagValues/<tag>.txt, conditions them step by step at
-        // every raw time stamp and writes <project>/ConditionedData/<run>/...
+        // dcrun <project folder> <run name>: reads the run's input text
+        // <project>/ConditionedData/<run>/InputForDCRun.txt (a header line "Version=..<tab>Delimiter=;
+        // <tab>Culture=..", then per table a blank line, "Table-<NAME>", its field names and one row a
+        // line) and the raw values of each tag from <project>/RawData/TagValues/<tag>.txt, conditions
+        // them step by step at every raw time stamp, writes <project>/ConditionedData/<run>/
+        // ConditionedByTagNames/<tag>.txt and prints the summary with each step's data set.
         static int Job_dcrun(string[] args)
         {
             if (args.Length != 2) { Console.Error.WriteLine("usage: dcrun <project folder> <run name>"); return 2; }
@@ -30,7 +31,10 @@ namespace Example
                 + xSummary.EndTime.ToString(AOLTime.RawdataDTFormat) + " (" + xSummary.Duration + ")");
             Console.WriteLine("steps good to run: " + xSummary.PercentGood.ToString("0.#", CultureInfo.InvariantCulture)
                 + "%, at steady state: " + xSummary.PercentAtSteadyState.ToString("0.#", CultureInfo.InvariantCulture) + "%");
-            Console.WriteLine(xSummary.DCRunDetails);
+            string sDetails = xSummary.DCRunDetails;   // the steady-state explanations in the user's language
+            sErr = L10nUtils.Localization(ref sDetails);
+            if (sErr.Length > 0) return Report(sErr);
+            Console.WriteLine(sDetails);
             return 0;
         }
 
@@ -39,15 +43,19 @@ namespace Example
             xSummary = null;
             AppContentBase.AOLApplicationType = AOLAppTypeEnum.StandaloneClient;
             AppContentBase.ProjectPath = Path.GetFullPath(sProjectFolder);
-            string sInputFolder = Path.Combine(AppContentBase.ProjectPath, "DCRunInputs", sRunName);
-            if (!Directory.Exists(sInputFolder)) return "no run inputs in " + sInputFolder;
-            string[] arrContent = DCRunInputTables.Select(t =>
-                File.Exists(Path.Combine(sInputFolder, t + ".txt")) ? File.ReadAllText(Path.Combine(sInputFolder, t + ".txt")) : "").ToArray();
+            string sInputFile = Path.Combine(AppContentBase.ProjectPath, "ConditionedData", sRunName, FileNames.InputForDCRun_txt);
+            if (!File.Exists(sInputFile)) return "no run input " + sInputFile;
+            string[] arrSection = File.ReadAllText(sInputFile).Split(new[] { "\r\n\r\nTable-" }, StringSplitOptions.RemoveEmptyEntries);
+            string sErr = StringUtils.ParseHeader(arrSection[0], out string sVersion, out string sDelimiter, out string sCulture, out bool bNewFormat);
+            if (sErr.Length > 0) return sErr;
+            // Each table's text: its name line, its field names, its rows.
+            string[] arrContent = DCRunInputTables.Select(t => arrSection.Skip(1).FirstOrDefault(x =>
+                x.Split('\r')[0].Trim().Equals(t, StringComparison.OrdinalIgnoreCase)) ?? "").ToArray();
 
-            string sErr = AOLSystemHelper.InitializeSchema();
+            sErr = AOLSystemHelper.InitializeSchema();
             if (sErr.Length > 0) return sErr;
             DCRunInputs xRun = new DCRunInputs(sRunName);
-            sErr = xRun.FromFilecontent("40.0", ";", "en-US", arrContent[0], arrContent[1], arrContent[2], arrContent[3],
+            sErr = xRun.FromFilecontent(sVersion, sDelimiter, sCulture, arrContent[0], arrContent[1], arrContent[2], arrContent[3],
                 arrContent[4], arrContent[5], arrContent[6], arrContent[7], arrContent[8], arrContent[9]);
             if (sErr.Length > 0) return sErr;
 
@@ -98,7 +106,7 @@ namespace Example
             if (sErr.Length > 0) return sErr + "\r\n" + string.Join("\r\n", lstMessage);
 
             int nGood = 0, nSteady = 0;
-            List<string> lstDataSet = new List<string> { ConditionedDataSet.ConditionedDataSetHeading() };
+            List<string> lstDataSet = new List<string>();
             sErr = InitializeDataServer(xRun.m_lstTIDOfTagInSsd.Select(t => xRun.m_dicTIDTagInSsd[t]), hsTime.Count);
             if (sErr.Length > 0) return sErr;
             foreach (DateTime dtTime in hsTime)
@@ -121,15 +129,12 @@ namespace Example
                 sErr = xRun.m_dicTIDTagInSsd[sTID].ConditionedDataToFile(sRunName);
                 if (sErr.Length > 0) return sErr;
             }
-            sErr = FileFolderUtils.PutFileContent(Path.Combine(AppContentBase.ProjectPath, "ConditionedData", sRunName, "ConditionedDataSetList.txt"),
-                string.Join("\r\n", lstDataSet));
-            if (sErr.Length > 0) return sErr;
 
             xSummary = new DCRunSummary(sRunName, "", hsTime.Min, hsTime.Max);
             xSummary.PercentGood = 100f * nGood / hsTime.Count;
             xSummary.PercentAtSteadyState = 100f * nSteady / hsTime.Count;
             xSummary.DCRunDetails = hsTime.Count + " steps, " + xRun.m_lstTIDOfTagInSsd.Count + " tags; conditioned data in "
-                + Path.Combine(AppContentBase.ProjectPath, "ConditionedData", sRunName);
+                + Path.Combine(AppContentBase.ProjectPath, "ConditionedData", sRunName) + "\r\n" + string.Join("\r\n", lstDataSet);
             return "";
         }
 

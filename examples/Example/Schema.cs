@@ -7,14 +7,22 @@ namespace Example
     // J1 project schema metadata: the tables and fields of the shipped schema.
     public static partial class Program
     {
-        // schema <TABLE> [FIELD]: a table's fields with type, default and limits, or one field's,
-        // with the texts of its fixed list (e.g. schema Tags TagType).
+        // schema <TABLE> [FIELD [VALUE]]: a table's fields with type, default and limits, or one field's,
+        // with the texts of its fixed list (e.g. schema Tags TagType); a VALUE is checked as an entry
+        // of the field (SchemaUtils.ValidateEntry) and printed as stored.
         static int Job_schema(string[] args)
         {
-            if (args.Length < 1 || args.Length > 2) { Console.Error.WriteLine("usage: schema <TABLE> [FIELD]"); return 2; }
+            if (args.Length < 1 || args.Length > 3) { Console.Error.WriteLine("usage: schema <TABLE> [FIELD [VALUE]]"); return 2; }
             string sErr = AOLSystemHelper.InitializeSchema();
             if (sErr.Length > 0) return Report(sErr);
 
+            if (args.Length == 3)
+            {
+                sErr = SchemaUtils.ValidateEntry(args[0].ToUpper(), args[1].ToUpper(), args[2], out object xValue);
+                if (sErr.Length > 0) return Report(sErr);
+                Console.WriteLine(args[1] + " = " + xValue + " (" + xValue.GetType().Name + ")");
+                return 0;
+            }
             string[] arrFieldName;
             if (args.Length == 2)
             {

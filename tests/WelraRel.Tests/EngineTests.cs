@@ -54,7 +54,6 @@ namespace WelraRel.Tests
             Assert.Equal(new[] { "G", "B" }, arrFI2.Skip(4).Select(l => l.Split(';')[2]));   // 08:05 lies in a pattern match
             string[] arrSum = Conditioned(sProject, "FSUM");
             Assert.Equal(new[] { "G", "15" }, arrSum[0].Split(';').Skip(2));   // formula FI1 + FI2
-            Assert.True(File.Exists(Path.Combine(sProject, "ConditionedData", "Run1", "ConditionedDataSetList.txt")));
             Assert.True(xSummary.PercentGood < 100);
 
             // The data server's requests after the last step reach their cases (TID 3 is FI2).

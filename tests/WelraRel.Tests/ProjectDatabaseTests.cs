@@ -55,9 +55,10 @@ namespace WelraRel.Tests
                 Assert.Equal("", SQLDBUtils.GetSQLSchemaForConfigTableBulkInsert("Tags", ";", new[] { arrCol[6] }, true, out sFormat));
                 Assert.Equal(arrCol[5], sFormat.Split(new[] { "\r\n" }, StringSplitOptions.None)[2].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[5]);
             }
-            // Host lengths in bytes by type: autonumber and long 24, smallint 14, a 255-character name 510.
-            Assert.Equal(new[] { "AutoID 24", "Name 510", "ID 14", "MID 24" }, new[] { 2, 3, 4, 5 }.Select(i =>
-                arrLine[i].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[6] + " " + arrLine[i].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[3]));
+            // Host lengths in bytes by type: autonumber 24, smallint 14, a 255-character name 510, the
+            // model reference kept by name (50 characters) after its MID2 id column.
+            Assert.Equal(new[] { "AutoID 24 1", "Name 510 2", "ID 14 3", "MID 100 5" }, new[] { 2, 3, 4, 5 }.Select(i =>
+                string.Join(" ", new[] { 6, 3, 5 }.Select(j => arrLine[i].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[j]))));
 
             sErr = SQLDBUtils.GetSQLSchemaForConfigTableBulkInsert("Journals", ";", new[] { "NoSuchField" }, true, out sFormat);
             Assert.Contains(string.Format(AOLLocalization.Properties.Resources.FieldNameIsNotRecognizedForTable, "NoSuchField", "Journals"), sErr);
