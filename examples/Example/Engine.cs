@@ -314,8 +314,11 @@ namespace Example
                     xTagCVTB.CalcSSDev();
                     sErr = AppContentBase.CalcSectionSS();
                     if (sErr.Length > 0) return sErr;
-                    lstLine.Add(arr[0] + "\t" + QualUtils.QualInt2C(xTagCVTB.ValQual) + "\t" + QualUtils.SSDIndicatorF2C(xTagCVTB.SsdIndicator)
-                        + (AppContentBase.m_SteadyState != 0 ? "" : "\t" + string.Join(" ", AppContentBase.m_lstExplanationForSolutionSteadyState)));
+                    string sLineOut = arr[0] + "\t" + QualUtils.QualInt2C(xTagCVTB.ValQual) + "\t" + QualUtils.SSDIndicatorF2C(xTagCVTB.SsdIndicator)
+                        + (AppContentBase.m_SteadyState != 0 ? "" : "\t" + string.Join(" ", AppContentBase.m_lstExplanationForSolutionSteadyState));
+                    sErr = L10nUtils.Localization(ref sLineOut);   // the explanations in the user's language
+                    if (sErr.Length > 0) return sErr;
+                    lstLine.Add(sLineOut);
                 }
             }
             catch (Exception ex)

@@ -15,6 +15,7 @@ namespace Example
             if (args.Length < 2) { Console.Error.WriteLine("usage: log <folder> <text> [max bytes]"); return 2; }
             string sLog = Path.Combine(args[0], "Example.log");
             int iMax = args.Length > 2 ? int.Parse(args[2]) : 200;
+            Directory.CreateDirectory(args[0]);   // the caller's log folder (the library writes into it)
             MessageUtils.CheckFileSize(sLog, iMax);
             MessageUtils.LogMessage(sLog, args[1], true);
             Console.Write(File.ReadAllText(sLog));

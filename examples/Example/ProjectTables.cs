@@ -10,7 +10,8 @@ namespace Example
     // J2 project tables in memory, J3 grid views and column filters.
     // A project folder holds one text table per file, <TABLE>.txt: a header line of field names,
     // then one record a line, fields separated by ';', text in double quotes (the project's text
-    // table format). The caller here does what the config client does with the service's tables:
+    // table format); rows in name order, as the service sends them (the groups take it as that
+    // order). The caller here does what the config client does with the service's tables:
     // it turns each file into a DataTable plus the changed-column flags and hands it to the
     // ProjInfo group of that table.
     public static partial class Program

@@ -82,7 +82,7 @@ namespace Example
                 }
             }
             for (int i = 0; i < lstPID.Count; i++) Console.WriteLine(lstProcessName[i] + " " + lstPID[i]);
-            if (sErr == "") Console.WriteLine("attached, simulator PID " + xCase.SimulatorProcessId);
+            if (sErr == "") Console.WriteLine("started the simulator and attached to the running case " + xCase.CaseFilePath);
             return Report(sErr);
         }
 
@@ -114,6 +114,10 @@ namespace Example
             string sMessage;
             int iHelpTopic;
             AOLServiceRunnerEnum iRunner;
+            // The service's work folder, as the installer registers it: a folder made here when none is set.
+            if (AppUtils.GetAOLSysWorkDirUnderProgramData(out string sWorkDir) != "")
+                using (var k = Registry.LocalMachine.CreateSubKey(RegUtils.GetKeyPathAspenOnLineInternalVersion()))
+                    k.SetValue("AOLSysWorkDir", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "AOLSysWork")).FullName);
             string sErr = ServiceUtils.CleanHangingProcesses();
             Console.WriteLine("clean hanging processes: " + (sErr == "" ? "done" : sErr));
             sErr = ServiceUtils.GetAOLServiceStatus(out bShow, out sMessage, out iHelpTopic, out iRunner);

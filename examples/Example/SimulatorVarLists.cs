@@ -78,6 +78,11 @@ namespace Example
         static int Job_auvarlist(string[] args)
         {
             var xHost = new AspenCustomModelerLibrary.AspenUtilities(args[0]);
+            // The port lookup before the connection reads %SystemRoot%\system32\drivers\etc\services: a folder made here.
+            string sRoot = Path.Combine(Path.GetTempPath(), "auvarlist_root"), sEtc = Path.Combine(sRoot, "system32", "drivers", "etc");
+            Directory.CreateDirectory(sEtc);
+            File.WriteAllText(Path.Combine(sEtc, "services"), AppUtils.TCPIPEntryName + " 12345/tcp\r\n");
+            if (Environment.GetEnvironmentVariable("SYSTEMROOT") == null) Environment.SetEnvironmentVariable("SYSTEMROOT", sRoot);
             string sErr = new TheAOLComClass().AUOffToOn(xHost, args[1]);
             Console.WriteLine("AUOffToOn: " + (sErr == "" ? "done" : sErr));
 

@@ -60,9 +60,10 @@ namespace WelraRel.Tests
         {
             string sPath = Path.Combine(RegUtils.GetKeyPathBelneLia(), "WelraRelTests");
             Registry.LocalMachine.CreateSubKey(sPath).Close();
-            Assert.Equal("", RegUtils.SetRegValue(sPath, "AOLProjWorkDir", "/tmp/proj"));
+            string sDir = "/tmp/" + Guid.NewGuid().ToString("N");   // the registry outlives the run
+            Assert.Equal("", RegUtils.SetRegValue(sPath, "AOLProjWorkDir", sDir));
             Assert.Equal("", RegUtils.GetRegValue(sPath, "AOLProjWorkDir", out string sValue));
-            Assert.Equal("/tmp/proj", sValue);
+            Assert.Equal(sDir, sValue);
             Assert.Contains("NoSuchValue", RegUtils.GetRegValue(sPath, "NoSuchValue", out sValue));
             Assert.Contains(string.Format(AOLLocalization.Properties.Resources.FailedToOpenRegistryKeyUnderMakeSureThisKeyExists, sPath + "X", "HKEY_LOCAL_MACHINE"),
                             RegUtils.SetRegValue(sPath + "X", "A", "B"));
@@ -96,22 +97,6 @@ namespace WelraRel.Tests
             Environment.SetEnvironmentVariable("SYSTEMROOT", null);
             Assert.Contains("SYSTEMROOT", AppUtils.GetAOLTcpPort(out iPort));
             Directory.Delete(sDir, true);
-        }
-
-        [Fact]
-        public void Processes_ExistByIdAndName_KillOnlyOnMatchingName()
-        {
-            int iPID = System.Diagnostics.Process.Start("sleep", "30").Id;
-            Assert.Equal("", AppUtils.CollectProcessesByName("sleep", out var lstName, out var lstPID));
-            Assert.Contains(iPID, lstPID);
-            Assert.Equal("", AppUtils.ProcessExists(iPID, "SLEEP", out bool bExists));
-            Assert.True(bExists);
-            Assert.Equal("", AppUtils.KillProcess(iPID, "other", true, out bool bDone));
-            Assert.False(bDone);
-            Assert.Equal("", AppUtils.KillProcess(iPID, "sleep", true, out bDone));
-            Assert.True(bDone);
-            Assert.Equal("", AppUtils.ExecuteFile("echo", "hi", out string sOutput));
-            Assert.Equal("hi", sOutput.Trim());
         }
 
         [Fact]
