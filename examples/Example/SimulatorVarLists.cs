@@ -52,6 +52,13 @@ namespace Example
             if (Directory.Exists(sWork)) Directory.Delete(sWork, true);
             string sErr = LoadSchemaAndUnits();
             if (sErr != "") return Report(sErr);
+            // The installer's XeqDir holds the empty variable-list database files that CreateVarDB copies.
+            string sXeq = Path.Combine(Path.GetTempPath(), "varlist_xeq");
+            Directory.CreateDirectory(sXeq);
+            File.WriteAllText(Path.Combine(sXeq, FileNames.VarListDataFileName), "");
+            File.WriteAllText(Path.Combine(sXeq, FileNames.VarListLogFileName), "");
+            Microsoft.Win32.Registry.LocalMachine.CreateSubKey(RegUtils.GetKeyPathAspenOnLineInternalVersion()).Close();
+            RegUtils.SetRegValue(RegUtils.GetKeyPathAspenOnLineInternalVersion(), "XeqDir", sXeq);
             CxsCase xCase = new CxsCase { CaseFilePath = sCaseFile };
             xCase.OpenCase();
             ICallBackAgent xAgent = new CallBackAgent { MessageQueue = new AOLMessageQueue() };
