@@ -18,7 +18,7 @@ namespace WelraRel
         //============================================================================
         public static string CheckIsUserEnteredByFeildName(string sTableNameU, string fieldname, double value1, out bool userEntered)
         {
-            // Defaults to true so that any failure, a non-Integer/User type, or a missing default
+            // Defaults to true so that any failure, a non-integer/double type, or a missing default
             // all report the value as user entered.
             userEntered = true;
             Int16 aolDataType;

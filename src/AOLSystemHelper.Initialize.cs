@@ -497,7 +497,6 @@ namespace WelraRel
 		#endregion Initialize - Tags
 		#region Initialize - Schema
 		private static bool m_bSchemaInitialized = false;
-		private static readonly object m_SchemaLock = new object();
 
 		/// <summary>
 		/// Name of the schema data that ships inside this assembly (Schema\AOLSchema.txt): one
@@ -511,8 +510,7 @@ namespace WelraRel
 		/// dicAOLFieldInfo from the shipped schema data, then the timestamp slots and table schemas,
 		/// the column widths, the order indices, the fixed lists, the attribute group numbers and the
 		/// read-only variable fields. Returns an empty string on success, or the error text with the
-		/// routine name; after a failure the next call tries again. Callers on other
-		/// threads wait until the first call has finished.
+		/// routine name; after a failure the next call tries again.
 		/// </summary>
 		public static string InitializeSchema()
 		{
@@ -520,8 +518,6 @@ namespace WelraRel
 
 			try
 			{
-				lock (m_SchemaLock)
-				{
 					if (m_bSchemaInitialized == false)
 					{
 						dicAOLTableInfo.Clear();
@@ -551,7 +547,6 @@ namespace WelraRel
 						if (strErrMsg.Length == 0)
 							m_bSchemaInitialized = true;
 					}
-				}
 			}
 			catch(Exception exc)
 			{

@@ -82,7 +82,7 @@ namespace WelraRel
 
             try
             {
-                // The name from GetFieldName is used as is, with no renaming step. GetField
+                // The name from GetFieldName is used as is, apart from Left (below). GetField
                 // matches it case-sensitively against public fields.
                 sErrMsg = AOLSystemHelper.GetFieldName(m_TableNameU, sPropertyName, out sFN);
                 if (sErrMsg.Length > 0)

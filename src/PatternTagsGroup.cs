@@ -467,8 +467,7 @@ namespace WelraRel
                 string sKey;
                 string sNameModified;
                 // Double quotes are replaced and the name upper-cased before the key is built, so
-                // lookup ignores case. For example, "Ab" and "AB" give the same key for the same
-                // model ID.
+                // lookup ignores case. For example, "Ab" and "AB" give the same key.
                 sNameModified = sName.Replace(@"""", AOLConstants.DoubleQuoteReplacement);
                 sNameModified = sNameModified.ToUpper();
                 sKey = sNameModified;

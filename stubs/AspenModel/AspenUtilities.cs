@@ -28,12 +28,12 @@ namespace AspenCustomModelerLibrary
 {
     public class AspenUtilities : IAspenModeler
     {
-        private AspenModelDocument m_Document;
+        private HostModelDocument m_Document;
 
         /// <summary>Opens the model that the description file sModelFilePath holds.</summary>
         public AspenUtilities(string sModelFilePath)
         {
-            m_Document = new AspenModelDocument(this, sModelFilePath);
+            m_Document = new HostModelDocument(this, sModelFilePath);
             Visible = false;
             WorkingFolder = Path.GetDirectoryName(Path.GetFullPath(sModelFilePath));
         }
@@ -61,16 +61,16 @@ namespace AspenCustomModelerLibrary
         }
     }
 
-    public class AspenModelDocument : IAspenModelerDocument
+    public class HostModelDocument : IAspenModelerDocument
     {
         private readonly AspenUtilities m_App;
-        private readonly AspenFlowsheet m_Flowsheet;
+        private readonly HostFlowsheet m_Flowsheet;
 
-        internal AspenModelDocument(AspenUtilities xApp, string sModelFilePath)
+        internal HostModelDocument(AspenUtilities xApp, string sModelFilePath)
         {
             m_App = xApp;
             FullName = Path.GetFullPath(sModelFilePath);
-            m_Flowsheet = new AspenFlowsheet(File.ReadAllLines(sModelFilePath, Encoding.UTF8), sModelFilePath);
+            m_Flowsheet = new HostFlowsheet(File.ReadAllLines(sModelFilePath, Encoding.UTF8), sModelFilePath);
         }
 
         public dynamic Problem { get { return m_Flowsheet; } set { } }
@@ -80,22 +80,22 @@ namespace AspenCustomModelerLibrary
     }
 
     /// <summary>Blocks or streams, indexed from 1 as the host's collections are.</summary>
-    public class AspenObjectCollection : IEnumerable
+    public class HostObjectCollection : IEnumerable
     {
-        private readonly List<AspenModelObject> m_Items = new List<AspenModelObject>();
+        private readonly List<HostModelObject> m_Items = new List<HostModelObject>();
 
-        internal void Add(AspenModelObject xItem) { m_Items.Add(xItem); }
+        internal void Add(HostModelObject xItem) { m_Items.Add(xItem); }
 
         public int Count { get { return m_Items.Count; } }
         [System.Runtime.CompilerServices.IndexerName("ItemAt")]
-        public AspenModelObject this[int iIndex] { get { return m_Items[iIndex - 1]; } }
-        public AspenModelObject Item(int iIndex) { return this[iIndex]; }
+        public HostModelObject this[int iIndex] { get { return m_Items[iIndex - 1]; } }
+        public HostModelObject Item(int iIndex) { return this[iIndex]; }
         public IEnumerator GetEnumerator() { return m_Items.GetEnumerator(); }
     }
 
-    public class AspenVariable
+    public class HostVariable
     {
-        internal AspenVariable(string sName, bool bReadOnly, string sUnitsType, string sUnits, string sSpec, string sValue)
+        internal HostVariable(string sName, bool bReadOnly, string sUnitsType, string sUnits, string sSpec, string sValue)
         {
             Name = sName;
             ReadOnly = bReadOnly;
@@ -129,32 +129,32 @@ namespace AspenCustomModelerLibrary
     }
 
     /// <summary>The flowsheet, a block or a stream: an object that holds variables.</summary>
-    public class AspenModelObject
+    public class HostModelObject
     {
-        internal readonly List<AspenVariable> Variables = new List<AspenVariable>();
+        internal readonly List<HostVariable> Variables = new List<HostVariable>();
 
-        internal AspenModelObject(string sPath, string sTypeName)
+        internal HostModelObject(string sPath, string sTypeName)
         {
             getpath = sPath;
             TypeName = sTypeName;
             int iDot = sPath.LastIndexOf('.');
             Name = iDot < 0 ? sPath : sPath.Substring(iDot + 1);
-            Blocks = new AspenObjectCollection();
-            Streams = new AspenObjectCollection();
+            Blocks = new HostObjectCollection();
+            Streams = new HostObjectCollection();
         }
 
         public string Name { get; private set; }
         public string getpath { get; private set; }
         public string TypeName { get; private set; }
-        public AspenObjectCollection Blocks { get; private set; }
-        public AspenObjectCollection Streams { get; private set; }
+        public HostObjectCollection Blocks { get; private set; }
+        public HostObjectCollection Streams { get; private set; }
 
-        public List<AspenVariable> FindMatchingVariables(string sPattern)
+        public List<HostVariable> FindMatchingVariables(string sPattern)
         {
-            List<AspenVariable> lst = new List<AspenVariable>();
+            List<HostVariable> lst = new List<HostVariable>();
             Regex xRegex = new Regex("^" + Regex.Escape(sPattern).Replace("\\*", "[^.(]*").Replace("~", ".*") + "$");
             int iPrefix = getpath.Length == 0 ? 0 : getpath.Length + 1;
-            foreach (AspenVariable xVar in Variables)
+            foreach (HostVariable xVar in Variables)
             {
                 if (xRegex.IsMatch(xVar.Name.Substring(iPrefix)))
                     lst.Add(xVar);
@@ -163,12 +163,12 @@ namespace AspenCustomModelerLibrary
         }
     }
 
-    public class AspenFlowsheet : AspenModelObject
+    public class HostFlowsheet : HostModelObject
     {
-        private readonly Dictionary<string, AspenModelObject> m_Objects = new Dictionary<string, AspenModelObject>(StringComparer.OrdinalIgnoreCase);
-        private readonly Dictionary<string, AspenVariable> m_Variables = new Dictionary<string, AspenVariable>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, HostModelObject> m_Objects = new Dictionary<string, HostModelObject>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, HostVariable> m_Variables = new Dictionary<string, HostVariable>(StringComparer.OrdinalIgnoreCase);
 
-        internal AspenFlowsheet(string[] arrLine, string sFile) : base("", "Flowsheet")
+        internal HostFlowsheet(string[] arrLine, string sFile) : base("", "Flowsheet")
         {
             for (int i = 0; i < arrLine.Length; i++)
             {
@@ -189,8 +189,8 @@ namespace AspenCustomModelerLibrary
                             sError = "a new path is expected";
                             break;
                         }
-                        AspenModelObject xObj = new AspenModelObject(arr[0], sKind == "stream" ? "Stream" : (arr.Length > 1 ? arr[1].Trim() : ""));
-                        AspenModelObject xOwner = Owner(arr[0]);
+                        HostModelObject xObj = new HostModelObject(arr[0], sKind == "stream" ? "Stream" : (arr.Length > 1 ? arr[1].Trim() : ""));
+                        HostModelObject xOwner = Owner(arr[0]);
                         if (xOwner != this && !xOwner.TypeName.StartsWith("AM_HTYPE", StringComparison.OrdinalIgnoreCase))
                         {
                             sError = xOwner.getpath + " is not a hierarchy";
@@ -206,7 +206,7 @@ namespace AspenCustomModelerLibrary
                             sError = "name|read-only|units type|units|spec|value with a new name is expected";
                             break;
                         }
-                        AspenVariable xVar = new AspenVariable(arrField[0].Trim(), arrField[1].Trim() != "0", arrField[2].Trim(),
+                        HostVariable xVar = new HostVariable(arrField[0].Trim(), arrField[1].Trim() != "0", arrField[2].Trim(),
                             arrField[3].Trim(), arrField[4].Trim(), arrField[5].Trim());
                         Owner(xVar.Name).Variables.Add(xVar);
                         m_Variables.Add(xVar.Name, xVar);
@@ -221,13 +221,13 @@ namespace AspenCustomModelerLibrary
         }
 
         /// <summary>The deepest block or stream whose path starts sPath, else the flowsheet.</summary>
-        private AspenModelObject Owner(string sPath)
+        private HostModelObject Owner(string sPath)
         {
-            AspenModelObject xOwner = this;
+            HostModelObject xOwner = this;
             int iDot = sPath.IndexOf('.');
             while (iDot > 0)
             {
-                AspenModelObject xObj;
+                HostModelObject xObj;
                 if (m_Objects.TryGetValue(sPath.Substring(0, iDot), out xObj))
                     xOwner = xObj;
                 iDot = sPath.IndexOf('.', iDot + 1);
@@ -238,10 +238,10 @@ namespace AspenCustomModelerLibrary
         /// <summary>The block, stream or variable of a full path.</summary>
         public object Resolve(string sPath)
         {
-            AspenModelObject xObj;
+            HostModelObject xObj;
             if (m_Objects.TryGetValue(sPath, out xObj))
                 return xObj;
-            AspenVariable xVar;
+            HostVariable xVar;
             if (m_Variables.TryGetValue(sPath, out xVar))
                 return xVar;
             throw new ArgumentException("Not found in the flowsheet: " + sPath);

@@ -58,7 +58,6 @@ namespace BelneLia.AspenCxs
                 string s;
                 return Attributes.TryGetValue("RunMode", out s) ? s : "Steady State";
             }
-            set { Attributes["RunMode"] = value; }
         }
 
         public object GetAttribute(string sAttribute)

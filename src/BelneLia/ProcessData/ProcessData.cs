@@ -77,8 +77,6 @@ namespace BelneLia.ProcessData
 
         internal Tags(DataSource ds) { m_ds = ds; }
 
-        public int Count { get { return m_items.Count; } }
-
         public Tag Add(string name)
         {
             Tag tag = Item(name);
@@ -156,7 +154,6 @@ namespace BelneLia.ProcessData
     public class AttributesQuery
     {
         public bool UseCurrentTime { get; set; }
-        public DateTime Time { get; set; }
     }
 
     public class Attributes
@@ -191,7 +188,7 @@ namespace BelneLia.ProcessData
         public void Read(bool bAsync)
         {
             HistorianTag st = m_tag.ServerTag;
-            DateTime time = Query.UseCurrentTime ? DateTime.Now : Query.Time;
+            DateTime time = DateTime.Now;
             foreach (Attribute a in m_items)
             {
                 a.Value = null;
@@ -250,7 +247,6 @@ namespace BelneLia.ProcessData
     public class QueryStatus
     {
         public apdQueryStatusEnum Status { get; internal set; }
-        public string Text { get; internal set; }
     }
 
     public class TagHistory
@@ -261,7 +257,7 @@ namespace BelneLia.ProcessData
         {
             m_tag = tag;
             Query = new HistoryQuery();
-            QueryStatus = new QueryStatus { Status = apdQueryStatusEnum.apdQueryNotStarted, Text = "" };
+            QueryStatus = new QueryStatus { Status = apdQueryStatusEnum.apdQueryNotStarted };
             Samples = new Samples();
         }
 
@@ -283,7 +279,6 @@ namespace BelneLia.ProcessData
             if (st == null)
             {
                 QueryStatus.Status = apdQueryStatusEnum.apdQueryEndError;
-                QueryStatus.Text = "Tag " + m_tag.Name + " not found.";
                 return;
             }
             List<HistorianPoint> points;
@@ -315,13 +310,11 @@ namespace BelneLia.ProcessData
                     break;
                 default:
                     QueryStatus.Status = apdQueryStatusEnum.apdQueryEndError;
-                    QueryStatus.Text = "History type " + q.Type + " is not supported.";
                     return;
             }
             foreach (HistorianPoint p in points)
                 Samples.Add(new Sample { Time = p.Time, Value = p.Value is double ? (double)p.Value : double.NaN, Status = (short)(p.Good ? -1 : 1), Valid = p.Good });
             QueryStatus.Status = apdQueryStatusEnum.apdQueryEndComplete;
-            QueryStatus.Text = "";
         }
     }
 

@@ -49,7 +49,6 @@ namespace WelraRel.Services
                 switch (xCall.MethodName + "/" + a.Length)
                 {
                     case "get_ProjectName/0": oRet = m_ProjectName; break;
-                    case "set_ProjectName/1": m_ProjectName = (string)a[0]; oRet = null; break;
                     // GetTable(sPw, Table_ID, ref arrChanged, ref TimeStamp, ref rs)
                     case "GetTable/5":
                         oRet = ReadTable(TableNameByID((int)a[1]), (double[])a[3], (bool[])a[2], out rs); a[4] = rs; break;
