@@ -139,11 +139,12 @@ namespace WelraRel.Services
                             a[3] = nFound; a[4] = sRpt;
                             break;
                         }
-                    // VVPairCC(sPw, out sReport): validity expressions and their variable pairs.
+                    // VVPairCC(sPw, out sReport): the variable pairs of the Variables table, as
+                    // SQLDBUtils.VVPairCC checks them: a link must be answered by the back link.
                     case "VVPairCC/2":
                         {
                             string sRpt;
-                            oRet = DanglingReferences("VVPairs", new[] { "VarID" }, "Variables", "VarID", false, out int nFound, out sRpt);
+                            oRet = UnmatchedVariablePairs(out sRpt);
                             a[1] = sRpt;
                             break;
                         }
@@ -488,6 +489,36 @@ namespace WelraRel.Services
         /// empty is no reference); one report line for each. bDoFix sets them to 0 and writes the
         /// table back.
         /// </summary>
+        private string UnmatchedVariablePairs(out string sRpt)
+        {
+            sRpt = "";
+            if (!File.Exists(FilePath("Variables"))) return "";
+            string sErr = ReadRows("Variables", out List<string> lstField, out List<string[]> lstRow);
+            if (sErr.Length > 0) return sErr;
+            Func<string[], string, string> Val = (r, f) =>
+            {
+                int i = lstField.FindIndex(x => x.Equals(f, StringComparison.OrdinalIgnoreCase));
+                return i >= 0 && i < r.Length ? r[i].Trim() : "";
+            };
+            string[,] arrPair = { { "ParameterPair", "PairedTo" }, { "SecMeas", "AlternateTo" }, { "ManipulatedPair", "ControlledPair" },
+                                  { "PairedTo", "ParameterPair" }, { "AlternateTo", "SecMeas" }, { "ControlledPair", "ManipulatedPair" } };
+            for (int i = 0; i < arrPair.GetLength(0); i++)
+            {
+                List<string> lstName = new List<string>();
+                foreach (string[] r in lstRow)
+                {
+                    string sTo = Val(r, arrPair[i, 0]);
+                    if (!int.TryParse(sTo, out int iTo) || iTo <= 0) continue;
+                    string[] rTo = lstRow.FirstOrDefault(x => Val(x, "VarID") == sTo);
+                    if (rTo == null || Val(rTo, arrPair[i, 1]) != Val(r, "VarID")) lstName.Add(Val(r, "Name").Trim('"'));
+                }
+                if (lstName.Count > 0)
+                    sRpt += "\r\n" + string.Format(AOLLocalization.Properties.Resources.TheFollowingVariablePairsAreNotMatched, arrPair[i, 0], arrPair[i, 1]) +
+                        "\r\n" + string.Join("\r\n", lstName);
+            }
+            return "";
+        }
+
         private string DanglingReferences(string sTable, string[] arrRefField, string sRefTable, string sRefField, bool bDoFix,
             out int nFound, out string sRpt)
         {
