@@ -230,12 +230,12 @@ namespace WelraRel {
                 m_Units = "";
                 m_NodeType = 0;
             } catch (System.Exception e) {
-                sMsg = e.Message + AOLConstants.StringCRLF + e.StackTrace;
+                sMsg = e.Message + Constants.cCrLf + e.StackTrace;
             }
             // Any failure is rethrown with the class and method name appended, so the caller sees
             // where it came from.
             if (sMsg != "") {
-                sMsg = sMsg + AOLConstants.StringCRLF +
+                sMsg = sMsg + Constants.cCrLf +
                         "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
                 throw new System.Exception(sMsg);
             }

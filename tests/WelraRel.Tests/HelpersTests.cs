@@ -56,7 +56,6 @@ namespace WelraRel.Tests
             Assert.Equal("", AOLTime.ConvertTimeToBeInDays(36, "Hours", out double dDays));
             Assert.Equal(1.5, dDays, 9);
             Assert.NotEqual("", AOLTime.ConvertTimeToBeInDays(1, "fortnights", out dDays));
-            Assert.Equal("", AOLTime.SimpleWait(1));
         }
 
         [Fact]

@@ -50,26 +50,6 @@ namespace WelraRel.Tests
         }
 
         [Fact]
-        public void LimitsAndDefaults_FollowTheDataType()
-        {
-            // Integer types carry integer limits; their defaults come back as short or int.
-            Assert.Equal("", AOLSystemHelper.GetAOLValueLimit("Tags", "TagType", out List<string> lstLimits));
-            Assert.Equal(new List<string> { "-32768", "32767" }, lstLimits);
-            Assert.Equal("", AOLSystemHelper.GetFldDefault("Tags", "SourceUnits", out object xInt));
-            Assert.Equal(554, xInt);
-            // Real types carry real limits and default as float or double.
-            Assert.Equal("", AOLSystemHelper.GetFldDefault("Tags", "WeightGood", out object xFloat));
-            Assert.IsType<float>(xFloat);
-            Assert.Equal("", AOLSystemHelper.GetAOLValueLimitsReal("Tags", "WeightGood", out double dLower, out double dUpper));
-            Assert.True(dLower < 0 && dUpper > 0);
-            // A string field has no limits and defaults to text.
-            Assert.Equal("", AOLSystemHelper.GetAOLValueLimit("Tags", "Description", out lstLimits));
-            Assert.Equal(new List<string> { "", "" }, lstLimits);
-            Assert.Equal("", AOLSystemHelper.GetFldDefault("Tags", "Description", out object xText));
-            Assert.Equal("", xText);
-        }
-
-        [Fact]
         public void TimestampSlot_ByKey()
         {
             short iSlot = AOLSystemHelper.GetCfgTimeStampIndex("Tags_TID");

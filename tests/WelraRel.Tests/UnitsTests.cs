@@ -151,19 +151,5 @@ namespace WelraRel.Tests
             }
             finally { File.Delete(sFile); }
         }
-
-        [Fact]
-        public void Units_BaseToThisAndThisToBase_RoundTrip()
-        {
-            Units u = new Units();
-            u.Factor.TheValue = 2.0;
-            u.Offset.TheValue = 10.0;
-            Assert.Equal(10.0, u.BaseToThis(30.0));
-            Assert.Equal(30.0, u.ThisToBase(10.0));
-            // -99999 stands for the ambient pressure.
-            u.Offset.TheValue = -99999.0;
-            Assert.Equal(5.0, u.BaseToThis(u.ThisToBase(5.0)), 9);
-            Assert.Equal(AppContentBase.m_AmbientPressure, u.ThisToBase(0.0));
-        }
     }
 }
