@@ -488,7 +488,7 @@ namespace WelraRel
                             sRtn = ConvertFormu("I2S", sFormula, out sInvalidRef, false);
                             if (sRtn.Length > 0)
                             {
-                                sRpt = string.Format(AOLLocalization.Properties.Resources.ProblemEncounteredWhileCheckingFormulaTagErr, oTag.TagName) + sRtn;
+                                sRpt = string.Format(AOLLocalization.Properties.Resources.ProblemEncounteredWhileCheckingFormulaTagErr, oTag.TagName.GetStringValue()) + sRtn;
                                 goto ErrHandler;
                             }
                         }

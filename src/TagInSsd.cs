@@ -1454,8 +1454,8 @@ namespace WelraRel
                 {
                     if (m_lstBasDataSlice[i].StartTime < m_lstBasDataSlice[i-1].EndTime)
                     {
-                        sSliceName2 = xBadDataSlicesGroup.dicBadDataSlice[m_lstBasDataSlice[i-1].ToString()].Name.GetStringValue();
-                        sSliceName1 = xBadDataSlicesGroup.dicBadDataSlice[m_lstBasDataSlice[i].ToString()].Name.GetStringValue();
+                        sSliceName2 = xBadDataSlicesGroup.dicBadDataSlice[m_lstBasDataSlice[i-1].SliceID.ToString()].Name.GetStringValue();
+                        sSliceName1 = xBadDataSlicesGroup.dicBadDataSlice[m_lstBasDataSlice[i].SliceID.ToString()].Name.GetStringValue();
                         dtEnd = m_lstBasDataSlice[i - 1].EndTime;
                         dtStart = m_lstBasDataSlice[i].StartTime;
                         sMessage = string.Format(Resources.TimeIntervalOverlapEncounteredTheStartTimeOfSliceIsEarlierThanTheEndTimeOfSlice,

@@ -219,7 +219,7 @@ namespace WelraRel
 							{
 								if (Parent.LLimitClampFlag != 0)
 								{
-									m_Value = Parent.LLimit;
+									m_Value = value = Parent.LLimit;
 									if (m_Status != 1)
 									{
 										m_Status = 2;
@@ -234,7 +234,7 @@ namespace WelraRel
 							{
 								if (Parent.ULimitClampFlag != 0)
 								{
-									m_Value = Parent.ULimit;
+									m_Value = value = Parent.ULimit;
 									if (m_Status != 1)
 									{
 										m_Status = 2;

@@ -63,6 +63,15 @@ namespace WelraRel.Tests
         }
 
         [Fact]
+        public void ConsistencyCheck_NamesTheFormulaTagWithAnUnknownTagID()
+        {
+            string sFolder = CopyToTemp(), sFile = Path.Combine(sFolder, "Tags.txt");
+            File.WriteAllText(sFile, File.ReadAllText(sFile).Replace("[1]+[2]", "[1]+[99]"));
+            Example.Program.CheckConfiguration(sFolder, out string sReport);
+            Assert.Contains(string.Format(AOLLocalization.Properties.Resources.ProblemEncounteredWhileCheckingFormulaTagErr, "FSUM") + string.Format(AOLLocalization.Properties.Resources.TagIDNotRecognized, "99"), sReport);
+        }
+
+        [Fact]
         public void UnknownTable_GivesTheErrorText()
         {
             Assert.Equal("", Example.Program.LoadClient(CopyToTemp(), out ClientAppContent xClient, out IAOLConfig xConfig));

@@ -159,5 +159,32 @@ namespace WelraRel.Tests
             Assert.Equal(7.5f, fValue);
             Assert.Equal((short)Constants.AOLQualConstants.AOLQual_Bad, AppContentBase.m_DMaster.GetTagValQual("1"));
         }
+
+        [Fact]
+        public void RunTimeValue_BaseCaseWritesTheClampedValue()
+        {
+            Assert.Equal("", Example.Program.ReadRunTimeValue("TI1", "0", "1", null, out short iStatus, out float fValue, out bool bOverrideTag));
+            TagInEng xTag = AppContentBase.m_dicTIDTagInEng["1"];
+            xTag.ULimit = 100; xTag.ULimitClampFlag = 1;
+            xTag.ValueObjects["0"].Value = 150;
+            Assert.Equal(100.0, xTag.ValueObjects["0"].Value);
+            Assert.Equal("C", QualUtils.QualInt2C(xTag.ValueObjects["0"].Status));
+        }
+
+        [Fact]
+        public void BadDataSlices_OverlapNamesBothSlices()
+        {
+            BadDataSlicesGroup xSlices = new BadDataSlicesGroup();
+            string[,] arrSlice = { { "Spike", "45662.3", "45662.4" }, { "Late", "45662.35", "45662.5" } };
+            for (int i = 0; i < 2; i++)
+            {
+                BadDataSlice xSlice = new BadDataSlice();
+                xSlice.Name.TheValue = arrSlice[i, 0]; xSlice.StartTime.TheValue = arrSlice[i, 1]; xSlice.EndTime.TheValue = arrSlice[i, 2]; xSlice.DataOption.TheValue = "0";
+                xSlices.dicBadDataSlice[(i + 1).ToString()] = xSlice;
+            }
+            Assert.StartsWith(string.Format(AOLLocalization.Properties.Resources.TimeIntervalOverlapEncounteredTheStartTimeOfSliceIsEarlierThanTheEndTimeOfSlice,
+                DateTime.FromOADate(45662.35).ToString(AOLTime.RawdataDTFormat), "Late", DateTime.FromOADate(45662.4).ToString(AOLTime.RawdataDTFormat), "Spike"),
+                new TagInSsd().ProcessBadDataSlices(xSlices, new List<int> { 2, 1 }));
+        }
     }
 }
