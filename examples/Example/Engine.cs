@@ -66,17 +66,18 @@ namespace Example
                 AppContentBase.m_SSFlatLineCount = (short)xRun.m_Setup.SSFlatLineCount.GetIntValue();
             }
 
-            // The tags' bad-data slices: BadDataSliceTags names a slice by its number in the
-            // BadDataSlices table (1 for the first row) and a tag by its number in the run input.
+            // The tags' bad-data slices: BadDataSliceTags names a tag and a slice by their names,
+            // as the text tables hold them; each slice is numbered by its row (1 for the first).
             BadDataSlicesGroup xSlices = new BadDataSlicesGroup();
             int iSlice = 0;
             foreach (BadDataSlice xSlice in xRun.m_dicIDBadDataSlices.Values) xSlices.dicBadDataSlice[(++iSlice).ToString()] = xSlice;
+            List<string> lstSliceName = xRun.m_dicIDBadDataSlices.Keys.ToList();
             foreach (string sTID in xRun.m_lstTIDOfTagInSsd)
             {
                 List<int> lstSlice = new List<int>();
                 for (int i = 0; i < xRun.m_lstTIDOfInBadDataSliceTags.Count; i++)
-                    if (xRun.m_lstTIDOfInBadDataSliceTags[i] == sTID && xRun.m_dicBadDataSliceTagsActive[i])
-                        lstSlice.Add(int.Parse(xRun.m_lstSliceIDOfBadDataSlice[i]));
+                    if (xRun.m_lstTIDOfInBadDataSliceTags[i].Equals(xRun.m_dicTIDTagInSsd[sTID].Name, StringComparison.OrdinalIgnoreCase) && xRun.m_dicBadDataSliceTagsActive[i])
+                        lstSlice.Add(lstSliceName.IndexOf(xRun.m_lstSliceIDOfBadDataSlice[i].ToUpper()) + 1);
                 sErr = xRun.m_dicTIDTagInSsd[sTID].ProcessBadDataSlices(xSlices, lstSlice);
                 // The tag's active pattern matches (PatternMatch names the tag): their periods are bad too.
                 List<Tuple<DateTime, DateTime>> lstMatch = xRun.m_dicIDPatternMatchs.Where(kv => kv.Value.Active.GetBoolValue()

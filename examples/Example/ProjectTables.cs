@@ -91,7 +91,7 @@ namespace Example
 
         // Builds the view the grid would show (every field of the table), sets one column filter
         // and asks the group for the displayed IDs in name order.
-        static string FilterIDs(ProjInfo xProj, string sTable, string sField, string sFilter, out string sIDs)
+        public static string FilterIDs(ProjInfo xProj, string sTable, string sField, string sFilter, out string sIDs)
         {
             sIDs = "";
             string sErr;
@@ -183,7 +183,7 @@ namespace Example
         }
 
         // Reads every <TABLE>.txt of the folder and loads it into a new ProjInfo.
-        static string LoadProjectFolder(string sFolder, out ProjInfo xProj, out List<string> lstTables)
+        public static string LoadProjectFolder(string sFolder, out ProjInfo xProj, out List<string> lstTables)
         {
             xProj = new ProjInfo();
             lstTables = new List<string>();
@@ -207,10 +207,11 @@ namespace Example
             return "";
         }
 
-        // One text table -> DataTable. Columns take the type the schema gives the field; a value
-        // column whose "…UserEntered" flag column is absent gets one holding false; a picture
-        // (OLE object) field is given as Base64 text. arrChanged
-        // flags the timestamp slots of the fields present, plus the added/deleted slots.
+        // One text table -> DataTable. Columns take the type the schema gives the field; a schema
+        // field the header leaves out gets a column holding its default; a value column whose
+        // "…UserEntered" flag column is absent gets one holding false; a picture (OLE object) field
+        // is given as Base64 text. arrChanged flags the timestamp slots of every field, plus the
+        // added/deleted slots.
         static string ReadTextTable(string sFile, string sTable, out DataTable rs, out bool[] arrChanged)
         {
             rs = new DataTable(sTable);
@@ -225,7 +226,19 @@ namespace Example
                     AOLSystemHelper.GetAOLDataType(sTable, sFld, out iType);
                 rs.Columns.Add(sFld, ColumnType(sFld, iType));
             }
-            foreach (string sFld in arrFld)
+            // Schema fields the header leaves out take their schema defaults, as in a whole row
+            // from the configuration service.
+            AOLSystemHelper.GetTextTableFlds(sTable, out string[] arrTextType, out string[] arrSchemaFld);
+            foreach (string sFld in arrSchemaFld ?? new string[0])
+            {
+                if (rs.Columns.Contains(sFld)) continue;
+                AOLSystemHelper.GetAOLDataType(sTable, sFld, out short iType);
+                AOLSystemHelper.GetFldDefault(sTable, sFld, out object xDefault);
+                DataColumn xColumn = rs.Columns.Add(sFld, ColumnType(sFld, iType));
+                xColumn.DefaultValue = xDefault == null ? DBNull.Value : Convert.ChangeType(xDefault, xColumn.DataType, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            string[] arrAllFld = rs.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
+            foreach (string sFld in arrAllFld)
             {
                 if (!rs.Columns.Contains(sFld + "UserEntered") && !sFld.EndsWith("UserEntered", StringComparison.InvariantCultureIgnoreCase))
                     rs.Columns.Add(sFld + "UserEntered", typeof(bool)).DefaultValue = false;
@@ -249,7 +262,7 @@ namespace Example
             short[] arrSlots = fi == null ? new short[0] : (short[])fi.GetValue(null);
             // Tables without per-field slots read their rows whole; the flags are then all set.
             arrChanged = Enumerable.Repeat(arrSlots.Length == 0, Math.Max(arrSlots.Length, 100)).ToArray();
-            foreach (string sFld in arrFld)
+            foreach (string sFld in arrAllFld)
             {
                 try
                 {

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.IO;
 using WelraRel;
 using Xunit;
 
@@ -91,6 +92,17 @@ namespace WelraRel.Tests
             d.FirstDoubleComparison = new DoubleComparison { CompOperator = ComparisonOperatorTypeEnum.GreaterThan, DoubleConstant = 20 };
             d.SecondDoubleComparison = new DoubleComparison { CompOperator = ComparisonOperatorTypeEnum.LessThanOrEqualTo, DoubleConstant = 150 };
             Assert.Equal("1;2", Filtered(p, "LowLimit", d));
+        }
+
+        [Fact]
+        public void TextTableFilter_OnAFieldTheFileLeavesOut()
+        {
+            string sFolder = Path.Combine(Path.GetTempPath(), "j3_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(sFolder);
+            File.WriteAllText(Path.Combine(sFolder, "Tags.txt"), "TID;TagName\r\n1;\"FI1\"\r\n");
+            Assert.Equal("", Example.Program.LoadProjectFolder(sFolder, out ProjInfo p, out System.Collections.Generic.List<string> lstTables));
+            Assert.Equal("", Example.Program.FilterIDs(p, "TAGS", "OutPutToIMD", ">=0", out string sIDs));   // the schema default, 0
+            Assert.Equal("1", sIDs);
         }
 
         [Fact]
