@@ -484,11 +484,6 @@ namespace WelraRel.Services
             }
         }
 
-        /// <summary>
-        /// Rows of sTable whose reference fields name an ID that sRefTable's sRefField lacks (0 or
-        /// empty is no reference); one report line for each. bDoFix sets them to 0 and writes the
-        /// table back.
-        /// </summary>
         private string UnmatchedVariablePairs(out string sRpt)
         {
             sRpt = "";
@@ -519,6 +514,11 @@ namespace WelraRel.Services
             return "";
         }
 
+        /// <summary>
+        /// Rows of sTable whose reference fields name an ID that sRefTable's sRefField lacks (0 or
+        /// empty is no reference); one report line for each. bDoFix sets them to 0 and writes the
+        /// table back.
+        /// </summary>
         private string DanglingReferences(string sTable, string[] arrRefField, string sRefTable, string sRefField, bool bDoFix,
             out int nFound, out string sRpt)
         {
