@@ -2,8 +2,8 @@
 // attributes, history, browsing), answering from the historian server stand-in
 // (HistorianServer.cs). Collections are 1-based like the COM ones. The real objects are created
 // from a CLSID, which Mono refuses; these classes are the members the callers use.
-// The file stands beside ApDataAccess.cs, which holds this library's enums as the first commit
-// embedded them in the project; the classes use those enums, so they are compiled with them.
+// The classes use this library's enums, which the first commit embedded in the project as
+// src/BelneLia/ProcessData/ApDataAccess.cs; Stubs.csproj compiles that file, for them and the library.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -369,4 +369,13 @@ namespace BelneLia.ProcessData
         public string TagName { get; internal set; }
         public string MapName { get; internal set; }
     }
+}
+
+// ApDataAccess.cs marks its enums [TypeIdentifier], as copies embedded from the interop libraries;
+// here they are those libraries' own enums, and the compiler hides a type carrying the real
+// attribute from the assemblies that reference it (the library). This attribute, found before the
+// file's using of System.Runtime.InteropServices, takes its name in this assembly.
+internal sealed class TypeIdentifierAttribute : System.Attribute
+{
+    public TypeIdentifierAttribute(string scope, string identifier) { }
 }
