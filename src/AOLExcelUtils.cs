@@ -251,6 +251,7 @@ namespace WelraRel
             List<Tuple<string, string>> lstBulkTagDataSource;
             DateTime dtStart, dtEnd;
             List<Tuple<string, string, List<HistorianValueQuality>>> lstBulkTagHistoryByDataSource;
+            List<int> lstBulkTagIndex = new List<int>();
 
             ProcessDataHelperBase theProcessData = null;
             DateTime dtFirstDataTime = DateTime.MinValue;
@@ -526,11 +527,9 @@ namespace WelraRel
                                 if (iGroup * iGroupSize + iTagInGroup < lstRelativeTags.Count)
                                 {
                                     lstBulkTagDataSource.Add(Tuple.Create<string, string>(arrTagName[lstRelativeTags[iGroup * iGroupSize + iTagInGroup]], sDataSource));
+                                    lstBulkTagIndex.Add(lstRelativeTags[iGroup * iGroupSize + iTagInGroup]);
                                 }
                             }
-                            // Results are appended in request order. The code below treats the
-                            // list position as the tag index, and that position matches arrTagName
-                            // only when all tags share one data source.
                             sErrorList = theProcessData.GetMultipleTagsHistory(lstBulkTagDataSource, dtStart, dtEnd, 100 * 1000, lstBulkTagHistoryByDataSource, AOLHistoryTypeEnum.Average, iAveragePeriod);
                             if (sErrorList != "")
                             {
@@ -593,8 +592,8 @@ namespace WelraRel
                         i = iHistIdx / iIterations;
                         if (iHistIdx % iIterations == 0)
                         {
-                            arrValue[iTagIdx, i] = lstBulkTagHistoryByDataSource[iTagIdx].Item3[iHistIdx].Value;
-                            arrQuality[iTagIdx, i] = lstBulkTagHistoryByDataSource[iTagIdx].Item3[iHistIdx].Quality == "G" ? "Good" : "Bad";
+                            arrValue[lstBulkTagIndex[iTagIdx], i] = lstBulkTagHistoryByDataSource[iTagIdx].Item3[iHistIdx].Value;
+                            arrQuality[lstBulkTagIndex[iTagIdx], i] = lstBulkTagHistoryByDataSource[iTagIdx].Item3[iHistIdx].Quality == "G" ? "Good" : "Bad";
                         }
                         i++;
                     }
@@ -603,8 +602,8 @@ namespace WelraRel
                     // i is one past the last row written.
                     for (int j = i; j < iResultsFirstRow; j++)
                     {
-                        arrValue[iTagIdx, j] = 1.0E35;
-                        arrQuality[iTagIdx, j] = "Bad";
+                        arrValue[lstBulkTagIndex[iTagIdx], j] = 1.0E35;
+                        arrQuality[lstBulkTagIndex[iTagIdx], j] = "Bad";
                     }
                 }
                 #endregion

@@ -59,16 +59,22 @@ namespace Example
 
         static DateTime ParseTime(string s) { return DateTime.Parse(s, CultureInfo.InvariantCulture); }
 
-        // average <tag,…> <data source> <start> <end> <period minutes>
+        // average <tag[@data source],…> <data source> <start> <end> <period minutes>: a tag without
+        // @ is read from <data source>
         static int Job_average(string[] args)
         {
-            if (args.Length < 5) { Console.WriteLine("usage: average <tag,…> <data source> <start> <end> <period minutes>"); return 2; }
+            if (args.Length < 5) { Console.WriteLine("usage: average <tag[@data source],…> <data source> <start> <end> <period minutes>"); return 2; }
             string sErr = SetUpHistorian();
             if (sErr != "") return Report(sErr);
             string[] arrTags = args[0].Split(',');
-            object[] xTags = arrTags;
+            object[] xTags = new object[arrTags.Length];
             object[] xSources = new object[arrTags.Length];
-            for (int i = 0; i < xSources.Length; i++) xSources[i] = args[1];
+            for (int i = 0; i < xSources.Length; i++)
+            {
+                string[] arrTagSource = arrTags[i].Split('@');
+                xTags[i] = arrTagSource[0];
+                xSources[i] = arrTagSource.Length > 1 ? arrTagSource[1] : args[1];
+            }
             int iPeriod = int.Parse(args[4]);
             object xDesc = null, xUOM = null, xType = null, xTime = null, xValue = null, xQuality = null, xKeys = null, xValues = null;
             string sMessage = "";

@@ -13,7 +13,7 @@ namespace WelraRel.Tests
     // folder, which is empty here and so relative to the working directory).
     public class HistorianTests
     {
-        const string DS = "TestHist";
+        const string DS = "TestHist", DS2 = "TestHist2";
         static readonly DateTime Day = new DateTime(2025, 3, 4);
 
         static HistorianTests()
@@ -24,14 +24,15 @@ namespace WelraRel.Tests
             File.WriteAllText(Path.Combine(sDir, "ProcessData", "AtPDDotNet.dll"), "");
             File.WriteAllText(Path.Combine(sDir, "ProcessData", "AtProcessData.dll"), "");
             File.WriteAllText(Path.Combine(sDir, "MES", "ProcessData", "ProcessDataAdministrator.exe"), "");
-            var lines = new List<string> { "source|" + DS + "|" + ProcessDataHelperBase.CAT_ID_PDSERVICE,
-                "tag|" + DS + "|T1|Flow one|kg/h|0|100", "tag|" + DS + "|T2|Flow two|t/h||", "tag|" + DS + "|W1|Setpoint|C||",
+            var lines = new List<string> { "source|" + DS + "|" + ProcessDataHelperBase.CAT_ID_PDSERVICE, "source|" + DS2 + "|" + ProcessDataHelperBase.CAT_ID_PDSERVICE,
+                "tag|" + DS + "|T1|Flow one|kg/h|0|100", "tag|" + DS + "|T2|Flow two|t/h||", "tag|" + DS + "|W1|Setpoint|C||", "tag|" + DS2 + "|T3|Flow three|t/h||",
                 "value|" + DS + "|W1|2025-03-04 09:00:00|1|G" };
             for (int i = 0; i <= 60; i++)
             {
                 string sTime = Day.AddHours(10).AddMinutes(i).ToString("yyyy-MM-dd HH:mm:ss");
                 lines.Add("value|" + DS + "|T1|" + sTime + "|" + i + "|G");
                 lines.Add("value|" + DS + "|T2|" + sTime + "|" + (100 + 2 * i) + "|G");
+                lines.Add("value|" + DS2 + "|T3|" + sTime + "|" + (300 - i) + "|G");
             }
             string sData = Path.Combine(sDir, "historian.txt");
             File.WriteAllLines(sData, lines);
@@ -56,18 +57,20 @@ namespace WelraRel.Tests
         }
 
         [Fact]
-        public void GetTagAverageValues_AveragesTwoTagsPerPeriod()
+        public void GetTagAverageValues_AveragesTagsOfTwoSourcesPerPeriod()
         {
             object xDesc, xValue, xQuality;
             string sMessage;
-            string sErr = Averages(new object[] { "T1", "T2" }, new object[] { DS, DS }, null, null, out xDesc, out xValue, out xQuality, out sMessage);
+            string sErr = Averages(new object[] { "T1", "T3", "T2" }, new object[] { DS, DS2, DS }, null, null, out xDesc, out xValue, out xQuality, out sMessage);
             Assert.Equal("", sErr);
-            Assert.Equal(new[] { "Flow one", "Flow two" }, (string[])xDesc);
+            Assert.Equal(new[] { "Flow one", "Flow three", "Flow two" }, (string[])xDesc);
             var arrValue = (double[,])xValue;
-            // periods (9:45,10:00], (10:00,10:15] … (10:45,11:00] of values 0…60 (T1) and 100+2i (T2)
+            // periods (9:45,10:00], (10:00,10:15] … (10:45,11:00] of values i = 0…60 (T1), 300-i (T3) and 100+2i (T2);
+            // each row holds the averages of the tag asked for in its place
             Assert.Equal(new[] { 0.0, 8, 23, 38, 53 }, Enumerable.Range(0, 5).Select(j => arrValue[0, j]));
-            Assert.Equal(new[] { 100.0, 116, 146, 176, 206 }, Enumerable.Range(0, 5).Select(j => arrValue[1, j]));
-            Assert.Equal("Good", ((string[,])xQuality)[1, 4]);
+            Assert.Equal(new[] { 300.0, 292, 277, 262, 247 }, Enumerable.Range(0, 5).Select(j => arrValue[1, j]));
+            Assert.Equal(new[] { 100.0, 116, 146, 176, 206 }, Enumerable.Range(0, 5).Select(j => arrValue[2, j]));
+            Assert.Equal("Good", ((string[,])xQuality)[2, 4]);
         }
 
         [Fact]
