@@ -46,7 +46,12 @@ namespace WelraRel
                     // text, and fValue keeps its default.
                     if (iAOLDataType == TagDataType.DataType_Single)
                     {
-                        fValue = (float)oData.Value;
+                        // As in ReadCurrentValues, a null number is reported and keeps the bad
+                        // value and quality.
+                        if (oData.Value == null)
+                            sRetMsg = string.Format(AOLLocalization.Properties.Resources.RetrievedValueForTagWithDataSourceIsNull, sTagName, sDataSource);
+                        else
+                            fValue = (float)oData.Value;
                     }
                     else if (oData.Value == null)
                     {
@@ -59,7 +64,8 @@ namespace WelraRel
                     // The source's status code is mapped to the application's quality, and any
                     // mapping message becomes the return text.
                     short iCIMIOQual = (short)oData.Status;
-                    sRetMsg = QualUtils.CIMIOQual2AOLQual(iCIMIOQual, 0, out iAOLQual);
+                    if (sRetMsg == "")
+                        sRetMsg = QualUtils.CIMIOQual2AOLQual(iCIMIOQual, 0, out iAOLQual);
                 }
             } catch (Exception ex) {
                 // On any failure the quality and value keep whatever they held when the exception

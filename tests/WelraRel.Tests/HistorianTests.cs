@@ -94,9 +94,10 @@ namespace WelraRel.Tests
             // misc key and value arrays of different sizes
             Assert.StartsWith("The misc input key and value arrays have different lengths.",
                 Averages(new object[] { "T1" }, new object[] { DS }, new object[] { "ValidateOnly" }, new object[] { true, false }, out xDesc, out xValue, out xQuality, out sMessage));
-            // a tag that the source does not hold reads with bad quality
+            // a tag that the source does not hold reads with bad quality, and the read says its value is null
             float fValue; string sValue; short iQual;
-            PDUtils.ReadCurrentValue(DS, "NOSUCHTAG", TagDataType.DataType_Single, out fValue, out sValue, out iQual);
+            Assert.StartsWith("Retrieved value for tag NOSUCHTAG with data source " + DS + " is null\r\n",
+                PDUtils.ReadCurrentValue(DS, "NOSUCHTAG", TagDataType.DataType_Single, out fValue, out sValue, out iQual));
             Assert.Equal(1, iQual);
         }
 
