@@ -370,12 +370,3 @@ namespace BelneLia.ProcessData
         public string MapName { get; internal set; }
     }
 }
-
-// ApDataAccess.cs marks its enums [TypeIdentifier], as copies embedded from the interop libraries;
-// here they are those libraries' own enums, and the compiler hides a type carrying the real
-// attribute from the assemblies that reference it (the library). This attribute, found before the
-// file's using of System.Runtime.InteropServices, takes its name in this assembly.
-internal sealed class TypeIdentifierAttribute : System.Attribute
-{
-    public TypeIdentifierAttribute(string scope, string identifier) { }
-}

@@ -5,7 +5,6 @@ namespace BelneLia.ProcessData
     /// <summary>
     /// Specifies where in the specified time period the hist record time stamp should be returned
     /// </summary>
-    [TypeIdentifier("4F4D2B23-834C-11D3-B38C-0008C7A0DE24", "BelneLia.ProcessData.apdHistoryAnchorEnum")]
     public enum apdHistoryAnchorEnum
     {
         /// <summary>
@@ -25,7 +24,6 @@ namespace BelneLia.ProcessData
     /// <summary>
     /// Calculation and retrieval method used for acquiring historical data
     /// </summary>
-    [TypeIdentifier("4F4D2B23-834C-11D3-B38C-0008C7A0DE24", "BelneLia.ProcessData.apdHistoryMethodEnum")]
     public enum apdHistoryMethodEnum
     {
         /// <summary>
@@ -59,7 +57,6 @@ namespace BelneLia.ProcessData
     /// Specifies whether the time or value determines espapsed time for calculating
     /// period averages
     /// </summary>
-    [TypeIdentifier("4F4D2B23-834C-11D3-B38C-0008C7A0DE24", "BelneLia.ProcessData.apdHistoryStartEnum")]
     public enum apdHistoryStartEnum
     {
         /// <summary>
@@ -73,7 +70,6 @@ namespace BelneLia.ProcessData
     /// <summary>
     /// Specifies type of data to be returned in the apdHistData object.
     /// </summary>
-    [TypeIdentifier("4F4D2B23-834C-11D3-B38C-0008C7A0DE24", "BelneLia.ProcessData.apdHistoryTypeEnum")]
     public enum apdHistoryTypeEnum
     {
         /// <summary>
@@ -148,7 +144,6 @@ namespace BelneLia.ProcessData
     /// Specifies the unit of measurement to use for interpreting the interval,
     /// startup, and time properties.
     /// </summary>
-    [TypeIdentifier("4F4D2B23-834C-11D3-B38C-0008C7A0DE24", "BelneLia.ProcessData.apdHistoryUnitsEnum")]
     public enum apdHistoryUnitsEnum
     {
         /// <summary>
@@ -173,7 +168,6 @@ namespace BelneLia.ProcessData
     /// Status of all queries defined under a query manager after starting a query
     /// retrieval.
     /// </summary>
-    [TypeIdentifier("4F4D2B23-834C-11D3-B38C-0008C7A0DE24", "BelneLia.ProcessData.apdQueryStatusEnum")]
     public enum apdQueryStatusEnum
     {
         /// <summary>
@@ -214,7 +208,6 @@ namespace BelneLia.ProcessData
     /// <summary>
     /// Status of the connection to the PROCESS Data server
     /// </summary>
-    [TypeIdentifier("4F4D2B23-834C-11D3-B38C-0008C7A0DE24", "BelneLia.ProcessData.apdDataSourceStatusEnum")]
     public enum apdDataSourceStatusEnum
     {
         /// <summary>
@@ -246,7 +239,6 @@ namespace Microsoft.Office.Interop.Excel
     // Summary:
     //     Specifies how worksheet data is parsed into columns when the xlDelimited option
     //     is chosen.
-    [TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlTextParsingType")]
     public enum XlTextParsingType
     {
         //
@@ -263,7 +255,6 @@ namespace Microsoft.Office.Interop.Excel
     //
     // Summary:
     //     Specifies the operating system that wrote the delimited text file.
-    [TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlPlatform")]
     public enum XlPlatform
     {
         //
@@ -283,7 +274,6 @@ namespace Microsoft.Office.Interop.Excel
     //
     // Summary:
     //     Specifies how to save and restore cell formulas.
-    [TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlRangeValueDataType")]
     public enum XlRangeValueDataType
     {
         //
@@ -306,7 +296,6 @@ namespace Microsoft.Office.Interop.Excel
     // Summary:
     //     Specifies the character used to signify the beginning and end of a text value.
     //
-    [TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlTextQualifier")]
     public enum XlTextQualifier
     {
         //
@@ -326,7 +315,6 @@ namespace Microsoft.Office.Interop.Excel
     //
     // Summary:
     //     Specifies the type of cells (Range.SpecialCells).
-    [TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlCellType")]
     public enum XlCellType
     {
         //
@@ -338,7 +326,6 @@ namespace Microsoft.Office.Interop.Excel
     //
     // Summary:
     //     Specifies the file format when saving the worksheet.
-    [TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlFileFormat")]
     public enum XlFileFormat
     {
         //
@@ -350,7 +337,6 @@ namespace Microsoft.Office.Interop.Excel
     //
     // Summary:
     //     Specifies the access mode for the Save As function.
-    [TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.XlSaveAsAccessMode")]
     public enum XlSaveAsAccessMode
     {
         //
