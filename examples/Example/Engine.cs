@@ -335,9 +335,9 @@ namespace Example
         // first; with an override value the tag is bad and takes its override.
         static int Job_value(string[] args)
         {
-            if (args.Length < 2) { Console.Error.WriteLine("usage: value <tag> <client> [value [override]]"); return 2; }
-            string sErr = ReadRunTimeValue(args[0], args[1], args.Length > 2 ? args[2] : null, args.Length > 3 ? args[3] : null,
-                out short iStatus, out float fValue, out bool bUseOverride);
+            if (args.Length < 2) { Console.Error.WriteLine("usage: value <tag> <client> [value [override|- [clamped upper limit]]]"); return 2; }
+            string sErr = ReadRunTimeValue(args[0], args[1], args.Length > 2 ? args[2] : null, args.Length > 3 && args[3] != "-" ? args[3] : null,
+                out short iStatus, out float fValue, out bool bUseOverride, args.Length > 4 ? args[4] : null);
             if (sErr.Length > 0) return Report(sErr);
             Console.WriteLine(args[0] + " client " + args[1] + ": " + fValue.ToString(CultureInfo.InvariantCulture) + " quality "
                 + QualUtils.QualInt2C(iStatus) + (bUseOverride ? " (override)" : ""));
@@ -345,9 +345,10 @@ namespace Example
         }
 
         // The engine's part: the data server stand-in as m_DMaster, the tag registered with a
-        // value object for the base case and for the client, then its value and quality read.
+        // value object for the base case and for the client, then its value and quality read. An
+        // upper limit given is clamped to.
         public static string ReadRunTimeValue(string sTagName, string sClient, string sValue, string sOverride,
-            out short iStatus, out float fValue, out bool bUseOverride)
+            out short iStatus, out float fValue, out bool bUseOverride, string sULimit = null)
         {
             iStatus = 1; fValue = 0; bUseOverride = false;
             AppContentBase.AOLApplicationType = AOLAppTypeEnum.EngineApp;
@@ -360,6 +361,7 @@ namespace Example
             xTag.TagType = TagTypeConst.LOCAL;
             xTag.ValueDataType = (short)TagDataType.DataType_Single;
             xTag.LLimit = -1e30; xTag.ULimit = 1e30;
+            if (sULimit != null) { xTag.ULimit = double.Parse(sULimit, CultureInfo.InvariantCulture); xTag.ULimitClampFlag = 1; }
             if (sOverride != null)
             {
                 xTag.IfNotGood = (short)IfTagNotGoodEnum.OverrideOnBad;

@@ -163,12 +163,9 @@ namespace WelraRel.Tests
         [Fact]
         public void RunTimeValue_BaseCaseWritesTheClampedValue()
         {
-            Assert.Equal("", Example.Program.ReadRunTimeValue("TI1", "0", "1", null, out short iStatus, out float fValue, out bool bOverrideTag));
-            TagInEng xTag = AppContentBase.m_dicTIDTagInEng["1"];
-            xTag.ULimit = 100; xTag.ULimitClampFlag = 1;
-            xTag.ValueObjects["0"].Value = 150;
-            Assert.Equal(100.0, xTag.ValueObjects["0"].Value);
-            Assert.Equal("C", QualUtils.QualInt2C(xTag.ValueObjects["0"].Status));
+            Assert.Equal("", Example.Program.ReadRunTimeValue("TI1", "0", "150", null, out short iStatus, out float fValue, out bool bOverrideTag, "100"));
+            Assert.Equal(100f, fValue);
+            Assert.Equal("C", QualUtils.QualInt2C(iStatus));
         }
 
         [Fact]
