@@ -182,15 +182,17 @@ namespace WelraRel
 					// This drops the trailing " Vars" (5 characters) to get the node name; for
 					// example "Reactor Vars" becomes "Reactor".
 					sNodeName = StringUtils.GetSubStringOnLeft(VarName, VarName.Length - 5);
-					// This stays -1 when no "Hierarchy" row has that name. In that case
-					// foundVariables is still null, the lookups below throw, and the catch returns
-					// the message as the error text.
+					// The row is the hierarchy of that name whose path (column 5) is this node's
+					// parent path, so same-named hierarchies each get their own variables. This
+					// stays -1 when no "Hierarchy" row matches. In that case foundVariables is
+					// still null, the lookups below throw, and the catch returns the message as
+					// the error text.
 					int iNodeCounter = -1;
 					for (int i = 0; i <= m_BlockStreamCount; i++)
 					{
 						if (m_arrBlockStreamName[i,3].EndsWith("Hierarchy", StringComparison.InvariantCulture))
 						{
-							if (sNodeName == m_arrBlockStreamName[i, 0])
+							if (sNodeName == m_arrBlockStreamName[i, 0] && sVariablePath == m_arrBlockStreamName[i, 5] + "." + VarName)
 							{
 								foundVariables = ((IAspenModelerDocument)m_AMApp.Simulation).Flowsheet.Resolve(
 									m_arrBlockStreamName[i, 1]).FindMatchingVariables("*");
@@ -409,7 +411,8 @@ namespace WelraRel
 							}
 							// Only sTmpName is passed, not VarName with the name appended, so that
 							// the " Vars" suffix routes the call into the variable-listing branch.
-							// That branch looks the node up again by name with " Vars" stripped.
+							// That branch looks the node up again by name with " Vars" stripped and
+							// by sVarPath, whose parent is this node's path.
 							rsRetVal = BuildAUTree(sTmpName, sVarPath, iSortOrder);
 							if(!string.IsNullOrEmpty(rsRetVal))
 							{

@@ -42,9 +42,10 @@ namespace WelraRel
                     m_arrBlockStreamName[m_BlockStreamCount, 2] = NodeName + ".Blocks";
 
                     m_arrBlockStreamName[m_BlockStreamCount, 3] = m_arrBlockStreamName[m_BlockStreamCount, 2] + "." + (string)oBlocks[iBlockCount].Name;   //Hierarchy Path           
+                    m_arrBlockStreamName[m_BlockStreamCount, 4] = "";
 
                     // A failed lookup stops this loop, and the row already counted keeps only
-                    // columns 0 to 3 filled.
+                    // columns 0 to 4 filled.
                     sErr = StringUtils.GetNodeText(m_arrBlockStreamName[m_BlockStreamCount, 0], m_arrBlockStreamName[m_BlockStreamCount, 1], out string NameofNode);
                     if (string.IsNullOrEmpty(sErr) == true)
                     {
@@ -53,7 +54,8 @@ namespace WelraRel
 
                         // Only unit types starting with AM_HTYPE, matched case-insensitively, get
                         // the "Hierarchy" suffix and the "H" marker, and only they are walked
-                        // further. Other units leave column 4 unset.
+                        // further. Other units keep the empty column 4 set above, as in
+                        // LoadModelNames, so no marker stays from an earlier run's table.
                         if (oBlocks[iBlockCount].TypeName.StartsWith("AM_HTYPE", StringComparison.InvariantCultureIgnoreCase) == true)
                         {
                             m_arrBlockStreamName[m_BlockStreamCount, 3] = m_arrBlockStreamName[m_BlockStreamCount, 3] + "Hierarchy";  //This for Export to Excel and then load the Hierarchy Path in Collect

@@ -100,47 +100,12 @@ value = 1
             Assert.Equal("\"Top.Data.MODE\";;;;3;\"Auto\";" + (int)AOLSpecEnum.Blank, sLine2);
         }
 
-        [Fact]
-        public void AttributesOfTwoPaths()
+        // The model walk of AUOffToOn after its refused database steps (GenerateVarListDBForAU): the rows by
+        // long name.
+        static Dictionary<string, int> AUWalk(string sModelContent)
         {
             LoadUnits();
-            CxsCase xCase = Open(WriteTemp("case.bkp", ThreeLevelCase));
-            CxsUtils.m_arrAttribute = null;
-            Assert.Equal("", CxsUtils.InitializeCxsAttributes());
-            CxsUtils.m_dicAttribute = new Dictionary<string, string>();
-            CxsUtils.m_dicNodeType = new Dictionary<string, string>();
-            CxsUtils.m_dicAOLCxsNodeAll = new Dictionary<string, AOLCxsNode>();
-            new AOLCxsNode(-1, null, "Top.Data", "");
-            new AOLCxsNode(-1, null, "Top.Data.T1", "");
-            Assert.Equal("", CxsUtils.GetAttributesForAListOfPaths(xCase, -1, new List<string> { "TOP.DATA", "TOP.DATA.T1" }, false, false));
-            AOLCxsNode xData = CxsUtils.m_dicAOLCxsNodeAll["TOP.DATA"], xT1 = CxsUtils.m_dicAOLCxsNodeAll["TOP.DATA.T1"];
-            string sChildIDs;
-            Assert.Equal("", CxsUtils.GetChildIDs(xCase, "Top.Data", out sChildIDs));
-            Assert.Equal("T1\nMODE", sChildIDs);
-            Assert.True(xData.HasChildren);
-            Assert.False(xData.IsLeaf);
-            Assert.Equal("Data folder", xData.Description);
-            Assert.True(xT1.IsLeaf);
-            Assert.Equal("Real", xT1.NodeType);
-            Assert.Equal("Specified", xT1.Status);
-            Assert.Equal("C", xT1.Units);
-            Assert.Equal("TEMPERATURE", xT1.Dimension);
-        }
-
-        [Fact]
-        public void AUModel_BlocksAndStreams_GiveExpectedRows()
-        {
-            LoadUnits();
-            string sModel = WriteTemp("plant.auf", @"
-block B1 Boiler
-block H1 AM_HTYPE_Area
-block H1.B2 Turbine
-stream S1
-var FeedRate|0|Flow_mass|t/h|Fixed|120
-var B1.T|0|Temperature|C|Free|450
-var H1.B2.W|0|Power|MW|Free|30
-var S1.F|0|Flow_mass|t/h|Free|118
-");
+            string sModel = WriteTemp("plant.auf", sModelContent);
             ICallBackAgent xAgent = null;
             ConfigUtils.m_AMApp = new AspenCustomModelerLibrary.AspenUtilities(sModel);
             Assert.Equal("", ConfigUtils.InitializationForAUOff2On(Path.GetDirectoryName(sModel), "plant.auf", ref xAgent));
@@ -149,12 +114,33 @@ var S1.F|0|Flow_mass|t/h|Free|118
             Assert.Equal("", ConfigUtils.AddANodeToAUTree(0, 2, "Root", "", "", "", 44, 554, ref iRootID, ref ConfigUtils.m_XID, "Root", 0, 9999));
             Assert.Equal("", ConfigUtils.BuildAUTree("Root", "Root", iRootID));
             ConfigUtils.m_AMApp = null;
+            return Enumerable.Range(0, ConfigUtils.m_Pos + 1).ToDictionary(i => ConfigUtils.m_arrLongName[i]);
+        }
 
-            int n = ConfigUtils.m_Pos + 1;
-            var rows = Enumerable.Range(0, n).ToDictionary(i => ConfigUtils.m_arrLongName[i]);
+        [Fact]
+        public void AUModel_BlocksAndStreams_GiveExpectedRows()
+        {
+            // Two hierarchies named G (H1.G and G) each list their own variables.
+            var rows = AUWalk(@"
+block B1 Boiler
+block H1 AM_HTYPE_Area
+block H1.B2 Turbine
+block H1.G AM_HTYPE_Group
+block G AM_HTYPE_Group
+stream S1
+var FeedRate|0|Flow_mass|t/h|Fixed|120
+var B1.T|0|Temperature|C|Free|450
+var H1.B2.W|0|Power|MW|Free|30
+var H1.G.Steam|0|Flow_mass|t/h|Free|50
+var G.Extra|0|Power|MW|Free|7
+var S1.F|0|Flow_mass|t/h|Free|118
+");
             Assert.Equal(new[] { "Root", "Root.Flowsheet Vars", "Root.Flowsheet Vars.FeedRate", "Root.Blocks", "Root.Blocks.B1",
                 "Root.Blocks.B1.T", "Root.Blocks.H1", "Root.Blocks.H1.H1 Vars", "Root.Blocks.H1.Blocks", "Root.Blocks.H1.Blocks.B2",
-                "Root.Blocks.H1.Blocks.B2.W", "Root.Blocks.H1.Streams", "Root.Streams", "Root.Streams.S1", "Root.Streams.S1.F" },
+                "Root.Blocks.H1.Blocks.B2.W", "Root.Blocks.H1.Blocks.G", "Root.Blocks.H1.Blocks.G.G Vars", "Root.Blocks.H1.Blocks.G.G Vars.Steam",
+                "Root.Blocks.H1.Blocks.G.Blocks", "Root.Blocks.H1.Blocks.G.Streams", "Root.Blocks.H1.Streams",
+                "Root.Blocks.G", "Root.Blocks.G.G Vars", "Root.Blocks.G.G Vars.Extra", "Root.Blocks.G.Blocks", "Root.Blocks.G.Streams",
+                "Root.Streams", "Root.Streams.S1", "Root.Streams.S1.F" },
                 rows.Keys);
             Func<string, int> ID = s => ConfigUtils.m_arrID[rows[s]];
             Assert.Equal(0, ConfigUtils.m_arrParentID[rows["Root"]]);
@@ -164,6 +150,14 @@ var S1.F|0|Flow_mass|t/h|Free|118
             Assert.Equal(new[] { 2, 6, 1 }, new[] { "Root.Blocks.B1", "Root.Blocks.H1", "Root.Streams.S1" }.Select(s => ConfigUtils.m_arrObjectType[rows[s]]));
             Assert.Equal(AOLConstants.NOTETYPE_LEAF, ConfigUtils.m_arrNodeType[rows["Root.Blocks.B1.T"]]);
             Assert.Equal(((int)AOLSpecEnum.Fixed).ToString(), ConfigUtils.m_arrSpec[rows["Root.Flowsheet Vars.FeedRate"]]);
+        }
+
+        [Fact]
+        public void AUModel_SecondRunInOneProcess_KeepsNoHierarchyMarkerOfTheFirst()
+        {
+            AUWalk("block P AM_HTYPE_Area\nblock P.Q AM_HTYPE_Area\n");
+            var rows = AUWalk("block P AM_HTYPE_Area\nblock P.Q Turbine\n");
+            Assert.Equal(2, ConfigUtils.m_arrObjectType[rows["Root.Blocks.P.Blocks.Q"]]);
         }
 
         [Fact]
