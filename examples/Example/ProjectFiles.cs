@@ -161,9 +161,13 @@ namespace Example
             if (sErr.Length > 0) return Report(sErr);
             List<FileCleanUpInfo> lstRule = FileFolderUtils.m_dicCustomConfig.Values.OfType<FileCleanUpInfo>().ToList();
             string sFolder = Path.Combine(AppContentBase.ProjectTopDir, args[1]);
-            string[] arrBefore = Directory.GetFiles(sFolder);
-            sErr = FileFolderUtils.CleanUpFiles(Path.Combine(AppContentBase.ProjectTopDir, "CleanUp.log"), lstRule,
-                new List<string>(), new List<short>(), new List<short>());
+            string[] arrBefore = Directory.Exists(sFolder) ? Directory.GetFiles(sFolder) : new string[0];
+            // The library logs what a rule could not do (a folder that is not there) to the clean-up log:
+            // the lines this run adds are printed.
+            string sLog = Path.Combine(AppContentBase.ProjectTopDir, "CleanUp.log");
+            int nLogLines = File.Exists(sLog) ? File.ReadAllLines(sLog).Length : 0;
+            sErr = FileFolderUtils.CleanUpFiles(sLog, lstRule, new List<string>(), new List<short>(), new List<short>());
+            if (File.Exists(sLog)) foreach (string s in File.ReadAllLines(sLog).Skip(nLogLines)) Console.WriteLine(s);
             if (sErr.Length > 0) return Report(sErr);
             foreach (string s in arrBefore.OrderBy(x => x))
                 Console.WriteLine((File.Exists(s) ? "kept    " : "removed ") + Path.GetFileName(s));

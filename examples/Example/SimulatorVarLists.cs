@@ -59,8 +59,10 @@ namespace Example
             File.WriteAllText(Path.Combine(sXeq, FileNames.VarListLogFileName), "");
             Microsoft.Win32.Registry.LocalMachine.CreateSubKey(RegUtils.GetKeyPathAspenOnLineInternalVersion()).Close();
             RegUtils.SetRegValue(RegUtils.GetKeyPathAspenOnLineInternalVersion(), "XeqDir", sXeq);
-            CxsCase xCase = new CxsCase { CaseFilePath = sCaseFile };
-            xCase.OpenCase();
+            // The case is opened as the library opens a model (OpenModelFile), which answers a missing file.
+            sErr = ConfigUtils.OpenModelFile(sDir, TypeUtils.GetModelType(sCaseFile), false, Path.GetFileName(sCaseFile), 0);
+            if (sErr != "") return Report(sErr);
+            CxsCase xCase = ConfigUtils.m_CxsCase;
             ICallBackAgent xAgent = new CallBackAgent { MessageQueue = new AOLMessageQueue() };
             IAOLConfig xConfig = (IAOLConfig)new CaseConfigService(Path.GetFileName(sCaseFile), sDir).GetTransparentProxy();
             sErr = ConfigUtils.OffToOnInsimulator(AppContentBase.m_TheStaticProjInfo, AppContentBase.m_TheStaticProjInfo.theUnitsGroup,
@@ -73,10 +75,11 @@ namespace Example
             ConfigUtils.m_ModelName = Path.GetFileName(sCaseFile);
             ConfigUtils.AOLSysWorkDirModifiedProjectNameConfig = sWork;
             System.Data.SqlClient.SqlConnection cn = null;
-            sErr = ConfigUtils.SaveToVarListDB(ref cn);
-            foreach (string sFile in Directory.GetFiles(sWork, "*.txt", SearchOption.AllDirectories))
-                Console.WriteLine(File.ReadAllText(sFile));
-            return Report(sErr);
+            int iRet = Report(ConfigUtils.SaveToVarListDB(ref cn));
+            if (Directory.Exists(sWork))
+                foreach (string sFile in Directory.GetFiles(sWork, "*.txt", SearchOption.AllDirectories))
+                    Console.WriteLine(File.ReadAllText(sFile));
+            return iRet;
         }
 
         // auvarlist <model file> <inputs>: AUOffToOn with the host model object, as the COM host calls it;
@@ -103,9 +106,11 @@ namespace Example
             if (sErr == "") sErr = ConfigUtils.AddANodeToAUTree(0, 2, "Root", "", "", "", 44, 554, ref iRootID, ref ConfigUtils.m_XID, "Root", 0, 9999);
             if (sErr == "") sErr = ConfigUtils.BuildAUTree("Root", "Root", iRootID);
             if (sErr == "") sErr = ConfigUtils.CommitRowsForAU();
-            foreach (string sFile in Directory.GetFiles(ConfigUtils.AOLSysWorkDirModifiedProjectNameConfig, "*.txt", SearchOption.AllDirectories))
-                Console.WriteLine(File.ReadAllText(sFile));
-            return Report(sErr);
+            int iRet = Report(sErr);
+            if (Directory.Exists(ConfigUtils.AOLSysWorkDirModifiedProjectNameConfig))
+                foreach (string sFile in Directory.GetFiles(ConfigUtils.AOLSysWorkDirModifiedProjectNameConfig, "*.txt", SearchOption.AllDirectories))
+                    Console.WriteLine(File.ReadAllText(sFile));
+            return iRet;
         }
 
         // Opens the case and sets up the node walk as OffToOnInsimulator and GenerateVariableList do.
