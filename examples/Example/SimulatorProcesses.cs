@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using BelneLia.AspenCxs;
 using Microsoft.Win32;
 using WelraRel;
+using WelraRel.Services;
 
 namespace Example
 {
@@ -39,7 +38,7 @@ namespace Example
             int iPID = xOwn != null ? xOwn.Id : int.Parse(args[2]);
             if (xOwn != null) xOwn.WaitForExit(300);    // until it runs as `sleep`, not as this program's fork
             string sProcName = Process.GetProcessById(iPID).ProcessName;
-            var xModel = (IEngModel)new EngModel(sFile, iType, iPID).GetTransparentProxy();
+            IEngModel xModel = EngModelStandIn.Create(sFile, iPID, APlusRunType.SM, false);
             sErr = ModelUtils.CleanNonRTOModelProcesses(xModel, false, out lstMessage);
             Console.WriteLine("clean non-RTO model: " + (sErr == "" ? "done " + string.Join("; ", lstMessage) : sErr));
 
@@ -123,38 +122,6 @@ namespace Example
             sErr = ServiceUtils.GetAOLServiceStatus(out bShow, out sMessage, out iHelpTopic, out iRunner);
             Console.WriteLine("runner: " + iRunner + ", show not-running message: " + bShow + " " + sMessage);
             return Report(sErr);
-        }
-
-        // The engine's model object as ModelUtils reads it (model file, type, run type, PID).
-        class EngModel : RealProxy
-        {
-            readonly string m_File;
-            readonly ModelTypeEnum m_Type;
-            readonly int m_PID;
-
-            public EngModel(string sFile, ModelTypeEnum iType, int iPID) : base(typeof(IEngModel))
-            {
-                m_File = sFile;
-                m_Type = iType;
-                m_PID = iPID;
-            }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var xCall = (IMethodCallMessage)msg;
-                object xRet;
-                switch (xCall.MethodName)
-                {
-                    case "get_ModelName": xRet = Path.GetFileName(m_File); break;
-                    case "get_OnDirModelFolder": xRet = Path.GetDirectoryName(m_File); break;
-                    case "get_ModelType": xRet = (short)m_Type; break;
-                    case "get_ApRunType": xRet = (short)APlusRunType.SM; break;
-                    case "get_RunModelInRTOMode": xRet = false; break;
-                    case "get_PID": xRet = m_PID; break;
-                    default: return new ReturnMessage(new NotSupportedException(xCall.MethodName), xCall);
-                }
-                return new ReturnMessage(xRet, null, 0, xCall.LogicalCallContext, xCall);
-            }
         }
     }
 }

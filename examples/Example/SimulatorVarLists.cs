@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using BelneLia.AspenCxs;
 using WelraRel;
+using WelraRel.Services;
 
 namespace Example
 {
@@ -64,7 +63,13 @@ namespace Example
             if (sErr != "") return Report(sErr);
             CxsCase xCase = ConfigUtils.m_CxsCase;
             ICallBackAgent xAgent = new CallBackAgent { MessageQueue = new AOLMessageQueue() };
-            IAOLConfig xConfig = (IAOLConfig)new CaseConfigService(Path.GetFileName(sCaseFile), sDir).GetTransparentProxy();
+            // The project's configuration: model 1 is the case file, in its folder for both the offline
+            // and the online copy.
+            string sProject = Path.Combine(Path.GetTempPath(), "varlist_config", Path.GetFileNameWithoutExtension(sCaseFile));
+            Directory.CreateDirectory(sProject);
+            File.WriteAllText(Path.Combine(sProject, "Models.txt"), "MID;ModelName;ModelPath;OnLinePath;APRunType\r\n1;" +
+                Path.GetFileName(sCaseFile) + ";" + sDir + ";" + sDir + ";" + (short)APlusRunType.SM + "\r\n");
+            IAOLConfig xConfig = ConfigServiceStandIn.Create(sProject);
             sErr = ConfigUtils.OffToOnInsimulator(AppContentBase.m_TheStaticProjInfo, AppContentBase.m_TheStaticProjInfo.theUnitsGroup,
                 xCase, xConfig, "", false, 1, 100, ref xAgent, false);
             Console.WriteLine("OffToOnInsimulator: " + (sErr == "" ? "done" : sErr));
@@ -159,41 +164,6 @@ namespace Example
                 Console.WriteLine(sLine);
             }
             return 0;
-        }
-
-        // The configuration service the caller hands to OffToOnInsimulator: model 1 is the case file in
-        // its folder; files are deleted for real; any other call is refused.
-        class CaseConfigService : RealProxy
-        {
-            readonly string m_ModelName, m_Dir;
-
-            public CaseConfigService(string sModelName, string sDir) : base(typeof(IAOLConfig))
-            {
-                m_ModelName = sModelName;
-                m_Dir = sDir;
-            }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var xCall = (IMethodCallMessage)msg;
-                object[] arr = xCall.Args;
-                object xRet = "";
-                switch (xCall.MethodName)
-                {
-                    case "get_ProjectName": xRet = Path.GetFileNameWithoutExtension(m_ModelName); break;
-                    case "GetModelAttrsByMID":
-                        arr[1] = (short)APlusRunType.SM; arr[2] = false; arr[3] = m_ModelName; arr[4] = m_Dir; arr[5] = m_Dir; arr[6] = ""; arr[7] = "";
-                        break;
-                    case "DynamicModelBaselineTextFilePathName": arr[2] = Path.Combine(m_Dir, m_ModelName + ".baseline.txt"); break;
-                    case "DeleteFileIfExists":
-                    case "DeleteSQLDBFiles":
-                        if (File.Exists((string)arr[0])) File.Delete((string)arr[0]);
-                        break;
-                    case "GetIncludeFlags": arr[2] = false; arr[3] = false; arr[4] = false; arr[5] = true; break;
-                    default: return new ReturnMessage(new NotSupportedException(xCall.MethodName), xCall);
-                }
-                return new ReturnMessage(xRet, arr, arr.Length, xCall.LogicalCallContext, xCall);
-            }
         }
     }
 }

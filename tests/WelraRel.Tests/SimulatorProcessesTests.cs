@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using BelneLia.AspenCxs;
 using Microsoft.Win32;
 using WelraRel;
+using WelraRel.Services;
 using Xunit;
 
 namespace WelraRel.Tests
@@ -39,26 +38,11 @@ namespace WelraRel.Tests
             return p;
         }
 
-        // The engine's model object, as ModelUtils reads it.
-        class EngModel : RealProxy
-        {
-            readonly string m_File;
-            readonly int m_PID;
-            public EngModel(string sFile, int iPID) : base(typeof(IEngModel)) { m_File = sFile; m_PID = iPID; }
-            public override IMessage Invoke(IMessage msg)
-            {
-                var xCall = (IMethodCallMessage)msg;
-                object xRet = xCall.MethodName == "get_ModelName" ? Path.GetFileName(m_File)
-                    : xCall.MethodName == "get_OnDirModelFolder" ? Path.GetDirectoryName(m_File) : (object)m_PID;
-                return new ReturnMessage(xRet, null, 0, xCall.LogicalCallContext, xCall);
-            }
-        }
-
         [Fact]
         public void CleaningASequentialModularModel_KillsItsProcessByPID()
         {
             Process p = Start("sleep", "sleep");
-            var xModel = (IEngModel)new EngModel(Path.Combine(NewTempDir(), "Plant.bkp"), p.Id).GetTransparentProxy();
+            IEngModel xModel = EngModelStandIn.Create(Path.Combine(NewTempDir(), "Plant.bkp"), p.Id, APlusRunType.SM, false);
             bool bTerminated;
             ModelUtils.CleanModelProcessesByModelFilePathNameAndThenByPID(xModel, out bTerminated);
             Assert.True(bTerminated);

@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using AOLLocalization.Properties;
 using BelneLia.AspenCxs;
 using WelraRel;
+using WelraRel.Services;
 using Xunit;
 
 namespace WelraRel.Tests
@@ -193,8 +192,9 @@ type = Hierarchy
         public void SecondVariableListRun_IsNotRefusedAsBusy()
         {
             LoadUnits();
-            string sFile = WriteTemp("case.bkp", ThreeLevelCase);
-            IAOLConfig xConfig = (IAOLConfig)new ConfigStandIn(Path.GetFileName(sFile), Path.GetDirectoryName(sFile)).GetTransparentProxy();
+            string sFile = WriteTemp("case.bkp", ThreeLevelCase), sDir = Path.GetDirectoryName(sFile);
+            File.WriteAllText(Path.Combine(sDir, "Models.txt"), "MID;ModelName;ModelPath;OnLinePath;APRunType\n1;case.bkp;" + sDir + ";" + sDir + ";1\n");
+            IAOLConfig xConfig = ConfigServiceStandIn.Create(sDir);
             ConfigUtils.m_CxsInUse = false;
             for (int i = 0; i < 2; i++)
             {
@@ -205,29 +205,6 @@ type = Hierarchy
                 Assert.Contains("CreateVarDB", sErr);
                 Assert.DoesNotContain(Resources.ConfigurationServerIsBusyPleaseTryAgainLater, sErr);
                 Assert.False(ConfigUtils.m_CxsInUse);
-            }
-        }
-
-        // The configuration service OffToOnInsimulator is handed: model 1 is the case file.
-        class ConfigStandIn : RealProxy
-        {
-            readonly string m_Model, m_Dir;
-
-            public ConfigStandIn(string sModel, string sDir) : base(typeof(IAOLConfig)) { m_Model = sModel; m_Dir = sDir; }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var xCall = (IMethodCallMessage)msg;
-                object[] arr = xCall.Args;
-                switch (xCall.MethodName)
-                {
-                    case "get_ProjectName": return new ReturnMessage("case", null, 0, xCall.LogicalCallContext, xCall);
-                    case "GetModelAttrsByMID": arr[1] = (short)APlusRunType.SM; arr[2] = false; arr[3] = m_Model; arr[4] = m_Dir; arr[5] = m_Dir; arr[6] = ""; arr[7] = ""; break;
-                    case "DynamicModelBaselineTextFilePathName": arr[2] = Path.Combine(m_Dir, "baseline.txt"); break;
-                    case "DeleteFileIfExists": case "DeleteSQLDBFiles": break;
-                    default: return new ReturnMessage(new NotSupportedException(xCall.MethodName), xCall);
-                }
-                return new ReturnMessage("", arr, arr.Length, xCall.LogicalCallContext, xCall);
             }
         }
     }

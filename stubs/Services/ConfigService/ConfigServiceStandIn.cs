@@ -6,7 +6,9 @@
 // with the current one gets nothing. Column types and missing columns come from the project's
 // schema (AOLSystemHelper). Table2TxtFile writes the rows a text-table export selects to a text
 // file, and the consistency check's fix writes the cleared references back; the commands that
-// edit tables through SQL are not answered. A transparent proxy
+// edit tables through SQL are not answered. The variable-list run's model attributes and include
+// flags come from the Models table (a MID column numbers its rows), and its file work (the
+// dynamic baseline file's name, deleting files and database files) is done here. A transparent proxy
 // dispatches the members the library calls by name; any other member reports
 // NotSupportedException.
 using System;
@@ -155,6 +157,36 @@ namespace WelraRel.Services
                         oRet = FileWork(() => File.Copy((string)a[0], (string)a[1], (bool)a[2])); break;
                     case "DeleteFileIfExists/1":
                         oRet = FileWork(() => File.Delete((string)a[0])); break;
+                    case "DeleteSQLDBFiles/1":
+                        oRet = FileFolderUtils.DeleteSQLDBFiles((string)a[0]); break;
+                    // DynamicModelBaselineTextFilePathName(sOnlineDir, sModelName, out sFilePathName)
+                    case "DynamicModelBaselineTextFilePathName/3":
+                        {
+                            oRet = FileFolderUtils.DynamicModelBaselineTextFilePathName((string)a[0], (string)a[1], out string sFile);
+                            a[2] = sFile;
+                            break;
+                        }
+                    // GetModelAttrsByMID(iMID, out iAPRunType, out bRunModelInRTOMode, out sModelName, out sOffDir,
+                    //   out sOnDir, out sObjectToRun, out sObjectList): the model's row, as SQLDBUtils.GetModelAttrsByMID
+                    //   reads it; without one every output keeps its default.
+                    case "GetModelAttrsByMID/8":
+                        {
+                            oRet = ModelRow("MID", a[0].ToString(), out DataRow r);
+                            a[1] = r == null ? (short)0 : (short)r["APRunType"];
+                            a[2] = r != null && (bool)r["RunModelInRTOMode"];
+                            string[] arrField = { "ModelName", "ModelPath", "OnLinePath", "ObjectToRun", "ObjectList" };
+                            for (int i = 0; i < arrField.Length; i++) a[3 + i] = r == null ? "" : r[arrField[i]].ToString();
+                            break;
+                        }
+                    // GetIncludeFlags(sModelName, iModelType, out bComponentWiseInfo, out bPerformanceTables,
+                    //   out bCalculator, out bTopLevelEOVars): the flags of the model's row (false without one).
+                    case "GetIncludeFlags/6":
+                        {
+                            oRet = ModelRow("ModelName", (string)a[0], out DataRow r);
+                            string[] arrField = { "IncludeComponentWiseInfo", "IncludePerformanceTables", "IncludeCalulator", "IncludeTopLevelEOVars" };
+                            for (int i = 0; i < arrField.Length; i++) a[2 + i] = r != null && (bool)r[arrField[i]];
+                            break;
+                        }
                     // Table2TxtFile(sPw, sTableName, sSchemaIni, sCommand, sClientFolderName, sFileContentHeader)
                     case "Table2TxtFile/6":
                         oRet = TableToTextFile((string)a[1], (string)a[2], (string)a[3], (string)a[4], (string)a[5]); break;
@@ -180,6 +212,16 @@ namespace WelraRel.Services
             {
                 return ex.Message;
             }
+        }
+
+        /// <summary>The first row of the Models table whose sField is sValue (ignoring case), or null.</summary>
+        private string ModelRow(string sField, string sValue, out DataRow r)
+        {
+            r = null;
+            string sErr = ReadTable("Models", new[] { double.MinValue }, null, out DataTable rs);
+            if (rs != null)
+                r = rs.Rows.Cast<DataRow>().FirstOrDefault(x => string.Equals(x[sField].ToString(), sValue, StringComparison.OrdinalIgnoreCase));
+            return sErr;
         }
 
         private static string TableNameByID(int iTableID)
