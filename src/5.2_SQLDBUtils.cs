@@ -328,17 +328,17 @@ namespace WelraRel
                 int iIdx = 0;
                 foreach (DataRow dr in dtText.Rows)
                 {
-                    // Database NULLs arrive as DBNull.Value, not as null, so these tests pass for
-                    // every row. A DBNull value gives "" from ToString() in the SQL text.
-                    if (dr[sTargetIDName] != null && dr[sMID2Name] != null)
+                    // Database NULLs arrive as DBNull.Value, not as null, so they are tested with
+                    // IsNull. A NULL column is left out of the UPDATE.
+                    if (!dr.IsNull(sTargetIDName) && !dr.IsNull(sMID2Name))
                     {
                         lstUpdate.Add("UPDATE " + sBaseTable + " SET " + sNID2Name + " = " + dr[sTargetIDName].ToString() + ", " + sMIDName + " = " + dr[sMID2Name].ToString() + " WHERE CondID = " + dt.Rows[iIdx]["CondID"].ToString());
                     }
-                    else if (dr[sTargetIDName] != null)
+                    else if (!dr.IsNull(sTargetIDName))
                     {
                         lstUpdate.Add("UPDATE " + sBaseTable + " SET " + sNID2Name + " = " + dr[sTargetIDName].ToString() + " WHERE CondID = " + dt.Rows[iIdx]["CondID"].ToString());
                     }
-                    else if (dr[sMID2Name] != null)
+                    else if (!dr.IsNull(sMID2Name))
                     {
                         lstUpdate.Add("UPDATE " + sBaseTable + " SET " + sMIDName + " = " + dr[sMID2Name].ToString() + " WHERE CondID = " + dt.Rows[iIdx]["CondID"].ToString());
                     }
