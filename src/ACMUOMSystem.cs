@@ -363,9 +363,9 @@ namespace WelraRel
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("W/K", false, 0.001, 0.0));
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("J/s/K", false, 0.001, 0.0));
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("Btu/hr/R", false, 0.000527527926, 0.0));
-                    // 4186.8 is 1000 times the kcal/s/K factor on line 313, with both measured
+                    // 0.0041868 is the kcal/s/K factor on line 313 divided by 1000, with both measured
                     // against kW/K = 1.0.
-                    ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("cal/s/K", false, 4186.8, 0.0));
+                    ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("cal/s/K", false, 0.0041868, 0.0));
                     // kJ/s/K equals kW/K, so its factor is also 1.0, but only the first unit
                     // carries the true flag.
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("kJ/s/K", false, 1.0, 0.0));
@@ -552,7 +552,7 @@ namespace WelraRel
                     // 16.018463 is the kg/m3 value of one lb/ft3, applied per hour.
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("lb/hr/ft3", false, 16.018463, 0.0));
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("kg/s/m3", false, 3600.0, 0.0));
-                    ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("gm/s/cm3", false, 360000.0, 0.0));
+                    ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("gm/s/cm3", false, 3600000.0, 0.0));
                     m_dicACMPhysicalType.Add(strType, ACMPhysicalTypeTmp);
 
                     strType = "MolarVolume";
@@ -860,9 +860,9 @@ namespace WelraRel
                     strType = "SpecificSurfaceMass";
                     ACMPhysicalTypeTmp = new ACMPhysicalType(strType, strType, false);
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("m2/kg", true, 1.0, 0.0));
-                    // 0.20482 is stored as given, and m2/g is 0.001 of the m2/kg reference.
+                    // 0.20482 is stored as given, and m2/g is 1000 times the m2/kg reference.
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("ft2/lb", false, 0.20482, 0.0));
-                    ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("m2/g", false, 0.001, 0.0));
+                    ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("m2/g", false, 1000.0, 0.0));
                     m_dicACMPhysicalType.Add(strType, ACMPhysicalTypeTmp);
 
                     strType = "InverseLength";
@@ -912,12 +912,12 @@ namespace WelraRel
                     ACMPhysicalTypeTmp = new ACMPhysicalType(strType, strType, false);
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("m3/kmol/hr", true, 1.0, 0.0));
                     // Reference m3/kmol/hr. 1 m3/kmol/s = 3600 of the reference, and 1 cm3/mol/s =
-                    // 3600000, because cm3/mol equals 1000 times cm3/kmol... stored as given.
+                    // 3.6, because cm3/mol equals one thousandth of m3/kmol.
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("ft3/lbmol/hr", false, 0.06242796, 0.0));
                     // 28.316846 is stored as given for ft3 per mol per hour.
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("ft3/mol/hr", false, 28.316846, 0.0));
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("m3/kmol/s", false, 3600.0, 0.0));
-                    ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("cm3/mol/s", false, 3600000.0, 0.0));
+                    ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("cm3/mol/s", false, 3.6, 0.0));
                     m_dicACMPhysicalType.Add(strType, ACMPhysicalTypeTmp);
 
                     strType = "InverseTime";
