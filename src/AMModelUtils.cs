@@ -354,11 +354,10 @@ namespace WelraRel
                 foreach (System.Management.ManagementObject singleProcess in processClass.GetInstances())
                 {
                     // Name and CommandLine can be null for processes the caller cannot inspect.
-                    // The ToString call on CommandLine would then throw, and the catch turns that
-                    // into a failure of the whole scan.
+                    // A null CommandLine is read as empty, so such a process does not match.
                     if (string.Compare(singleProcess["Name"].ToString(), sExeName, true) == 0) // true: ignore case
                     {
-                        sPathNameAndArgs = singleProcess["CommandLine"].ToString().ToUpper();
+                        sPathNameAndArgs = System.Convert.ToString(singleProcess["CommandLine"]).ToUpper();
                         if (sPathNameAndArgs.Contains(sCmdLineArgs)
                             &&
                             sPathNameAndArgs.EndsWith(sModelPathNameInUpperCase, System.StringComparison.InvariantCultureIgnoreCase))
@@ -429,7 +428,7 @@ namespace WelraRel
                     }
                     if (bSim_Server || bAM_Task_Server)
                     {
-                        sPathNameAndArgs = singleProcess["CommandLine"].ToString().ToUpper();
+                        sPathNameAndArgs = System.Convert.ToString(singleProcess["CommandLine"]).ToUpper();
 
                         bTobeAdded = false;
 
