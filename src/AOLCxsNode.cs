@@ -486,6 +486,11 @@ namespace WelraRel
 
                 dicIDU = new Dictionary<string, string>();
 
+                if (m_lstChildID == null)
+                {
+                    m_lstChildID = new List<string>();
+                }
+
                 foreach (string sLine in sLines)
                 {
                     string sID = sLine.Trim();
@@ -558,8 +563,8 @@ namespace WelraRel
                         continue;
                     }
 
-                    // The list is created lazily, so it stays null when every ID is filtered out.
-                    // NumberOfNodesToBeExpanded then reports 0.
+                    // The list is created before the loop, so it is empty when every ID is filtered
+                    // out. NumberOfNodesToBeExpanded then reports 0.
                     if (m_lstChildID == null)
                     {
                         m_lstChildID = new List<string>();
