@@ -2,6 +2,7 @@ using AOLLocalization;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 
@@ -196,9 +197,9 @@ namespace WelraRel
                     {
                         sErrorMsg = StringUtils.RemoveDoubleQuoteOnLeftAndRightForAString(ref arrParts[j]);
                         if (sErrorMsg != "") goto FuncEnd;
-                        // This overload of float.TryParse uses the current culture, so the decimal
-                        // separator it accepts depends on that culture.
-                        if (float.TryParse(arrParts[j], out fVal) == false)
+                        // Values are parsed with the invariant culture, so the decimal
+                        // separator is a point whatever the current culture is.
+                        if (float.TryParse(arrParts[j], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fVal) == false)
                         {
                             sErrorMsg = string.Format(AOLLocalization.Properties.Resources.StringCannotBeParsedAsADecimal, arrParts[j]);
                             goto FuncEnd;
