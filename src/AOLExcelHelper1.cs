@@ -715,6 +715,7 @@ namespace WelraRel
                 currentCell = mCells.GetType().InvokeMember("SpecialCells", BindingFlags.InvokeMethod, null, mCells,
                     parameters);
 
+                m_workSheet.GetType().InvokeMember("Activate", BindingFlags.InvokeMethod, null, m_workSheet, null);
                 currentCell.GetType().InvokeMember("Activate", BindingFlags.InvokeMethod, null, currentCell, null);
 
                 var currCell =
@@ -754,15 +755,16 @@ namespace WelraRel
             };
             try
             {
-                if (temp >= 26)
+                if (temp > 26)
                     do
                     {
                         // Digits are peeled off from the right, with 1-based letters. For example,
                         // 28 gives remainder 2 ('B') and quotient 1 ('A'), so the result is "AB".
                         loop = temp % 26;
                         temp /= 26;
+                        if (loop == 0) { loop = 26; temp--; }
                         chrString = strArray[loop - 1] + chrString;
-                    } while (temp >= 26);
+                    } while (temp > 26);
 
                 chrString = strArray[temp - 1] + chrString;
             }
@@ -1595,7 +1597,7 @@ namespace WelraRel
                 if (tag == null) return strLog;
                 if (!IsValidTagname(tag.TagName.ToString(), out strLog)) goto theOut;
 
-                if (!IsValidTagname(tag.OverrideTag.ToString(), out strLog)) goto theOut;
+                if (!string.IsNullOrEmpty(tag.OverrideTag) && !IsValidTagname(tag.OverrideTag.ToString(), out strLog)) goto theOut;
                 // A blank or unparsable upper limit becomes 1.0E+20.
                 if (!double.TryParse(tag.UpperLimit, out UpLimit) || string.IsNullOrEmpty(tag.UpperLimit))
                     tag.UpperLimit = "1.0E+20";
@@ -2796,7 +2798,7 @@ namespace WelraRel
                 for (var i = 0; i < arrColname.Count; i++)
                 {
                     if (arrColname[i].IndexOf("$") >= 0)
-                        arrColname[i].Replace("$", "");
+                        arrColname[i] = arrColname[i].Replace("$", "");
                     if (arrColname[i].IndexOf(correctColName) >= 0 &&
                         int.TryParse(arrColname[i].ToString().Replace(correctColName, ""), out ccol))
                         intreArry.Add(ccol);
@@ -2823,7 +2825,7 @@ namespace WelraRel
                 for (var i = 0; i < arrRowName.Count; i++)
                 {
                     if (arrRowName[i].IndexOf("$") >= 0)
-                        arrRowName[i].Replace("$", "");
+                        arrRowName[i] = arrRowName[i].Replace("$", "");
                     if (arrRowName[i].IndexOf(correctRowName) >= 0)
                         intreArry.Add(GetColumnNum(arrRowName[i].ToString().Replace(correctRowName, "")));
                 }
@@ -4009,6 +4011,13 @@ namespace WelraRel
                 if (_lstTagHeaders == null) _lstTagHeaders = GetColumnHeadersForTag();
                 if (_lstDatasetHeaders == null) _lstDatasetHeaders = GetRowHeadersForDataset();
 
+                // Tag attributes are matched to data rows by name, so tags without a data row
+                // do not shift the pairing.
+                var dicAllTags = m_dicTagsClass;
+                m_dicTagsClass = m_ExcelDatasets.m_lstExcelDataRow
+                    .Select((r, k) => new { k, tag = dicAllTags.Values.FirstOrDefault(x => x.TagName == r.TagName) ?? dicAllTags[k] })
+                    .ToDictionary(p => p.k, p => p.tag);
+
                 var dataset_Count = _lstDatasetHeaders.Count; //Dataset row count.
                 if (exceltype == HistDataExcelTypeEnum.Normal)
                 {
@@ -4307,10 +4316,10 @@ namespace WelraRel
                 // build the workbook.
                 File.WriteAllText(sExportPathTxt, sFileContent);
 
-                // A new Excel instance replaces m_app. The one opened for reading is no longer
+                // A separate Excel instance builds the export. The one opened for reading stays
                 // referenced by this helper.
-                m_app = Activator.CreateInstance(t);
-                books = m_app.GetType().InvokeMember("Workbooks", BindingFlags.GetProperty, null, m_app, null);
+                var xlsApp = Activator.CreateInstance(t);
+                var xlsBooks = xlsApp.GetType().InvokeMember("Workbooks", BindingFlags.GetProperty, null, xlsApp, null);
                 var strParameterList = new List<object>
                 {
                     sExportPathTxt, XlPlatform.xlWindows, 1, XlTextParsingType.xlDelimited,
@@ -4318,11 +4327,11 @@ namespace WelraRel
                     Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
                     Type.Missing, Type.Missing, Type.Missing
                 };
-                books.GetType()
-                    .InvokeMember("OpenText", BindingFlags.InvokeMethod, null, books, strParameterList.ToArray());
+                xlsBooks.GetType()
+                    .InvokeMember("OpenText", BindingFlags.InvokeMethod, null, xlsBooks, strParameterList.ToArray());
 
-                m_workbook = m_app.GetType()
-                    .InvokeMember("ActiveWorkbook", BindingFlags.GetProperty, null, m_app, null);
+                var xlsWorkbook = xlsApp.GetType()
+                    .InvokeMember("ActiveWorkbook", BindingFlags.GetProperty, null, xlsApp, null);
 
                 // The extension is removed because SaveAs with the macro-enabled format supplies
                 // its own.
@@ -4333,14 +4342,18 @@ namespace WelraRel
                     Type.Missing, Type.Missing, Type.Missing, Type.Missing,
                     XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing
                 };
-                m_workbook.GetType().InvokeMember("SaveAs", BindingFlags.InvokeMethod, null, m_workbook,
+                xlsWorkbook.GetType().InvokeMember("SaveAs", BindingFlags.InvokeMethod, null, xlsWorkbook,
                     strParameterList.ToArray());
 
                 strParameterList = new List<object> { false, Type.Missing, Type.Missing };
 
                 // The workbook is closed without saving again, since SaveAs already wrote it.
-                m_workbook.GetType()
-                    .InvokeMember("Close", BindingFlags.InvokeMethod, null, m_workbook, strParameterList.ToArray());
+                xlsWorkbook.GetType()
+                    .InvokeMember("Close", BindingFlags.InvokeMethod, null, xlsWorkbook, strParameterList.ToArray());
+                xlsApp.GetType().InvokeMember("Quit", BindingFlags.InvokeMethod, null, xlsApp, null);
+                Marshal.ReleaseComObject(xlsWorkbook);
+                Marshal.ReleaseComObject(xlsBooks);
+                Marshal.ReleaseComObject(xlsApp);
             }
             catch (Exception ex)
             {
