@@ -311,7 +311,7 @@ namespace WelraRel
                             {
                                 // The fallback parses with the invariant culture, where '.' is the
                                 // decimal separator. A parse failure reaches the outer catch.
-                                theValueToReturn = float.Parse(this.m_TheValue.ToString(), System.Globalization.CultureInfo.InvariantCulture);
+                                theValueToReturn = float.Parse(Convert.ToString(this.m_TheValue, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture);
                             }
                         }
                     }
@@ -362,7 +362,7 @@ namespace WelraRel
                             }
                             catch
                             {
-                                theValueToReturn = double.Parse(this.m_TheValue.ToString(), System.Globalization.CultureInfo.InvariantCulture);
+                                theValueToReturn = double.Parse(Convert.ToString(this.m_TheValue, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture);
                             }
                         }
                     }
