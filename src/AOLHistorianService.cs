@@ -27,7 +27,7 @@ namespace WelraRel
 
         public ReadOnlyCollection<string> DataSourceNames => _dataSourceNames.AsReadOnly();
 
-        public bool IsADSAConfigured => m_dss.Count > 0;
+        public bool IsADSAConfigured => m_dss != null && m_dss.Count > 0;
 
         public string DSConnectionError
         {
@@ -60,8 +60,8 @@ namespace WelraRel
             try
             {
                 // The data sources collection is created from its COM class ID. If that class is
-                // missing, the COMException is swallowed and m_dss stays null, so IsADSAConfigured
-                // and Connect will then throw.
+                // missing, the COMException text is kept in DSConnectionError and m_dss stays null,
+                // so IsADSAConfigured reports false and Connect returns false.
                 var dsType = Marshal.GetTypeFromCLSID(new Guid("426D3A85-5C8B-11D3-B35B-0008C7A0DE24"));
                 m_dss = (DataSources)Activator.CreateInstance(dsType);
                 if ((m_dss == null) || (m_dss.Count <= 0))
@@ -76,7 +76,10 @@ namespace WelraRel
                     _dataSourceNames.Add(dataSource.Name);
                 }
             }
-            catch (COMException){}
+            catch (COMException ex)
+            {
+                DSConnectionError = ex.Source + ex.Message;
+            }
         }
 
         /// <summary>
@@ -880,12 +883,12 @@ namespace WelraRel
                         throw new Exception();
                     }
 
-                    // Each bucket ends one second before the next begins, so a sample on a
+                    // Each bucket ends one tick before the next begins, so a sample on a
                     // boundary falls in exactly one bucket. With 0 to 2000 seconds and 200
-                    // buckets, bucket 0 spans 0 to 9 s and bucket 1 spans 10 to 19 s. The last
-                    // bucket is stretched to endTime.
-                    DateTime eTime = startTime.AddSeconds((i + 1) * avgTimeSpan - 1);
-                    if ((i == bucketCount - 1) && eTime < endTime)
+                    // buckets, bucket 0 spans 0 to just under 10 s and bucket 1 starts at 10 s.
+                    // The last bucket is stretched to endTime.
+                    DateTime eTime = startTime.AddSeconds((i + 1) * avgTimeSpan).AddTicks(-1);
+                    if (i == bucketCount - 1)
                     {
                         eTime = endTime;
                     }
