@@ -28,6 +28,7 @@ namespace WelraRel
             {
                 string sTags;
                 dynamic m_item = null;
+                List<dynamic> lstItems = new List<dynamic>();
                 // The shared Tags collection is cleared first so tags from an earlier call are not
                 // written again.
                 m_PMEPDManager.Tags.Clear();
@@ -38,6 +39,7 @@ namespace WelraRel
                     // is the first value of the format enum.
                     m_item = Activator.CreateInstance(m_PMEPDTagType, new object[] { sTags, sDataSource, "", "VAL", Enum.GetValues(m_FormatEnumType).GetValue(0) });
                     m_PMEPDManager.Tags.Add(Guid.NewGuid(), m_item);
+                    lstItems.Add(m_item);
                     m_item.AttributeRequest.AttributeName = "VAL";
 
                     // Single values go out as numbers; every other data type is sent as its text
@@ -60,8 +62,8 @@ namespace WelraRel
 
                 dynamic queryResult;
 
-                // Only the last tag's query result is read; with a batch write, errors on earlier
-                // tags are not reported here. If the list is empty, m_item stays null and this
+                // The last tag's query result is read here; earlier tags of the batch write are
+                // checked below. If the list is empty, m_item stays null and this
                 // line throws, so the catch returns the exception text.
                 queryResult = m_item.AttributeRequest.QueryResult;
 
@@ -73,6 +75,14 @@ namespace WelraRel
                 {
                     // Set your error message
                     sErrorMessage = queryResult.Text;
+                }
+
+                // Earlier tags of the batch are checked too so their write errors are reported.
+                for (int iItem = 0; iItem < lstItems.Count - 1; iItem++)
+                {
+                    dynamic itemResult = lstItems[iItem].AttributeRequest.QueryResult;
+                    if (itemResult.Status != Enum.GetValues(_queryStatusType).GetValue(5))
+                        sErrorMessage += (sErrorMessage.Length > 0 ? "\r\n" : "") + itemResult.Text;
                 }
             }
             catch (Exception exc2)
