@@ -13,19 +13,19 @@ namespace WelraRel
     {
         /// <summary>
         /// These types are resolved by name from the loaded PME assembly. If PDUtils.PMEAssembly is
-        /// null, the field initializers run before the null check in the constructor.
+        /// null, they stay null and the constructor's null check skips loading the data sources.
         /// </summary>
-        private Type _managerType = PDUtils.PMEAssembly.GetType("BelneLia.PME.ProcessData.Manager");
-        private Type m_PMEPDTagType = PDUtils.PMEAssembly.GetType("BelneLia.PME.ProcessData.Tag");
-        private Type _histQueryType = PDUtils.PMEAssembly.GetType("BelneLia.PME.ProcessData.HistoryQuery");
-        private Type _queryType = PDUtils.PMEAssembly.GetType("BelneLia.PME.ProcessData.HistoryTypeEnum");
-        private Type m_SteppedEnumType = PDUtils.PMEAssembly.GetType("BelneLia.PME.ProcessData.SteppedEnum");
-        private Type _queryStatusType = PDUtils.PMEAssembly.GetType("BelneLia.PME.ProcessData.QueryStatusEnum");
-        private Type _queryMethod = PDUtils.PMEAssembly.GetType("BelneLia.PME.ProcessData.HistoryMethodEnum");
-        private Type _histUnits = PDUtils.PMEAssembly.GetType("BelneLia.PME.ProcessData.HistoryUnitsEnum");
-        private Type _histAnchor = PDUtils.PMEAssembly.GetType("BelneLia.PME.ProcessData.HistoryAnchorEnum");
-        private Type _histStart = PDUtils.PMEAssembly.GetType("BelneLia.PME.ProcessData.HistoryStartEnum");
-        private Type m_FormatEnumType = PDUtils.PMEAssembly.GetType("BelneLia.PME.ProcessData.FormatTypeEnum");
+        private Type _managerType = PDUtils.PMEAssembly?.GetType("BelneLia.PME.ProcessData.Manager");
+        private Type m_PMEPDTagType = PDUtils.PMEAssembly?.GetType("BelneLia.PME.ProcessData.Tag");
+        private Type _histQueryType = PDUtils.PMEAssembly?.GetType("BelneLia.PME.ProcessData.HistoryQuery");
+        private Type _queryType = PDUtils.PMEAssembly?.GetType("BelneLia.PME.ProcessData.HistoryTypeEnum");
+        private Type m_SteppedEnumType = PDUtils.PMEAssembly?.GetType("BelneLia.PME.ProcessData.SteppedEnum");
+        private Type _queryStatusType = PDUtils.PMEAssembly?.GetType("BelneLia.PME.ProcessData.QueryStatusEnum");
+        private Type _queryMethod = PDUtils.PMEAssembly?.GetType("BelneLia.PME.ProcessData.HistoryMethodEnum");
+        private Type _histUnits = PDUtils.PMEAssembly?.GetType("BelneLia.PME.ProcessData.HistoryUnitsEnum");
+        private Type _histAnchor = PDUtils.PMEAssembly?.GetType("BelneLia.PME.ProcessData.HistoryAnchorEnum");
+        private Type _histStart = PDUtils.PMEAssembly?.GetType("BelneLia.PME.ProcessData.HistoryStartEnum");
+        private Type m_FormatEnumType = PDUtils.PMEAssembly?.GetType("BelneLia.PME.ProcessData.FormatTypeEnum");
 
         private readonly Dictionary<string, bool> _dataSourceIsConnectedMap = new Dictionary<string, bool>();
         private readonly List<string> lstAttrs = new List<string>() { "DSCR", "UNITS", "HIP", "LOWP" };
