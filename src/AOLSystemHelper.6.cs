@@ -393,8 +393,9 @@ namespace WelraRel
                     sTableName = "DCRuns";
                     sTextTable = "text" + sTableName;
 
-                    // DCRuns through ResultsPlots use the overload that takes a field array and
-                    // run without null checks, so their arrays must be non-null here.
+                    // DCRuns through ResultsPlots use the overload that takes a field array. Except
+                    // for ResultsPlots, which a null array skips, they run without null checks, so
+                    // their arrays must be non-null here.
                     sErrMsg = GetCommandsForToTextTableDuringExportForDecimalData(
                         sTableName, arrDCRuns, "DCRunID", "", ref lstSQL);
 
@@ -435,8 +436,9 @@ namespace WelraRel
                     sTableName = "ResultsPlots";
                     sTextTable = "text" + sTableName;
 
-                    sErrMsg = GetCommandsForToTextTableDuringExportForDecimalData(
-                        sTableName, arrFieldResultsPlots, "ID", "", ref lstSQL);
+                    if (arrFieldResultsPlots != null)
+                        sErrMsg = GetCommandsForToTextTableDuringExportForDecimalData(
+                            sTableName, arrFieldResultsPlots, "ID", "", ref lstSQL);
 
                     if (sErrMsg != "") goto End1;
 
