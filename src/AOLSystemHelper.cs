@@ -203,6 +203,8 @@ namespace WelraRel
                             fieldDataTypeFromExcel += key +AOLConstants.StringSemicolon;
                             if(dicTagsTableFlds.TryGetValue(key,out sDataTypeFromExcel))
                                 fieldNameFromExcel += sDataTypeFromExcel + AOLConstants.StringSemicolon;
+                            else
+                                fieldNameFromExcel += AOLConstants.StringSemicolon;
                         }
                     }
                     if (fieldDataTypeFromExcel.EndsWith(";"))
@@ -238,7 +240,9 @@ namespace WelraRel
                         string[] arrFlds = arrLines[i].Split(AOLConstants.CharArraySemicolon, StringSplitOptions.None);
                         if (i == 0 && arrFieldDataType==null)
                         {
-                            GetTagsTableDataTypes(sTableName, arrFlds, out arrFieldDataType);
+                            sMsg = GetTagsTableDataTypes(sTableName, arrFlds, out arrFieldDataType);
+                            if (sMsg.Length > 0)
+                                goto Err;
                         }
                         if (arrFieldDataType.Length == 0)
                         {
