@@ -982,7 +982,7 @@ f10:
 				}
 
 				// MiniSecond
-				tt			= sFolderNameSuffix.Substring(14);
+				tt			= sFolderNameSuffix.Substring(14, 3);
 				if (int.TryParse(tt, out iMinisecond) == false)
 				{
 					ss		= string.Format(AOLLocalization.Properties.Resources.CannotBeParsedAsAnInteger, tt);
