@@ -37,6 +37,8 @@ namespace WelraRel
             m_ExternalVersionMinor = iExternalVersionMinor;
             m_InternalVersionMajor = int.Parse(strArray[0]);
             m_InternalVersionMinor = int.Parse(strArray[1]);
+            m_ReleaseSequence = (m_InternalVersionMajor * 100) + m_InternalVersionMinor;
+            m_VersionString = m_ReleaseSequence.ToString();
             this.SetExternalVersion();
         }
         /// <summary>
