@@ -2965,7 +2965,7 @@ namespace WelraRel
         /// <summary>
         /// Runs a program without a window. When waiting, it returns standard output in sOutput and
         /// treats any text on standard error as failure, even if the exit code is zero. When not
-        /// waiting, sOutput is always empty and the redirected pipes are never read.
+        /// waiting, sOutput is always empty and the redirected pipes are drained and discarded.
         /// </summary>
         public static string ExecuteFile(string sFilename, string sArguments, string workingDir, bool bWaitForExit, out string sOutput)
         {
@@ -2993,6 +2993,11 @@ namespace WelraRel
                     sOutput = p.StandardOutput.ReadToEnd();
                     sMsg = p.StandardError.ReadToEnd();
                     p.WaitForExit();
+                }
+                else
+                {
+                    p.BeginOutputReadLine();
+                    p.BeginErrorReadLine();
                 }
 
 
