@@ -53,10 +53,11 @@ namespace WelraRel
 			{
 				GetMsg = fxEx.Message + "\r\n" + fxEx.StackTrace;
 			}
-			// The built error text stays local, so the caller never sees a conversion failure.
+			// The built error text is passed to the caller as an ArgumentException on a conversion failure.
 			if (GetMsg != "")
 			{
 				GetMsg = GetMsg + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+				throw new ArgumentException(GetMsg);
 			}
 		}
 	}
