@@ -105,12 +105,12 @@ namespace WelraRel
 
             // Image.FromStream needs its stream open for the life of the image; closing it here
             // can make later drawing or saving of thePic fail.
-            if (oMStodisplay != null)
+            if (oMStodisplay != null && (thePic == null || oMStodisplayNew != null))
             {
                 oMStodisplay.Close();
                 oMStodisplay = null;
             }
-            if (oMStodisplayNew != null)
+            if (oMStodisplayNew != null && thePic == null)
             {
                 oMStodisplayNew.Close();
                 oMStodisplayNew = null;
@@ -253,9 +253,9 @@ namespace WelraRel
         public static byte[] BitmaptoByte(System.Drawing.Bitmap bitmap)
         {
             MemoryStream stream = new MemoryStream();
-            // RawFormat keeps the format the bitmap was loaded in; a bitmap created in memory may
-            // have no encoder for it, and Save then throws.
-            bitmap.Save(stream, bitmap.RawFormat);
+            // RawFormat keeps the format the bitmap was loaded in; a bitmap created in memory has
+            // no encoder for it, so it is saved as PNG instead.
+            bitmap.Save(stream, bitmap.RawFormat.Guid == System.Drawing.Imaging.ImageFormat.MemoryBmp.Guid ? System.Drawing.Imaging.ImageFormat.Png : bitmap.RawFormat);
             return stream.ToArray();
 
         }
