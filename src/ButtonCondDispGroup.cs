@@ -26,7 +26,7 @@ namespace WelraRel
             try
             {
                 // After one successful load, later calls return "" without reading rs. ClearCache
-                // does not reset this flag.
+                // resets this flag.
                 if (m_RTInfoInitialized)
                 {
                     goto EndSetButtonCondDisp;
@@ -197,6 +197,7 @@ namespace WelraRel
         public void ClearCache()
         {
             ClearDictionary();
+            m_RTInfoInitialized = false;
         }
 
         /// <summary>
