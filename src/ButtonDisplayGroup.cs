@@ -26,7 +26,7 @@ namespace WelraRel
             try
             {
                 // After one successful load, later calls return "" without reading rs. ClearCache
-                // does not reset this flag.
+                // resets this flag.
                 if (m_RTInfoInitialized)
                 {
                     goto EndSetButtonDisplay;
@@ -176,6 +176,7 @@ namespace WelraRel
 
         public void ClearCache()
         {
+            m_RTInfoInitialized = false;
             ClearDictionary();
         }
 
