@@ -398,11 +398,11 @@ namespace WelraRel
 
                 lstID = new List<string>();
 
-                foreach (CleanupSpec cleanupspec in dicCleanupSpec.Values)
+                foreach (KeyValuePair<string, CleanupSpec> kvp in dicCleanupSpec)
                 {
-                    if (!cleanupspec.Updated)
+                    if (!kvp.Value.Updated)
                     {
-                        lstID.Add(cleanupspec.ID.ToString());
+                        lstID.Add(kvp.Key);
                     }
                 }
                 foreach (string str in lstID)
