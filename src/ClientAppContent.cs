@@ -2433,7 +2433,11 @@ namespace WelraRel
                 }
                 else
                 {
-                    this.TheProjInfo.theTagGroup.UpdateTagList(arrChanged, rs);
+                    sRts = this.TheProjInfo.theTagGroup.UpdateTagList(arrChanged, rs);
+                }
+                if (sRts.Length > 0)
+                {
+                    goto ExitLine;
                 }
                 sRts = AOLSystemHelper.UpdateTimestamsByChangedArray(arrIndex, arrTimestamp, arrChanged);
                 if (sRts.Length > 0)
@@ -2563,9 +2567,12 @@ namespace WelraRel
                     goto ExitLine;
                 }
                 arrChanged = new bool[86];
-                // The result of this GetTable call is overwritten by GetAllUnits straight away, so
-                // a server error here is never reported.
+                // A server error from this GetTable call ends the update before units are fetched.
                 sRts = xTheConfig.GetTable(Pw, 22, ref arrChanged, ref arrTimestamps, ref rs);
+                if (sRts.Length > 0)
+                {
+                    goto ExitLine;
+                }
 
                 string s1;
                 
