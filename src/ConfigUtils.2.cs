@@ -298,6 +298,7 @@ namespace WelraRel
             string sOnDir;
             try
             {
+                m_VarDBDataFilePathName = "";
                 CallBackAgent.SendMessageBack(xCallBackAgent, Resources.StartingOfflineToOnlineOperation);
                 sRet = xTheConfig.GetModelAttrsByMID(iMID, out short iOLEMethod, out bool bImportMethod,
                     out sModelName, out sOffDir, out sOnDir, out string sRank, out sModelDescription);
