@@ -113,9 +113,9 @@ namespace WelraRel
                     }
 
                     // Every child is added as a specified variable with upper, lower and step
-                    // bounds all set to 1e+35. Its parent is always ID 0, not iPID, and the long
+                    // bounds all set to 1e+35. Its parent is iPID and its node type is 0, and the long
                     // name is the parent path, the delimiter and the child ID.
-                    sErrorDescription = AddANodeEO(xUnitsGroup, NewID, 0, arrChildId[i], xAOLCxsNode.Value, xAOLCxsNode.Units, iUnitRow, (int)CxsObjectTypeEnum.VARIABLE, (short)AOLVarBoundTypeEnum.SPECIFIED,
+                    sErrorDescription = AddANodeEO(xUnitsGroup, iPID, 0, arrChildId[i], xAOLCxsNode.Value, xAOLCxsNode.Units, iUnitRow, (int)CxsObjectTypeEnum.VARIABLE, (short)AOLVarBoundTypeEnum.SPECIFIED,
                          (short)xAOLSpecEnum, 1e+35, 1e+35, 1e+35, ref NewID, ref m_APEO_XID, sNextEODelimiter + arrChildId[i]);
                     if (sErrorDescription != "") { goto Label999; }
 
