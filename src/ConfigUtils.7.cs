@@ -380,6 +380,7 @@ namespace WelraRel
             string[] arrAUOffOnArg;
             int PID;
             bool bSucceeded = true;
+            bool bOwnsSession = false;
 
             PID = 0;
 
@@ -397,6 +398,7 @@ namespace WelraRel
                 else
                 {
                     m_ACMInUse = true;
+                    bOwnsSession = true;
 
                     // The previous text output is deleted up front so a failed run cannot leave
                     // stale output that looks current.
@@ -454,19 +456,25 @@ namespace WelraRel
 
             // The variable-list connection is closed here too, since an exception can skip the
             // close inside GenerateVarListDBForAU.
-            if (m_cnVarList != null)
+            if (bOwnsSession && m_cnVarList != null)
             {
                 SQLDBUtils.CloseDBConnection(ref m_cnVarList, true);
                 m_cnVarList = null;
             }
 
-            // Always runs, on success, failure or a busy rejection, so an application opened by
+            // Runs on success or failure of a session this call started, so an application opened by
             // OpenAUFile never outlives this call; PID stays 0 when nothing was opened.
-            TerminateAU(Path.Combine(sOffDir, sModelName), ref PID);
+            if (bOwnsSession)
+            {
+                TerminateAU(Path.Combine(sOffDir, sModelName), ref PID);
+            }
 
             // Cleared only after the connection close and shutdown above, so a new request cannot
             // start while this session's application is still being torn down.
-            m_ACMInUse = false;
+            if (bOwnsSession)
+            {
+                m_ACMInUse = false;
+            }
 
             if (strErrMsg.Length > 0)
             {
