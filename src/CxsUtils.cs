@@ -3881,8 +3881,8 @@ namespace WelraRel
                 List<string> lstPath = new List<string>();
                 string sPath;
                 Dictionary<string, int> dicPathUIdx = new Dictionary<string, int>();
-                // Blank entries are skipped, but the stored index is still the position in the raw
-                // split. Indexes in dicPathUIdx can therefore exceed the list positions.
+                // Blank entries are skipped, and the stored index is the position in the output
+                // lists, so indexes in dicPathUIdx match lstIsHierarchy.
                 for (int i = 0; i < sIDs.Length; i++)
                 {
                     if (!string.IsNullOrWhiteSpace(sIDs[i]))
@@ -3893,7 +3893,7 @@ namespace WelraRel
                         lstBlock.Add(sID);
                         lstIsHierarchy.Add(false);
                         // Add throws on two blocks whose paths differ only in case.
-                        dicPathUIdx.Add(sPath.ToUpper(), i);
+                        dicPathUIdx.Add(sPath.ToUpper(), lstIsHierarchy.Count - 1);
                     }
                 }
                 // The type query covers only the non-blank blocks collected above.
