@@ -2252,7 +2252,7 @@ namespace WelraRel
                         // is not zero.
                         sSQL = "SELECT COUNT(*) As MyCount FROM " + sView + " WHERE NOT Removable = 0";
                     }
-                    else if (UTable == "SIGTDIS" && sVer == "11.1")
+                    else if (UTable == "SIGTIDS" && sVer == "11.1")
                     {
                         continue;
                     }
@@ -2279,7 +2279,7 @@ namespace WelraRel
                 {
                     UTable = arrTable[i].ToUpper();
 
-                    if (UTable == "SIGTDIS" && sVer == "11.1")
+                    if (UTable == "SIGTIDS" && sVer == "11.1")
                     {
                         continue;
                     }
@@ -2591,6 +2591,13 @@ namespace WelraRel
                 arrColNames.Add("CharVal");
 
                 sFields = "[" + String.Join("], [", arrColNames) + "]";
+
+                sOutFile = System.IO.Path.Combine(sDesFolder, shortFileName + ".txt");
+
+                if (System.IO.File.Exists(sOutFile))
+                {
+                    System.IO.File.Delete(sOutFile);
+                }
 
                 // In a Jet text table name, "#" stands for the dot, so this writes TagVals.txt
                 // into sDesFolder with a header row, ordered by TID.
