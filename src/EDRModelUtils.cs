@@ -279,7 +279,7 @@ namespace WelraRel
                {
                   // Matching on the end of the line ties each process to this model file, so
                   // design-tool processes opened on other models are left alone.
-                  if ( oMgmtObj["CommandLine"].ToString().ToUpper().EndsWith(sArgumentsWithSwitch, StringComparison.InvariantCultureIgnoreCase) )
+                  if ( oMgmtObj["CommandLine"] != null && oMgmtObj["CommandLine"].ToString().ToUpper().EndsWith(sArgumentsWithSwitch, StringComparison.InvariantCultureIgnoreCase) )
                   {
                      sHandle = oMgmtObj["Handle"].ToString();
                      // A handle that does not parse stops the whole collection. PIDs gathered so
