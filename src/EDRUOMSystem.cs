@@ -317,11 +317,11 @@ namespace WelraRel
         dimensionname = "MassSpecificHeat";
         ept = new EDRPhysicalType(dimensionname, dimensionname, false);
         ept.AddEDRUnits(new EDRUnits("kJ/C", true));
-        // BTU/F and cal/C share 4.1868 here, and kcal/C is 4186.8. The table's values are kept as
+        // BTU/F is 1.8991 here, cal/C is 0.0041868, and kcal/C is 4.1868. The table's values are kept as
         // written; no value is derived from another at run time.
-        ept.AddEDRUnits(new EDRUnits("BTU/F", false, 4.1868));
-        ept.AddEDRUnits(new EDRUnits("cal/C", false, 4.1868));
-        ept.AddEDRUnits(new EDRUnits("kcal/C", false, 4186.8));
+        ept.AddEDRUnits(new EDRUnits("BTU/F", false, 1.8991));
+        ept.AddEDRUnits(new EDRUnits("cal/C", false, 0.0041868));
+        ept.AddEDRUnits(new EDRUnits("kcal/C", false, 4.1868));
         // 1 J/K is 0.001 kJ/K.
         ept.AddEDRUnits(new EDRUnits("J/K", false, 0.001));
         m_dicEDRPhysicalType.Add(dimensionname, ept);
