@@ -138,8 +138,8 @@ namespace WelraRel
                     goto Error_Section;
                 }
                 string sRelativePath = "";
-                // The check looks for ".." followed by the platform separator, so a rule cannot
-                // climb above the program's folder, e.g. "..\Data" on Windows.
+                // The check looks for ".." as a path step (with either separator) and for rooted
+                // paths, so a rule cannot climb above the program's folder, e.g. "..\Data" on Windows.
                 string sRelativePathFirstPart = "..";
                 sRelativePathFirstPart = sRelativePathFirstPart + Path.DirectorySeparatorChar;
                 List<string> lstPattern = null;
@@ -159,7 +159,11 @@ namespace WelraRel
 
                     if (i == 1)  // Relative path
                     {
-                        if (sFields[i].IndexOf(sRelativePathFirstPart) >= 0)
+                        string sPathCheck = sFields[i].Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
+                        if (sPathCheck.IndexOf(sRelativePathFirstPart) >= 0
+                            || sPathCheck == ".."
+                            || sPathCheck.EndsWith(Path.DirectorySeparatorChar + "..")
+                            || Path.IsPathRooted(sPathCheck))
                         {
                             sThisRoutine = string.Format(Resources.RelativePathCannotContain,
                                                         sRelativePathFirstPart);
