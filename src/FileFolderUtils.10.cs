@@ -509,14 +509,14 @@ namespace WelraRel
                     bool bSkip = false;
 
                     // Matching ignores case, and every later occurrence of the previous message
-                    // resets nothing. Lines after the first match are collected, except lines
-                    // equal to that message. If the message is no longer in the file, nothing is
-                    // returned.
+                    // restarts the collection, so only lines after the last match are returned.
+                    // If the message is no longer in the file, nothing is returned.
                     for (int i = 0; i < Lines_Sta.Length; i++)
                     {
                         if (string.Compare(sPreviousMessage, Lines_Sta[i], true) == 0)
                         {
                             bSkip = true;
+                            lstMessage.Clear();
                         }
                         else
                         {
