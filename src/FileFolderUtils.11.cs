@@ -280,7 +280,7 @@ namespace WelraRel
                     goto Outer;
                 }
                 string filePathName;
-                foreach (string fileName in lstBackupFileNameForOldConfigDb)
+                foreach (string fileName in lstConfigDBFileNameBackup)
                 {
                     filePathName = System.IO.Path.Combine(sPath, fileName);
                     if (System.IO.File.Exists(filePathName))
