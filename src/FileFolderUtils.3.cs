@@ -580,7 +580,8 @@ namespace WelraRel
                 for (i = 2; i < sLines.Length; i++)
                 {
                     // Names follow the row position. Row index 2 becomes PTG-1, row index 3
-                    // becomes PTG-2. Blank or trailing empty lines also get a prefix.
+                    // becomes PTG-2. Blank or trailing empty lines are skipped but still use up a number.
+                    if (string.IsNullOrWhiteSpace(sLines[i])) { continue; }
                     sPrepend = sTagPrepend + (i - 1).ToString() + sDelimiter;
                     sLines[i] = sPrepend + sLines[i];
                 }
