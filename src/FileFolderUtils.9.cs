@@ -534,7 +534,7 @@ namespace WelraRel
                 if (string.IsNullOrWhiteSpace(sPath))
                 {
                     sTheMessage = string.Format(Properties.Resources.BlankFolderNameEncountered);
-                    return sTheMessage;
+                    throw new Exception(sTheMessage);
                 }
 
                 sDirSeparator = Path.DirectorySeparatorChar.ToString();
