@@ -121,10 +121,10 @@ namespace WelraRel
                 //Split text
                 if (sVer == "11.1")
                 {
-                    // The 11.1 dump has no header block before the first table, so a line break is
-                    // prepended to make the first table match the separator; element 0 is then
-                    // treated as the header like other versions.
-                    arrSrc = ("\r\n" + textDB).Split(new string[] { "\r\n\r\nTable-" }, StringSplitOptions.RemoveEmptyEntries);
+                    // The 11.1 dump has no header block before the first table, so a blank line is
+                    // prepended to make the first table match the separator; element 0 is then an
+                    // empty header like other versions.
+                    arrSrc = ("\r\n\r\n" + textDB).Split(new string[] { "\r\n\r\nTable-" }, StringSplitOptions.None);
                 }
                 else
                 {
