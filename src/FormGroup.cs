@@ -83,6 +83,7 @@ namespace WelraRel
                     else
                     {
                         xFormB = new FormB();
+                        xFormB.FID = int.Parse(sFID);
                         dicForm.Add(sFID, xFormB);
                     }
 
