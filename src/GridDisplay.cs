@@ -20,7 +20,8 @@ namespace WelraRel
 			string sErrorText = "";
 			try
 			{
-				// After one complete load, later calls return an empty string without reading rs.
+				// After one complete load, later calls return an empty string without reading rs
+				// until the dictionary is cleared.
 				// A failed load leaves the flag unset, so the next call clears and reloads.
 				if (m_RTInfoInitialized)
 					return sErrorText;
@@ -173,6 +174,7 @@ namespace WelraRel
 			try
 			{
 				dicGridDisplay.Clear();
+				m_RTInfoInitialized = false;
 			}
 			catch (Exception ex)
 			{
