@@ -137,6 +137,7 @@ namespace WelraRel
 
 		public void ClearCache()
 		{
+			m_RTInfoInitialized = false;
 			ClearDictionary();
 		}
 
