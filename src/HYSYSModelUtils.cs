@@ -102,8 +102,9 @@ namespace WelraRel
                         continue;
 
                     // mo["CommandLine"] can be null for processes whose command line cannot be
-                    // read. ToString() on it then throws, and the catch turns the whole scan into
-                    // an error instead of skipping that process.
+                    // read. Such a process is skipped and the scan goes on.
+                    if (mo["CommandLine"] == null)
+                        continue;
                     sCommandLine = mo["CommandLine"].ToString().ToUpper();
                     if (!sCommandLine.Contains(sToCheckInCommandLine) || !sCommandLine.EndsWith(sModelPathNameToMatch, StringComparison.InvariantCultureIgnoreCase))
                         continue;
@@ -369,10 +370,10 @@ namespace WelraRel
                         if (sErrMsg != "")
                             goto Label_Return;
 
-                        // An empty stream list ends the whole method, not just this subflowsheet.
-                        // Any subflowsheets still left in the list are not mapped.
+                        // An empty stream list skips only the stream map of this subflowsheet.
+                        // Any subflowsheets still left in the list are still mapped.
                         if (string.IsNullOrWhiteSpace(sChildIDs))
-                            goto Label_Return;
+                            continue;
 
                         sArrChildIDs = sChildIDs.Split(AOLConstants.CharArrayNewLineWOR);
                         for (int j = 0; j < sArrChildIDs.Length; j++)
@@ -1366,9 +1367,8 @@ namespace WelraRel
 
                 lstEOSubflowsheet.Sort();
 
-                // This overwrites the reactor flag computed above. After this line, the flag
-                // reflects only whether any EO subflowsheet was found.
-                bHasRefSYSReactorForCalibration = lstEOSubflowsheet.Count > 0;
+                // The reactor flag reflects only whether any calibratable reactor was found.
+                bHasRefSYSReactorForCalibration = lstRefSYSReactor.Count > 0;
 
                 foreach (string sEOSubflowsheet in lstEOSubflowsheet)
                     lstHYSYSObject.Add(sEOSubflowsheet + " (EO Sub-Flowsheet)");
@@ -1779,15 +1779,17 @@ namespace WelraRel
                 for (int i = 0; i < nListCount; i++)
                 {
                     sSimpleChildPath = sArrSimpleChildPath[i].Trim();
-                    // The first blank child id ends the method with success, so no spec types at
-                    // all are written to the database.
+                    // A blank child id is skipped, and the remaining ones are still processed.
                     if (string.IsNullOrWhiteSpace(sSimpleChildPath))
-                        goto Label_Return;
+                        continue;
 
                     sFullPath = CxsPath.CombinePathAndId(sPathToHEOSubFlowsheet, sSimpleChildPath);
 
                     lstPath.Add(sFullPath);
                 }
+
+                if (lstPath.Count == 0)
+                    goto Label_Return;
 
                 sErrMsg = CxsUtils.GetIntegerValuesForAListOfPaths(xCxsCase, lstPath, out dicPathUSpecType);
                 if (sErrMsg != "")
