@@ -140,7 +140,7 @@ namespace WelraRel
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("kg/cm2", "kg/sqcm"));
                 // N/mm2 at 1000000 is 1000 × 1000 times the N/m2 factor of 1.0 used in this group.
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("N/mm2", false, 1000000, 0.0));
-                oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("kN/mm2", false, 1000, 0.0));
+                oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("kN/mm2", false, 1000000000, 0.0));
                 // 100000000000 does not fit in int, so C# types the literal as long before
                 // widening it to double. The stored value is unchanged.
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("MMbar", false, 100000000000, 0.0));
@@ -1226,7 +1226,7 @@ namespace WelraRel
                 // cm3/h-kPa and mL/h-kPa both equal m3/h-kPa × 1e-6.
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("cm3/h-kPa", false, 0.0002777777777778E-6, 0.0));
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("L/h-kPa", false, 0.0002777777777778E-3, 0.0));
-                oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("L/h-atm", false, 0.02814583301787E-3, 0.0));
+                oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("L/h-atm", false, 0.002741453518656E-6, 0.0));
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("L/h-mmHg(OC)", false, 0.002083504166785E-3, 0.0));
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("mL/h-kPa", false, 0.0002777777777778E-6, 0.0));
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("mL/h-atm", false, 0.002741453518656E-9, 0.0));
@@ -1494,16 +1494,16 @@ namespace WelraRel
                 oHYSYSUOMGroup = new HYSYSPhysicalType(strUOMGroup, "Molar Yield From Reaction", strUOMGroup, false);
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("kgmol/kg", true, 1, 0.0));
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("gmol/g", false, 1.0, 0.0));
-                // gmol/kg at 1000.0 here differs from MOLESPERMASS, which gives the same label
+                // gmol/kg at 0.001 here matches MOLESPERMASS, which gives the same label
                 // 0.001. Each group keeps its own value.
-                oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("gmol/kg", false, 1000.0, 0.0));
+                oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("gmol/kg", false, 0.001, 0.0));
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("lbmol/lb", false, 1, 0.0));
                 m_dicHYSYSPhysicalType.Add(strUOMGroup, oHYSYSUOMGroup);
 
                 strUOMGroup = "MASSYIELD";
                 oHYSYSUOMGroup = new HYSYSPhysicalType(strUOMGroup, "Mass Yield From Reaction", strUOMGroup, false);
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("kg/kg", true, 1, 0.0));
-                oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("g/kg", false, 1000, 0.0));
+                oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("g/kg", false, 0.001, 0.0));
                 // 0.45359237 / 0.45359237 evaluates to 1.0. lb/lb equals kg/kg.
                 oHYSYSUOMGroup.AddHYSYSUnits(new HYSYSUnits("lb/lb", false, 0.45359237 / 0.45359237, 0.0));
                 m_dicHYSYSPhysicalType.Add(strUOMGroup, oHYSYSUOMGroup);
