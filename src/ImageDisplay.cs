@@ -148,6 +148,7 @@ namespace WelraRel
 		public void ClearCache()
 		{
 			ClearDictionary();
+			m_RTInfoInitialized = false;
 		}
 
 		/// <summary>
