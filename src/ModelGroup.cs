@@ -490,6 +490,7 @@ namespace WelraRel
 					if (!this.dicModel.ContainsKey(str1))
 					{
 						model = new Model();
+						model.MIDB = Int32.Parse(str1);
 						this.dicModel.Add(str1, model);
 					}
 					else
@@ -1025,8 +1026,8 @@ namespace WelraRel
 					}
 					if (arrChanged[102])
 					{
-						// New models get MIDB only through this flag. Without it,
-						// DelDanglingModels looks up a key built from whatever MIDB already holds.
+						// New models get MIDB when they are added. Without this flag, an existing
+						// model keeps whatever MIDB it already holds.
 						model.MIDB = Int32.Parse(row["MID"].ToString());
 					}
 					// A MID that appears twice in the table is listed twice in the order string
@@ -1866,12 +1867,12 @@ namespace WelraRel
 						// Only these last three columns are wrapped in checks.
 						// TerminateModelOnErrorEvenIfLoadOnceIsOn sets only its value, not its
 						// user-entered flag.
-						if (row["LookAheadInterval"] != null)
+						if (row["LookAheadInterval"] != null && row["LookAheadInterval"] != DBNull.Value)
 						{
 							item.LookAheadInterval.TheValue = (double)row["LookAheadInterval"];
 							item.LookAheadInterval.IsUserEntered = (bool)row["LookAheadIntervalUserEntered"];
 						}
-						if (row["TerminateModelOnErrorEvenIfLoadOnceIsOn"] != null)
+						if (row["TerminateModelOnErrorEvenIfLoadOnceIsOn"] != null && row["TerminateModelOnErrorEvenIfLoadOnceIsOn"] != DBNull.Value)
 						{
 							item.TerminateModelOnErrorEvenIfLoadOnceIsOn.TheValue = (bool)row["TerminateModelOnErrorEvenIfLoadOnceIsOn"];
 						}
