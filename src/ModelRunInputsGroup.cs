@@ -76,6 +76,7 @@ namespace WelraRel
 					// Marks the record as present in this load so the dangling sweep keeps it.
 					xModelRunInput.Updated = true;
 					if (arrChanged[0]) {
+						if (!bNew) this.dicModelRunInputByName.Remove(xModelRunInput.Name.ToUpper());
 						if (xRow["Name"] == null) {
 							xModelRunInput.Name = "";
 						} else {
@@ -87,7 +88,7 @@ namespace WelraRel
 					// same upper-case name, which ends the loop and returns that text.
 					if (arrChanged[1]) xModelRunInput.ID = Int32.Parse(xRow["ID"].ToString());
 					//generate
-					if (bNew) this.dicModelRunInputByName.Add(xModelRunInput.Name.ToUpper(), xModelRunInput.ID.ToString());
+					if (bNew || arrChanged[0]) this.dicModelRunInputByName.Add(xModelRunInput.Name.ToUpper(), xModelRunInput.ID.ToString());
 					lstIDs.Add(sF);
 				}
 				//order
