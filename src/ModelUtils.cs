@@ -24,11 +24,18 @@ namespace WelraRel
 				if (((iModelType != ModelTypeEnum.APWZ && iModelType != ModelTypeEnum.APW && iModelType != ModelTypeEnum.BKP) || xModel.ApRunType != 2) && (!(iModelType == ModelTypeEnum.ACMF || iModelType == ModelTypeEnum.AMRF || iModelType == ModelTypeEnum.AUF || iModelType == ModelTypeEnum.HSC || iModelType == ModelTypeEnum.HSCZ) || !xModel.RunModelInRTOMode))
 				{
 					string sModelFilePathName = Path.Combine(xModel.OnDirModelFolder, xModel.ModelName);
-					// Only the AMSIM-family types are cleaned here, so an HSC or HSCZ model that
-					// is not in RTO mode passes the check above and still gets no cleaning.
+					// AMSIM-family, HYSYS and EDR models that are not in RTO mode are cleaned here.
 					if (iModelType == ModelTypeEnum.ACMF || iModelType == ModelTypeEnum.AMRF || iModelType == ModelTypeEnum.AUF || iModelType == ModelTypeEnum.DYNF)
 					{
 						sErr = AMModelUtils.CleanAMProcesses(iModelType, sModelFilePathName, out lstMessage);
+					}
+					else if (iModelType == ModelTypeEnum.HSC || iModelType == ModelTypeEnum.HSCZ)
+					{
+						sErr = HYSYSModelUtils.CleanHYSYSProcess(sModelFilePathName, out lstMessage);
+					}
+					else if (iModelType == ModelTypeEnum.EDR)
+					{
+						sErr = EDRModelUtils.CleanEDRProcess(sModelFilePathName, out lstMessage);
 					}
                 }
 			}
