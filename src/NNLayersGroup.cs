@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Data.Common;
 using System.Xml.XPath;
+using System.Text.RegularExpressions;
 
 namespace WelraRel
 {
@@ -346,6 +347,10 @@ namespace WelraRel
                     // Every ID in the order string must be a key of dicNNLayer; a missing one
                     // throws KeyNotFoundException, which is returned as error text.
                     NNLayer xNNLayer = dicNNLayer[arrIDs[i]];
+                    if (Regex.IsMatch(xNNLayer.GetVarFullName(), sPattern, RegexOptions.IgnoreCase))
+                    {
+                        lstIDLocal.Add(arrIDs[i]);
+                    }
                 }
                 if (lstIDLocal.Count > 0)
                 {
