@@ -366,14 +366,14 @@ namespace WelraRel
                 bHasPreviousValue = false;
                 iFirstValidPoint = 0;
                 // Element 0 is taken as the left anchor even if it is RMiss; a missing anchor
-                // interpolates from 1.0E35.
+                // is not used for interpolation, so the leading gap stays RMiss.
                 fValidDataPair = lstValuePair[0].ValuePattern;
                 for (int i = 1; i < lstValuePair.Count; ++i)
                 {
                     if (!EqualsToRMiss(lstValuePair[i].ValuePattern) )  
                     // this is a valid value, do the math and fill between the two gaps
                     {
-                        if(bHasPreviousValue)
+                        if(bHasPreviousValue && !EqualsToRMiss(fValidDataPair))
                         {
                             // Slope in value per second. For example, 10 at t=0 and 20 at t=10 s
                             // give 1/s, so a gap at t=4 s becomes 14.
@@ -402,7 +402,7 @@ namespace WelraRel
                 {
                     if (!EqualsToRMiss(lstValuePair[i].ValueMatch))  // this is a valid value, do the math and fill between the two gaps
                     {
-                        if (bHasPreviousValue)
+                        if (bHasPreviousValue && !EqualsToRMiss(fValidDataPair))
                         {
                             double dSlopePattern = (lstValuePair[i].ValueMatch - lstValuePair[iFirstValidPoint].ValueMatch) / (lstDateTime[i] - lstDateTime[iFirstValidPoint]).TotalSeconds;
                             for (int j = iFirstValidPoint + 1; j < i; ++j)
