@@ -6,7 +6,7 @@ namespace WelraRel
     using System.Reflection;
 
     /// <summary>
-    /// Pending edits keyed by PChange.GetKey, so each table, field and record holds at most one
+    /// Pending edits keyed by the upper-cased PChange.GetKey, so each table, field and record holds at most one
     /// edit and a later edit replaces it.
     /// </summary>
     public class PChangeGroup : IDisposable, IPChangeGroup
@@ -40,7 +40,7 @@ namespace WelraRel
                     item.IDFldName2 = str6.ToUpper();
                     item.OldVal = xOldVal;
                     item.NewVal = xNewVal;
-                    string key = item.GetKey();
+                    string key = item.GetKey().ToUpper();
                     // Remove first because Dictionary.Add throws on a duplicate key. The replacing
                     // edit keeps its own OldVal, not the earlier one's.
                     this.RemoveChange(key);
