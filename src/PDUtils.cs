@@ -273,6 +273,10 @@ namespace WelraRel
                                     CreatePMEProcessDataHelper(true);
                                 }
                             }
+                            else
+                            {
+                                m_ProcessDataHelper = m_PMEProcessDataHelper;
+                            }
                         }
                         else
                         {
