@@ -423,7 +423,7 @@ namespace WelraRel
 					break;
 				}
 				
-				sNameOut = sNameOut.Replace(AOLConstants.DoubleQuoteReplacement, "\"");
+				sNameOut = dicPatternMatch[dicPatternMatchByName[xKey]].Name.Replace(AOLConstants.DoubleQuoteReplacement, "\"");
 				} while (false);
 				
 			}
