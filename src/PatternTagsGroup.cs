@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Data;
+using System.Text.RegularExpressions;
 using AOLLocalization.Properties;
 
 namespace WelraRel
@@ -370,6 +371,8 @@ namespace WelraRel
                             // one raises KeyNotFoundException, which is returned as the error
                             // text.
                             var oPatternTag = dicPatternTag[arrIDs[i]];
+                            if (Regex.IsMatch(oPatternTag.Name, sFilterPattern, RegexOptions.IgnoreCase))
+                                lstIDs.Add(arrIDs[i]);
                         }
 
                         if (lstIDs.Count > 0)
@@ -478,7 +481,7 @@ namespace WelraRel
                 else
                 {
                     var oPatternTag = dicPatternTagByName[sKey];
-                    sNameOut = sNameOut.Replace(AOLConstants.DoubleQuoteReplacement, @"""");
+                    sNameOut = dicPatternTag[oPatternTag].Name.Replace(AOLConstants.DoubleQuoteReplacement, @"""");
                 }
             }
             catch (Exception ex)
