@@ -1109,7 +1109,7 @@ namespace WelraRel
                     aTag.Add(initTDesc);
                 }
 
-                if (aTID.Count == 0) goto EndIt;
+                if (aTID.Count == 0) { sIDs = ""; goto EndIt; }
 
                 //running index
                 aIndex = new int[aTID.Count];
@@ -1213,7 +1213,7 @@ namespace WelraRel
                     aVar.Add(sMName);
                 }
 
-                if (aVID.Count == 0) goto EndIt;
+                if (aVID.Count == 0) { sIDs = ""; goto EndIt; }
 
                 //running index
                 aIndex = new int[aVID.Count];
