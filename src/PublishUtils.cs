@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 
@@ -432,8 +433,9 @@ namespace WelraRel
                 }
 
                 //__if we have any conflict w.r.t the existing AOL databse, they can't be addressed automatically, in which cases, bail and report back to the call for resolutions
-                if (lstMessage.Count > 0)
+                if (lstConflicts.Count > 0)
                 {
+                    lstMessage.AddRange(lstConflicts);
                     sMessage = AOLLocalization.Properties.Resources.ThereAreConflictsBetweenSignalTagSpecificationsInPlantDataAndTheExistingAspenOnLineProjecBBB;
                     sMessage = sMessage + "\r\n" + string.Join("\r\n", lstMessage);
                     goto errHandle;
@@ -803,9 +805,9 @@ namespace WelraRel
                     else
                         sUnitNameInEDR = dr["Units.NameInEDR"].ToString();
 
-                    // Factor and Offset are written with current-culture ToString. Only UID and
+                    // Factor and Offset are written with invariant-culture ToString. Only UID and
                     // TypeID select the row.
-                    sSql = "UPDATE Units SET Factor=" + dFactor.ToString() + ", FactorUserEntered=" + sFactorUserEntered + ", Offset=" + dOffset.ToString() + ", OffsetUserEntered=" + sOffsetUserEntered + ", IsBaseUnits=" + sIsBaseUnits + ", UsedInAPlus=" + sUnitUsedInAPlus + ", NameInHYSYS='" + EscapeSqlText(sUnitNameInHYSYS) + "', NameInACM='" + EscapeSqlText(sUnitNameInACM) + "', NameInEDR='" + EscapeSqlText(sUnitNameInEDR) + "' WHERE UID=" + sUID + " AND TypeID=" + sUTID;
+                    sSql = "UPDATE Units SET Factor=" + dFactor.ToString(CultureInfo.InvariantCulture) + ", FactorUserEntered=" + sFactorUserEntered + ", Offset=" + dOffset.ToString(CultureInfo.InvariantCulture) + ", OffsetUserEntered=" + sOffsetUserEntered + ", IsBaseUnits=" + sIsBaseUnits + ", UsedInAPlus=" + sUnitUsedInAPlus + ", NameInHYSYS='" + EscapeSqlText(sUnitNameInHYSYS) + "', NameInACM='" + EscapeSqlText(sUnitNameInACM) + "', NameInEDR='" + EscapeSqlText(sUnitNameInEDR) + "' WHERE UID=" + sUID + " AND TypeID=" + sUTID;
                     sMessage = SQLDBUtils.ExecuteNonQuery(cn, sSql);
                     if (sMessage != "") goto errHandle;
                 }
@@ -1656,13 +1658,13 @@ namespace WelraRel
                 }
                 else if(iAOLDataType == 2)
                 {//__fields of data types Single that do not need to be wrapped by single quote for an SQL statement
-                    // ToString uses the current culture. Where the decimal separator is a comma,
-                    // the number would not parse as an SQL literal.
-                    sValue = ((float)dr[sFieldName]).ToString();
+                    // ToString uses the invariant culture, so the decimal separator is always a
+                    // period and the number parses as an SQL literal.
+                    sValue = ((float)dr[sFieldName]).ToString(CultureInfo.InvariantCulture);
                 }
                 else if (iAOLDataType == 8)
                 {//__fields of data types Double that do not need to be wrapped by single quote for an SQL statement
-                    sValue = ((double)dr[sFieldName]).ToString();
+                    sValue = ((double)dr[sFieldName]).ToString(CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -1928,8 +1930,13 @@ namespace WelraRel
                             {
                                 //__for the field of TID, always set as the AOL's TID
                                 iTID = (int)dr[sAttributeName];
-                                sTagName = dicPDReferredTIDTagnameU[iTID];
-                                iTIDInAOL = dicAOLTagnameUTID[sTagName];
+                                if (iTID == 0)
+                                    iTIDInAOL = 0;
+                                else
+                                {
+                                    sTagName = dicPDReferredTIDTagnameU[iTID];
+                                    iTIDInAOL = dicAOLTagnameUTID[sTagName];
+                                }
                                 sValue = iTIDInAOL.ToString();
                             }
                             else
