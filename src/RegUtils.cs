@@ -136,13 +136,11 @@ namespace WelraRel
         /// 32.0\aplus"</returns>
         public static string GetKeyPathAspenPlusInternalVersionAPlus(string sAPlusInternalVersion)
         {
-            if (m_KeyPathAspenPlusInternalVersionAPlus.Length == 0)
-            {
-                // Example: a version of "36.0" gives "SOFTWARE\BelneLia\Aspen Plus\36.0\aplus".
-                m_KeyPathAspenPlusInternalVersionAPlus = Path.Combine(GetKeyPathBelneLia(), "Aspen Plus",
-                    sAPlusInternalVersion, "aplus");
-            }
-            return m_KeyPathAspenPlusInternalVersionAPlus;
+            // Example: a version of "36.0" gives "SOFTWARE\BelneLia\Aspen Plus\36.0\aplus".
+            string sKeyPath = Path.Combine(GetKeyPathBelneLia(), "Aspen Plus",
+                sAPlusInternalVersion, "aplus");
+            m_KeyPathAspenPlusInternalVersionAPlus = sKeyPath;
+            return sKeyPath;
         }
 
 
@@ -159,13 +157,11 @@ namespace WelraRel
         /// 32.0\mm"</returns>
         public static string GetKeyPathAspenPlusInternalVersionMM(string sAPlusInternalVersion)
         {
-            if (m_KeyPathAspenPlusInternalVersionMM.Length == 0)
-            {
-                // Example: a version of "36.0" gives "SOFTWARE\BelneLia\Aspen Plus\36.0\mm".
-                m_KeyPathAspenPlusInternalVersionMM = Path.Combine(GetKeyPathBelneLia(), "Aspen Plus",
-                    sAPlusInternalVersion, "mm");
-            }
-            return m_KeyPathAspenPlusInternalVersionMM;
+            // Example: a version of "36.0" gives "SOFTWARE\BelneLia\Aspen Plus\36.0\mm".
+            string sKeyPath = Path.Combine(GetKeyPathBelneLia(), "Aspen Plus",
+                sAPlusInternalVersion, "mm");
+            m_KeyPathAspenPlusInternalVersionMM = sKeyPath;
+            return sKeyPath;
         }
 
 
@@ -247,14 +243,12 @@ namespace WelraRel
         /// 32.0\aplus"</returns>
         public static string GetKeyPathAPrSystemInternalVersionAPlus(string sAPlusInternalVersion)
         {
-            if (m_KeyPathAPrSystemInternalVersionAPlus.Length == 0)
-            {
-                // Example: a version of "36.0" gives "SOFTWARE\BelneLia\APrSystem\36.0\aplus".
-                m_KeyPathAPrSystemInternalVersionAPlus =
-                    Path.Combine(GetKeyPathBelneLia(), "APrSystem",
-                    sAPlusInternalVersion, "aplus");
-            }
-            return m_KeyPathAPrSystemInternalVersionAPlus;
+            // Example: a version of "36.0" gives "SOFTWARE\BelneLia\APrSystem\36.0\aplus".
+            string sKeyPath =
+                Path.Combine(GetKeyPathBelneLia(), "APrSystem",
+                sAPlusInternalVersion, "aplus");
+            m_KeyPathAPrSystemInternalVersionAPlus = sKeyPath;
+            return sKeyPath;
         }
 
 
@@ -270,14 +264,12 @@ namespace WelraRel
         /// and registry value names. </returns>
         public static string GetKeyPathOOMFInternalVersion(string sAPlusInternalVersion)
         {
-            if (m_KeyPathOOMFInternalVersion.Length == 0)
-            {
-                // The last part is not sAPlusInternalVersion itself. It is the value
-                // VersionHelper.GetOOMFInternalVersion derives from it.
-                m_KeyPathOOMFInternalVersion = Path.Combine(GetKeyPathBelneLia(), "OOMF",
-                    VersionHelper.GetOOMFInternalVersion(sAPlusInternalVersion));
-            }
-            return m_KeyPathOOMFInternalVersion;
+            // The last part is not sAPlusInternalVersion itself. It is the value
+            // VersionHelper.GetOOMFInternalVersion derives from it.
+            string sKeyPath = Path.Combine(GetKeyPathBelneLia(), "OOMF",
+                VersionHelper.GetOOMFInternalVersion(sAPlusInternalVersion));
+            m_KeyPathOOMFInternalVersion = sKeyPath;
+            return sKeyPath;
         }
 
 
