@@ -430,6 +430,13 @@ namespace WelraRel
                     // 50 msec before checking lock again
                     Thread.Sleep(50);
                 }
+                // the other holder released the lock, so take it now
+                sErrAllInOne = FileFolderUtils.PutFileContent(sLockFilePathName, " ");
+                if (sErrAllInOne != "")
+                {
+                    goto EndRoutine;
+                }
+                bSuccessful = true;
             }
             catch (Exception e)
             {
