@@ -180,9 +180,8 @@ namespace WelraRel
                             }
                         }
                         // If the input block ran to the end of the file, i now equals the array
-                        // length and this index throws. The catch below turns that into an error
-                        // string, and the records parsed so far are dropped.
-                        if (arrRunLog[i].StartsWith(@"Output Variables"))
+                        // length, so the bound is checked first and the record is still kept.
+                        if (i < arrRunLog.Length && arrRunLog[i].StartsWith(@"Output Variables"))
                         {
                             i++;
                             while (i < arrRunLog.Length && !string.IsNullOrEmpty(arrRunLog[i]))
@@ -433,9 +432,8 @@ namespace WelraRel
                             }
                         }
                         // If there is no "Output Variables" line after the inputs, i equals the
-                        // array length here. The indexing throws and the file is reported as an
-                        // error.
-                        if (arrRunLog[i].StartsWith(@"Output Variables"))
+                        // array length here, so the bound is checked first and the record is kept.
+                        if (i < arrRunLog.Length && arrRunLog[i].StartsWith(@"Output Variables"))
                         {
                             i++;
                             while (i < arrRunLog.Length && !string.IsNullOrEmpty(arrRunLog[i]))
