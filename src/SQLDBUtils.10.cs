@@ -859,9 +859,8 @@ namespace WelraRel
 
                 if (hsTagNameU.Count > 0)
                 {
-                    // Rows come back ordered by TID, so the row at the last name's position holds
-                    // the largest TID. For example, 3 distinct names give row 2.
-                    iMaxTID = (int)dt.Rows[hsTagNameU.Count - 1]["TID"];
+                    // Rows come back ordered by TID, so the last row holds the largest TID.
+                    iMaxTID = (int)dt.Rows[dt.Rows.Count - 1]["TID"];
                 }
 
                 dt.Clear();
