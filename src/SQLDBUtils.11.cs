@@ -1145,7 +1145,14 @@ namespace WelraRel
 
             RETURN_PART:
 
-            sMsg = CloseDBConnection(ref cn);
+            if (sMsg.Length > 0)
+            {
+                CloseDBConnection(ref cn);
+            }
+            else
+            {
+                sMsg = CloseDBConnection(ref cn);
+            }
             if (sMsg.Length > 0)
             {
                 sMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
@@ -1227,7 +1234,14 @@ namespace WelraRel
 
             RETURN_PART:
 
-            sMsg = CloseDBConnection(ref cn);
+            if (sMsg.Length > 0)
+            {
+                CloseDBConnection(ref cn);
+            }
+            else
+            {
+                sMsg = CloseDBConnection(ref cn);
+            }
             if (sMsg.Length > 0)
             {
                 sMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
