@@ -181,8 +181,8 @@ namespace WelraRel
                     #region unconfigure to make it easily to support multiple sql express instances
                     if (kvp.Value) // drop it to make position the same.
                     {
-                        sqlConnectionString = "drop login " + ATAOLUser2;
-                        sResult = ExecuteNonQuery(cn, sqlConnectionString);
+                        bool bDropped;
+                        sResult = RemoveAOLUser(kvp.Key, out bDropped);
                         if (sResult.Length > 0)
                             goto EndOfFunc;                       
                     }
