@@ -80,7 +80,7 @@ namespace WelraRel
         
 
         /// <summary>
-        /// Guards m_dicTempDBNameUCN inside CreateTempCN. Other readers and writers of the
+        /// Guards m_dicTempDBNameUCN inside CreateTempCN and CloseAndDetachTempCN. Other readers and writers of the
         /// dictionary in this file do not take this lock.
         /// </summary>
         static object m_LockObjDicTempDBNameUCN = new object();
@@ -1234,17 +1234,20 @@ namespace WelraRel
                     goto wrapup;
                 }
 
-                sRetMessage = CheckTempDBNameU(sTempDBNameU);
-                if (sRetMessage != "")
+                lock (m_LockObjDicTempDBNameUCN)
                 {
-                    goto wrapup;
-                }
+                    sRetMessage = CheckTempDBNameU(sTempDBNameU);
+                    if (sRetMessage != "")
+                    {
+                        goto wrapup;
+                    }
 
-                SqlConnection cn = m_dicTempDBNameUCN[sTempDBNameU];
-                CloseDBConnection(
-                    ref cn,
-                    true);
-                m_dicTempDBNameUCN.Remove(sTempDBNameU);
+                    SqlConnection cn = m_dicTempDBNameUCN[sTempDBNameU];
+                    CloseDBConnection(
+                        ref cn,
+                        true);
+                    m_dicTempDBNameUCN.Remove(sTempDBNameU);
+                }
                 // The caller's key is cleared through the ref parameter, so a second call with the
                 // same variable becomes a no-op.
                 sTempDBNameU = "";
