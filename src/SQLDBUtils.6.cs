@@ -634,6 +634,7 @@ namespace WelraRel
         {
             string sErrRet = String.Empty;
             string sCmd = String.Empty;
+            bool bCmdShellEnabledHere = false;
             try
             {
                 // Both names go inside double quotes in the shell command, so any quote in them is
@@ -643,9 +644,14 @@ namespace WelraRel
                     sErrRet = "Table name and file name must not contain double quotes.";
                     goto Label_Return;
                 }
+                DataTable dtCfg = null;
+                sErrRet = GetCliRS(conn, "SELECT CONVERT(int, value_in_use) AS v FROM sys.configurations WHERE name = 'xp_cmdshell'", out dtCfg);
+                if (sErrRet.Length > 0) goto Label_Return;
+                bCmdShellEnabledHere = !(dtCfg != null && dtCfg.Rows.Count > 0 && Convert.ToInt32(dtCfg.Rows[0]["v"]) == 1);
+                if (dtCfg != null) { dtCfg.Clear(); dtCfg.Dispose(); dtCfg = null; }
                 // bcp runs through xp_cmdshell, so the option is switched on for the whole server
                 // before the call. This needs a login with rights to change server configuration,
-                // and the setting stays on afterwards.
+                // and the setting is switched back off afterwards if it was off before.
                 sCmd = "EXEC master.sys.sp_configure 'show advanced options', 1;RECONFIGURE;EXEC master.sys.sp_configure 'xp_cmdshell', 1;RECONFIGURE";    
                 sErrRet = ExecuteNoQueryWT(conn, sCmd);
                 if (sErrRet.Length > 0) goto Label_Return;
@@ -666,6 +672,11 @@ namespace WelraRel
             }
 
         Label_Return:
+            if (bCmdShellEnabledHere)
+            {
+                string sOffErr = ExecuteNoQueryWT(conn, "EXEC master.sys.sp_configure 'xp_cmdshell', 0;RECONFIGURE");
+                if (sErrRet.Length == 0) sErrRet = sOffErr;
+            }
             if (sErrRet.Length > 0)
                 sErrRet = sErrRet + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
             return sErrRet;
