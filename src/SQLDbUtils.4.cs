@@ -672,6 +672,7 @@ namespace WelraRel
                 if (strErrMsg.Length > 0) goto Err_Here;
 
                 strErrMsg = FileFolderUtils.GetFileContentWithEncoding(Encoding.Unicode, sFilePath, out strFileContent);
+                if (strErrMsg != "") goto Err_Here;
                 if (!string.IsNullOrEmpty(sFieldHeader))
                     strFileContent = sFieldHeader + "\r\n" + strFileContent;
                 strErrMsg = FileFolderUtils.PutFileContent(sFilePath, strFileContent);
