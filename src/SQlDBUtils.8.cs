@@ -170,10 +170,15 @@ namespace WelraRel
                             arrRowContents[3] = "2";
                             break;
                         case (int)DSTagFieldTypes.DSTagFieldType_Label:
+                            arrRowContents[3] = "24";
                             break;
                         case (int)DSTagFieldTypes.DSTagFieldType_Char:
+                            nStrLen = arrStringLengths[i];
+                            arrRowContents[3] = (nStrLen * 2).ToString();
+                            arrRowContents[7] = "SQL_Latin1_General_CP1_CI_AS";
                             break;
                         default:
+                            sErrMsg = AOLLocalization.Properties.Resources.UnexpectedDataTypeEncountered;
                             goto fExit;
                     }
 
