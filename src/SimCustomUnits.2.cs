@@ -504,7 +504,7 @@ namespace WelraRel
                         iUOMSystemType,
                         xUnitsGroup,
                         ref xDicSimCustomUnits,
-                        out bUpdated
+                        out bUpdatedTemp
                         );
                     if (sMessage != "")
                     {
