@@ -191,10 +191,9 @@ namespace WelraRel
                             }
                             else
                             {
-                                 // The own offset is scaled by the own multiplier only, with no
-                                 // base factor. This differs from the formula used for built-in
-                                 // base units.
-                                 m_OffsetInAOL = xBaseUnit.OffsetInAOL - m_Offset / m_Multiplier;
+                                 // The own offset is scaled by the own multiplier and the base
+                                 // factor, as in the formula used for built-in base units.
+                                 m_OffsetInAOL = xBaseUnit.OffsetInAOL - m_Offset / m_Multiplier * xBaseUnit.MultiplierInAOL;
                                 if (Math.Abs(m_OffsetInAOL) < 0.000000000000001d)
                                 {
                                     m_OffsetInAOL = 0;
@@ -276,8 +275,8 @@ namespace WelraRel
                             else if (m_Operation == "/")
                             {
                                 // "/" scales the other way: with base factor 2, offset 8 and
-                                // multiplier 4, the result is base offset - 8*4/2.
-                                m_OffsetInAOL = xUnits.Offset.GetDoubleValue() - m_Offset * m_Multiplier / xUnits.Factor.GetDoubleValue();
+                                // multiplier 4, the result is base offset - 8*4*2.
+                                m_OffsetInAOL = xUnits.Offset.GetDoubleValue() - m_Offset * m_Multiplier * xUnits.Factor.GetDoubleValue();
                                 if (Math.Abs(m_OffsetInAOL) < 0.000000000000001d)
                                 {
                                     m_OffsetInAOL = 0;
