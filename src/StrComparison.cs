@@ -122,9 +122,9 @@ namespace WelraRel
             bOut = Regex.IsMatch(sU, sRegexPattern);
             break;
           case ComparisonOperatorTypeEnum.DoesNotBeginsWith:  
-            if (!sU.StartsWith(m_StringConstant, StringComparison.InvariantCultureIgnoreCase))
+            if (sU.StartsWith(m_StringConstant, StringComparison.InvariantCultureIgnoreCase))
             {
-              bOut = true;
+              bOut = false;
               break;
             }
             sErr = GetRegexPatternString(m_StringConstantU, out sRegexPattern);
@@ -135,9 +135,9 @@ namespace WelraRel
             bOut = Regex.IsMatch(sU, sRegexPattern);
             break;
           case ComparisonOperatorTypeEnum.DoesNotContain:  //does not contain
-            if (!sU.ToUpper().Contains(m_StringConstantU))
+            if (sU.ToUpper().Contains(m_StringConstantU))
             {
-              bOut = true;
+              bOut = false;
               break;
             }
             sErr = GetRegexPatternString(m_StringConstantU, out sRegexPattern);
@@ -147,9 +147,9 @@ namespace WelraRel
             bOut = !Regex.IsMatch(sU, sRegexPattern);
             break;
           case ComparisonOperatorTypeEnum.DoesNotEndWith:  //does not ends with
-            if (!sU.EndsWith(m_StringConstant, StringComparison.InvariantCultureIgnoreCase))
+            if (sU.EndsWith(m_StringConstant, StringComparison.InvariantCultureIgnoreCase))
             {
-              bOut = true;
+              bOut = false;
               break;
             }
             sErr = GetRegexPatternString(m_StringConstantU, out sRegexPattern);
