@@ -1971,7 +1971,7 @@ namespace WelraRel
             try
             {
                 if (!DateTime.TryParse(sIn, out dtOut))
-                    sMsg = sIn;
+                    sMsg = string.Format(Resources.CannotBeParsedAsADateTime, sIn);
             }//try
             catch (Exception e)
             { sMsg = e.Message + "\r\n" + e.StackTrace; }
@@ -3881,7 +3881,7 @@ namespace WelraRel
                     }
 
                     sField = string.Join(sDelimiter, lstEach);
-                    arrLine[idx1] = sField;
+                    arrLine[idx1] = sField.Replace(AOLConstants.SemicolonReplacement, sDelimiter);
                 }
 
                 sFilecontent = string.Join("\r\n", arrLine);
@@ -5821,7 +5821,7 @@ namespace WelraRel
                         goto FuncEnd;
                     }
                     string str1 = sPath.Substring(0, idx + 1);
-                    idx = sPath.LastIndexOf(@".", StringComparison.InvariantCultureIgnoreCase);
+                    idx = str1.LastIndexOf(@".", StringComparison.InvariantCultureIgnoreCase);
                     if (idx < 0)
                     {
                         sNodeText = sPath;
