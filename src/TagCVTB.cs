@@ -1452,7 +1452,7 @@ namespace WelraRel
                             }
 
                             //Calculate rolling sigma.
-                            iCurrDataPointIndex = AppContentBase.m_CurrentTrendID;
+                            iCurrDataPointIndex = AppContentBase.m_CurrentTrendID + 1;
                             ddSum = 0;
                             float fmin = 1e35f;
                             float fmax = -1e35f;
