@@ -132,8 +132,8 @@ namespace WelraRel
                     td.ID = int.Parse(dr["ID"].ToString());
                 }
 
-                // Set only after every row has loaded. ClearCache does not reset it, so a cleared
-                // group stays empty on later SetTagDisplay calls.
+                // Set only after every row has loaded. ClearCache resets it, so a cleared
+                // group reloads on the next SetTagDisplay call.
                 m_RTInfoInitialized = true;
             }
             catch (Exception ex)
@@ -251,6 +251,7 @@ namespace WelraRel
         public void ClearCache()
         {
             ClearDictionary();
+            m_RTInfoInitialized = false;
         }
 
         /// <summary>
