@@ -625,12 +625,12 @@ namespace WelraRel
                         aTag.TID = int.Parse(drow["TID"].ToString());
 
                     // The name index is written only when a tag is created in this call, so its
-                    // key is the tag name upper-cased at creation and its value is aTag.TID at
-                    // that moment. Two new rows whose names differ only in case make Add throw,
+                    // key is the tag name upper-cased at creation and its value is the row's TID
+                    // text. Two new rows whose names differ only in case make Add throw,
                     // which stops the batch. For example, "Feed" and "FEED" both map to the key
                     // "FEED".
                     if (bInitTag)
-                        dicTagByName.Add(aTag.TagName.GetStringValue().ToUpper(), aTag.TID.ToString());
+                        dicTagByName.Add(aTag.TagName.GetStringValue().ToUpper(), tid);
 
                     // The TID is recorded in table order, including repeats. This list becomes the
                     // TagName order string after the loop.
