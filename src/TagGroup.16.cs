@@ -764,10 +764,10 @@ namespace WelraRel
 
                         for (int i = 0; i < arrTID.Length; i++)
                         {
-                            // This is a plain substring test. An id of "1" also matches a formula
-                            // that contains [12], so the list can include extra referencing tags.
+                            // The id is searched together with its brackets, so an id of "1" does
+                            // not match a formula that contains only [12].
                             if (arrTagRef[i].IndexOf("[" + sTID + "]") < 0)
-                                if (sFormula.IndexOf(arrTID[i]) >= 0)
+                                if (sFormula.IndexOf("[" + arrTID[i] + "]") >= 0)
                                     arrTagRef[i] += ("[" + sTID + "]");
                         }
                     }
@@ -966,12 +966,17 @@ namespace WelraRel
             try
             {
                 Tag RecDotnet = dicTag[sTID];
+                string sOldKey = RecDotnet.TagName.GetStringValue().ToUpper();
+                string sNewKey = sOldKey;
                 // Only index 0 is checked for a rename. A TagName given at any later index changes
                 // the tag but leaves the name lookup pointing at the old name.
                 if (arrPropertyName[0].Equals("TagName", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    dicTagByName.Remove(RecDotnet.TagName.GetStringValue().ToUpper());
-                    dicTagByName.Add(arrPropertyValue[0].ToUpper(), sTID);
+                    sNewKey = arrPropertyValue[0].ToUpper();
+                    // The new key is added first, so a name held by another tag throws here while
+                    // the old key still stands.
+                    if (!sNewKey.Equals(sOldKey))
+                        dicTagByName.Add(sNewKey, sTID);
                 }
 
                 object oTmp;
@@ -979,6 +984,9 @@ namespace WelraRel
                 {
                     oTmp = arrPropertyValue[i];
                     sRet = RecDotnet.SetProp(arrPropertyName[i], oTmp);
+                    // Only the key of the name the tag really holds after the set is kept.
+                    if (i == 0 && !sNewKey.Equals(sOldKey))
+                        dicTagByName.Remove(RecDotnet.TagName.GetStringValue().ToUpper().Equals(sNewKey) ? sOldKey : sNewKey);
                     if (sRet.Length > 0)
                         goto Error;
                 }
