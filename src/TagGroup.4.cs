@@ -1311,9 +1311,10 @@ namespace WelraRel
                             break;
                     }
 
-                    // Unlike the other filters, the value is passed without ToUpper, so any case
-                    // handling rests on ContainsStringU and the text as formatted.
-                    if (xColumnFilter.ContainsStringU(sFieldStringValue))
+                    // As in the other filters, the value is upper-cased before matching, since
+                    // ContainsStringU expects upper-case text. A runtime value not set yet stays
+                    // null.
+                    if (xColumnFilter.ContainsStringU(sFieldStringValue?.ToUpper()))
                     {
                         xColumnFilter.HsFilteredID.Add(sTID);
                     }
