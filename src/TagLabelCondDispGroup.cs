@@ -7,7 +7,7 @@ namespace WelraRel
 {
     /// <summary>
     /// Caches TAGLABELCONDDISP rows as TagLabelCondDisp objects keyed by the CondID column as text.
-    /// Like TagDisplayGroup, it loads once per instance.
+    /// Like TagDisplayGroup, it loads once, until ClearCache.
     /// </summary>
     public class TagLabelCondDispGroup : IDisposable
     {
@@ -108,8 +108,7 @@ namespace WelraRel
                     lcd.CondID = int.Parse(dr["CondID"].ToString());
                 }
 
-                // ClearCache does not reset this flag, so a cleared group does not reload on later
-                // calls.
+                // ClearCache resets this flag, so a cleared group reloads on the next call.
                 m_RTInfoInitialized = true;
             }
             catch (Exception ex)
@@ -226,6 +225,7 @@ namespace WelraRel
         public void ClearCache()
         {
             ClearDictionary();
+            m_RTInfoInitialized = false;
         }
 
         /// <summary>
