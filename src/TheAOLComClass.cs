@@ -45,7 +45,7 @@ namespace WelraRel
                 string sConfigDataFilePathName = arrInputs[ConfigUtils.AUOffOnIdx_ConfigDataFilePathName]; //Includes ds file
                 
 
-                // Schema and units are loaded on the first call only. A later call with a
+                // Schema and units are loaded on the first successful call only. A later call with a
                 // different project or data file reuses the units from that first call.
                 sErrorList = OneTimeInitialization(sProjectName,sConfigDataFilePathName);
 
@@ -104,8 +104,8 @@ namespace WelraRel
             {
                 if (!m_Initialized)
                 {
-                    // The flag is set before the steps run, so if loading fails, a retry does not
-                    // repeat initialization.
+                    // The flag is set before the steps run and cleared again if loading fails,
+                    // so a retry repeats initialization.
                     m_Initialized = true;
 
                     AppContentBase.AOLApplicationType = AOLAppTypeEnum.Unknown;
@@ -134,6 +134,7 @@ namespace WelraRel
         FuncExit:
             if (sErrorList != "")
             {
+                m_Initialized = false;
                 sErrorList += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();                
             }
             return sErrorList;
