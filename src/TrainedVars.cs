@@ -12,9 +12,7 @@ namespace WelraRel
 	public class TrainedVarsGroup : GroupWithOrder, IProjectDataRecordGroup, IDisposable
 	{
 		/// <summary>
-		/// Keyed by the AutoID column text. DelDanglingTrainedVars removes by
-		/// TrainedVar.AutoID.ToString(), so an entry is only swept when that field matches the key
-		/// it was stored under.
+		/// Keyed by the AutoID column text. DelDanglingTrainedVars removes by this key.
 		/// </summary>
 		public Dictionary<string, TrainedVar> dicTrainedVar; // <AutoID, Obj>
 		/// <summary>
@@ -203,10 +201,17 @@ namespace WelraRel
 
 					if (bJustAdded)
 					{
-						// Only new entries are indexed by name. GetVarFullName throws on a blank
+						// New entries are indexed by name, and existing ones are re-indexed when Name
+						// or the training object changes. GetVarFullName throws on a blank
 						// Name, and Add throws on a name already present. Either is caught and
 						// returned as the error after the entry is already in dicTrainedVar.
-						dicTrainedVarByName.Add(TRAINEDVARS.GetVarFullName().ToUpper(), TRAINEDVARS.AutoID.ToString());
+						dicTrainedVarByName.Add(TRAINEDVARS.GetVarFullName().ToUpper(), sAutoIDStr);
+					}
+					else if (arrChanged[0] || arrChanged[9])
+					{
+						string sNewFullName = TRAINEDVARS.GetVarFullName().ToUpper();
+						RemoveNameIndex(sAutoIDStr);
+						dicTrainedVarByName.Add(sNewFullName, sAutoIDStr);
 					}
 
 					// AutoIDs are kept in row order, so rows with AutoID 7 then 3 give the order
@@ -484,12 +489,12 @@ namespace WelraRel
                 colDelIDs = new List<string>();
                 colDelNames = new List<string>();
 
-                foreach (TrainedVar TRAINEDVARS in dicTrainedVar.Values)
+                foreach (KeyValuePair<string, TrainedVar> kv in dicTrainedVar)
                 {
-                    if (!TRAINEDVARS.Updated)
+                    if (!kv.Value.Updated)
                     {
-                        colDelIDs.Add(TRAINEDVARS.AutoID.ToString());
-                        colDelNames.Add(TRAINEDVARS.GetVarFullName());
+                        colDelIDs.Add(kv.Key);
+                        colDelNames.Add(kv.Value.GetVarFullName());
                     }
                 }
 
@@ -550,6 +555,22 @@ namespace WelraRel
             {
                 xRetVal = xRetVal + "\r\nRoutine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
                 throw new Exception(xRetVal);
+            }
+        }
+
+        private void RemoveNameIndex(string sAutoIDStr)
+        {
+            List<string> colKeys = new List<string>();
+            foreach (KeyValuePair<string, string> kv in dicTrainedVarByName)
+            {
+                if (kv.Value == sAutoIDStr)
+                {
+                    colKeys.Add(kv.Key);
+                }
+            }
+            foreach (string s in colKeys)
+            {
+                dicTrainedVarByName.Remove(s);
             }
         }
 
