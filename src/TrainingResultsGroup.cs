@@ -400,11 +400,12 @@ namespace WelraRel
 				}
 				list = new List<string>();
 				list2 = new List<string>();
-				foreach (TrainingResult value in dicTrainingResult.Values)
+				foreach (KeyValuePair<string, TrainingResult> pair in dicTrainingResult)
 				{
+					TrainingResult value = pair.Value;
 					if (!value.Updated)
 					{
-						list.Add(value.AutoID.ToString());
+						list.Add(pair.Key);
 						list2.Add(value.GetVarFullName());
 					}
 				}
