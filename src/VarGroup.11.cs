@@ -20,6 +20,7 @@ namespace WelraRel
             string sRes = "";
             Var aVar;
             string varId;
+            string sOldName = "";
             bool bNewVar;
             short iName;
             System.Collections.Generic.List<string> keptVarIDs = 
@@ -425,6 +426,8 @@ namespace WelraRel
                         // An existing variable is reused, so columns not flagged in arrChanged
                         // keep their earlier values.
                         aVar = dicVar[varId];
+                        if (arrChanged[(int)Variables_Column.Name])
+                            sOldName = aVar.GetVarFullName().ToUpper();
                     }
                     else // Make a new variable object
                     {
@@ -914,6 +917,12 @@ namespace WelraRel
                         // upper-cased full name makes Add throw ArgumentException, and the method
                         // then returns that as error text.
                         dicVarByName.Add(aVar.GetVarFullName().ToUpper(), aVar.VarID.ToString());
+                    }
+                    else if (arrChanged[(int)Variables_Column.Name] &&
+                             sOldName != aVar.GetVarFullName().ToUpper())
+                    {
+                        dicVarByName.Remove(sOldName);
+                        dicVarByName.Add(aVar.GetVarFullName().ToUpper(), varId);
                     }
 
                     // IDs are collected in table row order. A row whose VarID repeats an earlier
