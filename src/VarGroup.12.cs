@@ -622,8 +622,7 @@ namespace WelraRel
 						sVarFullName = dr["MID"].ToString() + "_" + sName;
 						if (!bNewVar)
 						{
-							sVarFullName = xVar.GetVarFullName();
-							dicVarByName.Remove(sVarFullName.ToUpper());
+							dicVarByName.Remove(xVar.GetVarFullName().ToUpper());
 						}
 						dicVarByName.Add(sVarFullName.ToUpper(), sVarID);
 
@@ -765,8 +764,7 @@ namespace WelraRel
 						sVarFullName = arrV[dicVarSelectedView["MID"]] + "_" + sName;
 						if (!bNewVar)
 						{
-							sVarFullName = xVar.GetVarFullName();
-							dicVarByName.Remove(sVarFullName.ToUpper());
+							dicVarByName.Remove(xVar.GetVarFullName().ToUpper());
 						}
 						dicVarByName.Add(sVarFullName.ToUpper(), sVarID);
 
