@@ -64,8 +64,8 @@ namespace WelraRel
                 {
                     goto Finished;
                 }
-                // ObtainLock can return "" while leaving the flag false, so both results must be
-                // checked.
+                // Both results are checked: the flag tells whether this caller now owns the lock
+                // file.
                 if (!bLockedSuccessfully)
                 {
                     sErrorString = "Failed to obtain lock for variable list database file (" + sVarListDataFilePathName + ").";
@@ -117,9 +117,8 @@ namespace WelraRel
                     goto Finished;
                 }
                 int iLoopTime = 0;
-                // If the holder deletes the lock, the loop ends with bSuccessful still false and
-                // no error text. ConnectToVarListDB then reports a failed lock instead of
-                // retrying.
+                // If the holder deletes the lock, the loop ends and this caller then creates the
+                // lock file itself.
                 while (File.Exists(sLockFilePathName))
                 {
                     iLoopTime = iLoopTime + 1;
@@ -160,6 +159,12 @@ namespace WelraRel
                     }
                     System.Threading.Thread.Sleep(50);
                 }
+                sErrorString = FileFolderUtils.PutFileContent(sLockFilePathName, " ");
+                if (sErrorString != "")
+                {
+                    goto Finished;
+                }
+                bSuccessful = true;
             }
             catch (Exception ex)
             {
