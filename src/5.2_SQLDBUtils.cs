@@ -173,9 +173,9 @@ namespace WelraRel
                             // are not removable are not part of the imported count.
                             sSQL = "SELECT COUNT(*) As MyCount FROM " + sTableInDB + " WHERE Removable = 1";
                         }
-                        else if (sTable == "SIGTDIS" && sVer == "11.1")
+                        else if (sTable == "SIGTIDS" && sVer == "11.1")
                         {
-                            // SIGTDIS is not counted for version "11.1". The compare loop below
+                            // SIGTIDS is not counted for version "11.1". The compare loop below
                             // skips it as well, because its slot in iArrTableRSCnt stays 0.
                             continue;
                         }
@@ -195,7 +195,7 @@ namespace WelraRel
                     {
                         sTable = arrTable[iCurIdx].ToUpper();
 
-                        if (sTable == "SIGTDIS" && sVer == "11.1")
+                        if (sTable == "SIGTIDS" && sVer == "11.1")
                         {
                             continue;
                         }
