@@ -637,9 +637,16 @@ namespace WelraRel
             string strCmdTxt = string.Empty;
             string strBcpConnection = string.Empty;
             string strFileContent = string.Empty;
+            bool bCmdShellEnabledHere = false;
 
             try
             {
+                // xp_cmdshell is switched back off at the end if it was off before.
+                DataTable dtCfg = null;
+                strErrMsg = GetCliRS(cn, "SELECT CONVERT(int, value_in_use) AS v FROM sys.configurations WHERE name = 'xp_cmdshell'", out dtCfg);
+                if (strErrMsg.Length > 0) goto Err_Here;
+                bCmdShellEnabledHere = !(dtCfg != null && dtCfg.Rows.Count > 0 && Convert.ToInt32(dtCfg.Rows[0]["v"]) == 1);
+                if (dtCfg != null) { dtCfg.Clear(); dtCfg.Dispose(); dtCfg = null; }
                 strCmdTxt = "EXEC master.sys.sp_configure 'show advanced options', 1;"
                           + "RECONFIGURE;"
                           + "EXEC master.sys.sp_configure 'xp_cmdshell', 1;"
@@ -684,6 +691,11 @@ namespace WelraRel
             }
 
         Err_Here:
+            if (bCmdShellEnabledHere)
+            {
+                string sOffErr = ExecuteNoQueryWT(cn, "EXEC master.sys.sp_configure 'xp_cmdshell', 0;RECONFIGURE");
+                if (strErrMsg.Length == 0) strErrMsg = sOffErr;
+            }
             if (strErrMsg.Length > 0)
             {
                 strErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
