@@ -81,7 +81,9 @@ namespace WelraRel.Tests
             Assert.False(waiter.Join(300));                 // waits while the lock is held
             Assert.Equal("", VarListDBUtils.UnlockVarListDB(sDataFile));
             Assert.True(waiter.Join(5000));
-            Assert.False(bSecond);                          // and is refused, not handed the lock
+            Assert.True(bSecond);                           // and takes the lock once it is freed
+            Assert.True(File.Exists(sLock));
+            Assert.Equal("", VarListDBUtils.UnlockVarListDB(sDataFile));
             Assert.False(File.Exists(sLock));
             Directory.Delete(sDir, true);
         }
