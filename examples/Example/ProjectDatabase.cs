@@ -39,7 +39,7 @@ namespace Example
             if (sErr.Length > 0) return Report(sErr);
             Console.WriteLine("run info lock " + RunInfoDBUtils.RunInfoDBLockFilePathName + ": " + (bRunInfo ? "taken" : "refused"));
 
-            // A second taker waits while the lock is held and comes back refused once it is released.
+            // A second taker waits while the lock is held and takes it once it is released.
             bool bSecond = true;
             var waiter = new System.Threading.Thread(() => VarListDBUtils.ObtainLock(sLock, out bSecond));
             waiter.Start();
@@ -49,6 +49,7 @@ namespace Example
             if (sErr.Length > 0) return Report(sErr);
             waiter.Join();
             Console.WriteLine("second taker after release: " + (bSecond ? "taken" : "refused"));
+            if (bSecond) VarListDBUtils.UnlockVarListDB(sDataFile);
             sErr = RunInfoDBUtils.Unlock();
             if (sErr.Length > 0) return Report(sErr);
             Console.WriteLine("released: " + !File.Exists(sLock) + ", " + !File.Exists(RunInfoDBUtils.RunInfoDBLockFilePathName));
