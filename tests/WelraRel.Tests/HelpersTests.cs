@@ -137,6 +137,16 @@ namespace WelraRel.Tests
             File.WriteAllText(Path.Combine(sDir, "RunLog_1.log"), Run("2024-03-02 10:00:00", "1", "101.5") + Run("2024-03-02 11:00:00", "2", "3") + "\r\n");
             File.WriteAllText(Path.Combine(sDir, "RunLog_1.bak"), Run("2024-03-01 10:00:00", "1", "99") + "\r\n");
             Assert.Equal("", RunLogUtils.GetRunLog(sDir, "1", out Dictionary<string, List<RunLog>> dicRunLog));
+            // A last record whose input block runs to the end of the file is still kept, in the
+            // run log and in an output file with no output block.
+            string sLast = "\r\n2024-03-03 10:00:00 Client 3 Running ModelB\r\nInput Variables\r\nFEED.T 7 TEMPERATURE C TI 101";
+            File.WriteAllText(Path.Combine(sDir, "RunLog_3.log"), sLast);
+            Directory.CreateDirectory(Path.Combine(sDir, "OnLine", "OutputToFiles"));
+            File.WriteAllText(Path.Combine(sDir, "OnLine", "OutputToFiles", "Run.txt"), sLast);
+            Assert.Equal("", RunLogUtils.GetRunLog(sDir, "3", out Dictionary<string, List<RunLog>> dicLast));
+            Assert.Equal(7, dicLast["MODELB"].Single().InputVariableList.Single().Value);
+            Assert.Equal("", RunLogUtils.GetRunLogFromOutputToFiles(sDir, "3", out dicLast));
+            Assert.Equal(7, dicLast["MODELB"].Single().InputVariableList.Single().Value);
             Directory.Delete(sDir, true);
 
             List<RunLog> lstRun = dicRunLog["MODELA"];
