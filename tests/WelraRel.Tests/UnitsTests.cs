@@ -46,6 +46,15 @@ namespace WelraRel.Tests
         }
 
         [Fact]
+        public void BuildInUnits_CatalogueFactorsGiveTheSIValue()
+        {
+            UnitsGroup g = LoadBuildIn();
+            Assert.Equal(10000.0, Convert(g, "PDROP", "kN/mm2", "bar", 1.0), 6);                   // HYSYS
+            Assert.Equal(0.0041868, Convert(g, "HTCoeffArea", "cal/s/K", "kW/K", 1.0), 9);         // ACM
+            Assert.Equal(4.1868, Convert(g, "MassSpecificHeat", "cal/C", "J/K", 1.0), 9);           // EDR
+        }
+
+        [Fact]
         public void CustomUnits_FromDataTable_AreAddedAndClearedAgain()
         {
             UnitsGroup g = LoadBuildIn();
