@@ -87,6 +87,8 @@ namespace WelraRel.Tests
             StrComparisonPair s = new StrComparisonPair();
             s.FirstStrComparison = new StrComparison { CompOperator = ComparisonOperatorTypeEnum.BeginsWith, StringConstant = "fic" };
             Assert.Equal("3;2", Filtered(p, "TagName", s));
+            s.FirstStrComparison = new StrComparison { CompOperator = ComparisonOperatorTypeEnum.DoesNotBeginsWith, StringConstant = "f?c" };
+            Assert.Equal("1", Filtered(p, "TagName", s));
 
             DoubleComparisonPair d = new DoubleComparisonPair { IsOr = false };
             d.FirstDoubleComparison = new DoubleComparison { CompOperator = ComparisonOperatorTypeEnum.GreaterThan, DoubleConstant = 20 };
