@@ -399,9 +399,13 @@ namespace WelraRel
                 {
                     goto Routine_Exit;
                 }
-                // Rejects a relative path that contains "..\" so the cleanup folder pattern cannot
-                // climb above the project top folder.
-                if (sRelPath.IndexOf(sDoubleDotPlusSeparator) >= 0)
+                // Rejects a relative path that is rooted or has ".." as a path step (with either
+                // separator) so the cleanup folder pattern cannot climb above the project top folder.
+                string sPathCheck = sRelPath.Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
+                if (sPathCheck.IndexOf(sDoubleDotPlusSeparator) >= 0
+                    || sPathCheck == ".."
+                    || sPathCheck.EndsWith(Path.DirectorySeparatorChar + "..")
+                    || Path.IsPathRooted(sPathCheck))
                 {
                     s = String.Format(Properties.Resources.RelativePathCannotContain, sDoubleDotPlusSeparator);
                     goto Routine_Exit;
