@@ -23,10 +23,10 @@ namespace WelraRel.Tests
         const string Header = "Version=38.0\tDelimiter=;\tCulture=en-US\r\n";
         static readonly string[] Tables = { "Sections", "SigTIDMIDs", "GridRow", "GridColumn" };
 
-        static string PutDump(string sDump, string[] arrTable, string sDir, out int[] arrCount, out string[] arrFlds)
+        static string PutDump(string sDump, string[] arrTable, string sDir, out int[] arrCount, out string[] arrFlds, string sVer = "38.0")
         {
             arrCount = new int[arrTable.Length];
-            return FileFolderUtils.PutWholeDump("", sDir, arrTable, sDump, ";", "38.0", CultureInfo.CurrentCulture.ToString(),
+            return FileFolderUtils.PutWholeDump("", sDir, arrTable, sDump, ";", sVer, CultureInfo.CurrentCulture.ToString(),
                 out arrFlds, ref arrCount, out string sModel, out var lstMoved, out bool bCurVer, out bool bAddMID,
                 out bool bSplit, out int iBuild);
         }
@@ -44,6 +44,18 @@ namespace WelraRel.Tests
             string[] arrTable = { "Sections" };
             Assert.Equal("", FileFolderUtils.GetWholeDump(38.0f, sDir, ref arrTable, ";", out string sBack));
             Assert.Contains("Table-Sections\r\n\"SecID\";\"SecName\"\r\n1;\"Feed\"\r\n2;\"Reactor\"", sBack);
+            Directory.Delete(sDir, true);
+        }
+
+        [Fact]
+        public void Dump_OfVersion11_1_WithNoHeader_KeepsItsFirstTable()
+        {
+            string sDir = NewTempDir();
+            string sDump = "Table-Sections\r\n\"SecID\";\"SecName\"\r\n1;\"Feed\"\r\n";
+            Assert.Equal("", PutDump(sDump, Tables, sDir, out int[] arrCount, out string[] arrFlds, "11.1"));
+            Assert.Equal("SecID;SecName", arrFlds[0]);
+            Assert.Equal(1, arrCount[0]);
+            Assert.Equal("\"SecID\";\"SecName\"\r\n1;\"Feed\"\r\n", File.ReadAllText(Path.Combine(sDir, "Sections.txt")));
             Directory.Delete(sDir, true);
         }
 
