@@ -175,6 +175,15 @@ namespace WelraRel.Tests
             Assert.Equal("", p.theSigTIDMIDsGroup.SetSigTIDMIDs(rsSig));
             Assert.Equal("", p.theSigTIDMIDsGroup.ValidateVarName(2, "s1", out sOut));
             Assert.NotEqual("", p.theSigTIDMIDsGroup.ValidateVarName(1, "S1", out sOut));
+
+            // Records loaded without the ID flag are still dropped by a later load with flag 7.
+            DataTable rsCS = new DataTable("CleanupSpecs");
+            rsCS.Columns.Add("ID"); rsCS.Columns.Add("Folder"); rsCS.Columns.Add("FolderUserEntered", typeof(bool));
+            rsCS.Rows.Add("1", "Logs", false); rsCS.Rows.Add("2", "Hist", false);
+            Assert.Equal("", p.theCleanupSpecsGroup.SetCleanupSpecs(rsCS, Flags(8, 0), out sOut));
+            rsCS.Rows.RemoveAt(1);
+            Assert.Equal("", p.theCleanupSpecsGroup.SetCleanupSpecs(rsCS, Flags(8, 0, 7), out sOut));
+            Assert.Equal("1", string.Join(";", p.theCleanupSpecsGroup.dicCleanupSpec.Keys));
         }
 
         [Fact]
