@@ -127,6 +127,29 @@ namespace WelraRel.Tests
         }
 
         [Fact]
+        public void Average_RollingStatisticsCoverTheAveragedSamples()
+        {
+            AppContentBase.AOLApplicationType = AOLAppTypeEnum.DataServerApp;
+            AppContentBase.m_NumDataPoints = 5;
+            AppContentBase.m_SSColFreq = 1;
+            TagCVTB xTagCVTB = new TagCVTB();
+            xTagCVTB.SetParams(new TagInSsd { Name = "FI1", TID = 1, TagType = (short)TagTypeConst.GBLDCS, AveragePeriod = 3,
+                ValueDataType = (short)TagDataType.DataType_Single, LowLimit = -1e30, UpperLimit = 1e30 });
+            for (int i = 0; i < 5; i++)
+            {
+                AppContentBase.m_CurrentTrendID = i;
+                xTagCVTB.ValQual = 0;
+                xTagCVTB.Value = i + 1;
+                xTagCVTB.SetTrendQual(i);
+            }
+            xTagCVTB.CalcAvg();
+            // The newest three samples 3, 4 and 5.
+            Assert.Equal(4f, xTagCVTB.Average);
+            Assert.Equal((3f, 5f), (xTagCVTB.RollingMin, xTagCVTB.RollingMax));
+            Assert.Equal(Math.Sqrt(2.0 / 3), xTagCVTB.RollingSigma, 5);
+        }
+
+        [Fact]
         public void Ssd_FrozenValuesAreDetected()
         {
             string[] arr = { "10", "11", "12", "12", "12", "12", "13" };
