@@ -41,6 +41,13 @@ namespace WelraRel.Tests
                 Assert.Equal("", StringUtils.StringToDouble("1,5", out dValue));
                 Assert.Equal(1.5, dValue);
                 Assert.NotEqual("", StringUtils.StringInEnUSToFloat("abc", out float _));
+
+                // A data set file has point decimals whatever the culture.
+                string sCsv = Path.GetTempFileName();
+                File.WriteAllText(sCsv, "Case,T\r\nc1,5.5\r\n");
+                Assert.Equal("", AOLDataSet.CsvFileToDataSet(sCsv, 1, out AOLDataSet xDataSet));
+                File.Delete(sCsv);
+                Assert.Equal(5.5f, xDataSet.m_dicKeyDataPoint[0].m_lstValue[0]);
             }
             finally { Thread.CurrentThread.CurrentCulture = xSaved; }
         }
