@@ -2429,7 +2429,7 @@ namespace WelraRel
                 }
                 if (bIsFirstTime)
                 {
-                    this.TheProjInfo.theTagGroup.InitTagList(rs);
+                    sRts = this.TheProjInfo.theTagGroup.InitTagList(rs);
                 }
                 else
                 {
