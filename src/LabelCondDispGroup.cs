@@ -13,8 +13,8 @@ namespace WelraRel
 		public Dictionary<string, LabelCondDisp> dicLabelCondDisp;
 		
 		/// <summary>
-		/// Loads only once. After a successful load, later calls return "" without reading rs, and
-		/// ClearDictionary/ClearCache do not reset m_RTInfoInitialized.
+		/// Loads only once. After a successful load, later calls return "" without reading rs, until
+		/// ClearCache resets m_RTInfoInitialized.
 		/// </summary>
 		public string SetLabelCondDisp(DataTable rs)
 		{
@@ -162,6 +162,7 @@ namespace WelraRel
 		public void ClearCache()
 		{
 			ClearDictionary();
+			m_RTInfoInitialized = false;
 		}
 		
 		/// <summary>
