@@ -7,7 +7,7 @@ namespace WelraRel
 {
     /// <summary>
     /// Caches LABELDISPLAY rows keyed by LabelID as a string. Like LabelCondDispGroup it loads
-    /// once, and clearing does not re-enable loading.
+    /// once, and ClearCache re-enables loading.
     /// </summary>
     public class LabelDisplayGroup : System.IDisposable
     {
@@ -163,6 +163,7 @@ namespace WelraRel
         public void ClearCache()
         {
             ClearDictionary();
+            m_RTInfoInitialized = false;
         }
 
         /// <summary>
