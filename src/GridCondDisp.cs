@@ -20,8 +20,8 @@ namespace WelraRel
 			string sErrorText = "";
 			try
 			{
-				// After one complete load, every later call returns an empty string without
-				// reading rs, even if rs holds different rows.
+				// After one complete load, every later call until ClearCache returns an empty
+				// string without reading rs, even if rs holds different rows.
 				if (m_RTInfoInitialized)
 					return sErrorText;
 
@@ -170,6 +170,7 @@ namespace WelraRel
 		public void ClearCache()
 		{
 			ClearDictionary();
+			m_RTInfoInitialized = false;
 		}
 
 		/// <summary>
