@@ -18,9 +18,9 @@ namespace WelraRel
         private bool m_Disposed;
 
         /// <summary>
-        /// Loads only once: after a successful load, later calls return "" and keep the cache. The
-        /// flag is set only after every row is added, so a failed load leaves it false and the next
-        /// call clears and retries.
+        /// Loads only once: after a successful load, later calls until ClearCache return "" and keep
+        /// the cache. The flag is set only after every row is added, so a failed load leaves it false
+        /// and the next call clears and retries.
         /// </summary>
         public string SetGridColumn(DataTable rs)
         {
@@ -168,6 +168,7 @@ namespace WelraRel
         public void ClearCache()
         {
             ClearDictionary();
+            m_RTInfoInitialized = false;
         }
 
         /// <summary>
