@@ -7,7 +7,8 @@ namespace WelraRel
 {
     /// <summary>
     /// Holds button layout records keyed by the text of each row's ID column. The loaded flag is
-    /// set once and nothing here resets it, so only the first successful load fills the dictionary.
+    /// set once and only ClearCache resets it, so until then only the first successful load fills the
+    /// dictionary.
     /// </summary>
     public class ButtonModelGroup : IDisposable
     {
@@ -137,6 +138,7 @@ namespace WelraRel
         public void ClearCache()
         {
             this.ClearDictionary();
+            this.m_RTInfoInitialized = false;
         }
 
         /// <summary>
