@@ -460,7 +460,7 @@ namespace WelraRel
 
     /// <summary>
     /// Cache of the units display rules, keyed by the CondID text. SetTagUnitsCondDisp fills it
-    /// once; GetOrderedIDs lists the ids in numeric order.
+    /// once until ClearCache; GetOrderedIDs lists the ids in numeric order.
     /// </summary>
     public class TagUnitsCondDispGroup : IDisposable
     {
@@ -477,9 +477,9 @@ namespace WelraRel
 
             try
             {
-                // Loading happens once per instance. After a successful load, later calls return
-                // an empty message without reading rs. ClearCache and ClearDictionary empty the
-                // dictionary but leave this flag set, so a later call still skips loading.
+                // Loading happens once. After a successful load, later calls return an empty
+                // message without reading rs, until ClearCache empties the dictionary and resets
+                // this flag.
                 if (m_RTInfoInitialized)
                 {
                     goto Done1;
@@ -649,6 +649,7 @@ namespace WelraRel
         public void ClearCache()
         {
             ClearDictionary();
+            m_RTInfoInitialized = false;
         }
 
         public string GetOrderedIDs(out List<string> lstOrderedID)
@@ -785,7 +786,7 @@ namespace WelraRel
 
             try
             {
-                // Same one-shot load as the units group: ClearCache does not reset this flag.
+                // Same one-shot load as the units group: only ClearCache resets this flag.
                 if (m_RTInfoInitialized)
                 {
                     goto Done1;
@@ -941,6 +942,7 @@ namespace WelraRel
         public void ClearCache()
         {
             ClearDictionary();
+            m_RTInfoInitialized = false;
         }
         public string GetOrderedIDs(out List<string> lstOrderedID)
         {
