@@ -199,6 +199,34 @@ namespace WelraRel.Tests
         }
 
         [Fact]
+        public void CacheRefresh_ClearedDisplayGroupsReload_DroppedFormsLeave()
+        {
+            Assert.Equal("", AOLSystemHelper.InitializeSchema());
+            ProjInfo p = new ProjInfo();
+            DataTable rsRow = new DataTable("GridRow"), rsCol = new DataTable("GridColumn");
+            foreach (string s in new[] { "RowID", "GridID", "TID", "RowTitle", "RowHeight" }) rsRow.Columns.Add(s);
+            foreach (string s in new[] { "ColID", "GridID", "FieldName", "ColumnTitle", "Format", "ColumnWidth" }) rsCol.Columns.Add(s);
+            rsRow.Rows.Add("1", "2", "3", "Feed", "20");
+            rsCol.Rows.Add("4", "2", "Value", "PV", "0.0", "60");
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.Equal("", p.ClearCache());
+                Assert.Equal("", p.theGridRowGroup.SetGridRow(rsRow));
+                Assert.Equal("", p.theGridColumnGroup.SetGridColumn(rsCol));
+                Assert.Single(p.theGridRowGroup.dicGridRow);
+                Assert.Single(p.theGridColumnGroup.dicGridColumn);
+            }
+
+            DataTable rsForms = new DataTable("Forms");
+            rsForms.Columns.Add("FID");
+            rsForms.Rows.Add("5"); rsForms.Rows.Add("6");
+            Assert.Equal("", p.theFormGroup.SetForms(rsForms, Flags(11)));
+            rsForms.Rows.RemoveAt(1);
+            Assert.Equal("", p.theFormGroup.SetForms(rsForms, Flags(11, 10)));   // form 6 is no longer in the table
+            Assert.Equal(new[] { "5" }, p.theFormGroup.dicForm.Keys);
+        }
+
+        [Fact]
         public void ChangedColumnsLoad_KeepsColumnsNotFlagged()
         {
             ProjInfo p = Project();
