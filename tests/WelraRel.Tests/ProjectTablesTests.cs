@@ -150,10 +150,16 @@ namespace WelraRel.Tests
             ProjInfo p = Project();
             DataTable rs = new DataTable("PatternTags");
             rs.Columns.Add("AutoID", typeof(int)); rs.Columns.Add("Name", typeof(string));
-            rs.Rows.Add(5, "PTG-1");
-            string sOut;
+            rs.Rows.Add(5, "PTG-1"); rs.Rows.Add(6, "Other");
+            string sOut, sIDs;
             Assert.Equal("", p.thePatternTagsGroup.SetPatternTags(rs, Flags(20, 0, 17, 19)));
             Assert.Equal("", p.thePatternTagsGroup.ValidateVarName(0, "ptg-1", out sOut));
+            Assert.Equal("PTG-1", sOut);
+            Assert.Equal("", p.thePatternTagsGroup.GetOrderEx(AOLSystemHelper.GetOrderIndex("PatternTags", "AutoID"), 0, "ptg*", out sIDs));
+            Assert.Equal("5", sIDs);
+            Assert.Equal("", p.thePatternMatchsGroup.SetPatternMatchs(rs, Flags(15, 0, 12)));
+            Assert.Equal("", p.thePatternMatchsGroup.ValidateVarName(0, "other", out sOut));
+            Assert.Equal("Other", sOut);
             System.Collections.Generic.List<string> lstNames;
             Assert.Equal("", p.thePatternTagsGroup.GetDefaultName(1, out lstNames));
             Assert.Equal("PTG-2", lstNames[0]);
