@@ -149,11 +149,21 @@ namespace WelraRel
 						{
 							trainingResult.AutoID = int.Parse(row["AutoID"].ToString());
 						}
-						// Only new records enter the name index. A duplicate name makes Add throw,
+						// New records enter the name index, and existing ones are re-indexed when
+						// Name or the training object changes. A duplicate name makes Add throw,
 						// which stops the loop, and the error comes back as text.
 						if (flag)
 						{
-							dicTrainingResultByName.Add(trainingResult.GetVarFullName().ToUpper(), trainingResult.AutoID.ToString());
+							dicTrainingResultByName.Add(trainingResult.GetVarFullName().ToUpper(), key);
+						}
+						else if (arrChanged[0] || arrChanged[5])
+						{
+							string sNewName = trainingResult.GetVarFullName().ToUpper();
+							foreach (string sOldName in new List<string>(dicTrainingResultByName.Keys))
+							{
+								if (dicTrainingResultByName[sOldName] == key) dicTrainingResultByName.Remove(sOldName);
+							}
+							dicTrainingResultByName.Add(sNewName, key);
 						}
 						list.Add(key);
 					}
@@ -296,7 +306,10 @@ namespace WelraRel
 						{
 							// Any ID in the stored order that is missing from dicTrainingResult
 							// raises KeyNotFoundException, which comes back as error text.
-							_ = dicTrainingResult[split[i]];
+							if (StringUtils.IsVarNamesMatchFilter(dicTrainingResult[split[i]].Name.GetStringValue(), sPattern))
+							{
+								list.Add(split[i]);
+							}
 						}
 						if (list.Count > 0)
 						{
