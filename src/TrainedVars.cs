@@ -374,6 +374,10 @@ namespace WelraRel
                 for (i = 0; i < IDarray.Length; i++)
                 {
 					TrainedVar TRAINEDVARS = dicTrainedVar[IDarray[i]];
+					if (StringUtils.IsVarNamesMatchFilter(TRAINEDVARS.Name.GetStringValue(), RegExPatRevised))
+					{
+						tempcol.Add(IDarray[i]);
+					}
                 }
 
                 if (tempcol.Count > 0)
