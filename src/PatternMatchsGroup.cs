@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Data;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using AOLLocalization.Properties;
 
 
@@ -306,6 +307,8 @@ namespace WelraRel
                     // An ID in the order that is not cached throws KeyNotFoundException, which is
                     // returned as the message.
                     PatternMatch patternMatch = dicPatternMatch[arrIDs[i]];
+                    if (Regex.IsMatch(patternMatch.Name, sPattern, RegexOptions.IgnoreCase))
+                        lstIDs.Add(arrIDs[i]);
                 }
 				
 				if (lstIDs.Count > 0)
@@ -445,8 +448,8 @@ namespace WelraRel
 		#region Private Members
 		/// <summary>
 		/// Removes records whose Updated flag is still false. Keys are gathered first because a
-		/// Dictionary cannot change while its values are being enumerated. This relies on
-		/// AutoID.ToString() equalling the key the record was stored under.
+		/// Dictionary cannot change while its values are being enumerated. Records are removed by
+		/// the key they were stored under.
 		/// </summary>
 		private void DelDanglingPatternMatchs()
 		{
@@ -465,11 +468,12 @@ namespace WelraRel
                 lstChangedName = new List<string>();
 
                 //find Dangling patternmatch
-                foreach (PatternMatch patternMatch in dicPatternMatch.Values)
+                foreach (KeyValuePair<string, PatternMatch> kv in dicPatternMatch)
                 {
+                    PatternMatch patternMatch = kv.Value;
                     if (patternMatch.Updated == false)
                     {
-                        lstChangedKey.Add(patternMatch.AutoID.ToString());
+                        lstChangedKey.Add(kv.Key);
                         if (patternMatch.Name != null) lstChangedName.Add(patternMatch.Name);
                     }
                 }
