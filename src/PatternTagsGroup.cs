@@ -216,8 +216,6 @@ namespace WelraRel
                             oPatternTag.Miscellaneous.IsUserEntered = (bool)oRow["MiscellaneousUserEntered"];
                         }
 
-                        // DelDanglingPatternTags finds tags by this field, so it has to agree with
-                        // the dictionary key in sAutoID.
                         if (arrChanged[17])
                             oPatternTag.AutoID = int.Parse(oRow["AutoID"].ToString());
                         // Keys are kept in row order. For example, rows with AutoID 5, 9 and 12
@@ -511,11 +509,12 @@ namespace WelraRel
                 {
                     lstDanglingAutoID = new List<string>();
                     lstDanglingKey = new List<string>();
-                    foreach (var oPatternTag in dicPatternTag.Values)
+                    foreach (var kv in dicPatternTag)
                     {
+                        var oPatternTag = kv.Value;
                         if (!oPatternTag.Updated)
                         {
-                            lstDanglingAutoID.Add(oPatternTag.AutoID.ToString());
+                            lstDanglingAutoID.Add(kv.Key);
                             if (oPatternTag.Name != null) lstDanglingKey.Add(oPatternTag.Name);
                         }
                     }
