@@ -468,13 +468,12 @@ namespace WelraRel
 
                 lstIDsToDel = new List<string>();
                 lstKeysToDel = new List<string>();
-                foreach (NNLayer xNNLayer in dicNNLayer.Values)
+                foreach (KeyValuePair<string, NNLayer> kv in dicNNLayer)
                 {
+                    NNLayer xNNLayer = kv.Value;
                     if (!xNNLayer.Updated)
                     {
-                        // The removal key is rebuilt from AutoID, so it must equal the stored key.
-                        // A row key "007" is parsed into 7, and "7" then misses the entry.
-                        lstIDsToDel.Add(xNNLayer.AutoID.ToString());
+                        lstIDsToDel.Add(kv.Key);
                         lstKeysToDel.Add(xNNLayer.GetVarFullName());
                     }
                 }
