@@ -262,6 +262,7 @@ namespace WelraRel
                     
                     if (arrChanged[0])
                     {
+                        if (!bNewRec) dicTrainingObjectByName.Remove(xTrainingObject.GetVarFullName().ToUpper());
                         xTrainingObject.Name.TheValue = dr["Name"];
                         // The cast throws InvalidCastException if the flag column is DBNull. The
                         // whole load then returns an error, and rows already processed keep their
@@ -452,12 +453,13 @@ namespace WelraRel
                     {
                         xTrainingObject.AutoID = int.Parse(dr["AutoID"].ToString());
                     }
-                    if (bNewRec)
+                    if (bNewRec || arrChanged[0])
                     {
-                        // Only new records go into the name index, keyed by the upper-cased full
-                        // name. Add throws if that key is already present, and the load stops with
-                        // an error. Rows before that one stay applied.
-                        dicTrainingObjectByName.Add(xTrainingObject.GetVarFullName().ToUpper(), xTrainingObject.AutoID.ToString());
+                        // New records, and records whose name changed, go into the name index,
+                        // keyed by the upper-cased full name. Add throws if that key is already
+                        // present, and the load stops with an error. Rows before that one stay
+                        // applied.
+                        dicTrainingObjectByName.Add(xTrainingObject.GetVarFullName().ToUpper(), sKey);
                     }
                     lstIDNew.Add(sKey);
                 }
@@ -836,11 +838,12 @@ namespace WelraRel
                 lstPKeys = new List<string>();
                 // IDs and names are collected first and removed afterwards. Removing from a
                 // Dictionary while enumerating its Values throws InvalidOperationException.
-                foreach (TrainingObject xTrainingObject in dicTrainingObject.Values)
+                foreach (KeyValuePair<string, TrainingObject> kv in dicTrainingObject)
                 {
+                    TrainingObject xTrainingObject = kv.Value;
                     if (!xTrainingObject.Updated)
                     {
-                        lstIDs.Add(xTrainingObject.AutoID.ToString());
+                        lstIDs.Add(kv.Key);
                         lstPKeys.Add(xTrainingObject.GetVarFullName());
                     }
                 }
