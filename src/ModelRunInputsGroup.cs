@@ -83,12 +83,11 @@ namespace WelraRel
 							xModelRunInput.Name = xRow["Name"].ToString();
 						}
 					}
-					// This runs before the name index entry below, so a new record is indexed
-					// under the parsed ID. The index Add throws if another record already has the
-					// same upper-case name, which ends the loop and returns that text.
+					// The name index maps to the ID text key. Its Add throws if another record
+					// already has the same upper-case name, which ends the loop and returns that text.
 					if (arrChanged[1]) xModelRunInput.ID = Int32.Parse(xRow["ID"].ToString());
 					//generate
-					if (bNew || arrChanged[0]) this.dicModelRunInputByName.Add(xModelRunInput.Name.ToUpper(), xModelRunInput.ID.ToString());
+					if (bNew || arrChanged[0]) this.dicModelRunInputByName.Add(xModelRunInput.Name.ToUpper(), sF);
 					lstIDs.Add(sF);
 				}
 				//order
@@ -315,17 +314,16 @@ namespace WelraRel
 				
 				// IDs and names are collected first because removing from a dictionary while
 				// enumerating it throws.
-				foreach (ModelRunInput xModelRunInput in dicModelRunInput.Values) {
+				foreach (KeyValuePair<string, ModelRunInput> kv in dicModelRunInput) {
+					ModelRunInput xModelRunInput = kv.Value;
 					if (!xModelRunInput.Updated) {
-						lstRemovedID.Add(xModelRunInput.ID.ToString());
+						lstRemovedID.Add(kv.Key);
 						lstRemovedNewNameU.Add(xModelRunInput.Name);
 					}
 				}
 				
 				
 				foreach (string sID in lstRemovedID) {
-					// Removal uses ID.ToString(), so it finds the entry only when the record's ID
-					// matches the key it was stored under.
 					dicModelRunInput.Remove(sID);
 				}
 				foreach (string sNewNameU in lstRemovedNewNameU) {
