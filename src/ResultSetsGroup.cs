@@ -166,6 +166,7 @@ namespace WelraRel
 					{
 						// Only flagged columns are copied; any unflagged field keeps its cached
 						// value.
+						if (!bNew) dicResultSetByName.Remove(xResultSet.Name.GetStringValue().ToUpper());
 						xResultSet.Name.TheValue = o["Name"];
 						xResultSet.Name.IsUserEntered = (bool)o["NameUserEntered"];
 
@@ -286,12 +287,12 @@ namespace WelraRel
 						xResultSet.ResultSetID = int.Parse(o["ResultSetID"].ToString());
 					}
 
-					// The name lookup is filled only for newly created sets, keyed by the
-					// upper-cased name. The stored value is ResultSetID, which this loop sets only
-					// when flag 15 is on. Dictionary.Add throws on a duplicate upper-cased name,
-					// which ends the merge with error text.
-					if (bNew)
-						dicResultSetByName.Add(xResultSet.Name.GetStringValue().ToUpper(), xResultSet.ResultSetID.ToString());
+					// The name lookup is filled for new sets and for sets whose name changed, keyed
+					// by the upper-cased name, with the ResultSetID text key as value.
+					// Dictionary.Add throws on a duplicate upper-cased name, which ends the merge
+					// with error text.
+					if (bNew || arrChanged[0])
+						dicResultSetByName.Add(xResultSet.Name.GetStringValue().ToUpper(), sResultSetID);
 					// The order of rows in rs sets the order of the resulting ID list.
 					lstResultSetIDs.Add(sResultSetID);
 				}
@@ -1246,11 +1247,12 @@ namespace WelraRel
 				sKeys = new List<string>();
 				sValues = new List<string>();
 
-				foreach (ResultSet xResultSet in dicResultSet.Values)
+				foreach (KeyValuePair<string, ResultSet> kv in dicResultSet)
 				{
+					ResultSet xResultSet = kv.Value;
 					if (xResultSet.Updated == false)
 					{
-						sKeys.Add(xResultSet.ResultSetID.ToString());
+						sKeys.Add(kv.Key);
 						sValues.Add(xResultSet.Name.GetStringValue());
 					}
 				}
