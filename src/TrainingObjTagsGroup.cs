@@ -408,6 +408,10 @@ namespace WelraRel
                     // Indexing throws KeyNotFoundException for an ID in the order that is no
                     // longer cached. That exception becomes the returned error text.
                     TrainingObjTag xTrainingObjTag = dicTrainingObjTag[vKey[i]];
+                    if (StringUtils.IsVarNamesMatchFilter(xTrainingObjTag.Name.GetStringValue(), sPattern))
+                    {
+                        Keys.Add(vKey[i]);
+                    }
                 }
 
                 if (Keys.Count > 0)
