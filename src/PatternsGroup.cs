@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Reflection;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace WelraRel
 {
@@ -277,6 +278,8 @@ namespace WelraRel
                 for (int i = 0; i < arrIDs.Length; i++)
                 {
                     Pattern apattern = dicPattern[arrIDs[i]];
+                    if (Regex.IsMatch(apattern.Name.GetStringValue(), sPattern, RegexOptions.IgnoreCase))
+                        lstIDs.Add(arrIDs[i]);
                 }
 
                 if (lstIDs.Count > 0)
@@ -391,7 +394,7 @@ namespace WelraRel
                 }
 
                 string sAutoID = dicPatternByName[sKey];
-                sNameOut = sNameOut.Replace(AOLConstants.DoubleQuoteReplacement, "\"");
+                sNameOut = dicPattern[sAutoID].Name.GetStringValue().Replace(AOLConstants.DoubleQuoteReplacement, "\"");
             }
             catch (Exception ex)
             {
