@@ -358,7 +358,7 @@ namespace WelraRel
 				sNameOut = "";
 
 				// Just in case... sNameOut.Replace("\"", AOLConstants.DoubleQuoteReplacement).
-				sNameOut = sNameOut.Replace(AOLConstants.DoubleQuoteReplacement, "\"");
+				sNameOut = dicSigTIDMID[sID].SigName.Replace(AOLConstants.DoubleQuoteReplacement, "\"");
 			}
 			catch (Exception exc)
 			{
