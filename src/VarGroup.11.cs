@@ -912,11 +912,10 @@ namespace WelraRel
                     {
                         // This runs only for variables created in this call, after all flagged
                         // columns are copied. The name key is upper-cased full name text, and the
-                        // value is aVar.VarID as text. For a new variable that value comes from
-                        // the row only when VarID is flagged. A second variable with the same
-                        // upper-cased full name makes Add throw ArgumentException, and the method
-                        // then returns that as error text.
-                        dicVarByName.Add(aVar.GetVarFullName().ToUpper(), aVar.VarID.ToString());
+                        // value is the row's VarID text, the same key as in dicVar. A second
+                        // variable with the same upper-cased full name makes Add throw
+                        // ArgumentException, and the method then returns that as error text.
+                        dicVarByName.Add(aVar.GetVarFullName().ToUpper(), varId);
                     }
                     else if (arrChanged[(int)Variables_Column.Name] &&
                              sOldName != aVar.GetVarFullName().ToUpper())
