@@ -132,7 +132,7 @@ public partial class TagGroup : GroupWithOrder, IProjectDataRecordGroup, IDispos
 
 			sIDs = GetOrder(iOrderIndex);
 
-			string[] arrTIDs = sIDs.Split(AOLConstants.CharArraySemicolon);
+			string[] arrTIDs = sIDs.Split(AOLConstants.CharArraySemicolon, StringSplitOptions.RemoveEmptyEntries);
 			int iTIDs = arrTIDs.Length;
 			Tag xTag;
 			lstTIDFound = new List<string>();
