@@ -21,6 +21,7 @@ namespace WelraRel
             string msg = "";
             Tag aTag;
             string tid;
+            string sOldName = "";
             bool bInitTag;
             short i;
             System.Collections.Generic.List<string> lstTID = new System.Collections.Generic.List<string>();
@@ -208,7 +209,10 @@ namespace WelraRel
                     // updates one tag twice.
                     tid = drow["TID"].ToString();
                     if (dicTag.ContainsKey(tid))
+                    {
                         aTag = dicTag[tid];
+                        sOldName = aTag.TagName.GetStringValue().ToUpper();
+                    }
                     else
                     {
                         // A new tag is created from whichever columns are flagged in this batch.
@@ -624,13 +628,17 @@ namespace WelraRel
                     if (arrChanged[77])
                         aTag.TID = int.Parse(drow["TID"].ToString());
 
-                    // The name index is written only when a tag is created in this call, so its
-                    // key is the tag name upper-cased at creation and its value is the row's TID
-                    // text. Two new rows whose names differ only in case make Add throw,
+                    // The name index key is the tag name upper-cased and its value is the row's
+                    // TID text. Two new rows whose names differ only in case make Add throw,
                     // which stops the batch. For example, "Feed" and "FEED" both map to the key
-                    // "FEED".
+                    // "FEED". A renamed existing tag moves from its old key to the new one.
                     if (bInitTag)
                         dicTagByName.Add(aTag.TagName.GetStringValue().ToUpper(), tid);
+                    else if (arrChanged[0] && sOldName != aTag.TagName.GetStringValue().ToUpper())
+                    {
+                        dicTagByName.Remove(sOldName);
+                        dicTagByName.Add(aTag.TagName.GetStringValue().ToUpper(), tid);
+                    }
 
                     // The TID is recorded in table order, including repeats. This list becomes the
                     // TagName order string after the loop.
