@@ -689,16 +689,21 @@ namespace WelraRel
         public string RenameATag(string sTID, string sOldName, string sNewName)
         {
             // The old key is removed by the name the caller gives. If sOldName does not match the
-            // stored name, the stale key stays. An unknown sTID throws after the old key is
-            // already gone.
+            // stored name, the stale key stays. An unknown sTID throws before the index changes.
             string sRet = "";
             try
             {
-                dicTagByName.Remove(sOldName.ToUpper());
+                Tag xTag = dicTag[sTID];
+                // The new key is added first, so a name held by another tag throws here while the
+                // old key and the tag's name still stand.
+                if (!sNewName.ToUpper().Equals(sOldName.ToUpper()))
+                {
+                    dicTagByName.Add(sNewName.ToUpper(), sTID);
+                    dicTagByName.Remove(sOldName.ToUpper());
+                }
 
-                dicTag[sTID].TagName.TheValue = sNewName;
-                dicTag[sTID].TagName.IsUserEntered = true;
-                dicTagByName.Add(sNewName.ToUpper(), sTID);
+                xTag.TagName.TheValue = sNewName;
+                xTag.TagName.IsUserEntered = true;
             }
             catch (Exception ex)
             {
