@@ -1217,15 +1217,15 @@ Cleanup:
                 //
                 // once everything is all right, do the lookup keys and names update
                 //
+                // The containment check above guarantees Remove finds the old key. The new key is
+                // added first: Add throws if another variable already holds sNewKeyValue, and the
+                // exception is caught below while Name and the old key still stand.
+                if (sNewKeyValue != sOldKeyValue)
+                {
+                    this.dicVarByName.Add(sNewKeyValue, sVID);
+                    this.dicVarByName.Remove(sOldKeyValue);
+                }
                 theVar.Name.TheValue = sNewNameInDB;
-                // The old key is built from sOldNameInDB as passed, not upper-cased here, so it
-                // must match the stored key exactly; the containment check above guarantees Remove
-                // succeeds before Add.
-                this.dicVarByName.Remove(sOldKeyValue);
-                // Add throws if another variable already holds sNewKeyValue; the exception is
-                // caught below, but by then Name already holds the new value and the old key is
-                // gone.
-                this.dicVarByName.Add(sNewKeyValue, sVID);
             }
             catch (Exception e)
             {
