@@ -130,6 +130,14 @@ namespace WelraRel.Tests
             Assert.Equal("", p.theTagGroup.RenameATag("2", "FIC102", "FIC900"));
             Assert.Equal("", p.theTagGroup.ValidateTagName("FIC900", out sOut));
             Assert.NotEqual("", p.theTagGroup.ValidateTagName("FIC102", out sOut));
+
+            // A changed-columns batch renames variable 7: its new name is found, the old one is not.
+            DataTable rs = new DataTable("Variables");
+            rs.Columns.Add("VarID", typeof(int)); rs.Columns.Add("Name", typeof(string)); rs.Columns.Add("NameUserEntered", typeof(bool));
+            rs.Rows.Add(7, "FEEDRATE", false);
+            Assert.Equal("", p.theVarGroup.SetVariables(rs, Flags(86, (int)Variables_Column.Name)));
+            Assert.Equal("", p.ValidateVarNameByMID(1, "feedrate", out sOut));
+            Assert.NotEqual("", p.ValidateVarNameByMID(1, "FEED", out sOut));
         }
 
         [Fact]
@@ -139,6 +147,12 @@ namespace WelraRel.Tests
             string sIDs;
             Assert.Equal("", p.theTagGroup.GetOrderEx(AOLSystemHelper.GetOrderIndex("Tags", "TagName"), 127, "*", out sIDs));
             Assert.Equal("3;1;2", sIDs);
+            // A group with no tags gives empty ID lists, not an error.
+            TagGroup xEmpty = new ProjInfo().theTagGroup;
+            Assert.Equal("", xEmpty.GetOrderEx(AOLSystemHelper.GetOrderIndex("Tags", "TagName"), 127, "*", out sIDs));
+            Assert.Equal("", sIDs);
+            Assert.Equal("", xEmpty.GetOrderEx(AOLSystemHelper.GetOrderIndex("Tags", "TagName"), 127, "*", out sIDs, out string sExcluded));
+            Assert.Equal("", sIDs + sExcluded);
             object o;
             Assert.Contains(string.Format(AOLLocalization.Properties.Resources.TagIDNotRecognized, "99"), p.GetProp("TAGS", "Description", "99", "", out o));
             Assert.Contains(string.Format(AOLLocalization.Properties.Resources.UnknownTableNameEncountered, "NOTABLE"), p.GetProp("NOTABLE", "X", "1", "", out o));
