@@ -3382,8 +3382,8 @@ namespace WelraRel
                     if (String.Compare(theobj["Name"].ToString(), sExeNameWithExt, true) == 0)
                     {
                         // Processes that WMI cannot read the command line for return null here.
-                        // The resulting exception ends the whole search in the catch.
-                        sCommandLineBuffer = theobj["CommandLine"].ToString().ToUpper();
+                        // Such a null is read as empty, so that process does not match.
+                        sCommandLineBuffer = Convert.ToString(theobj["CommandLine"]).ToUpper();
                         if (sCommandLineBuffer.Length > iLen)
                         {
                             sCommandLineBuffer = sCommandLineBuffer.Substring(iLen).Trim();
