@@ -155,6 +155,11 @@ namespace WelraRel.Tests
             Assert.Equal("hi", sOut.Trim());
             Assert.StartsWith("bad", AppUtils.ExecuteFile("sh", "-c \"echo bad >&2\"", out sOut));
             Assert.Contains("Routine=AppUtils.", AppUtils.ExecuteFile(Path.Combine(NewTempDir(), FileNames.ASPENPLUS_EXE), "", null, false, out sOut));
+            // Not waiting: a program writing more than a pipe holds still runs to its end.
+            string sDone = Path.Combine(NewTempDir(), "done");
+            Assert.Equal("", AppUtils.ExecuteFile("sh", "-c \"yes | head -n 1000000; yes | head -n 1000000 >&2; touch " + sDone + "\"", null, false, out sOut));
+            for (int i = 0; i < 100 && !File.Exists(sDone); i++) System.Threading.Thread.Sleep(100);
+            Assert.True(File.Exists(sDone));
         }
 
         [Fact]
