@@ -153,6 +153,9 @@ namespace WelraRel.Tests
             Assert.Equal("", sIDs);
             Assert.Equal("", xEmpty.GetOrderEx(AOLSystemHelper.GetOrderIndex("Tags", "TagName"), 127, "*", out sIDs, out string sExcluded));
             Assert.Equal("", sIDs + sExcluded);
+            // A filter that matches no tag gives no IDs.
+            Assert.Equal("", p.GetOrderForInitTagDescription(127, "NONE*", out sIDs));
+            Assert.Equal("", sIDs);
             object o;
             Assert.Contains(string.Format(AOLLocalization.Properties.Resources.TagIDNotRecognized, "99"), p.GetProp("TAGS", "Description", "99", "", out o));
             Assert.Contains(string.Format(AOLLocalization.Properties.Resources.UnknownTableNameEncountered, "NOTABLE"), p.GetProp("NOTABLE", "X", "1", "", out o));
