@@ -204,6 +204,7 @@ namespace WelraRel
                     // Marks the run as still present, so DelDanglingDCRuns keeps it.
                     xDCRun.Updated = true;
 
+                    if (arrChanged[0] && !bNew) dicDCRunByName.Remove(xDCRun.Name.GetStringValue().ToUpper());
                     if (arrChanged[0]) { xDCRun.Name.TheValue = xRow["Name"]; xDCRun.Name.IsUserEntered = (bool)xRow["NameUserEntered"]; }
                     if (arrChanged[1]) { xDCRun.Description.TheValue = xRow["Description"]; xDCRun.Description.IsUserEntered = (bool)xRow["DescriptionUserEntered"]; }
 
@@ -239,16 +240,14 @@ namespace WelraRel
                     if (arrChanged[23]) { xDCRun.WahtIfMaxNPoints.TheValue = xRow["WahtIfMaxNPoints"]; xDCRun.WahtIfMaxNPoints.IsUserEntered = (bool)xRow["WahtIfMaxNPointsUserEntered"]; }
                     if (arrChanged[24]) { xDCRun.WhatIfParallelActiveSS.TheValue = xRow["WhatIfParallelActiveSS"]; xDCRun.WhatIfParallelActiveSS.IsUserEntered = (bool)xRow["WhatIfParallelActiveSSUserEntered"]; }
 
-                    // The by-name entry below takes its ID from DCRunID, not from sID, so for a
-                    // new run it depends on entry 25 being set in the same call.
                     if (arrChanged[25]) { xDCRun.DCRunID = Int32.Parse(xRow["DCRunID"].ToString()); }
 
-                    // Only new runs get a by-name entry, and an existing run's entry is left as
-                    // is. A second run whose name upper-cases to the same key makes Add throw,
-                    // which ends the loop with error text.
-                    if (bNew)
+                    // New runs and runs whose name changed get a by-name entry, with the DCRunID
+                    // text key as value. A second run whose name upper-cases to the same key makes
+                    // Add throw, which ends the loop with error text.
+                    if (bNew || arrChanged[0])
                     {
-                        dicDCRunByName.Add(xDCRun.Name.GetStringValue().ToUpper(), xDCRun.DCRunID.ToString());
+                        dicDCRunByName.Add(xDCRun.Name.GetStringValue().ToUpper(), sID);
                     }
 
                     lstID.Add(sID);
@@ -556,19 +555,18 @@ namespace WelraRel
 
                 // IDs and names are collected first, because a Dictionary cannot be changed while
                 // it is being enumerated.
-                foreach (DCRun xDCRun in dicDCRun.Values)
+                foreach (KeyValuePair<string, DCRun> kv in dicDCRun)
                 {
+                    DCRun xDCRun = kv.Value;
                     if (xDCRun.Updated == false)
                     {
-                        lstDeletedDCRunIDs.Add(xDCRun.DCRunID.ToString());
+                        lstDeletedDCRunIDs.Add(kv.Key);
                         lstDeletedDCRunNames.Add(xDCRun.Name.GetStringValue());
                     }
                 }
 
                 foreach (string sDCRunID in lstDeletedDCRunIDs)
                 {
-                    // Removal uses DCRunID text, so it relies on that matching the key the run was
-                    // stored under.
                     dicDCRun.Remove(sDCRunID);
                 }
 
@@ -927,8 +925,7 @@ namespace WelraRel
                 {
                     m_arrOrder[(int)AOLSystemHelper.GetOrderIndex("DCRuns", "Status")] = "";
                 }
-                // DCRunID sits at entry 8 here. A new run's by-name entry needs it set in the same
-                // call.
+                // DCRunID sits at entry 8 here.
                 if (arrChanged[8])
                 {
                     m_arrOrder[(int)AOLSystemHelper.GetOrderIndex("DCRuns", "DCRunID")] = "";
@@ -952,6 +949,7 @@ namespace WelraRel
 
                     xDCRun.Updated = true;
 
+                    if (arrChanged[0] && !bNew) dicDCRunByName.Remove(xDCRun.Name.GetStringValue().ToUpper());
                     if (arrChanged[0]) { xDCRun.Name.TheValue = xRow["Name"]; xDCRun.Name.IsUserEntered = (bool)xRow["NameUserEntered"]; }
                     if (arrChanged[1]) { xDCRun.Description.TheValue = xRow["Description"]; xDCRun.Description.IsUserEntered = (bool)xRow["DescriptionUserEntered"]; }
 
@@ -965,9 +963,9 @@ namespace WelraRel
 
                     if (arrChanged[8]) { xDCRun.DCRunID = Int32.Parse(xRow["DCRunID"].ToString()); }
 
-                    if (bNew)
+                    if (bNew || arrChanged[0])
                     {
-                        dicDCRunByName.Add(xDCRun.Name.GetStringValue().ToUpper(), xDCRun.DCRunID.ToString());
+                        dicDCRunByName.Add(xDCRun.Name.GetStringValue().ToUpper(), sID);
                     }
 
                     lstID.Add(sID);
