@@ -99,6 +99,7 @@ namespace WelraRel
                         xSnapshot.Updated = true;
 
                         if (arrChanged[0]) {
+                            if (!bIsNew) dicSnapshotByName.Remove(xSnapshot.Name.GetStringValue().ToUpper());
                             // The cast needs a real bool in NameUserEntered; a DBNull there throws
                             // InvalidCastException.
                             xSnapshot.Name.TheValue = rs.Rows[iR]["Name"];
@@ -135,13 +136,14 @@ namespace WelraRel
                             xSnapshot.SnapshotID = int.Parse(rs.Rows[iR]["SnapshotID"].ToString());
                         }
 
-                        // The name map is filled only for snapshots first seen in this load, keyed
-                        // by the upper-cased name. A second new row whose name differs only in
+                        // The name map is filled for snapshots first seen in this load and for
+                        // snapshots whose name changed, keyed by the upper-cased name, with the
+                        // SnapshotID text key as value. A second row whose name differs only in
                         // case makes Add throw. The error is caught and returned, and later rows
                         // are not read.
-                        if (bIsNew) {
+                        if (bIsNew || arrChanged[0]) {
                             dicSnapshotByName.Add(xSnapshot.Name.GetStringValue().ToUpper(),
-                                                  xSnapshot.SnapshotID.ToString());
+                                                  sSnapshotID);
                         }
                         lstID.Add(sSnapshotID);
                     }
@@ -851,10 +853,11 @@ namespace WelraRel
                 // IDs and names are collected first and removed afterwards, because removing
                 // entries from a Dictionary while enumerating its Values throws
                 // InvalidOperationException.
-                foreach (Snapshot xSnapshot in dicSnapshot.Values) {
+                foreach (KeyValuePair<string, Snapshot> kv in dicSnapshot) {
+                    Snapshot xSnapshot = kv.Value;
                     if (xSnapshot.Updated)
                         continue;
-                    lstDeletedID.Add(xSnapshot.SnapshotID.ToString());
+                    lstDeletedID.Add(kv.Key);
                     lstDeletedName.Add(xSnapshot.Name.GetStringValue());
                 }
                 foreach (string sID in lstDeletedID) {
