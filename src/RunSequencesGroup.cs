@@ -353,7 +353,7 @@ namespace WelraRel
                     bIsNew = false;
 
                     // The dictionary key is the SeqID column text, while the SeqID field gets the
-                    // parsed int. Deletion relies on the two having the same text.
+                    // parsed int.
                     sSeqID = xDR["SeqID"].ToString();
                     if (dicRunSequence.ContainsKey(sSeqID))
                         xRunSequence = dicRunSequence[sSeqID];
@@ -368,6 +368,7 @@ namespace WelraRel
 
                     if (arrChanged[0])
                     {
+                        if (!bIsNew) dicRunSequenceByName.Remove(xRunSequence.Name.GetStringValue().ToUpper());
                         xRunSequence.Name.TheValue = xDR["Name"];
                         // Casting a database null to bool throws. The exception ends the loop and
                         // is returned as the message, leaving the rows already applied in place.
@@ -408,13 +409,13 @@ namespace WelraRel
                         xRunSequence.SeqID = int.Parse(xDR["SeqID"].ToString());
                     }
 
-                    if (bIsNew)
+                    if (bIsNew || arrChanged[0])
                     {
-                        // The name index is written only for new records, from Name and SeqID. A
-                        // new record therefore needs entries 0 and 6 set in the same call, or it
-                        // is indexed under an empty name or SeqID 0. Add throws on a second record
-                        // whose upper-cased name already exists.
-                        dicRunSequenceByName.Add(xRunSequence.Name.GetStringValue().ToUpper(), xRunSequence.SeqID.ToString());
+                        // The name index is written for new records and for records whose name
+                        // changed, with the SeqID text key as value. A new record needs entry 0
+                        // set in the same call, or it is indexed under an empty name. Add throws
+                        // on a second record whose upper-cased name already exists.
+                        dicRunSequenceByName.Add(xRunSequence.Name.GetStringValue().ToUpper(), sSeqID);
                     }
 
                     xPassedSeqIDs.Add(sSeqID);
@@ -477,14 +478,13 @@ namespace WelraRel
 
                 // The IDs are collected first and removed afterwards, because removing from a
                 // Dictionary while enumerating it throws.
-                foreach (RunSequence xRunSequence in dicRunSequence.Values)
+                foreach (KeyValuePair<string, RunSequence> kv in dicRunSequence)
                 {
+                    RunSequence xRunSequence = kv.Value;
                     //No need to check for sSeqID.Length since it always has a defined value.
                     if (xRunSequence.Updated == false)
                     {
-                        // The removal key is SeqID as int text. A key stored with other text, such
-                        // as leading zeros, would not be found and the record would stay.
-                        xDanglingIDs.Add(xRunSequence.SeqID.ToString());
+                        xDanglingIDs.Add(kv.Key);
                         xDanglingNames.Add(xRunSequence.Name.GetStringValue());
                     }
                 }
