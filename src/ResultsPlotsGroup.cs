@@ -537,12 +537,10 @@ namespace WelraRel
                 lstDanglingKeys = new List<string>();
                 // Keys are collected first and removed afterwards, because removing from a
                 // Dictionary while enumerating its Values throws InvalidOperationException.
-                foreach (ResultsPlot xRSPlot in dicResultsPlot.Values)
+                foreach (KeyValuePair<string, ResultsPlot> kv in dicResultsPlot)
                 {
-                    // The key removed is the plot's ID as text, so this relies on ID matching the
-                    // dictionary key it was stored under.
-                    if (!xRSPlot.Updated)
-                        lstDanglingKeys.Add(xRSPlot.ID.ToString());
+                    if (!kv.Value.Updated)
+                        lstDanglingKeys.Add(kv.Key);
                 }
 
                 //Delete all dangling ResultsPlots
