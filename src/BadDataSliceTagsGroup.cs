@@ -384,8 +384,7 @@ namespace WelraRel
 
         /// <summary>
         /// Removes every record whose Updated flag is false. Keys are collected first because
-        /// removing while enumerating Values would throw. Keys are rebuilt from AutoID, so they
-        /// match only while AutoID equals the key text.
+        /// removing while enumerating the dictionary would throw.
         /// </summary>
         private void DelDanglingBadDataSliceTags()
         {
@@ -402,11 +401,11 @@ namespace WelraRel
                 lstIDDangle = new List<string>();
                 lstDanglingName = new List<string>();
 
-                foreach (BadDataSliceTag xTag in dicBadDataSliceTag.Values)
+                foreach (KeyValuePair<string, BadDataSliceTag> kv in dicBadDataSliceTag)
                 {
-                    if (!xTag.Updated)
+                    if (!kv.Value.Updated)
                     {
-                        lstIDDangle.Add(xTag.AutoID.ToString());
+                        lstIDDangle.Add(kv.Key);
 
                     }
                 }
