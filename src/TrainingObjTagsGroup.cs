@@ -236,15 +236,25 @@ namespace WelraRel
                         xTrainingObjTag.Miscellaneous.IsUserEntered = (bool)dr["MiscellaneousUserEntered"];
                     }
 
-                    // A new tag's ByName entry, added just after this, uses the numeric AutoID set
-                    // here and the upper-cased full name. A full name already in the dictionary
-                    // makes Add throw, which ends the call with error text.
                     if (arrChanged[(int)TrainingObjTagsGroupFieldNames.AutoID])  // Should NEVER happen.. AutoIDs can be created but never changed
                         xTrainingObjTag.AutoID = int.Parse(dr["AutoID"].ToString());
                     // -------------------------------------
 
+                    // A new tag's ByName entry maps the upper-cased full name to the AutoID text
+                    // key; an existing tag is re-indexed when Name or the training object changes.
+                    // A full name already in the dictionary makes Add throw, which ends the call
+                    // with error text.
                     if (bIsNew)
-                        dicTrainingObjTagByName.Add(xTrainingObjTag.GetVarFullName().ToUpper(), xTrainingObjTag.AutoID.ToString());
+                        dicTrainingObjTagByName.Add(xTrainingObjTag.GetVarFullName().ToUpper(), sAutoID);
+                    else if (arrChanged[(int)TrainingObjTagsGroupFieldNames.Name] || arrChanged[(int)TrainingObjTagsGroupFieldNames.TrainingObjID])
+                    {
+                        string sNewName = xTrainingObjTag.GetVarFullName().ToUpper();
+                        foreach (string sOldName in new List<string>(dicTrainingObjTagByName.Keys))
+                        {
+                            if (dicTrainingObjTagByName[sOldName] == sAutoID) dicTrainingObjTagByName.Remove(sOldName);
+                        }
+                        dicTrainingObjTagByName.Add(sNewName, sAutoID);
+                    }
 
                     // IDs are collected in the order rs delivers its rows; for example, rows 57
                     // then 12 give "57;12" when joined with AOLConstants.StringSemicolon.
@@ -554,12 +564,13 @@ namespace WelraRel
                 lstNameToDel = new List<string>();
 
                 // Do the work :
-                foreach (TrainingObjTag xTrainingObjTag in dicTrainingObjTag.Values)
+                foreach (KeyValuePair<string, TrainingObjTag> kv in dicTrainingObjTag)
                 {
+                    TrainingObjTag xTrainingObjTag = kv.Value;
                     // Delete dangling records
                     if (!xTrainingObjTag.Updated)
                     {
-                        lstKeyToDel.Add(xTrainingObjTag.AutoID.ToString());
+                        lstKeyToDel.Add(kv.Key);
                         // The full name is taken from the tag's current Name and upper-cased on
                         // removal, to match the key used when it was added.
                         lstNameToDel.Add(xTrainingObjTag.GetVarFullName());
