@@ -88,6 +88,7 @@ namespace WelraRel
                     // that into the returned message.
                     if (arrChanged[(int) enuPatternFields.Name])
                     {
+                        if (!bNew) dicPatternByName.Remove(APattern.Name.GetStringValue().ToUpper());
                         APattern.Name.TheValue = dr["Name"];
                         APattern.Name.IsUserEntered = (bool) dr["NameUserEntered"];
                     }
@@ -119,10 +120,11 @@ namespace WelraRel
                     if (arrChanged[(int) enuPatternFields.AutoID])
                         APattern.AutoID = int.Parse(dr["AutoID"].ToString());
 
-                    // Only new patterns are added to the name map. Add throws on a name already
-                    // present, ignoring case, and the remaining rows are then skipped.
-                    if (bNew)
-                        dicPatternByName.Add(APattern.Name.GetStringValue().ToUpper(), APattern.AutoID.ToString());
+                    // New patterns and patterns whose name changed are added to the name map, with
+                    // the AutoID text key as value. Add throws on a name already present, ignoring
+                    // case, and the remaining rows are then skipped.
+                    if (bNew || arrChanged[(int) enuPatternFields.Name])
+                        dicPatternByName.Add(APattern.Name.GetStringValue().ToUpper(), sTemp);
 
                     lstAutoIDs.Add(sTemp);
                 }
@@ -427,11 +429,12 @@ namespace WelraRel
 
                 // Removal is done after this loop because changing a Dictionary while enumerating
                 // it throws InvalidOperationException.
-                foreach (Pattern ThisPattern in dicPattern.Values)
+                foreach (KeyValuePair<string, Pattern> kv in dicPattern)
                 {
+                    Pattern ThisPattern = kv.Value;
                     if (!ThisPattern.Updated)
                     {
-                        lstDead.Add(ThisPattern.AutoID.ToString());
+                        lstDead.Add(kv.Key);
                         lstDesc.Add(ThisPattern.Name.GetStringValue());
                     }
                 }
