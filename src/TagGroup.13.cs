@@ -39,12 +39,14 @@ public partial class TagGroup : GroupWithOrder, IProjectDataRecordGroup, IDispos
 
     public void ClearCache()
     {
-		// The order is kept for RT info groups, but the dictionaries are emptied in both cases.
+		// The order is kept for RT info groups, but the dictionaries are emptied in both cases,
+		// and the text-load flag is reset so SetTextTags loads again.
 		if (!IsRTInfo)
 		{
 			InvalidateOrder();
 		}
 		ClearDictionary();
+		m_RTInfoInitialized = false;
     }
 
 
@@ -320,11 +322,12 @@ public partial class TagGroup : GroupWithOrder, IProjectDataRecordGroup, IDispos
 
 			lstTID = new List<string>();
 			lstTagName = new List<string>();
-			foreach (Tag xTag in dicTag.Values)
+			foreach (KeyValuePair<string, Tag> kv in dicTag)
 			{
+				Tag xTag = kv.Value;
 				if (!xTag.Updated)
 				{
-					lstTID.Add(xTag.TID.ToString());
+					lstTID.Add(kv.Key);
 					lstTagName.Add(xTag.TagName.GetStringValue());
 				}
 			}
