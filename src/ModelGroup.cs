@@ -28,8 +28,8 @@ namespace WelraRel
 		public bool IsRTInfo;
 
 		/// <summary>
-		/// Set once SetTextModels has loaded the text, so later calls do nothing. It is reset when
-		/// loading fails, so the next call starts again.
+		/// Set once SetTextModels has loaded the text, so later calls do nothing. It is reset by
+		/// ClearCache and when loading fails, so the next call starts again.
 		/// </summary>
 		private bool m_RTInfoInitialized;
 
@@ -2102,8 +2102,8 @@ namespace WelraRel
 		}
 
 		/// <summary>
-		/// Loads the cache from text, only while IsRTInfo is set and only once. Models loaded this
-		/// way carry just MIDB, name and APRunType, with no user-entered flags.
+		/// Loads the cache from text, only while IsRTInfo is set and only once until ClearCache.
+		/// Models loaded this way carry just MIDB, name and APRunType, with no user-entered flags.
 		/// </summary>
 		public string SetTextModels(string sText)
 		{
@@ -2492,7 +2492,8 @@ namespace WelraRel
 		}
 
 		/// <summary>
-		/// In RT-info mode the order strings are kept. Only the dictionary is emptied.
+		/// In RT-info mode the order strings are kept. Only the dictionary is emptied, and the
+		/// text-load flag is reset so SetTextModels loads again.
 		/// </summary>
 		public void ClearCache()
 		{
@@ -2501,6 +2502,7 @@ namespace WelraRel
 				this.InvalidateOrder();
 			}
 			this.ClearDictionary();
+			this.m_RTInfoInitialized = false;
 		}
 
 		/// <summary>
