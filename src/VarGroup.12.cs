@@ -295,11 +295,12 @@ namespace WelraRel
 
 				lstDanglingKeys = new List<string>();
 				lstDanglingNames = new List<string>();
-				foreach (Var xVar in dicVar.Values)
+				foreach (KeyValuePair<string, Var> kv in dicVar)
 				{
+					Var xVar = kv.Value;
 					if (!xVar.Updated)
 					{
-						lstDanglingKeys.Add(xVar.VarID.ToString());
+						lstDanglingKeys.Add(kv.Key);
 						lstDanglingNames.Add(xVar.GetVarFullName());
 					}
 				}
