@@ -123,6 +123,7 @@ namespace WelraRel
 
                     if (arrChanged[0])
                     {
+                        if (!bNew) dicBadDataSliceByName.Remove(xBadDataSlice.Name.GetStringValue().ToUpper());
                         xBadDataSlice.Name.TheValue = r["Name"];
                         xBadDataSlice.Name.IsUserEntered = (bool)r["NameUserEntered"];
                     }
@@ -158,13 +159,13 @@ namespace WelraRel
                         xBadDataSlice.AutoID = int.Parse(r["AutoID"].ToString());
                     }
 
-                    // Name index entries are added only for new records. The key is the name
-                    // upper-cased with ToUpper. A second record whose upper-cased name is already
-                    // a key makes Add throw, which ends the load with an error. The stored ID is
-                    // AutoID as set above, so it equals sAutoID only when flag 6 was set.
-                    if (bNew)
+                    // Name index entries are added for new records and for records whose name
+                    // changed. The key is the name upper-cased with ToUpper, and the stored ID is
+                    // the sAutoID text key. A second record whose upper-cased name is already a
+                    // key makes Add throw, which ends the load with an error.
+                    if (bNew || arrChanged[0])
                     {
-                        dicBadDataSliceByName.Add(xBadDataSlice.Name.GetStringValue().ToUpper(), xBadDataSlice.AutoID.ToString());
+                        dicBadDataSliceByName.Add(xBadDataSlice.Name.GetStringValue().ToUpper(), sAutoID);
                     }
                     lstIDs.Add(sAutoID);
                 }
@@ -491,11 +492,12 @@ namespace WelraRel
                 listNames = new List<string>();
                 //Go through the dictionary and find all the BadDataSlices that we did not process.
                 //	These are BadDataSlices that were deleted.
-                foreach (BadDataSlice r in dicBadDataSlice.Values)
+                foreach (KeyValuePair<string, BadDataSlice> kv in dicBadDataSlice)
                 {
+                    BadDataSlice r = kv.Value;
                     if (!r.Updated)
                     {
-                        listKeys.Add(r.AutoID.ToString());
+                        listKeys.Add(kv.Key);
                         listNames.Add(r.Name.GetStringValue());
                     }
                 }
