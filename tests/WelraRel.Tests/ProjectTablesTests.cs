@@ -207,6 +207,18 @@ namespace WelraRel.Tests
             rsCS.Rows.RemoveAt(1);
             Assert.Equal("", p.theCleanupSpecsGroup.SetCleanupSpecs(rsCS, Flags(8, 0, 7), out sOut));
             Assert.Equal("1", string.Join(";", p.theCleanupSpecsGroup.dicCleanupSpec.Keys));
+
+            // A DC run loaded without the ID flag is found by its new name and dropped by a full reload.
+            DataTable rsDC = new DataTable("DCRuns");
+            rsDC.Columns.Add("DCRunID"); rsDC.Columns.Add("Name"); rsDC.Columns.Add("NameUserEntered", typeof(bool));
+            rsDC.Rows.Add("3", "Run A", false); rsDC.Rows.Add("4", "Run B", false);
+            Assert.Equal("", p.theDCRunsGroup.SetDCRuns(rsDC, Flags(11, 0), out sIDs));
+            rsDC.Rows[0]["Name"] = "Run C"; rsDC.Rows.RemoveAt(1);
+            Assert.Equal("", p.theDCRunsGroup.SetDCRuns(rsDC, Flags(11, 0, 10), out sIDs));
+            int iID;
+            Assert.Equal("", p.theDCRunsGroup.GetIDByName("run c", out iID));
+            Assert.Equal(3, iID);
+            Assert.Equal("3", string.Join(";", p.theDCRunsGroup.dicDCRun.Keys));
         }
 
         [Fact]
