@@ -5,7 +5,7 @@ using WelraRel;
 
 namespace Example
 {
-    // J12 CIM-IO configuration: logical devices and the services they use.
+    // CIM-IO configuration: logical devices and the services they use.
     public static partial class Program
     {
         // cimio <def file> <services file> [device] [new name]: lists the devices and their

@@ -7,7 +7,7 @@ using WelraRel.Services;
 
 namespace Example
 {
-    // J5 client configuration cache: a client program's ClientAppContent filled from the
+    // Client configuration cache: a client program's ClientAppContent filled from the
     // configuration service; here the service stand-in over a folder of per-table text files
     // (<Table>.txt: a header line of field names, one row a line, ';'-separated).
     public static partial class Program

@@ -8,7 +8,7 @@ using WelraRel.Services;
 
 namespace Example
 {
-    // J6-J9, the engine side: data-conditioning runs, formulas, steady-state detection and run-time
+    // The engine side: data-conditioning runs, formulas, steady-state detection and run-time
     // tag values. The example plays the data-conditioning program / data server / engine that
     // drive these classes.
     public static partial class Program

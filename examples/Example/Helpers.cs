@@ -9,7 +9,7 @@ using WelraRel;
 
 namespace Example
 {
-    // J15 text, time, number and data helpers.
+    // Text, time, number and data helpers.
     public static partial class Program
     {
         // text filter <filter> <name…> | text number <text> [culture] | text split <delimiter> <line>

@@ -7,7 +7,7 @@ using WelraRel;
 
 namespace Example
 {
-    // J16/J17: historian access through the helper that PDUtils picks, and the Excel add-in's
+    // Historian access through the helper that PDUtils picks, and the Excel add-in's
     // averages (TheAOLCtrlClass). The historian is the stand-in server: HISTORIAN_STANDIN_FILE
     // names its data file (sample: examples/data/Historian/historian.txt).
     public static partial class Program

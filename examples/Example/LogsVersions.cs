@@ -5,7 +5,7 @@ using WelraRel;
 
 namespace Example
 {
-    // J13 logs and localized messages, J14 registry, versions and host names.
+    // Logs and localized messages, registry, versions and host names.
     public static partial class Program
     {
         // log <folder> <text> [max bytes]: rotates <folder>/Example.log to .bak when it is larger than

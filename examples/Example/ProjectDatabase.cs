@@ -5,7 +5,7 @@ using WelraRel;
 
 namespace Example
 {
-    // J21 SQL Server project database layer: the parts that run without a SQL Server.
+    // SQL Server project database layer: the parts that run without a SQL Server.
     public static partial class Program
     {
         // bulkformat <table>: the bulk-insert format text (bcp format 12.0) that SQLDBUtils builds for

@@ -7,7 +7,7 @@ using WelraRel;
 
 namespace Example
 {
-    // J10 project dumps and migration, J11 project files and folders.
+    // Project dumps and migration, project files and folders.
     public static partial class Program
     {
         // The tables of a whole-project dump in their order, and the ones the split always fills.

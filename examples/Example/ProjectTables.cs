@@ -7,7 +7,7 @@ using WelraRel;
 
 namespace Example
 {
-    // J2 project tables in memory, J3 grid views and column filters.
+    // Project tables in memory, grid views and column filters.
     // A project folder holds one text table per file, <TABLE>.txt: a header line of field names,
     // then one record a line, fields separated by ';', text in double quotes (the project's text
     // table format); rows in name order, as the service sends them (the groups take it as that

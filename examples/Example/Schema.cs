@@ -4,7 +4,7 @@ using WelraRel;
 
 namespace Example
 {
-    // J1 project schema metadata: the tables and fields of the shipped schema.
+    // Project schema metadata: the tables and fields of the shipped schema.
     public static partial class Program
     {
         // schema <TABLE> [FIELD [VALUE]]: a table's fields with type, default and limits, or one field's,

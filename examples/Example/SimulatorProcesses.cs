@@ -10,7 +10,7 @@ using WelraRel.Services;
 
 namespace Example
 {
-    // J20: simulator processes (model type + model file -> launched, attached, cleaned processes).
+    // Simulator processes (model type + model file -> launched, attached, cleaned processes).
     public static partial class Program
     {
         // process <model type> <model file> [pid]: the model's process name, the files beside the model

@@ -8,7 +8,7 @@ using WelraRel.Services;
 
 namespace Example
 {
-    // J18-J20: variable lists from simulator models (case file -> node tree, attributes, variable list;
+    // Variable lists from simulator models (case file -> node tree, attributes, variable list;
     // model description -> AU variable list). The case file's extension gives the model type.
     public static partial class Program
     {

@@ -7,7 +7,7 @@ using WelraRel;
 
 namespace Example
 {
-    // J4 units of measure: the built-in unit types and units of a UnitsGroup.
+    // Units of measure: the built-in unit types and units of a UnitsGroup.
     public static partial class Program
     {
         // convert <unit type> <from unit> <to unit> <value>: unit type and units by their AOL

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace WelraRel.Tests
 {
-    // J12 CIM-IO configuration: devices file and services file, read where the settings point.
+    // CIM-IO configuration: devices file and services file, read where the settings point.
     // SYSTEMROOT is process-wide: the classes that set it share one collection, so they never run
     // at the same time.
     [Collection("SYSTEMROOT")]

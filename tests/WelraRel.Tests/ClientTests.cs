@@ -8,7 +8,7 @@ using Xunit;
 
 namespace WelraRel.Tests
 {
-    // J5 client configuration cache: ClientAppContent filled from the configuration service
+    // Client configuration cache: ClientAppContent filled from the configuration service
     // stand-in over a folder of table files (as `Example.exe client|check <folder>`).
     [Collection("AppContentBase statics")]
     public class ClientTests

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace WelraRel.Tests
 {
-    // J6-J9: data-conditioning runs, formulas, steady-state detection, run-time tag values. The
+    // Data-conditioning runs, formulas, steady-state detection, run-time tag values. The
     // data-conditioning program, data server and engine that drive these classes are played by the
     // example (examples/Example/Engine.cs), as in `Example.exe dcrun|formula|ssd|value`.
     [Collection("AppContentBase statics")]

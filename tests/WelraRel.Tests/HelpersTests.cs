@@ -9,7 +9,7 @@ using Xunit;
 
 namespace WelraRel.Tests
 {
-    // J15 text, time, number and data helpers.
+    // Text, time, number and data helpers.
     public class HelpersTests
     {
         [Fact]

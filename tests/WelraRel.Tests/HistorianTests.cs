@@ -8,9 +8,10 @@ using Xunit;
 
 namespace WelraRel.Tests
 {
-    // J16/J17 on the historian stand-in: the data file is made here, and the client is set up
-    // where the library looks for it (registry install folders, PME assembly under the Windows
-    // folder, which is empty here and so relative to the working directory).
+    // Historian access and Excel add-in averages on the historian stand-in: the data file is made
+    // here, and the client is set up where the library looks for it (registry install folders,
+    // PME assembly under the Windows folder, which is empty here and so relative to the working
+    // directory).
     public class HistorianTests
     {
         const string DS = "TestHist", DS2 = "TestHist2";

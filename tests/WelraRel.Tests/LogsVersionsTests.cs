@@ -6,7 +6,7 @@ using Xunit;
 
 namespace WelraRel.Tests
 {
-    // J13 logs and localized messages, J14 registry, versions, environment and host names.
+    // Logs and localized messages, registry, versions, environment and host names.
     [Collection("SYSTEMROOT")]
     public class LogsVersionsTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace WelraRel.Tests
 {
-    // J21 SQL Server project database layer: format text, lock files, and the connection path up
+    // SQL Server project database layer: format text, lock files, and the connection path up
     // to the step the platform refuses.
     [Collection("AppContentBase statics")]
     public class ProjectDatabaseTests

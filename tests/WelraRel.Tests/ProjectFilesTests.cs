@@ -9,7 +9,7 @@ using Xunit;
 
 namespace WelraRel.Tests
 {
-    // J10 project dumps and migration, J11 project files and folders.
+    // Project dumps and migration, project files and folders.
     [Collection("AppContentBase statics")]
     public class ProjectFilesTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace WelraRel.Tests
 {
-    // J2 project tables in memory (ProjInfo and its groups), J3 grid views and column filters.
+    // Project tables in memory (ProjInfo and its groups), grid views and column filters.
     public class ProjectTablesTests
     {
         // Tags slots read here: 0 TagName, 1 Description, 4 TagType, 14 LowLimit, 77 TID; 78/79 added/deleted.

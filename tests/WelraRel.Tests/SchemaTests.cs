@@ -6,7 +6,7 @@ using Res = AOLLocalization.Properties.Resources;
 
 namespace WelraRel.Tests
 {
-    // J1 project schema metadata: the shipped schema read by AOLSystemHelper.InitializeSchema.
+    // Project schema metadata: the shipped schema read by AOLSystemHelper.InitializeSchema.
     public class SchemaTests
     {
         public SchemaTests()

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace WelraRel.Tests
 {
-    // J20 simulator processes: model type + model file -> launched, attached and cleaned processes. The
+    // Simulator processes: model type + model file -> launched, attached and cleaned processes. The
     // processes cleaned here are `sleep` processes the tests start; the process lists of the simulators'
     // own clean-up (WMI) are refused by Mono.
     public class SimulatorProcessesTests

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace WelraRel.Tests
 {
-    // J18-J20: variable lists from a case of the simulator-automation stand-in and from the modeling
+    // Variable lists from a case of the simulator-automation stand-in and from the modeling
     // host's model object. The callers (the product's programs, the COM host) are played here.
     [Collection("AppContentBase statics")]
     public class SimulatorVarListsTests

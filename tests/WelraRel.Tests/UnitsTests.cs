@@ -9,7 +9,7 @@ using Xunit;
 
 namespace WelraRel.Tests
 {
-    // J4 units of measure: built-in and custom units of a UnitsGroup.
+    // Units of measure: built-in and custom units of a UnitsGroup.
     public class UnitsTests
     {
         static UnitsGroup LoadBuildIn()
