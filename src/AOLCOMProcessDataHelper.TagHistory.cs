@@ -47,7 +47,7 @@ namespace WelraRel
 				// routine name is appended.
 				if (dtFrom > dtTo)
 				{
-					returnStr = (string)Resources.StartTimeMustBeEarlierThanEndTime;
+					returnStr = Resources.StartTimeMustBeEarlierThanEndTime;
 					goto returnFunc;
 				}
 
@@ -70,7 +70,7 @@ namespace WelraRel
 
 						if (oQuery == null)
 						{
-							returnStr = (string)Resources.ErrorSettingHistoryQuery;
+							returnStr = Resources.ErrorSettingHistoryQuery;
 							// Leaving here keeps the results already added for earlier tags in
 							// tagNameDataSourceNameValueMaps, so the list can be partly filled
 							// when an error is returned.
