@@ -247,7 +247,7 @@ namespace WelraRel
 					sFMsg = string.Format(Properties.Resources.UnexpectedPhysicalTypeIDEncountered, sUTypeID);
 					goto EndRtn;
 				}
-				UnitType xUType = (UnitType) dicUnitType[sUTypeID];
+				UnitType xUType = dicUnitType[sUTypeID];
 
 				sFMsg = xUType.GetUIDByHYSYSUnitsName(sUnits, out iUnitCol);
 				if (sFMsg.Length > 0)
@@ -325,7 +325,7 @@ namespace WelraRel
                     sFMsg = string.Format(Properties.Resources.UnexpectedPhysicalTypeIDEncountered, sUTypeID);
                     goto EndRtn;
                 }
-                UnitType xUType = (UnitType)dicUnitType[sUTypeID];
+                UnitType xUType = dicUnitType[sUTypeID];
 
                 sFMsg = xUType.GetUIDByACMUnitsName(sUnits, out iUnitCol);
                 if (sFMsg.Length > 0)
@@ -422,7 +422,7 @@ namespace WelraRel
 				string sUTypeID = iUnitRow.ToString();
 				// This indexes dicUnitType directly; a missing ID throws and is reported through
 				// the catch.
-				UnitType xUType = (UnitType)dicUnitType[sUTypeID];
+				UnitType xUType = dicUnitType[sUTypeID];
 
 				sFMsg = xUType.GetUIDForHYSYSEOVarByUName(sUnit, out iUnitCol);
 				if (sFMsg.Length > 0)
@@ -496,7 +496,7 @@ namespace WelraRel
                     sFMsg = string.Format(Properties.Resources.UnexpectedPhysicalTypeIDEncountered, sUTypeID);
                     goto EndRtn;
                 }
-                UnitType xUType = (UnitType)dicUnitType[sUTypeID];
+                UnitType xUType = dicUnitType[sUTypeID];
 
                 sFMsg = xUType.GetUIDByEDRUnitsName(sUnits, out iUnitCol);
                 if (sFMsg.Length > 0)
@@ -670,7 +670,7 @@ namespace WelraRel
 					sFMsg = String.Format(Properties.Resources.UnknownPhysicalTypeIDEncounteredForTag, sTagUTypeID, xTag.Name);
 					goto EndRtn;
 				}
-				UnitType xUType = (UnitType) dicUnitType[sTagUTypeID];
+				UnitType xUType = dicUnitType[sTagUTypeID];
 				int iSourceUnits = xTag.SourceUnits;
 				int iVarUnits = xVar.VariableUnits;
 				// Equal units IDs pass the value through unchanged, with no conversion call.
@@ -813,7 +813,7 @@ namespace WelraRel
 					sFMsg = String.Format(Properties.Resources.UnknownPhysicalTypeIDEncounteredForTag, sTagUTypeID, xTag.Name);
 					goto EndRtn;
 				}
-				UnitType xUType = (UnitType) dicUnitType[sTagUTypeID];
+				UnitType xUType = dicUnitType[sTagUTypeID];
 				int iSourceUnits = xTag.SourceUnits;
 				int iVarUnits = xVar.VariableUnits;
 				if (iSourceUnits == iVarUnits)
@@ -1000,7 +1000,7 @@ namespace WelraRel
 					sFMsg = String.Format(Properties.Resources.UnknownPhysicalTypeIDEncountered, sUTypeID);
 					goto EndRtn;
 				}
-				UnitType xUType = (UnitType) dicUnitType[sUTypeID];
+				UnitType xUType = dicUnitType[sUTypeID];
 				if (xUType.Removable)
 				{
 					bCustomUOM = true;
