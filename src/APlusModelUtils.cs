@@ -289,7 +289,7 @@ namespace WelraRel
                   continue;
                }
                //
-               iPID = (int)int.Parse(sTemp);
+               iPID = int.Parse(sTemp);
                // sErrMsg takes the result of each kill call in turn, so only the last listed PID's
                // result is returned. The sExeName argument goes with each PID to KillProcess.
                sErrMsg = AppUtils.KillProcess(iPID, sExeName, true, out bProcessTerminated);

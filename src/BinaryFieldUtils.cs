@@ -158,7 +158,7 @@ namespace WelraRel
             try
             {
                 byte[] oPattern = File.ReadAllBytes(sFileName);
-                oItem = (object)oPattern;
+                oItem = oPattern;
             }
             catch (Exception ex)
             { sReturn = ex.Message + "\r\n" + ex.StackTrace; }
@@ -186,7 +186,7 @@ namespace WelraRel
                 {
                     // oItem receives the temporary file name, not the image bytes, so a caller
                     // needs FileToField to get the bytes.
-                    oItem = (object)sFileName;
+                    oItem = sFileName;
                     // Image.Save with no format argument picks the encoder from the image itself,
                     // not from the file extension.
                     thePic.Save(sFileName);

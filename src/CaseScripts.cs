@@ -154,7 +154,7 @@ namespace WelraRel
                     sRt = string.Format(AOLLocalization.Properties.Resources.KeyNotRecognized, sKey);
                     goto rt;
                 }
-                xPDR = (IProjectDataRecord)(dicCaseScripts[sKey]);
+                xPDR = dicCaseScripts[sKey];
 
 
             }

@@ -2115,7 +2115,7 @@ namespace WelraRel
 					// Blank or whitespace-only lines are skipped.
 					string[] strArrays = sText.Split(AOLConstants.CharArrayNewLine);
 					int length = 0;
-					while (length < (int)strArrays.Length)
+					while (length < strArrays.Length)
 					{
 						if (strArrays[length].Trim().Length != 0)
 						{
@@ -2128,7 +2128,7 @@ namespace WelraRel
 							{
 								MIDB = Int32.Parse(strArrays1[0]),
 								ModelName = { TheValue = strArrays1[1] },
-								APRunType = { TheValue = (short)Int16.Parse(strArrays1[2]) }
+								APRunType = { TheValue = Int16.Parse(strArrays1[2]) }
 							};
 
 							// Add throws on a MID that is already cached, whether from a repeated
