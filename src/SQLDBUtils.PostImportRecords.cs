@@ -750,7 +750,7 @@ namespace WelraRel
                     if (l_FieldDataTypeID >= 3 && l_FieldDataTypeID <= 6)
                     {
                         lstUpdateFields.Add(l_FieldName + "=" + sParamName);
-                        lstUpdateParams.Add(new SqlParameter(sParamName, (object)(l_FieldValue ?? "")));
+                        lstUpdateParams.Add(new SqlParameter(sParamName, l_FieldValue ?? ""));
                     }
                     else
                     {
@@ -761,7 +761,7 @@ namespace WelraRel
                         }
                         else
                         {
-                            lstUpdateParams.Add(new SqlParameter(sParamName, (object)l_FieldValue.Trim()));
+                            lstUpdateParams.Add(new SqlParameter(sParamName, l_FieldValue.Trim()));
                         }
                     }
 
@@ -772,7 +772,7 @@ namespace WelraRel
                     using (SqlCommand cmd = new SqlCommand(sCli, cn))
                     {
                         cmd.Parameters.AddRange(lstUpdateParams.ToArray());
-                        cmd.Parameters.Add(new SqlParameter("@ModelName", (object)sRTOModelName));
+                        cmd.Parameters.Add(new SqlParameter("@ModelName", sRTOModelName));
                         cmd.ExecuteNonQuery();
                     }
                 }
