@@ -220,7 +220,7 @@ namespace WelraRel
                 }
                 else
                 {
-                    sWord2 = sX.ToString();
+                    sWord2 = sX;
                 }
             }
             catch (Exception exc)
