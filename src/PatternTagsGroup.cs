@@ -29,7 +29,6 @@ namespace WelraRel
         /// </summary>
         public string SetPatternTags(DataTable rs, bool[] arrChanged)
         {
-            string result2;
             string sError = "";
             PatternTag oPatternTag;
             string sAutoID;
@@ -258,8 +257,7 @@ namespace WelraRel
             // Appends the class and method name so the message shows where it was raised.
             if (sError.Length > 0)
                 sError = sError + "\r\n" + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
-            result2 = sError;
-            return result2;
+            return sError;
         }
 
         public PatternTagsGroup()
@@ -343,7 +341,6 @@ namespace WelraRel
         /// </summary>
         public string GetOrderEx(short iOrderIndex, int MFilter, string sFilter, out string sIDs)
         {
-            string result2;
             string sError = "";
             string sFilterPattern;
             string[] arrIDs;
@@ -397,8 +394,7 @@ namespace WelraRel
 
             if (sError.Length > 0)
                 sError = sError + "\r\n" + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
-            result2 = sError;
-            return result2;
+            return sError;
         }
 
         /// <summary>
@@ -407,7 +403,6 @@ namespace WelraRel
         /// </summary>
         public string GetProp(string sID, string sPropertyName, out object xObj)
         {
-            string result;
             string sError = "";
             xObj = null;
             try
@@ -428,13 +423,11 @@ namespace WelraRel
 
             if (sError.Length > 0)
                 sError = sError + "\r\n" + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
-            result = sError;
-            return result;
+            return sError;
         }
 
         public string SetProp(string sID, string sPropertyName, object xObj)
         {
-            string result;
             string sError = "";
             try
             {
@@ -454,13 +447,11 @@ namespace WelraRel
 
             if (sError.Length > 0)
                 sError = sError + "\r\n" + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
-            result = sError;
-            return result;
+            return sError;
         }
 
         public string ValidateVarName(int iMID, string sName, out string sNameOut)
         {
-            string result2;
             string sError = "";
             sNameOut = "";
             try
@@ -489,8 +480,7 @@ namespace WelraRel
 
             if (sError.Length > 0)
                 sError = sError + "\r\n" + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
-            result2 = sError;
-            return result2;
+            return sError;
         }
 
         /// <summary>
@@ -579,7 +569,6 @@ namespace WelraRel
         /// </summary>
         public string GetProjectDataRecord(string sKey, out IProjectDataRecord xPDR)
         {
-            string result2;
             string sError = "";
             xPDR = null;
             try
@@ -600,8 +589,7 @@ namespace WelraRel
 
             if (sError.Length > 0)
                 sError = sError + "\r\n" + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
-            result2 = sError;
-            return result2;
+            return sError;
         }
 
         /// <summary>
@@ -640,7 +628,6 @@ namespace WelraRel
         /// </summary>
         public string GetDefaultName(int nCount, out List<string> lstDefaultName)
         {
-            string result2;
             string sError = "";
             lstDefaultName = new List<string>();
             try
@@ -666,8 +653,7 @@ namespace WelraRel
 
             if (sError != "")
                 sError = sError + "\r\n" + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
-            result2 = sError;
-            return result2;
+            return sError;
         }
     }
 }
