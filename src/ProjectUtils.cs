@@ -33,16 +33,16 @@ namespace WelraRel
                 // SQL Server allows at most 128 characters in a database name, and every check in
                 // this class measures against that limit.
                 int nDBNameLength = s_VarListDBName.Length;
-                if (nDBNameLength > 128)
+                if (nDBNameLength > AOLConstants.MaxLength_SQLDBName)
                 {
-                    int nExtraCharacters = nDBNameLength - 128;
+                    int nExtraCharacters = nDBNameLength - AOLConstants.MaxLength_SQLDBName;
                     // Rounds half the excess up, so shortening the model name by this much covers
                     // an excess that the name may add to the database name twice. Example: a
                     // 131-character name is 3 over, 3/2 = 1 plus 1 for the odd remainder, giving
                     // 2.
                     int nMaxExtraCharactersForModelName = (nExtraCharacters / 2) + ((nExtraCharacters % 2 == 0) ? 0 : 1);
                     sRet = "The model name is too long because the resulted variable database name (" + s_VarListDBName
-                        + ") exceeds " + 128.ToString() + " characters.  Please shorten the model name by "
+                        + ") exceeds " + AOLConstants.MaxLength_SQLDBName.ToString() + " characters.  Please shorten the model name by "
                         + nMaxExtraCharactersForModelName + " characters.";
                 }
 
@@ -106,7 +106,7 @@ namespace WelraRel
                     // Headroom is the room left under 128 characters, added to the current name
                     // length. Example: a 20-character project name whose longest derived name is
                     // 110 characters gives 20 + 18 = 38.
-                    MaxLength = sNewProjectName.Length + (128 - MaxLengthOnlyU);
+                    MaxLength = sNewProjectName.Length + (AOLConstants.MaxLength_SQLDBName - MaxLengthOnlyU);
                     goto Finish;
                 }
 
@@ -115,11 +115,11 @@ namespace WelraRel
                 // result.
                 if (MaxLength_VarListDBNameU > MaxLength_TempVarListDBNameU)
                 {
-                    MaxLength = sNewProjectName.Length + (128 - MaxLength_VarListDBNameU);
+                    MaxLength = sNewProjectName.Length + (AOLConstants.MaxLength_SQLDBName - MaxLength_VarListDBNameU);
                 }
                 else
                 {
-                    MaxLength = sNewProjectName.Length + (128 - MaxLength_TempVarListDBNameU);
+                    MaxLength = sNewProjectName.Length + (AOLConstants.MaxLength_SQLDBName - MaxLength_TempVarListDBNameU);
                 }
             }
             catch (Exception e)
@@ -174,7 +174,7 @@ namespace WelraRel
                 // A message is written only when a derived name passes 128 characters. It names
                 // the model whose database name is longest, so the user can see which model drives
                 // the overflow.
-                if (MaxLength_VarListDBNameU > 128 || MaxLength_TempVarListDBNameU > 128)
+                if (MaxLength_VarListDBNameU > AOLConstants.MaxLength_SQLDBName || MaxLength_TempVarListDBNameU > AOLConstants.MaxLength_SQLDBName)
                 {
                     if (MaxLength_VarListDBNameU > MaxLength_TempVarListDBNameU)
                     {
@@ -381,10 +381,10 @@ namespace WelraRel
                 {
                     goto Finish;
                 }
-                if (nDBNameULength > 128)
+                if (nDBNameULength > AOLConstants.MaxLength_SQLDBName)
                 {
                     sRet = "Project folder name (" + sProjectName + ") is too long."
-                        + "  Please rename the folder to shorten its name by " + (nDBNameULength - 128).ToString() + " characters."
+                        + "  Please rename the folder to shorten its name by " + (nDBNameULength - AOLConstants.MaxLength_SQLDBName).ToString() + " characters."
                         ;
                     goto Finish;
                 }
@@ -416,7 +416,7 @@ namespace WelraRel
                 if (iDelta > 0)
                 {
                     sRet = "Project name (" + sProjectName + ") and model name (" + sModelName + ") will lead to a variable data base name that is longer than "
-                        + 128.ToString() + " characters."
+                        + AOLConstants.MaxLength_SQLDBName.ToString() + " characters."
                         + "  Please shorten the project name and/or the model name by " + iDelta.ToString() + " characters."
                         ;
 
@@ -482,10 +482,10 @@ namespace WelraRel
                 {
                     goto Finish;
                 }
-                if (nDBNameULength > 128)
+                if (nDBNameULength > AOLConstants.MaxLength_SQLDBName)
                 {
                     sRet = "Project name (" + sProjectName + ") is too long."
-                        + "  Please shorten it by " + (nDBNameULength - 128).ToString() + " characters."
+                        + "  Please shorten it by " + (nDBNameULength - AOLConstants.MaxLength_SQLDBName).ToString() + " characters."
                         ;
                     goto Finish;
                 }
@@ -649,7 +649,7 @@ namespace WelraRel
                 // The result is positive by the number of characters over 128, and zero or
                 // negative when the names fit. Example: names of 120 and 133 characters give 133 -
                 // 128 = 5.
-                iDelta = Math.Max(iVarListDBNameULength, iTempVarListDBName) - 128;
+                iDelta = Math.Max(iVarListDBNameULength, iTempVarListDBName) - AOLConstants.MaxLength_SQLDBName;
             }
             catch (Exception e)
             {
@@ -927,18 +927,18 @@ namespace WelraRel
                 // The folder part is held to 248 characters and the full path to 255. The folder
                 // check runs first, so only one message is returned even when both limits are
                 // exceeded.
-                if (sDataFilePath.Length > 248)
+                if (sDataFilePath.Length > AOLConstants.MaxLength_DataFileFolderMicrosoft)
                 {
-                    sRet = "Data file path (" + sDataFilePath + ") exceeded " + 248.ToString() + " characters."
-                        + "  Please shorten it by at least " + (sDataFilePath.Length - 248).ToString() + " characters."
+                    sRet = "Data file path (" + sDataFilePath + ") exceeded " + AOLConstants.MaxLength_DataFileFolderMicrosoft.ToString() + " characters."
+                        + "  Please shorten it by at least " + (sDataFilePath.Length - AOLConstants.MaxLength_DataFileFolderMicrosoft).ToString() + " characters."
                         ;
                     goto Finish;
                 }
 
-                if (sDataFileFullName.Length > 255)
+                if (sDataFileFullName.Length > AOLConstants.MaxLength_DataFileFullName)
                 {
-                    sRet = "Data file full path (" + sDataFileFullName + ") exceeds " + 255.ToString() + " characters."
-                        + "  Please shorten it by at least " + (sDataFileFullName.Length - 255).ToString() + " characters."
+                    sRet = "Data file full path (" + sDataFileFullName + ") exceeds " + AOLConstants.MaxLength_DataFileFullName.ToString() + " characters."
+                        + "  Please shorten it by at least " + (sDataFileFullName.Length - AOLConstants.MaxLength_DataFileFullName).ToString() + " characters."
                         ;
                 }
             }
