@@ -1080,7 +1080,7 @@ namespace WelraRel
 		{
 			this.IsRTInfo = false;
 			this.m_RTInfoInitialized = false;
-			this.m_arrOrder = new string[103];
+			this.m_arrOrder = new string[AOLConstants.NumberOfOrderIndicesForModels];
 			this.InvalidateOrder();
 			this.dicModel = new Dictionary<string, Model>();
 		}

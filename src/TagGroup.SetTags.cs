@@ -691,7 +691,7 @@ namespace WelraRel
             this.m_RTInfoInitialized = false;
             // There are 86 order slots. Any index from GetOrderIndex used in SetTags must fall
             // below this.
-            this.m_arrOrder = new string[86];
+            this.m_arrOrder = new string[AOLConstants.NumberOfOrderIndicesForTags];
             // This must follow the array allocation, because InvalidateOrder works on m_arrOrder.
             this.InvalidateOrder();
             this.dicTag = new Dictionary<string, Tag>();
