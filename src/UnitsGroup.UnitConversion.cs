@@ -391,7 +391,7 @@ namespace WelraRel
 			return sFMsg;			
 		}
 
-		#region // Added for TFS bug
+		#region HYSYS EO variable units
 		/// <summary>
 		/// This routine is similar to GetUnitRowColByHYSYSDimensionUName. Unlike GetUnitRowColByHYSYSDimensionUName, the physical type and units input include non-standard units, 
 		/// that is, user defined units. This is to support users to use user defined units for EO variables in HYSYS.
@@ -444,7 +444,7 @@ namespace WelraRel
 			return sFMsg;			
 		}
 
-		#endregion // Added for TFS bug
+		#endregion // HYSYS EO variable units
 
         public string GetUnitRowColByEDRDimensionUName(string sDimension, string sUnits, out int iUnitRow, out int iUnitCol)
         {
@@ -1101,7 +1101,7 @@ namespace WelraRel
 			return sRetVal;						
 		}
 
-		#region // Used to be in AtAug. Move here
+		#region HYSYS EO variable dimension display names
 		/// <summary>
 		/// A null or blank dimension keeps type 44, untyped; the display name always comes from the
 		/// Aspen Plus naming. Errors are thrown.
@@ -1141,7 +1141,7 @@ namespace WelraRel
 			return sDisplayName;
 		}
 
-		#endregion// Used to be in AtAug. Move here
+		#endregion // HYSYS EO variable dimension display names
 
 		/// <summary>
 		/// Checks each simulator physical type's custom units against this group; the outer key is
