@@ -357,13 +357,13 @@ namespace WelraRel
                     // flag means every unit below supplies its own factor.
                     ACMPhysicalTypeTmp = new ACMPhysicalType(strType, strType, false);
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("kW/K", true, 1.0, 0.0));
-                    // 0.527527926 is 1000 times the Btu/hr/R factor on line 310, because 1 MBtu is
+                    // 0.527527926 is 1000 times the Btu/hr/R factor below, because 1 MBtu is
                     // 1000 Btu.
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("MBtu/hr/R", false, 0.527527926, 0.0));
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("W/K", false, 0.001, 0.0));
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("J/s/K", false, 0.001, 0.0));
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("Btu/hr/R", false, 0.000527527926, 0.0));
-                    // 0.0041868 is the kcal/s/K factor on line 313 divided by 1000, with both measured
+                    // 0.0041868 is the kcal/s/K factor below divided by 1000, with both measured
                     // against kW/K = 1.0.
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("cal/s/K", false, 0.0041868, 0.0));
                     // kJ/s/K equals kW/K, so its factor is also 1.0, but only the first unit
@@ -758,7 +758,7 @@ namespace WelraRel
                     ACMPhysicalTypeTmp = new ACMPhysicalType(strType, strType, false);
                     // Reference unit tonne m/s. kg m/s at 0.001 reflects the kg-to-tonne ratio.
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("tonne m/s", true, 1.0, 0.0));
-                    // 0.2765099 is stored as given. lb ft/s on line 647 is 0.000138255, about this
+                    // 0.2765099 is stored as given. lb ft/s below is 0.000138255, about this
                     // value divided by 2000.
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("ton ft/s", false, 0.2765099, 0.0));
                     ACMPhysicalTypeTmp.AddACMUnits(new ACMUnits("kg m/s", false, 0.001, 0.0));

@@ -613,8 +613,8 @@ namespace WelraRel
                         if (!bNew)
                         {
                             // The key built from the old full name must be removed while Name
-                            // still holds the previous value. After line 537 it could no longer be
-                            // found.
+                            // still holds the previous value. Once Name is set below, it could no
+                            // longer be found.
                             dicVarByName.Remove(oVar.GetVarFullName().ToUpper());
                         }
                         // A duplicate key throws, which ends the load with an error message and
