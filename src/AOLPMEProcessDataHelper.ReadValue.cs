@@ -79,7 +79,7 @@ namespace WelraRel
             {
                 // Appended only when there is already a message, so a clean read still returns an
                 // empty string.
-                sRetMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();   //Added the ".ToString()" to fix an error seen when running from C# instead of from VB.
+                sRetMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             }
 
             return sRetMsg;
