@@ -44,9 +44,9 @@ namespace WelraRel
 		{
 			string str = "";
 			Model model;
-			string str1;
+			string sMID;
 			short orderIndex;
-			List<string> strs = new List<string>();
+			List<string> lstMID = new List<string>();
 			try
 			{
 				// Either control flag makes every cached order string stale before any row is
@@ -486,16 +486,16 @@ namespace WelraRel
 				{
 					// The key is built with ToString on the raw cell. The other Set* methods unbox
 					// to int first. Both give the same key only while MID is an integer column.
-					str1 = row["MID"].ToString();
-					if (!this.dicModel.ContainsKey(str1))
+					sMID = row["MID"].ToString();
+					if (!this.dicModel.ContainsKey(sMID))
 					{
 						model = new Model();
-						model.MIDB = Int32.Parse(str1);
-						this.dicModel.Add(str1, model);
+						model.MIDB = Int32.Parse(sMID);
+						this.dicModel.Add(sMID, model);
 					}
 					else
 					{
-						model = this.dicModel[str1];
+						model = this.dicModel[sMID];
 					}
 					// Marks the model as present in this load, so DelDanglingModels keeps it.
 					model.Updated = true;
@@ -1032,19 +1032,19 @@ namespace WelraRel
 					}
 					// A MID that appears twice in the table is listed twice in the order string
 					// but cached as one Model.
-					strs.Add(str1);
+					lstMID.Add(sMID);
 				}
 				// The ModelName slot holds the MIDs in row order, joined by
 				// AOLConstants.StringSemicolon. Rows with MID 7 then 3 give "7", the separator,
 				// then "3". An empty table stores "".
 				orderIndex = AOLSystemHelper.GetOrderIndex("Models", "ModelName");
-				if (strs.Count <= 0)
+				if (lstMID.Count <= 0)
 				{
 					this.m_arrOrder[orderIndex] = "";
 				}
 				else
 				{
-					this.m_arrOrder[orderIndex] = String.Join(AOLConstants.StringSemicolon, strs);
+					this.m_arrOrder[orderIndex] = String.Join(AOLConstants.StringSemicolon, lstMID);
 				}
 				// Removal runs last, after every row has set Updated. If an exception occurs
 				// earlier, it is skipped and the not-updated flags stay set.
@@ -1059,10 +1059,10 @@ namespace WelraRel
 				// stack trace. A "Routine=Class.Signature" line is added below.
 				str = String.Concat(exception.Message, "\r\n", exception.StackTrace);
 			}
-			if (strs != null)
+			if (lstMID != null)
 			{
-				strs.Clear();
-				strs = null;
+				lstMID.Clear();
+				lstMID = null;
 			}
 			if (str.Length > 0)
 			{
@@ -1098,7 +1098,7 @@ namespace WelraRel
 		/// </summary>
 		public void Dispose()
 		{
-			string helpContext = "";
+			string sMsg = "";
 			try
 			{
 				this.Dispose(true);
@@ -1106,11 +1106,11 @@ namespace WelraRel
 			}
 			catch (Exception exception)
 			{
-				helpContext = String.Concat(exception.Message, "\r\n", exception.StackTrace);
+				sMsg = String.Concat(exception.Message, "\r\n", exception.StackTrace);
 			}
-			if (helpContext.Length > 0)
+			if (sMsg.Length > 0)
 			{
-				helpContext = String.Concat(helpContext, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
+				sMsg = String.Concat(sMsg, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
 			}
 		}
 
@@ -1145,11 +1145,11 @@ namespace WelraRel
 		public string UpdateModelListAndTimestamps(bool[] arrChanged, DataTable rs, short[] arrIndex, double[] arrTimestamp)
 		{
 			string str = "";
-			int num;
-			string str1;
+			int iMID;
+			string sMID;
 			Model model;
-			string str2 = "";
-			List<string> strs = null;
+			string sModelName = "";
+			List<string> lstMID = null;
 			try
 			{
 				// Flag 1 requests a full resync, with the same mark, load and drop cycle as flag
@@ -1171,7 +1171,7 @@ namespace WelraRel
 				}
 				else
 				{
-					strs = new List<string>();
+					lstMID = new List<string>();
 					// Changed columns drop their cached order string before the rows are applied.
 					if (arrChanged[2])
 					{
@@ -1213,27 +1213,27 @@ namespace WelraRel
 					{
 						// (int) unboxing needs an Int32 column. A different numeric type or DBNull
 						// throws InvalidCastException, which comes back as an error.
-						num = (int)row["MID"];
-						str1 = num.ToString();
-						strs.Add(str1);
+						iMID = (int)row["MID"];
+						sMID = iMID.ToString();
+						lstMID.Add(sMID);
 						if (arrChanged[2])
 						{
-							str2 = row["ModelName"].ToString();
+							sModelName = row["ModelName"].ToString();
 						}
-						if (!this.dicModel.ContainsKey(str1))
+						if (!this.dicModel.ContainsKey(sMID))
 						{
 							model = new Model();
-							this.dicModel.Add(str1, model);
+							this.dicModel.Add(sMID, model);
 						}
 						else
 						{
-							model = this.dicModel[str1];
+							model = this.dicModel[sMID];
 						}
-						model.MIDB = num;
+						model.MIDB = iMID;
 						model.Updated = true;
 						if (arrChanged[2])
 						{
-							model.ModelName.TheValue = str2;
+							model.ModelName.TheValue = sModelName;
 							model.ModelName.IsUserEntered = (bool)row["ModelNameUserEntered"];
 						}
 						if (arrChanged[3])
@@ -1318,7 +1318,7 @@ namespace WelraRel
 							this.DelDanglingModels();
 						}
 						// Rebuilds the ModelName order from this table's MIDs, in row order.
-						this.m_arrOrder[AOLSystemHelper.GetOrderIndex("Models", "ModelName")] = String.Join(AOLConstants.StringSemicolon, strs);
+						this.m_arrOrder[AOLSystemHelper.GetOrderIndex("Models", "ModelName")] = String.Join(AOLConstants.StringSemicolon, lstMID);
 						// On success the return value is the result of the RTO refresh. A failure
 						// there is reported even though the cache was already updated.
 						str = this.GetModelsRunInRTOMode();
@@ -1329,10 +1329,10 @@ namespace WelraRel
 			{
 				str = String.Concat(exception.Message, "\r\n", exception.StackTrace);
 			}
-			if (strs != null)
+			if (lstMID != null)
 			{
-				strs.Clear();
-				strs = null;
+				lstMID.Clear();
+				lstMID = null;
 			}
 			if (str.Length > 0)
 			{
@@ -1347,7 +1347,7 @@ namespace WelraRel
 		/// </summary>
 		public void InitUpdateFlag()
 		{
-			string helpContext = "";
+			string sMsg = "";
 			try
 			{
 				foreach (Model value in this.dicModel.Values)
@@ -1357,12 +1357,12 @@ namespace WelraRel
 			}
 			catch (Exception exception)
 			{
-				helpContext = String.Concat(exception.Message, "\r\n", exception.StackTrace);
+				sMsg = String.Concat(exception.Message, "\r\n", exception.StackTrace);
 			}
-			if (helpContext.Length > 0)
+			if (sMsg.Length > 0)
 			{
-				helpContext = String.Concat(helpContext, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
-				throw new Exception(helpContext);
+				sMsg = String.Concat(sMsg, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
+				throw new Exception(sMsg);
 			}
 		}
 
@@ -1371,13 +1371,13 @@ namespace WelraRel
 		/// </summary>
 		private void DelDanglingModels()
 		{
-			string helpContext = "";
-			List<string> strs = null;
+			string sMsg = "";
+			List<string> lstMID = null;
 			try
 			{
 				if (this.dicModel.Count != 0)
 				{
-					strs = new List<string>();
+					lstMID = new List<string>();
 					// Keys are collected first and removed in a second loop, because removing from
 					// a Dictionary while enumerating it throws InvalidOperationException.
 					foreach (Model value in this.dicModel.Values)
@@ -1388,9 +1388,9 @@ namespace WelraRel
 						}
 						// The key is rebuilt from MIDB, so this relies on MIDB matching the
 						// dictionary key.
-						strs.Add(value.MIDB.ToString());
+						lstMID.Add(value.MIDB.ToString());
 					}
-					foreach (string str in strs)
+					foreach (string str in lstMID)
 					{
 						this.dicModel.Remove(str);
 					}
@@ -1398,17 +1398,17 @@ namespace WelraRel
 			}
 			catch (Exception exception)
 			{
-				helpContext = String.Concat(exception.Message, "\r\n", exception.StackTrace);
+				sMsg = String.Concat(exception.Message, "\r\n", exception.StackTrace);
 			}
-			if (strs != null)
+			if (lstMID != null)
 			{
-				strs.Clear();
-				strs = null;
+				lstMID.Clear();
+				lstMID = null;
 			}
-			if (helpContext.Length > 0)
+			if (sMsg.Length > 0)
 			{
-				helpContext = String.Concat(helpContext, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
-				throw new Exception(helpContext);
+				sMsg = String.Concat(sMsg, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
+				throw new Exception(sMsg);
 			}
 		}
 
@@ -1420,8 +1420,8 @@ namespace WelraRel
 		public string SetModelScheduleDef(short iOrderIndex, bool[] arrChanged, DataTable rs, out string sMIDs)
 		{
 			string str = "";
-			List<string> strs = null;
-			string str1 = "";
+			List<string> lstMID = null;
+			string sModelName = "";
 			sMIDs = "";
 			try
 			{
@@ -1440,31 +1440,31 @@ namespace WelraRel
 				}
 				else
 				{
-					strs = new List<string>();
+					lstMID = new List<string>();
 					foreach (DataRow row in rs.Rows)
 					{
-						int num = (int)row["MID"];
-						string str2 = num.ToString();
-						strs.Add(str2);
+						int iMID = (int)row["MID"];
+						string sMID = iMID.ToString();
+						lstMID.Add(sMID);
 						if (arrChanged[2])
 						{
-							str1 = row["ModelName"].ToString();
+							sModelName = row["ModelName"].ToString();
 						}
 						Model item = null;
-						if (!this.dicModel.ContainsKey(str2))
+						if (!this.dicModel.ContainsKey(sMID))
 						{
 							item = new Model();
-							this.dicModel.Add(str2, item);
+							this.dicModel.Add(sMID, item);
 						}
 						else
 						{
-							item = this.dicModel[str2];
+							item = this.dicModel[sMID];
 						}
-						item.MIDB = num;
+						item.MIDB = iMID;
 						item.Updated = true;
 						if (arrChanged[2])
 						{
-							item.ModelName.TheValue = str1;
+							item.ModelName.TheValue = sModelName;
 							item.ModelName.IsUserEntered = (bool)row["ModelNameUserEntered"];
 						}
 						if (arrChanged[3])
@@ -1535,7 +1535,7 @@ namespace WelraRel
 					}
 					// Unlike the other Set* methods, the slot comes from the caller, not from
 					// GetOrderIndex.
-					this.m_arrOrder[iOrderIndex] = String.Join(AOLConstants.StringSemicolon, strs);
+					this.m_arrOrder[iOrderIndex] = String.Join(AOLConstants.StringSemicolon, lstMID);
 					// Reads back through GetOrder what was just stored, so the caller gets the
 					// same string as the cache.
 					sMIDs = this.GetOrder(iOrderIndex);
@@ -1551,10 +1551,10 @@ namespace WelraRel
 			{
 				str = String.Concat(exception.Message, "\r\n", exception.StackTrace);
 			}
-			if (strs != null)
+			if (lstMID != null)
 			{
-				strs.Clear();
-				strs = null;
+				lstMID.Clear();
+				lstMID = null;
 			}
 			if (str.Length > 0)
 			{
@@ -1570,8 +1570,8 @@ namespace WelraRel
 		public string SetModelSelector(short iOrderIndex, bool[] arrChanged, DataTable rs, out string sMIDs)
 		{
 			string str = "";
-			List<string> strs = null;
-			string str1 = "";
+			List<string> lstMID = null;
+			string sModelName = "";
 			sMIDs = "";
 			try
 			{
@@ -1590,31 +1590,31 @@ namespace WelraRel
 				}
 				else
 				{
-					strs = new List<string>();
+					lstMID = new List<string>();
 					foreach (DataRow row in rs.Rows)
 					{
-						int num = (int)row["MID"];
-						string str2 = num.ToString();
-						strs.Add(str2);
+						int iMID = (int)row["MID"];
+						string sMID = iMID.ToString();
+						lstMID.Add(sMID);
 						if (arrChanged[2])
 						{
-							str1 = row["ModelName"].ToString();
+							sModelName = row["ModelName"].ToString();
 						}
 						Model item = null;
-						if (!this.dicModel.ContainsKey(str2))
+						if (!this.dicModel.ContainsKey(sMID))
 						{
 							item = new Model();
-							this.dicModel.Add(str2, item);
+							this.dicModel.Add(sMID, item);
 						}
 						else
 						{
-							item = this.dicModel[str2];
+							item = this.dicModel[sMID];
 						}
-						item.MIDB = num;
+						item.MIDB = iMID;
 						item.Updated = true;
 						if (arrChanged[2])
 						{
-							item.ModelName.TheValue = str1;
+							item.ModelName.TheValue = sModelName;
 							item.ModelName.IsUserEntered = (bool)row["ModelNameUserEntered"];
 						}
 						if (arrChanged[3])
@@ -1696,7 +1696,7 @@ namespace WelraRel
 						item.IsDynamicCase.TheValue = (bool)row["IsDynamicCase"];
 						item.IsDynamicCase.IsUserEntered = (bool)row["IsDynamicCaseUserEntered"];
 					}
-					this.m_arrOrder[iOrderIndex] = String.Join(AOLConstants.StringSemicolon, strs);
+					this.m_arrOrder[iOrderIndex] = String.Join(AOLConstants.StringSemicolon, lstMID);
 					sMIDs = this.GetOrder(iOrderIndex);
 					if (arrChanged[1])
 					{
@@ -1708,10 +1708,10 @@ namespace WelraRel
 			{
 				str = String.Concat(exception.Message, "\r\n", exception.StackTrace);
 			}
-			if (strs != null)
+			if (lstMID != null)
 			{
-				strs.Clear();
-				strs = null;
+				lstMID.Clear();
+				lstMID = null;
 			}
 			if (str.Length > 0)
 			{
@@ -1739,11 +1739,11 @@ namespace WelraRel
 				{
 					foreach (DataRow row in rs.Rows)
 					{
-						int num = (int)row["MID"];
-						string str1 = num.ToString();
+						int iMID = (int)row["MID"];
+						string sMID = iMID.ToString();
 						// The dictionary indexer throws KeyNotFoundException for a MID that is not
 						// cached. Rows before it stay applied, and the rest are skipped.
-						Model item = this.dicModel[str1];
+						Model item = this.dicModel[sMID];
 						item.ModelName.TheValue = row["ModelName"].ToString();
 						item.ModelName.IsUserEntered = (bool)row["ModelNameUserEntered"];
 						item.ModelPath.TheValue = row["ModelPath"].ToString();
@@ -1937,20 +1937,20 @@ namespace WelraRel
 		public int GetMIDByModelName(string sModelName)
 		{
 			string str = "";
-			int num = 0;
-			bool flag = false;
+			int iMID = 0;
+			bool bFound = false;
 			try
 			{
 				foreach (Model value in this.dicModel.Values)
 				{
 					if (value.ModelName.GetStringValue().Equals(sModelName, StringComparison.InvariantCultureIgnoreCase))
 					{
-						num = value.MIDB;
-						flag = true;
+						iMID = value.MIDB;
+						bFound = true;
 						break;
 					}
 				}
-				if (!flag)
+				if (!bFound)
 				{
 					str = String.Format(Resources.ModelNameNotFound, sModelName);
 				}
@@ -1964,7 +1964,7 @@ namespace WelraRel
 				str = String.Concat(str, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
 				throw new Exception(str);
 			}
-			return num;
+			return iMID;
 		}
 
 		/// <summary>
@@ -2004,7 +2004,7 @@ namespace WelraRel
 		public bool NameExists(string sName)
 		{
 			string str = "";
-			bool flag = false;
+			bool bExists = false;
 			try
 			{
 				foreach (Model value in this.dicModel.Values)
@@ -2013,7 +2013,7 @@ namespace WelraRel
 					{
 						continue;
 					}
-					flag = true;
+					bExists = true;
 					break;
 				}
 			}
@@ -2026,7 +2026,7 @@ namespace WelraRel
 				str = String.Concat(str, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
 				throw new Exception(str);
 			}
-			return flag;
+			return bExists;
 		}
 
 		/// <summary>
@@ -2066,7 +2066,7 @@ namespace WelraRel
 		public string Get1stModel(out int iMID)
 		{
 			string str = "";
-			string str1 = "";
+			string sFirstName = "";
 			iMID = 0;
 			try
 			{
@@ -2074,18 +2074,18 @@ namespace WelraRel
 				{
 					// An empty name counts as nothing chosen yet, so the next model replaces it,
 					// whatever its name.
-					if (str1.Length == 0)
+					if (sFirstName.Length == 0)
 					{
-						str1 = value.ModelName.GetStringValue();
+						sFirstName = value.ModelName.GetStringValue();
 						iMID = value.MIDB;
 					}
 					else
 					{
-						if (String.Compare(str1, value.ModelName.GetStringValue(), StringComparison.InvariantCulture) <= 0)
+						if (String.Compare(sFirstName, value.ModelName.GetStringValue(), StringComparison.InvariantCulture) <= 0)
 						{
 							continue;
 						}
-						str1 = value.ModelName.GetStringValue();
+						sFirstName = value.ModelName.GetStringValue();
 						iMID = value.MIDB;
 					}
 				}
@@ -2113,29 +2113,29 @@ namespace WelraRel
 				if (!this.m_RTInfoInitialized && this.IsRTInfo)
 				{
 					// Blank or whitespace-only lines are skipped.
-					string[] strArrays = sText.Split(AOLConstants.CharArrayNewLine);
-					int length = 0;
-					while (length < strArrays.Length)
+					string[] arrLines = sText.Split(AOLConstants.CharArrayNewLine);
+					int iLine = 0;
+					while (iLine < arrLines.Length)
 					{
-						if (strArrays[length].Trim().Length != 0)
+						if (arrLines[iLine].Trim().Length != 0)
 						{
 							// Each line is "MID;Name;APRunType". "12;Reactor;2" gives key "12",
 							// MIDB 12, name "Reactor" and APRunType 2. A line with fewer than
 							// three fields, or a non-numeric MID or run type, throws.
-							string[] strArrays1 = strArrays[length].Split(AOLConstants.CharArraySemicolon);
-							string str1 = strArrays1[0];
+							string[] arrFields = arrLines[iLine].Split(AOLConstants.CharArraySemicolon);
+							string sMID = arrFields[0];
 							Model model = new Model()
 							{
-								MIDB = Int32.Parse(strArrays1[0]),
-								ModelName = { TheValue = strArrays1[1] },
-								APRunType = { TheValue = Int16.Parse(strArrays1[2]) }
+								MIDB = Int32.Parse(arrFields[0]),
+								ModelName = { TheValue = arrFields[1] },
+								APRunType = { TheValue = Int16.Parse(arrFields[2]) }
 							};
 
 							// Add throws on a MID that is already cached, whether from a repeated
 							// line or a model loaded earlier. That fails the whole load.
-							this.dicModel.Add(str1, model);
+							this.dicModel.Add(sMID, model);
 						}
-						length++;
+						iLine++;
 					}
 					this.m_RTInfoInitialized = true;
 				}
@@ -2164,11 +2164,11 @@ namespace WelraRel
 		public string SetModelTagLink(DataTable rs, bool[] arrChanged)
 		{
 			string str = "";
-			int num;
-			string str1;
+			int iMID;
+			string sMID;
 			Model item;
-			string str2 = "";
-			List<string> strs = null;
+			string sModelName = "";
+			List<string> lstMID = null;
 			try
 			{
 				if (arrChanged[0] || arrChanged[1])
@@ -2186,7 +2186,7 @@ namespace WelraRel
 				}
 				else
 				{
-					strs = new List<string>();
+					lstMID = new List<string>();
 					// Changed columns drop their cached order string before the rows are applied.
 					if (arrChanged[2])
 					{
@@ -2206,27 +2206,27 @@ namespace WelraRel
 					}
 					foreach (DataRow row in rs.Rows)
 					{
-						num = (int)row["MID"];
-						str1 = num.ToString();
-						strs.Add(str1);
+						iMID = (int)row["MID"];
+						sMID = iMID.ToString();
+						lstMID.Add(sMID);
 						if (arrChanged[2])
 						{
-							str2 = row["ModelName"].ToString();
+							sModelName = row["ModelName"].ToString();
 						}
-						if (!this.dicModel.ContainsKey(str1))
+						if (!this.dicModel.ContainsKey(sMID))
 						{
 							item = new Model();
-							this.dicModel.Add(str1, item);
+							this.dicModel.Add(sMID, item);
 						}
 						else
 						{
-							item = this.dicModel[str1];
+							item = this.dicModel[sMID];
 						}
-						item.MIDB = num;
+						item.MIDB = iMID;
 						item.Updated = true;
 						if (arrChanged[2])
 						{
-							item.ModelName.TheValue = str2;
+							item.ModelName.TheValue = sModelName;
 							item.ModelName.IsUserEntered = (bool)row["ModelNameUserEntered"];
 						}
 						if (arrChanged[3])
@@ -2284,17 +2284,17 @@ namespace WelraRel
 					}
 
 					short orderIndex = AOLSystemHelper.GetOrderIndex("Models", "ModelName");
-					this.m_arrOrder[orderIndex] = String.Join(AOLConstants.StringSemicolon, strs);
+					this.m_arrOrder[orderIndex] = String.Join(AOLConstants.StringSemicolon, lstMID);
 				}
 			}
 			catch (Exception exception)
 			{
 				str = String.Concat(exception.Message, "\r\n", exception.StackTrace);
 			}
-			if (strs != null)
+			if (lstMID != null)
 			{
-				strs.Clear();
-				strs = null;
+				lstMID.Clear();
+				lstMID = null;
 			}
 			if (str.Length > 0)
 			{
@@ -2311,50 +2311,50 @@ namespace WelraRel
 		public string AllTagLinks(out string sTLinks)
 		{
 			string str = "";
-			List<string> strs = null;
+			List<string> lstTagLink = null;
 			sTLinks = "";
 			try
 			{
 				if (this.dicModel.Count != 0)
 				{
-					strs = new List<string>();
+					lstTagLink = new List<string>();
 					foreach (Model value in this.dicModel.Values)
 					{
 						if (value.WatchDog.GetIntValue() > 0)
 						{
-							strs.Add(value.WatchDog.ToString());
+							lstTagLink.Add(value.WatchDog.ToString());
 						}
 						if (value.PreRunCondition.GetIntValue() > 0)
 						{
-							strs.Add(value.PreRunCondition.ToString());
+							lstTagLink.Add(value.PreRunCondition.ToString());
 						}
 						if (value.NumConsecutiveSuccRuns.GetIntValue() > 0)
 						{
-							strs.Add(value.NumConsecutiveSuccRuns.ToString());
+							lstTagLink.Add(value.NumConsecutiveSuccRuns.ToString());
 						}
 						if (value.DateOfLastSuccessfulRun.GetIntValue() > 0)
 						{
-							strs.Add(value.DateOfLastSuccessfulRun.ToString());
+							lstTagLink.Add(value.DateOfLastSuccessfulRun.ToString());
 						}
 						if (value.TimeOfLastSuccessfulRun.GetIntValue() > 0)
 						{
-							strs.Add(value.TimeOfLastSuccessfulRun.ToString());
+							lstTagLink.Add(value.TimeOfLastSuccessfulRun.ToString());
 						}
 						if (value.TagToResetAfterSuccRun.GetIntValue() > 0)
 						{
-							strs.Add(value.TagToResetAfterSuccRun.ToString());
+							lstTagLink.Add(value.TagToResetAfterSuccRun.ToString());
 						}
 						if (value.ModelRunStatus.GetIntValue() <= 0)
 						{
 							continue;
 						}
-						strs.Add(value.ModelRunStatus.ToString());
+						lstTagLink.Add(value.ModelRunStatus.ToString());
 					}
-					if (strs.Count != 0)
+					if (lstTagLink.Count != 0)
 					{
 						// Entries A, B and C give "[A][B][C]". With no entries sTLinks stays "",
 						// not "[]".
-						sTLinks = String.Join("][", strs);
+						sTLinks = String.Join("][", lstTagLink);
 						sTLinks = String.Concat("[", sTLinks, "]");
 					}
 				}
@@ -2363,10 +2363,10 @@ namespace WelraRel
 			{
 				str = String.Concat(exception.Message, "\r\n", exception.StackTrace);
 			}
-			if (strs != null)
+			if (lstTagLink != null)
 			{
-				strs.Clear();
-				strs = null;
+				lstTagLink.Clear();
+				lstTagLink = null;
 			}
 			if (str.Length > 0)
 			{
@@ -2416,28 +2416,28 @@ namespace WelraRel
 		/// </summary>
 		public string GetProp(string sMID, string sPropertyName, out object xObj)
 		{
-			string helpContext = "";
+			string sMsg = "";
 			xObj = null;
 			try
 			{
 				if (!this.dicModel.ContainsKey(sMID))
 				{
-					helpContext = String.Format(Resources.ModelIDNotRecognized, sMID);
+					sMsg = String.Format(Resources.ModelIDNotRecognized, sMID);
 				}
 				else
 				{
-					helpContext = this.dicModel[sMID].GetProp(sPropertyName, out xObj);
+					sMsg = this.dicModel[sMID].GetProp(sPropertyName, out xObj);
 				}
 			}
 			catch (Exception exception)
 			{
-				helpContext = String.Concat(exception.Message, "\r\n", exception.StackTrace);
+				sMsg = String.Concat(exception.Message, "\r\n", exception.StackTrace);
 			}
-			if (helpContext.Length > 0)
+			if (sMsg.Length > 0)
 			{
-				helpContext = String.Concat(helpContext, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
+				sMsg = String.Concat(sMsg, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
 			}
-			return helpContext;
+			return sMsg;
 		}
 
 		/// <summary>
@@ -2446,27 +2446,27 @@ namespace WelraRel
 		/// </summary>
 		public string SetProp(string sMID, string sPropertyName, object xObj)
 		{
-			string helpContext = "";
+			string sMsg = "";
 			try
 			{
 				if (!this.dicModel.ContainsKey(sMID))
 				{
-					helpContext = String.Format(Resources.ModelIDNotRecognized, sMID);
+					sMsg = String.Format(Resources.ModelIDNotRecognized, sMID);
 				}
 				else
 				{
-					helpContext = this.dicModel[sMID].SetProp(sPropertyName, xObj);
+					sMsg = this.dicModel[sMID].SetProp(sPropertyName, xObj);
 				}
 			}
 			catch (Exception exception)
 			{
-				helpContext = String.Concat(exception.Message, "\r\n", exception.StackTrace);
+				sMsg = String.Concat(exception.Message, "\r\n", exception.StackTrace);
 			}
-			if (helpContext.Length > 0)
+			if (sMsg.Length > 0)
 			{
-				helpContext = String.Concat(helpContext, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
+				sMsg = String.Concat(sMsg, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
 			}
-			return helpContext;
+			return sMsg;
 		}
 
 		/// <summary>
@@ -2475,19 +2475,19 @@ namespace WelraRel
 		/// </summary>
 		public void ClearDictionary()
 		{
-			string helpContext = "";
+			string sMsg = "";
 			try
 			{
 				this.dicModel.Clear();
 			}
 			catch (Exception exception)
 			{
-				helpContext = String.Concat(exception.Message, "\r\n", exception.StackTrace);
+				sMsg = String.Concat(exception.Message, "\r\n", exception.StackTrace);
 			}
-			if (helpContext.Length > 0)
+			if (sMsg.Length > 0)
 			{
-				helpContext = String.Concat(helpContext, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
-				throw new Exception(helpContext);
+				sMsg = String.Concat(sMsg, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
+				throw new Exception(sMsg);
 			}
 		}
 
@@ -2510,13 +2510,13 @@ namespace WelraRel
 		/// </summary>
 		public string GetProjectDataRecord(string sKey, out IProjectDataRecord xPDR)
 		{
-			string helpContext = "";
+			string sMsg = "";
 			xPDR = null;
 			try
 			{
 				if (!this.dicModel.ContainsKey(sKey))
 				{
-					helpContext = String.Format(Resources.KeyNotRecognized, sKey);
+					sMsg = String.Format(Resources.KeyNotRecognized, sKey);
 				}
 				else
 				{
@@ -2525,13 +2525,13 @@ namespace WelraRel
 			}
 			catch (Exception exception)
 			{
-				helpContext = String.Concat(exception.Message, "\r\n", exception.StackTrace);
+				sMsg = String.Concat(exception.Message, "\r\n", exception.StackTrace);
 			}
-			if (helpContext.Length > 0)
+			if (sMsg.Length > 0)
 			{
-				helpContext = String.Concat(helpContext, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
+				sMsg = String.Concat(sMsg, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
 			}
-			return helpContext;
+			return sMsg;
 		}
 
 		/// <summary>
@@ -2540,41 +2540,41 @@ namespace WelraRel
 		/// </summary>
 		public string GetModelsRunInRTOMode()
 		{
-			string helpContext = "";
+			string sMsg = "";
 			try
 			{
 				AppContentBase.m_HsMIDRunInRTOMode.Clear();
 				AppContentBase.m_DicMIDModelName.Clear();
 				foreach (Model value in this.dicModel.Values)
 				{
-					int mIDB = value.MIDB;
-					string stringValue = value.ModelName.GetStringValue().ToString();
+					int iMIDB = value.MIDB;
+					string sModelName = value.ModelName.GetStringValue().ToString();
 					// Dictionary.Add throws on a repeated MIDB. That happens if two cached models
 					// share one MIDB under different keys.
-					AppContentBase.m_DicMIDModelName.Add(value.MIDB, stringValue);
-					helpContext = value.DoesModelRunInRTOMode(out bool flag);
+					AppContentBase.m_DicMIDModelName.Add(value.MIDB, sModelName);
+					sMsg = value.DoesModelRunInRTOMode(out bool bRunInRTOMode);
 					// The first model that reports an error stops the scan. The static collections
 					// then hold only the models seen so far.
-					if (helpContext != "")
+					if (sMsg != "")
 					{
 						break;
 					}
-					if (!flag || AppContentBase.m_HsMIDRunInRTOMode.Contains(mIDB))
+					if (!bRunInRTOMode || AppContentBase.m_HsMIDRunInRTOMode.Contains(iMIDB))
 					{
 						continue;
 					}
-					AppContentBase.m_HsMIDRunInRTOMode.Add(mIDB);
+					AppContentBase.m_HsMIDRunInRTOMode.Add(iMIDB);
 				}
 			}
 			catch (Exception exception)
 			{
-				helpContext = String.Concat(exception.Message, "\r\n", exception.StackTrace);
+				sMsg = String.Concat(exception.Message, "\r\n", exception.StackTrace);
 			}
-			if (helpContext != "")
+			if (sMsg != "")
 			{
-				helpContext = String.Concat(helpContext, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
+				sMsg = String.Concat(sMsg, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
 			}
-			return helpContext;
+			return sMsg;
 		}
 
 		/// <summary>
@@ -2583,7 +2583,7 @@ namespace WelraRel
 		/// </summary>
 		public string GetPathToAIBlockCfgXML(string sModelName, out string sPathToAIBlock)
 		{
-			string helpContext = "";
+			string sMsg = "";
 			sPathToAIBlock = "";
 			try
 			{
@@ -2599,13 +2599,13 @@ namespace WelraRel
 			}
 			catch (Exception exception)
 			{
-				helpContext = String.Concat(exception.Message, "\r\n", exception.StackTrace);
+				sMsg = String.Concat(exception.Message, "\r\n", exception.StackTrace);
 			}
-			if (helpContext != "")
+			if (sMsg != "")
 			{
-				helpContext = String.Concat(helpContext, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
+				sMsg = String.Concat(sMsg, "\r\nRoutine=", MethodBase.GetCurrentMethod().ReflectedType.Name, ".", MethodBase.GetCurrentMethod().ToString());
 			}
-			return helpContext;
+			return sMsg;
 		}
 	}
 }
