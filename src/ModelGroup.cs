@@ -2548,7 +2548,7 @@ namespace WelraRel
 				foreach (Model value in this.dicModel.Values)
 				{
 					int iMIDB = value.MIDB;
-					string sModelName = value.ModelName.GetStringValue().ToString();
+					string sModelName = value.ModelName.GetStringValue();
 					// Dictionary.Add throws on a repeated MIDB. That happens if two cached models
 					// share one MIDB under different keys.
 					AppContentBase.m_DicMIDModelName.Add(value.MIDB, sModelName);
