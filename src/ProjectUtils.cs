@@ -645,11 +645,11 @@ namespace WelraRel
                 }
 
                 int iVarListDBNameULength = sVarListDBNameU.Length;
-                int iTempVarListDBName = sTempVarListDBNameU.Length;
+                int iTempVarListDBNameULength = sTempVarListDBNameU.Length;
                 // The result is positive by the number of characters over 128, and zero or
                 // negative when the names fit. Example: names of 120 and 133 characters give 133 -
                 // 128 = 5.
-                iDelta = Math.Max(iVarListDBNameULength, iTempVarListDBName) - AOLConstants.MaxLength_SQLDBName;
+                iDelta = Math.Max(iVarListDBNameULength, iTempVarListDBNameULength) - AOLConstants.MaxLength_SQLDBName;
             }
             catch (Exception e)
             {
