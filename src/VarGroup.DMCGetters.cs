@@ -36,9 +36,9 @@ namespace WelraRel
                 // The key is built as "VARIABLES_MANIPULATEDPAIR_" plus the variable id, so for id
                 // "12" it is "VARIABLES_MANIPULATEDPAIR_12". DBNull means no unsaved edit exists
                 // for this field.
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_MANIPULATEDPAIR_" + sVarID);
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_MANIPULATEDPAIR_" + sVarID);
                 int iVarID;
-                if (vntVarID == DBNull.Value)
+                if (vValue == DBNull.Value)
                 {
                     iVarID = xVar.ManipulatedPair.GetIntValue();
                 }
@@ -46,7 +46,7 @@ namespace WelraRel
                 {
                     // A pending value that cannot be converted to Int32 throws here. The stored
                     // value is then not used as a fallback.
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iVarID = System.Convert.ToInt32(vValue);
                 }
 
                 string sRealVarName = "";
@@ -100,20 +100,20 @@ namespace WelraRel
 
                 // A pending edit for this field, under the key "VARIABLES_RTORESULTSVALUE_" plus
                 // the id, takes precedence over the stored value.
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_RTORESULTSVALUE_" + sVarID);
-                int iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_RTORESULTSVALUE_" + sVarID);
+                int iTagID;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.RTOResultsValue.GetIntValue();
+                    iTagID = xVar.RTOResultsValue.GetIntValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iTagID = System.Convert.ToInt32(vValue);
                 }
 
                 // A tag id of 0 means no tag is assigned. The result is an empty name, and no tag
                 // lookup is made.
-                if (iVarID == 0)
+                if (iTagID == 0)
                 {
                     sRTOResultsValue = "";
                 }
@@ -122,7 +122,7 @@ namespace WelraRel
                     // The tag dictionary is keyed by the id as a decimal string, so id 57 is
                     // looked up as "57". An id that is not in the dictionary throws, and the
                     // output stays empty.
-                    sRTOResultsValue = xTagGroup.dicTag[iVarID.ToString()].TagName.GetStringValue();
+                    sRTOResultsValue = xTagGroup.dicTag[iTagID.ToString()].TagName.GetStringValue();
                 }
             }
             catch (Exception ex)
@@ -154,25 +154,25 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_RTORESULTSMOVE_" + sVarID);
-                int iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_RTORESULTSMOVE_" + sVarID);
+                int iTagID;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.RTOResultsMove.GetIntValue();
+                    iTagID = xVar.RTOResultsMove.GetIntValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iTagID = System.Convert.ToInt32(vValue);
                 }
 
                 // Zero is the "no tag" value and produces an empty name instead of a lookup.
-                if (iVarID == 0)
+                if (iTagID == 0)
                 {
                     sRTOResultsMove = "";
                 }
                 else
                 {
-                    sRTOResultsMove = xTagGroup.dicTag[iVarID.ToString()].TagName.GetStringValue();
+                    sRTOResultsMove = xTagGroup.dicTag[iTagID.ToString()].TagName.GetStringValue();
                 }
             }
             catch (Exception ex)
@@ -206,11 +206,11 @@ namespace WelraRel
 
                 // A pending edit under "VARIABLES_IMPLEMENTATIONPERIOD_" plus the id overrides the
                 // stored float.
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_IMPLEMENTATIONPERIOD_" + sVarID);
-                float iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_IMPLEMENTATIONPERIOD_" + sVarID);
+                float fValue;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.ImplementationPeriod.GetFloatValue();
+                    fValue = xVar.ImplementationPeriod.GetFloatValue();
                 }
                 else
                 {
@@ -218,12 +218,12 @@ namespace WelraRel
                     // NumberStyles.Any. This way "2.5" reads as 2.5 whatever the machine culture
                     // is, and a thousands separator such as "1,200.5" is accepted. Text that does
                     // not parse throws and becomes error text.
-                    iVarID = float.Parse(vntVarID.ToString(), System.Globalization.NumberStyles.Any, AOLConstants.Culture_enUS);
+                    fValue = float.Parse(vValue.ToString(), System.Globalization.NumberStyles.Any, AOLConstants.Culture_enUS);
                 }
 
                 // The formatting follows StringUtils.DigitalFormat, so how precise the text is
                 // depends on that format string and not on the float.
-                sImplementationPeriod = iVarID.ToString(StringUtils.DigitalFormat);
+                sImplementationPeriod = fValue.ToString(StringUtils.DigitalFormat);
             }
             catch (Exception ex)
             {
@@ -254,20 +254,20 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_IMPLEMENTATIONDELAY_" + sVarID);
-                float iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_IMPLEMENTATIONDELAY_" + sVarID);
+                float fValue;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.ImplementationDelay.GetFloatValue();
+                    fValue = xVar.ImplementationDelay.GetFloatValue();
                 }
                 else
                 {
                     // Parsing uses the en-US culture, so a pending value stored with a period as
                     // the decimal mark reads the same on any locale.
-                    iVarID = float.Parse(vntVarID.ToString(), System.Globalization.NumberStyles.Any, AOLConstants.Culture_enUS);
+                    fValue = float.Parse(vValue.ToString(), System.Globalization.NumberStyles.Any, AOLConstants.Culture_enUS);
                 }
 
-                sImplementationDelay = iVarID.ToString(StringUtils.DigitalFormat);
+                sImplementationDelay = fValue.ToString(StringUtils.DigitalFormat);
             }
             catch (Exception ex)
             {
@@ -297,19 +297,19 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_DMCHIGH_" + sVarID);
-                int iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_DMCHIGH_" + sVarID);
+                int iTagID;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.DMCHigh.GetIntValue();
+                    iTagID = xVar.DMCHigh.GetIntValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iTagID = System.Convert.ToInt32(vValue);
                 }
 
                 // Zero means no tag is assigned, so no dictionary access takes place.
-                if (iVarID == 0)
+                if (iTagID == 0)
                 {
                     sDMCHigh = "";
                 }
@@ -317,7 +317,7 @@ namespace WelraRel
                 {
                     // The id is converted to its string form because dicTag is keyed by string. An
                     // id that is missing raises an error here.
-                    sDMCHigh = xTagGroup.dicTag[iVarID.ToString()].TagName.GetStringValue();
+                    sDMCHigh = xTagGroup.dicTag[iTagID.ToString()].TagName.GetStringValue();
                 }
             }
             catch (Exception ex)
@@ -348,24 +348,24 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_DMCLOW_" + sVarID);
-                int iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_DMCLOW_" + sVarID);
+                int iTagID;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.DMCLow.GetIntValue();
+                    iTagID = xVar.DMCLow.GetIntValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iTagID = System.Convert.ToInt32(vValue);
                 }
 
-                if (iVarID == 0)
+                if (iTagID == 0)
                 {
                     sDMCLow = "";
                 }
                 else
                 {
-                    sDMCLow = xTagGroup.dicTag[iVarID.ToString()].TagName.GetStringValue();
+                    sDMCLow = xTagGroup.dicTag[iTagID.ToString()].TagName.GetStringValue();
                 }
             }
             catch (Exception ex)
@@ -398,24 +398,24 @@ namespace WelraRel
                 Var xVar = dicVar[sVarID];
 
                 // A pending change for the set point takes precedence over the stored tag id.
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_SETPOINT_" + sVarID);
-                int iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_SETPOINT_" + sVarID);
+                int iTagID;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.SetPoint.GetIntValue();
+                    iTagID = xVar.SetPoint.GetIntValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iTagID = System.Convert.ToInt32(vValue);
                 }
 
-                if (iVarID == 0)
+                if (iTagID == 0)
                 {
                     sSetPoint = "";
                 }
                 else
                 {
-                    sSetPoint = xTagGroup.dicTag[iVarID.ToString()].TagName.GetStringValue();
+                    sSetPoint = xTagGroup.dicTag[iTagID.ToString()].TagName.GetStringValue();
                 }
             }
             catch (Exception ex)
@@ -447,23 +447,23 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_DMCHIGHACTIVE_" + sVarID);
-                short iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_DMCHIGHACTIVE_" + sVarID);
+                short iValue;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.DMCHighActive.GetShortValue();
+                    iValue = xVar.DMCHighActive.GetShortValue();
                 }
                 else
                 {
                     // Convert.ToInt16 throws OverflowException for a pending value outside
                     // -32768..32767, for example 40000. That case is reported as error text, and
                     // the output stays 9999.
-                    iVarID = System.Convert.ToInt16(vntVarID);
+                    iValue = System.Convert.ToInt16(vValue);
                 }
 
                 // The short widens to int without loss, so 9999 on return can mean either a stored
                 // 9999 or a failed read. Check the returned text to tell the two apart.
-                iDMCHighActive = iVarID;
+                iDMCHighActive = iValue;
             }
             catch (Exception ex)
             {
@@ -494,18 +494,18 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_DMCLOWACTIVE_" + sVarID);
-                short iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_DMCLOWACTIVE_" + sVarID);
+                short iValue;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.DMCLowActive.GetShortValue();
+                    iValue = xVar.DMCLowActive.GetShortValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt16(vntVarID);
+                    iValue = System.Convert.ToInt16(vValue);
                 }
 
-                iDMCLowActive = iVarID;
+                iDMCLowActive = iValue;
             }
             catch (Exception ex)
             {
@@ -536,18 +536,18 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_SETPOINTCHANGEOPTION_" + sVarID);
-                short iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_SETPOINTCHANGEOPTION_" + sVarID);
+                short iValue;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.SetPointChangeOption.GetShortValue();
+                    iValue = xVar.SetPointChangeOption.GetShortValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt16(vntVarID);
+                    iValue = System.Convert.ToInt16(vValue);
                 }
 
-                iSetPointChangeOption = iVarID;
+                iSetPointChangeOption = iValue;
             }
             catch (Exception ex)
             {
@@ -577,24 +577,24 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_IMPLEMENTTARGET_" + sVarID);
-                int iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_IMPLEMENTTARGET_" + sVarID);
+                int iTagID;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.ImplementTarget.GetIntValue();
+                    iTagID = xVar.ImplementTarget.GetIntValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iTagID = System.Convert.ToInt32(vValue);
                 }
 
-                if (iVarID == 0)
+                if (iTagID == 0)
                 {
                     sImplementTarget = "";
                 }
                 else
                 {
-                    sImplementTarget = xTagGroup.dicTag[iVarID.ToString()].TagName.GetStringValue();
+                    sImplementTarget = xTagGroup.dicTag[iTagID.ToString()].TagName.GetStringValue();
                 }
             }
             catch (Exception ex)
@@ -625,24 +625,24 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_IMPLEMENTMOVE_" + sVarID);
-                int iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_IMPLEMENTMOVE_" + sVarID);
+                int iTagID;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.ImplementMove.GetIntValue();
+                    iTagID = xVar.ImplementMove.GetIntValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iTagID = System.Convert.ToInt32(vValue);
                 }
 
-                if (iVarID == 0)
+                if (iTagID == 0)
                 {
                     sImplementMove = "";
                 }
                 else
                 {
-                    sImplementMove = xTagGroup.dicTag[iVarID.ToString()].TagName.GetStringValue();
+                    sImplementMove = xTagGroup.dicTag[iTagID.ToString()].TagName.GetStringValue();
                 }
             }
             catch (Exception ex)
@@ -674,24 +674,24 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_IMPLEMENTFLAG_" + sVarID);
-                int iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_IMPLEMENTFLAG_" + sVarID);
+                int iTagID;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.ImplementFlag.GetIntValue();
+                    iTagID = xVar.ImplementFlag.GetIntValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iTagID = System.Convert.ToInt32(vValue);
                 }
 
-                if (iVarID == 0)
+                if (iTagID == 0)
                 {
                     sImplementFlag = "";
                 }
                 else
                 {
-                    sImplementFlag = xTagGroup.dicTag[iVarID.ToString()].TagName.GetStringValue();
+                    sImplementFlag = xTagGroup.dicTag[iTagID.ToString()].TagName.GetStringValue();
                 }
             }
             catch (Exception ex)
@@ -723,18 +723,18 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_OBEYSTEPBOUNDONIMPL_" + sVarID);
-                short iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_OBEYSTEPBOUNDONIMPL_" + sVarID);
+                short iValue;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.ObeyStepBoundOnImpl.GetShortValue();
+                    iValue = xVar.ObeyStepBoundOnImpl.GetShortValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt16(vntVarID);
+                    iValue = System.Convert.ToInt16(vValue);
                 }
 
-                iObeyStepBoundOnImpl = iVarID;
+                iObeyStepBoundOnImpl = iValue;
             }
             catch (Exception ex)
             {
@@ -765,21 +765,21 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_DMCCRITICAL_" + sVarID);
-                bool iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_DMCCRITICAL_" + sVarID);
+                bool bValue;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.DMCCritical.GetBoolValue();
+                    bValue = xVar.DMCCritical.GetBoolValue();
                 }
                 else
                 {
                     // Convert.ToBoolean accepts the text "True" or "False" in any letter case, and
                     // any numeric value, where nonzero is true. Other text throws and becomes
                     // error text.
-                    iVarID = System.Convert.ToBoolean(vntVarID);
+                    bValue = System.Convert.ToBoolean(vValue);
                 }
 
-                bDMCCritical = iVarID;
+                bDMCCritical = bValue;
             }
             catch (Exception ex)
             {
@@ -809,24 +809,24 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_DMCPUPDATEFLAG_" + sVarID);
-                int iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_DMCPUPDATEFLAG_" + sVarID);
+                int iTagID;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.DMCPUpdateFlag.GetIntValue();
+                    iTagID = xVar.DMCPUpdateFlag.GetIntValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iTagID = System.Convert.ToInt32(vValue);
                 }
 
-                if (iVarID == 0)
+                if (iTagID == 0)
                 {
                     sDMCPUpdateFlag = "";
                 }
                 else
                 {
-                    sDMCPUpdateFlag = xTagGroup.dicTag[iVarID.ToString()].TagName.GetStringValue();
+                    sDMCPUpdateFlag = xTagGroup.dicTag[iTagID.ToString()].TagName.GetStringValue();
                 }
             }
             catch (Exception ex)
@@ -857,24 +857,24 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_ACTIVECONSTRAINT_" + sVarID);
-                int iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_ACTIVECONSTRAINT_" + sVarID);
+                int iTagID;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.ActiveConstraint.GetIntValue();
+                    iTagID = xVar.ActiveConstraint.GetIntValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iTagID = System.Convert.ToInt32(vValue);
                 }
 
-                if (iVarID == 0)
+                if (iTagID == 0)
                 {
                     sActiveConstraint = "";
                 }
                 else
                 {
-                    sActiveConstraint = xTagGroup.dicTag[iVarID.ToString()].TagName.GetStringValue();
+                    sActiveConstraint = xTagGroup.dicTag[iTagID.ToString()].TagName.GetStringValue();
                 }
             }
             catch (Exception ex)
@@ -905,24 +905,24 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_SHADOWPRICE_" + sVarID);
-                int iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_SHADOWPRICE_" + sVarID);
+                int iTagID;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.ShadowPrice.GetIntValue();
+                    iTagID = xVar.ShadowPrice.GetIntValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iTagID = System.Convert.ToInt32(vValue);
                 }
 
-                if (iVarID == 0)
+                if (iTagID == 0)
                 {
                     sShadowPrice = "";
                 }
                 else
                 {
-                    sShadowPrice = xTagGroup.dicTag[iVarID.ToString()].TagName.GetStringValue();
+                    sShadowPrice = xTagGroup.dicTag[iTagID.ToString()].TagName.GetStringValue();
                 }
             }
             catch (Exception ex)
@@ -954,18 +954,18 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_MEASPROCFLAG_" + sVarID);
-                short iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_MEASPROCFLAG_" + sVarID);
+                short iValue;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.MeasProcFlag.GetShortValue();
+                    iValue = xVar.MeasProcFlag.GetShortValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt16(vntVarID);
+                    iValue = System.Convert.ToInt16(vValue);
                 }
 
-                iMeasProcFlag = iVarID;
+                iMeasProcFlag = iValue;
             }
             catch (Exception ex)
             {
@@ -995,24 +995,24 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_FULLCASEOUTTAG_" + sVarID);
-                int iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_FULLCASEOUTTAG_" + sVarID);
+                int iTagID;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.FullCaseOutTag.GetIntValue();
+                    iTagID = xVar.FullCaseOutTag.GetIntValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iTagID = System.Convert.ToInt32(vValue);
                 }
 
-                if (iVarID == 0)
+                if (iTagID == 0)
                 {
                     sFullCaseOutTag = "";
                 }
                 else
                 {
-                    sFullCaseOutTag = xTagGroup.dicTag[iVarID.ToString()].TagName.GetStringValue();
+                    sFullCaseOutTag = xTagGroup.dicTag[iTagID.ToString()].TagName.GetStringValue();
                 }
             }
             catch (Exception ex)
@@ -1043,24 +1043,24 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_ALTSOURCETAG_" + sVarID);
-                int iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_ALTSOURCETAG_" + sVarID);
+                int iTagID;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.AltSourceTag.GetIntValue();
+                    iTagID = xVar.AltSourceTag.GetIntValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iTagID = System.Convert.ToInt32(vValue);
                 }
 
-                if (iVarID == 0)
+                if (iTagID == 0)
                 {
                     sAltSourceTag = "";
                 }
                 else
                 {
-                    sAltSourceTag = xTagGroup.dicTag[iVarID.ToString()].TagName.GetStringValue();
+                    sAltSourceTag = xTagGroup.dicTag[iTagID.ToString()].TagName.GetStringValue();
                 }
             }
             catch (Exception ex)
@@ -1092,20 +1092,20 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_VARIABLETYPE_" + sVarID);
-                short iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_VARIABLETYPE_" + sVarID);
+                short iValue;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.VariableType;
+                    iValue = xVar.VariableType;
                 }
                 else
                 {
                     // A pending variable type must fit in a short, or the conversion throws and is
                     // reported.
-                    iVarID = System.Convert.ToInt16(vntVarID);
+                    iValue = System.Convert.ToInt16(vValue);
                 }
 
-                iVariableType = iVarID;
+                iVariableType = iValue;
             }
             catch (Exception ex)
             {
@@ -1135,24 +1135,24 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_WEIGHTTAG_" + sVarID);
-                int iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_WEIGHTTAG_" + sVarID);
+                int iTagID;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.WeightTag.GetIntValue();
+                    iTagID = xVar.WeightTag.GetIntValue();
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iTagID = System.Convert.ToInt32(vValue);
                 }
 
-                if (iVarID == 0)
+                if (iTagID == 0)
                 {
                     sWeightTag = "";
                 }
                 else
                 {
-                    sWeightTag = xTagGroup.dicTag[iVarID.ToString()].TagName.GetStringValue();
+                    sWeightTag = xTagGroup.dicTag[iTagID.ToString()].TagName.GetStringValue();
                 }
             }
             catch (Exception ex)
@@ -1184,20 +1184,20 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_MISCELLANEOUS_" + sVarID);
-                string iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_MISCELLANEOUS_" + sVarID);
+                string sValue;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.Miscellaneous.GetStringValue();
+                    sValue = xVar.Miscellaneous.GetStringValue();
                 }
                 else
                 {
                     // Taking the pending value as text means this lookup cannot fail on format.
                     // Only a missing variable id raises an error here.
-                    iVarID = vntVarID.ToString();
+                    sValue = vValue.ToString();
                 }
 
-                sMiscellaneous = iVarID;
+                sMiscellaneous = sValue;
             }
             catch (Exception ex)
             {
@@ -1228,18 +1228,18 @@ namespace WelraRel
             {
                 Var xVar = dicVar[sVarID];
 
-                object vntVarID = xPChangeGroup.GetValByKey("VARIABLES_IDUMMY_" + sVarID);
-                int iVarID;
-                if (vntVarID == DBNull.Value)
+                object vValue = xPChangeGroup.GetValByKey("VARIABLES_IDUMMY_" + sVarID);
+                int iValue;
+                if (vValue == DBNull.Value)
                 {
-                    iVarID = xVar.Idummy;
+                    iValue = xVar.Idummy;
                 }
                 else
                 {
-                    iVarID = System.Convert.ToInt32(vntVarID);
+                    iValue = System.Convert.ToInt32(vValue);
                 }
 
-                iIdummy = iVarID;
+                iIdummy = iValue;
             }
             catch (Exception ex)
             {
