@@ -854,19 +854,19 @@ namespace WelraRel
 			
 				object objValue1 = xPChangeGroup.GetValByKey("VARIABLES_"+xColumnFilter.FieldNameU+"_"+VID);
 				
-				float iValue1 = 0;				
+				float fValue1 = 0;				
 				// The pending value is converted to text and parsed with NumberStyles.Any under
 				// Culture_enUS, so the decimal separator read is that culture's, not the
 				// machine's. NumberStyles.Any also accepts thousands separators, a currency
 				// symbol, parentheses and exponents. A null pending value throws at ToString and
 				// is reported as an error.
 				if(objValue1 == System.DBNull.Value)
-				 iValue1 = xVar.ImplementationPeriod.GetFloatValue();	 
-				else iValue1 = float.Parse(objValue1.ToString(),System.Globalization.NumberStyles.Any,AOLConstants.Culture_enUS);
+				 fValue1 = xVar.ImplementationPeriod.GetFloatValue();	 
+				else fValue1 = float.Parse(objValue1.ToString(),System.Globalization.NumberStyles.Any,AOLConstants.Culture_enUS);
 				
 				// The formatted text comes from a float, so any digits past about seven
 				// significant figures reflect float precision, not the entered number.
-				if(xColumnFilter.ContainsDouble(iValue1.ToString(StringUtils.DigitalFormat))){
+				if(xColumnFilter.ContainsDouble(fValue1.ToString(StringUtils.DigitalFormat))){
 					xColumnFilter.HsFilteredID.Add(VID);
 				}
 			} 
@@ -897,12 +897,12 @@ namespace WelraRel
 			
 				object objValue1 = xPChangeGroup.GetValByKey("VARIABLES_"+xColumnFilter.FieldNameU+"_"+VID);
 				
-				float iValue1 = 0;				
+				float fValue1 = 0;				
 				if(objValue1 == System.DBNull.Value)
-				 iValue1 = xVar.ImplementationDelay.GetFloatValue();	 
-				else iValue1 = float.Parse(objValue1.ToString(),System.Globalization.NumberStyles.Any,AOLConstants.Culture_enUS);
+				 fValue1 = xVar.ImplementationDelay.GetFloatValue();	 
+				else fValue1 = float.Parse(objValue1.ToString(),System.Globalization.NumberStyles.Any,AOLConstants.Culture_enUS);
 				
-				if(xColumnFilter.ContainsDouble(iValue1.ToString(StringUtils.DigitalFormat))){
+				if(xColumnFilter.ContainsDouble(fValue1.ToString(StringUtils.DigitalFormat))){
 					xColumnFilter.HsFilteredID.Add(VID);
 				}
 			} 
