@@ -142,17 +142,17 @@ namespace WelraRel
             {
                 for (int i = 1; i < argBrief.Length; i++)
                 {
-                    intTotalLengthArg = intTotalLengthArg + Convert.ToInt32(argBrief[i].ToString());
+                    intTotalLengthArg = intTotalLengthArg + Convert.ToInt32(argBrief[i]);
                 }
                 if (argDetails.Length == intTotalLengthArg + argBrief.Length - 1)
                 {
-                    if (argBrief[0].ToString().Equals((argBrief.Length - 1).ToString()))
+                    if (argBrief[0].Equals((argBrief.Length - 1).ToString()))
                     {
                         ifArgConsistent = true;
                         string strTemp;
                         for (int i = 1; i < argBrief.Length; i++)
                         {
-                            strTemp = argDetails.Substring(intStartIndex, Convert.ToInt32(argBrief[i].ToString()));
+                            strTemp = argDetails.Substring(intStartIndex, Convert.ToInt32(argBrief[i]));
                             // Numeric arguments are parsed with the invariant culture and written
                             // back in the current culture, e.g. "1.5" may become "1,5".
                             if (double.TryParse(strTemp, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double result))
@@ -163,7 +163,7 @@ namespace WelraRel
                             {
                                 arg.Add(strTemp);
                             }
-                            intStartIndex = intStartIndex + Convert.ToInt32(argBrief[i].ToString()) + 1;
+                            intStartIndex = intStartIndex + Convert.ToInt32(argBrief[i]) + 1;
                         }
                     }
                 }
