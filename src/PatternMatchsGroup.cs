@@ -417,9 +417,8 @@ namespace WelraRel
 				// Quotes are replaced and the name upper-cased before the lookup, so the match
 				// ignores case.
 				sTmp = sName.Replace("\"", AOLConstants.DoubleQuoteReplacement);
-				sTmp = sTmp.ToUpper();
 
-				xKey = sTmp;
+				xKey = sTmp.ToUpper();
 				if (!dicPatternMatchByName.ContainsKey(xKey))
 				{
 					sMsg = string.Format(Resources.VariableNameIsInvalid, sName);

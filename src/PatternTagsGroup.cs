@@ -461,8 +461,7 @@ namespace WelraRel
                 // Double quotes are replaced and the name upper-cased before the key is built, so
                 // lookup ignores case. For example, "Ab" and "AB" give the same key.
                 sNameModified = sName.Replace(@"""", AOLConstants.DoubleQuoteReplacement);
-                sNameModified = sNameModified.ToUpper();
-                sKey = sNameModified;
+                sKey = sNameModified.ToUpper();
                 if (!dicPatternTagByName.ContainsKey(sKey))
                 {
                     sError = string.Format(Resources.VariableNameIsInvalid, sName);
