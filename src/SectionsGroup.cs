@@ -67,7 +67,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return sErrMsg;
     }
@@ -95,7 +95,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return;
     }
@@ -140,7 +140,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
         // A failure here is thrown, not returned, so SetSections reports it through its own catch.
         throw new Exception (sErrMsg);
       }
@@ -180,7 +180,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return sErrMsg;
     }
@@ -216,7 +216,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return sErrMsg;
     }
@@ -249,7 +249,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return sErrMsg;
     }
@@ -284,7 +284,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
         // An unknown name is thrown rather than returned as 0.
         throw new Exception(sErrMsg);
       }
@@ -329,7 +329,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return sErrMsg;
     }
@@ -371,7 +371,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return sErrMsg;
     }
@@ -403,7 +403,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return sErrMsg;
     }
@@ -456,7 +456,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return sErrMsg;
     }
@@ -501,7 +501,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return sErrMsg;
     }
@@ -534,7 +534,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
         throw new Exception(sErrMsg);
 
       }
@@ -567,7 +567,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return sErrMsg;
     }
@@ -615,7 +615,7 @@ namespace WelraRel
       
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return sErrMsg;
     }
@@ -663,7 +663,7 @@ namespace WelraRel
       BailPoint:
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return sErrMsg;
     }
