@@ -69,7 +69,7 @@ namespace WelraRel
                 {
                     SetDataTypeInTextTable();
                 }
-                return (String)m_DataTypeInTextTable;
+                return m_DataTypeInTextTable;
             }
         }
 

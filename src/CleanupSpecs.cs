@@ -472,7 +472,7 @@ namespace WelraRel
                     sRt = string.Format(AOLLocalization.Properties.Resources.KeyNotRecognized, sKey);
                     goto rt;
                 }
-                xPDR = (IProjectDataRecord)(dicCleanupSpec[sKey]);
+                xPDR = dicCleanupSpec[sKey];
 
 
             }

@@ -1602,9 +1602,9 @@ namespace WelraRel
                 {
                     iValue = (int)charArray[idx];
 
-                    if ((iValue >= (int)0 && iValue <= 7) ||
-                        (iValue >= (int)11 && iValue <= 12) ||
-                        (iValue >= (int)14 && iValue <= 31))
+                    if ((iValue >= 0 && iValue <= 7) ||
+                        (iValue >= 11 && iValue <= 12) ||
+                        (iValue >= 14 && iValue <= 31))
                     {
                         iPositionOfTheFirstInterestingCharacter = idx;
                         break;
@@ -3598,7 +3598,7 @@ namespace WelraRel
                     goto FuncEnd;
                 }
 
-                xAOLTableInfo = (AOLTableInfo)AOLSystemHelper.dicAOLTableInfo[sTableNameU];
+                xAOLTableInfo = AOLSystemHelper.dicAOLTableInfo[sTableNameU];
 
                 strSep1 = new string[1];
 
@@ -3614,7 +3614,7 @@ namespace WelraRel
                         goto FuncEnd;
 
                     if ((xAOLTableInfo.dicAOLFieldInfo.ContainsKey(sFieldNameWODoubleQuote.ToUpper())) &&
-                        (((AOLFieldInfo)(xAOLTableInfo.dicAOLFieldInfo[sFieldNameWODoubleQuote.ToUpper()])).DataTypeID == 7))
+                        (xAOLTableInfo.dicAOLFieldInfo[sFieldNameWODoubleQuote.ToUpper()].DataTypeID == 7))
                     {
                         lstPosOfStringValue.Add(idx1);
                     }
@@ -3723,7 +3723,7 @@ namespace WelraRel
                 }
                 else
                 {
-                    _ = (AOLTableInfo)AOLSystemHelper.dicAOLTableInfo[sTableNameU];
+                    _ = AOLSystemHelper.dicAOLTableInfo[sTableNameU];
                 }
 
                 strSep1 = new string[1];
@@ -3835,7 +3835,7 @@ namespace WelraRel
                     goto FuncEnd;
                 }
 
-                xAOLTableInfo = (AOLTableInfo)AOLSystemHelper.dicAOLTableInfo[sTableNameU];
+                xAOLTableInfo = AOLSystemHelper.dicAOLTableInfo[sTableNameU];
 
                 strSep1 = new string[1];
 

@@ -31,7 +31,7 @@ namespace WelraRel
                     Tag o;
                     if (dicTag.ContainsKey(tidString))
                     {
-                        o = (Tag)dicTag[tidString];
+                        o = dicTag[tidString];
                     }
                     else
                     {
@@ -85,7 +85,7 @@ namespace WelraRel
                     Tag o;
                     if (dicTag.ContainsKey(tidString))
                     {
-                        o = (Tag)dicTag[tidString];
+                        o = dicTag[tidString];
                     }
                     else
                     {
@@ -130,7 +130,7 @@ namespace WelraRel
                     Tag o;
                     if (dicTag.ContainsKey(tidString))
                     {
-                        o = (Tag)dicTag[tidString];
+                        o = dicTag[tidString];
                     }
                     else
                     {
@@ -173,7 +173,7 @@ namespace WelraRel
                     Tag o;
                     if (dicTag.ContainsKey(tidString))
                     {
-                        o = (Tag)dicTag[tidString];
+                        o = dicTag[tidString];
                     }
                     else
                     {
@@ -218,7 +218,7 @@ namespace WelraRel
                     Tag o;
                     if (dicTag.ContainsKey(tidString))
                     {
-                        o = (Tag)dicTag[tidString];
+                        o = dicTag[tidString];
                     }
                     else
                     {
@@ -263,7 +263,7 @@ namespace WelraRel
                     Tag o;
                     if (dicTag.ContainsKey(tidString))
                     {
-                        o = (Tag)dicTag[tidString];
+                        o = dicTag[tidString];
                     }
                     else
                     {
@@ -308,7 +308,7 @@ namespace WelraRel
                     Tag o;
                     if (dicTag.ContainsKey(tidString))
                     {
-                        o = (Tag)dicTag[tidString];
+                        o = dicTag[tidString];
                     }
                     else
                     {
@@ -352,7 +352,7 @@ namespace WelraRel
                     Tag o;
                     if (dicTag.ContainsKey(tidString))
                     {
-                        o = (Tag)dicTag[tidString];
+                        o = dicTag[tidString];
                     }
                     else
                     {
