@@ -350,7 +350,7 @@ namespace WelraRel
       {
         foreach (KeyValuePair<string, Sections> item in dicSections)
         {
-          if (item.Value.Name.GetStringValue().ToString().Equals(sName, StringComparison.InvariantCultureIgnoreCase))
+          if (item.Value.Name.GetStringValue().Equals(sName, StringComparison.InvariantCultureIgnoreCase))
           {
             // Hands back the stored spelling, e.g. "feed" matches and returns "Feed".
             sNameOut = item.Value.Name.GetStringValue();

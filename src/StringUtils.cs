@@ -4601,8 +4601,8 @@ namespace WelraRel
                 }
 
                 string sAppliedTo, sValue;
-                sAppliedTo = sScalarValue.Substring(0, i).ToString();
-                sValue = sScalarValue.Substring(i + 1).ToString();
+                sAppliedTo = sScalarValue.Substring(0, i);
+                sValue = sScalarValue.Substring(i + 1);
 
                 foreach (string str in lstTopHEOsubflowsheet)
                 {
