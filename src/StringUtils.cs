@@ -858,9 +858,7 @@ namespace WelraRel
         /// <returns></returns>
         public static bool IsInterger(string sIn)
         {
-            bool bRet = int.TryParse(sIn, out _);
-
-            return bRet;
+            return int.TryParse(sIn, out _);
         }//IsInterger
 
         /// <summary>
