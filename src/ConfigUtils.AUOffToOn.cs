@@ -313,7 +313,7 @@ namespace WelraRel
             
             // 1E35 marks a value that was never read; on failure the method throws, so callers
             // only see it if they catch the exception.
-            VarVal = 1E35;
+            VarVal = Constants.RMiss;
 
             try
             {

@@ -849,8 +849,8 @@ namespace WelraRel
             out List<DateTime> lstEndDateTime)
         {
             string sTheMessage = "";
-            dAveragePeriodInHours = 1e35;
-            dIntervalInDays = 1e35;
+            dAveragePeriodInHours = Constants.RMiss;
+            dIntervalInDays = Constants.RMiss;
             lstEndDateTime = new List<DateTime>();
             try
             {

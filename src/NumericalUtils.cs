@@ -74,7 +74,7 @@ namespace WelraRel
             {
                 // Relative test against 1.0E35 with tolerance 1e-6. For example, 1.00000001E35
                 // counts as missing, but 0 and negative values never do.
-                bIsRMiss = Math.Abs(dIn / 1.0E35 - 1) < 0.000001;
+                bIsRMiss = Math.Abs(dIn / Constants.RMiss - 1) < 0.000001;
             }
             catch (Exception error)
             {
