@@ -529,7 +529,7 @@ namespace WelraRel
                 {
                     // The root node gets id 0 and parent 9999; BuildAUTree then starts from the
                     // name "Root", so both must agree.
-                    strErrMsg = AddANodeToAUTree(0, 2, "Root", "", "", "", 44, 554, ref nErrCode, ref m_XID, "Root", 0, 9999);
+                    strErrMsg = AddANodeToAUTree(0, 2, "Root", "", "", "", AOLConstants.UNITROW_DIMENSIONLESS, AOLConstants.UNITCOL_UNITLESS, ref nErrCode, ref m_XID, "Root", 0, 9999);
                 }
 
                 if (strErrMsg == "")

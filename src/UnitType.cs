@@ -1072,7 +1072,7 @@ namespace WelraRel
                     }
                 }
 
-                if (iUOMPurpose == UOMPurposeEnum.AOL && ID == 44)
+                if (iUOMPurpose == UOMPurposeEnum.AOL && ID == AOLConstants.UNITROW_DIMENSIONLESS)
                 {
                     sPhysicalTypeDisplayNameOut = "Dimensionles";
 
@@ -1607,7 +1607,7 @@ namespace WelraRel
         public string GetUIDByHYSYSUnitsName(string sName, out int iUID)
         {
             string sErrorDescription = "";
-            iUID = 554;
+            iUID = AOLConstants.UNITCOL_UNITLESS;
             try
             {
                 //some of the sNameInHYSYS are the common ones,such as "C", so it will also be used to search in the following routine 
@@ -1655,7 +1655,7 @@ namespace WelraRel
         public string GetUIDByACMUnitsName(string sName, out int iUID)
         {
             string sErrorDescription = "";
-            iUID = 554;
+            iUID = AOLConstants.UNITCOL_UNITLESS;
             try
             {
                 //some of the sNameInACM are the common ones,such as "C", so it will also be used to search in the following routine 
@@ -1701,7 +1701,7 @@ namespace WelraRel
         public string GetUIDByEDRUnitsName(string sName, out int iUID)
         {
             string sErrorDescription = "";
-            iUID = 554;
+            iUID = AOLConstants.UNITCOL_UNITLESS;
             try
             {
                 //some of the sNameInEDR are the common ones,such as "C", so it will also be used to search in the following routine 

@@ -314,7 +314,7 @@ namespace WelraRel
             string RC = "";
 
             // Default == no physical unit was matched, so track as dimensionless
-            iUTypeID = 44; // this is our internal ID for dimensionless type
+            iUTypeID = AOLConstants.UNITROW_DIMENSIONLESS; // this is our internal ID for dimensionless type
 
             try
             {
@@ -410,7 +410,7 @@ namespace WelraRel
             string RC = "";
 
             // Default == no physical unit was matched, so track as dimensionless
-            iUTypeID = 44; // this is our internal ID for dimensionless type
+            iUTypeID = AOLConstants.UNITROW_DIMENSIONLESS; // this is our internal ID for dimensionless type
 
             try
             {
@@ -473,7 +473,7 @@ namespace WelraRel
             string RC = "";
 
             // Default == no physical unit was matched, so track as dimensionless
-            iUTID = 44; // this is our internal ID for dimensionless type
+            iUTID = AOLConstants.UNITROW_DIMENSIONLESS; // this is our internal ID for dimensionless type
 
             try
             {
