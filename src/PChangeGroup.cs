@@ -24,20 +24,20 @@ namespace WelraRel
             string str = "";
             try
             {
-                string str4 = sTableName.ToUpper();
-                string str3 = sFieldName.ToUpper();
-                string str5;
-                string str6;
+                string sTableNameU = sTableName.ToUpper();
+                string sFieldNameU = sFieldName.ToUpper();
+                string sIDFldName;
+                string sIDFldName2;
                 PChange item = new PChange();
-                str = SchemaUtils.GetIDFldName(str4, sID, sID2, out str5, out str6);
+                str = SchemaUtils.GetIDFldName(sTableNameU, sID, sID2, out sIDFldName, out sIDFldName2);
                 if (str.Length <= 0)
                 {
-                    item.TableName = str4;
-                    item.FieldName = str3;
+                    item.TableName = sTableNameU;
+                    item.FieldName = sFieldNameU;
                     item.ID = sID;
                     item.ID2 = sID2;
-                    item.IDFldName = str5.ToUpper();
-                    item.IDFldName2 = str6.ToUpper();
+                    item.IDFldName = sIDFldName.ToUpper();
+                    item.IDFldName2 = sIDFldName2.ToUpper();
                     item.OldVal = xOldVal;
                     item.NewVal = xNewVal;
                     string key = item.GetKey().ToUpper();
@@ -124,61 +124,61 @@ namespace WelraRel
             sFolders = "";
             try
             {
-                object obj3;
-                string str6 = iMID.ToString();
+                object oVal;
+                string sMID = iMID.ToString();
                 string[] destinationArray = new string[6];
-                obj3 = System.DBNull.Value;
-                obj3 = this.GetVal("Models", "ModelPath", str6, "");
+                oVal = System.DBNull.Value;
+                oVal = this.GetVal("Models", "ModelPath", sMID, "");
                 // With no pending change GetVal returns DBNull, whose text is empty, so a missing
                 // path gives an empty slot. A stored null also joins as empty. With only ModelPath
                 // pending as P, the slots read P, empty, empty, -1, -1, -1.
-                if (obj3 != null)
+                if (oVal != null)
                 {
-                    destinationArray[0] = obj3.ToString();
+                    destinationArray[0] = oVal.ToString();
                 }
-                obj3 = System.DBNull.Value;
-                obj3 = this.GetVal("Models", "OnLinePath", str6, "");
-                if (obj3 != null)
+                oVal = System.DBNull.Value;
+                oVal = this.GetVal("Models", "OnLinePath", sMID, "");
+                if (oVal != null)
                 {
-                    destinationArray[1] = obj3.ToString();
+                    destinationArray[1] = oVal.ToString();
                 }
-                obj3 = System.DBNull.Value;
-                obj3 = this.GetVal("Models", "HistoryRoot", str6, "");
-                if (obj3 != null)
+                oVal = System.DBNull.Value;
+                oVal = this.GetVal("Models", "HistoryRoot", sMID, "");
+                if (oVal != null)
                 {
-                    destinationArray[2] = obj3.ToString();
+                    destinationArray[2] = oVal.ToString();
                 }
-                obj3 = System.DBNull.Value;
-                obj3 = this.GetVal("Models", "Case1SolMode", str6, "");
+                oVal = System.DBNull.Value;
+                oVal = this.GetVal("Models", "Case1SolMode", sMID, "");
                 // A setting with no pending change becomes "-1". A stored null here throws on
                 // ToString and ends in the returned error text.
-                if (obj3 == System.DBNull.Value)
+                if (oVal == System.DBNull.Value)
                 {
                     destinationArray[3] = "-1";
                 }
                 else
                 {
-                    destinationArray[3] = obj3.ToString();
+                    destinationArray[3] = oVal.ToString();
                 }
-                obj3 = System.DBNull.Value;
-                obj3 = this.GetVal("Models", "Case2SolMode", str6, "");
-                if (obj3 == System.DBNull.Value)
+                oVal = System.DBNull.Value;
+                oVal = this.GetVal("Models", "Case2SolMode", sMID, "");
+                if (oVal == System.DBNull.Value)
                 {
                     destinationArray[4] = "-1";
                 }
                 else
                 {
-                    destinationArray[4] = obj3.ToString();
+                    destinationArray[4] = oVal.ToString();
                 }
-                obj3 = System.DBNull.Value;
-                obj3 = this.GetVal("Models", "FullCaseFlag", str6, "");
-                if (obj3 == System.DBNull.Value)
+                oVal = System.DBNull.Value;
+                oVal = this.GetVal("Models", "FullCaseFlag", sMID, "");
+                if (oVal == System.DBNull.Value)
                 {
                     destinationArray[5] = "-1";
                 }
                 else
                 {
-                    destinationArray[5] = obj3.ToString();
+                    destinationArray[5] = oVal.ToString();
                 }
                 sFolders = string.Join(AOLConstants.StringVerticalBar, destinationArray);
             }
@@ -200,11 +200,11 @@ namespace WelraRel
         public object GetVal(string sTableName, string sFieldName, string sID, string sID2)
         {
             string str = "";
-            object obj2 = DBNull.Value;
+            object oVal = DBNull.Value;
             try
             {
                 string sKey = PChange.GetKey(sTableName, sFieldName, sID, sID2);
-                obj2 = this.GetValByKey(sKey);
+                oVal = this.GetValByKey(sKey);
             }
             catch (Exception exception)
             {
@@ -215,13 +215,13 @@ namespace WelraRel
                 str = str + "\r\nRoutine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
                 throw new Exception(str);
             }
-            return obj2;
+            return oVal;
         }
 
         public object GetValByKey(string sKey)
         {
             string str = "";
-            object obj2 = DBNull.Value;
+            object oVal = DBNull.Value;
             // The whole key is upper-cased before lookup. GetValByKeyU looks a key up exactly as
             // given.
             sKey = sKey.ToUpper();
@@ -229,7 +229,7 @@ namespace WelraRel
             {
                 if (this.dicPChange.ContainsKey(sKey))
                 {
-                    obj2 = this.dicPChange[sKey].NewVal;
+                    oVal = this.dicPChange[sKey].NewVal;
                 }
             }
             catch (Exception exception)
@@ -241,7 +241,7 @@ namespace WelraRel
                 str = str + "\r\nRoutine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
                 throw new Exception(str);
             }
-            return obj2;
+            return oVal;
         }
 
         /// <summary>
@@ -250,12 +250,12 @@ namespace WelraRel
         public object GetValByKeyU(string sKeyU)
         {
             string str = "";
-            object obj2 = DBNull.Value;
+            object oVal = DBNull.Value;
             try
             {
                 if (this.dicPChange.ContainsKey(sKeyU))
                 {
-                    obj2 = this.dicPChange[sKeyU].NewVal;
+                    oVal = this.dicPChange[sKeyU].NewVal;
                 }
             }
             catch (Exception exception)
@@ -267,7 +267,7 @@ namespace WelraRel
                 str = str + "\r\nRoutine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
                 throw new Exception(str);
             }
-            return obj2;
+            return oVal;
         }
 
         public PChangeGroup()
