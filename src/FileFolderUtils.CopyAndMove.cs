@@ -22,7 +22,7 @@ public partial class FileFolderUtils
         sFileList = "";
         try
         {
-            string text2;
+            string sDotExtension;
             if (!Directory.Exists(sPath))
             {
                 text = string.Format(Resources.PathDoesNotExist, sPath);
@@ -35,20 +35,20 @@ public partial class FileFolderUtils
             {
                 if (sExtension.StartsWith(".", StringComparison.InvariantCulture))
                 {
-                    text2 = sExtension;
+                    sDotExtension = sExtension;
                 }
                 else
                 {
                     // A missing leading dot is added, so "dat" and ".dat" give the same result;
                     // the match ignores case.
-                    text2 = "." + sExtension;
+                    sDotExtension = "." + sExtension;
                 }
                 DirectoryInfo directoryInfo = new DirectoryInfo(sPath);
                 list = new List<string>();
                 FileInfo[] files = directoryInfo.GetFiles();
                 foreach (FileInfo fileInfo in files)
                 {
-                    if (fileInfo.Name.EndsWith(text2, StringComparison.InvariantCultureIgnoreCase))
+                    if (fileInfo.Name.EndsWith(sDotExtension, StringComparison.InvariantCultureIgnoreCase))
                     {
                         list.Add(fileInfo.Name);
                     }
@@ -124,7 +124,7 @@ public partial class FileFolderUtils
     {
         string text = "";
         bool result = false;
-        string input = "";
+        string sCompanionFilter = "";
         try
         {
             FileInfo[] files;
@@ -150,14 +150,14 @@ public partial class FileFolderUtils
                             // The first "_*.his" file found decides the base name; every file
                             // sharing that base with any extension is deleted next, so a second
                             // such group in the folder is left alone.
-                            input = Path.ChangeExtension(fileInfo.Name, null) + ".*";
+                            sCompanionFilter = Path.ChangeExtension(fileInfo.Name, null) + ".*";
                             result = true;
                             break;
                         }
                     }
-                    if (input.Length != 0)
+                    if (sCompanionFilter.Length != 0)
                     {
-                        text = StringUtils.FilterToPattern(input, out sPattern);
+                        text = StringUtils.FilterToPattern(sCompanionFilter, out sPattern);
                         if (text.Length <= 0)
                         {
                             FileInfo[] files2 = directoryInfo.GetFiles();
@@ -197,7 +197,7 @@ public partial class FileFolderUtils
     public static string GetAPTempFileName(string sFolderPathName)
     {
         string text = "";
-        string input = "";
+        string sTempFileName = "";
         try
         {
             if (!Directory.Exists(sFolderPathName))
@@ -210,15 +210,15 @@ public partial class FileFolderUtils
                 text = StringUtils.FilterToPattern("_*.his", out var sPattern);
                 if (text.Length <= 0)
                 {
-                    double num = 0.0;
+                    double dLatestWriteTime = 0.0;
                     foreach (FileInfo fileInfo in directoryInfo.GetFiles())
                     {
                         // Keeps the "_*.his" file with the latest write time; returns an empty
                         // string when none is found, and the name is given without extension.
-                        if (Regex.IsMatch(fileInfo.Name, sPattern, RegexOptions.IgnoreCase) && fileInfo.LastWriteTime.ToOADate() > num)
+                        if (Regex.IsMatch(fileInfo.Name, sPattern, RegexOptions.IgnoreCase) && fileInfo.LastWriteTime.ToOADate() > dLatestWriteTime)
                         {
-                            input = Path.ChangeExtension(fileInfo.Name, null);
-                            num = fileInfo.LastWriteTime.ToOADate();
+                            sTempFileName = Path.ChangeExtension(fileInfo.Name, null);
+                            dLatestWriteTime = fileInfo.LastWriteTime.ToOADate();
                         }
                     }
                 }
@@ -235,7 +235,7 @@ public partial class FileFolderUtils
             // means no matching file was found.
             throw new Exception(text);
         }
-        return input;
+        return sTempFileName;
     }
 
     public static string CreateTextFile(string sPathFileName)
@@ -331,10 +331,10 @@ public partial class FileFolderUtils
                 }
                 if (text.Length == 0)
                 {
-                    string path2 = Path.Combine(sProjectTopDir, "Hist");
-                    if (Directory.Exists(path2))
+                    string sHistDir = Path.Combine(sProjectTopDir, "Hist");
+                    if (Directory.Exists(sHistDir))
                     {
-                        DirectoryInfo directoryInfo = new DirectoryInfo(path2);
+                        DirectoryInfo directoryInfo = new DirectoryInfo(sHistDir);
                         list = new List<string>();
                         // Removes the numbered history files matching "hist_*_*.dat" as well as
                         // the single hist.dat removed above; Hist folder itself is kept.
@@ -394,21 +394,21 @@ public partial class FileFolderUtils
         try
         {
             char[] invalidPathChars = Path.GetInvalidPathChars();
-            char[] array = sPath.ToCharArray();
-            bool flag = true;
+            char[] arrPathChar = sPath.ToCharArray();
+            bool bValid = true;
             // Stops scanning at the first invalid character; an empty path counts as valid.
-            for (int i = 0; i < array.Length && flag; i++)
+            for (int i = 0; i < arrPathChar.Length && bValid; i++)
             {
                 for (int j = 0; j < invalidPathChars.Length; j++)
                 {
-                    if (array[i] == invalidPathChars[j])
+                    if (arrPathChar[i] == invalidPathChars[j])
                     {
-                        flag = false;
+                        bValid = false;
                         break;
                     }
                 }
             }
-            bPathIsValid = flag;
+            bPathIsValid = bValid;
         }
         catch (Exception ex)
         {
@@ -468,8 +468,8 @@ public partial class FileFolderUtils
             {
                 return "";
             }
-            string[] array = sNames.Split(AOLConstants.CharArrayVerticalBar);
-            string[] array2 = sTypes.Split(AOLConstants.CharArrayVerticalBar);
+            string[] arrName = sNames.Split(AOLConstants.CharArrayVerticalBar);
+            string[] arrType = sTypes.Split(AOLConstants.CharArrayVerticalBar);
             // The parent folder is created first only when the destination holds a separator past
             // its first character; CreateDirectory would also create parents, so this mainly gives
             // a separate error for the parent.
@@ -485,19 +485,19 @@ public partial class FileFolderUtils
                     // sNames and sTypes are parallel lists split on '|'; each type of "1" marks a
                     // folder, anything else a file. sTypes must have at least as many entries as
                     // sNames, or indexing throws and is reported as an error.
-                    for (int i = 0; i < array.Length; i++)
+                    for (int i = 0; i < arrName.Length; i++)
                     {
-                        string text2 = Path.Combine(sSrcDir, array[i]);
-                        string text3 = Path.Combine(sDesDir, array[i]);
-                        if (array2[i].Equals("1", StringComparison.InvariantCultureIgnoreCase))
+                        string sSrcPath = Path.Combine(sSrcDir, arrName[i]);
+                        string sDesPath = Path.Combine(sDesDir, arrName[i]);
+                        if (arrType[i].Equals("1", StringComparison.InvariantCultureIgnoreCase))
                         {
-                            CopyFolder(text2, text3);
+                            CopyFolder(sSrcPath, sDesPath);
                         }
                         else
                         {
                             // Existing destination files are overwritten; the first failed copy
                             // stops the loop and later entries are not copied.
-                            File.Copy(text2, text3, overwrite: true);
+                            File.Copy(sSrcPath, sDesPath, overwrite: true);
                         }
                     }
                 }
@@ -529,75 +529,75 @@ public partial class FileFolderUtils
             }
             else
             {
-                bool flag = false;
+                bool bModelDirChecked = false;
                 string sModelFolderName;
                 text = StringUtils.ModelNameToModelFolderName(sModelName, out sModelFolderName);
                 if (text == "")
                 {
                     string path = Path.Combine(sOnDir, sModelFolderName);
-                    string path2 = Path.Combine(sSrcProjectTopDir, "OnLine");
-                    if (Directory.Exists(path2))
+                    string sSrcOnLineDir = Path.Combine(sSrcProjectTopDir, "OnLine");
+                    if (Directory.Exists(sSrcOnLineDir))
                     {
                         short modelType = TypeUtils.GetModelType(sModelName);
                         ModelTypeEnum modelTypeEnum = (ModelTypeEnum)modelType;
                         // The second argument to GetVarListDBName selects which variable list
                         // database; 1 is used for every model and 2 only for the types checked
                         // below.
-                        short num = 1;
-                        text = GetVarListDBName(modelType, num, sModelName, out var sVarDBNameInApp, out var sVarDBDataFileName, out var sVarDBLogFileName);
+                        short iSolType = 1;
+                        text = GetVarListDBName(modelType, iSolType, sModelName, out var sVarDBNameInApp, out var sVarDBDataFileName, out var sVarDBLogFileName);
                         if (text == "")
                         {
-                            text = CopyVarListDataAndLogFiles(path2, sOnDir, sVarDBDataFileName, sVarDBLogFileName);
+                            text = CopyVarListDataAndLogFiles(sSrcOnLineDir, sOnDir, sVarDBDataFileName, sVarDBLogFileName);
                         }
                         // Only BKP, APW and APWZ models have a second variable list database and
                         // the .inp and .appdf files, so the rest of the copy is limited to those
                         // types.
                         if (text == "" && (modelTypeEnum == ModelTypeEnum.BKP || modelTypeEnum == ModelTypeEnum.APW || modelTypeEnum == ModelTypeEnum.APWZ))
                         {
-                            num = 2;
-                            text = GetVarListDBName(modelType, num, sModelName, out sVarDBNameInApp, out sVarDBDataFileName, out sVarDBLogFileName);
+                            iSolType = 2;
+                            text = GetVarListDBName(modelType, iSolType, sModelName, out sVarDBNameInApp, out sVarDBDataFileName, out sVarDBLogFileName);
                             if (text == "")
                             {
-                                text = CopyVarListDataAndLogFiles(path2, sOnDir, sVarDBDataFileName, sVarDBLogFileName);
+                                text = CopyVarListDataAndLogFiles(sSrcOnLineDir, sOnDir, sVarDBDataFileName, sVarDBLogFileName);
                             }
                             if (text == "")
                             {
                                 string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(sModelName);
-                                string text2 = fileNameWithoutExtension + ".inp";
-                                string text3 = fileNameWithoutExtension + ".appdf";
-                                string sourceFileName = Path.Combine(sSrcProjectTopDir, "OffLine", text2);
-                                string sourceFileName2 = Path.Combine(sSrcProjectTopDir, "OffLine", text3);
+                                string sInpFileName = fileNameWithoutExtension + ".inp";
+                                string sAppdfFileName = fileNameWithoutExtension + ".appdf";
+                                string sourceFileName = Path.Combine(sSrcProjectTopDir, "OffLine", sInpFileName);
+                                string sourceFileName2 = Path.Combine(sSrcProjectTopDir, "OffLine", sAppdfFileName);
                                 if (File.Exists(sourceFileName))
                                 {
-                                    File.Copy(sourceFileName, Path.Combine(sOffDir, text2), overwrite: true);
+                                    File.Copy(sourceFileName, Path.Combine(sOffDir, sInpFileName), overwrite: true);
                                 }
                                 if (File.Exists(sourceFileName2))
                                 {
-                                    File.Copy(sourceFileName2, Path.Combine(sOffDir, text3), overwrite: true);
+                                    File.Copy(sourceFileName2, Path.Combine(sOffDir, sAppdfFileName), overwrite: true);
                                 }
-                                sourceFileName = Path.Combine(sSrcProjectTopDir, "OnLine", sModelFolderName, text2);
-                                sourceFileName2 = Path.Combine(sSrcProjectTopDir, "OnLine", sModelFolderName, text3);
+                                sourceFileName = Path.Combine(sSrcProjectTopDir, "OnLine", sModelFolderName, sInpFileName);
+                                sourceFileName2 = Path.Combine(sSrcProjectTopDir, "OnLine", sModelFolderName, sAppdfFileName);
                                 if (File.Exists(sourceFileName))
                                 {
                                     // The online model folder is created only when there is a file
-                                    // to put in it; flag records that it was already created so it
+                                    // to put in it; bModelDirChecked records that it was already created so it
                                     // is not checked twice.
                                     text = CheckDir(path);
                                     if (text == "")
                                     {
-                                        flag = true;
-                                        File.Copy(sourceFileName, Path.Combine(path, text2), overwrite: true);
+                                        bModelDirChecked = true;
+                                        File.Copy(sourceFileName, Path.Combine(path, sInpFileName), overwrite: true);
                                     }
                                 }
                                 if (text == "" && File.Exists(sourceFileName2))
                                 {
-                                    if (!flag)
+                                    if (!bModelDirChecked)
                                     {
                                         text = CheckDir(path);
                                     }
                                     if (text == "")
                                     {
-                                        File.Copy(sourceFileName2, Path.Combine(path, text3), overwrite: true);
+                                        File.Copy(sourceFileName2, Path.Combine(path, sAppdfFileName), overwrite: true);
                                     }
                                 }
                             }
@@ -622,20 +622,20 @@ public partial class FileFolderUtils
         string text = "";
         try
         {
-            string text2 = Path.Combine(sSrcDir, sVarDBDataFileName);
-            string text3 = Path.Combine(sSrcDir, sVarDBLogFileName);
+            string sSrcDataFile = Path.Combine(sSrcDir, sVarDBDataFileName);
+            string sSrcLogFile = Path.Combine(sSrcDir, sVarDBLogFileName);
             // Both data and log files must exist, or neither is copied; the pair only makes sense
             // together for an attached database.
-            if (File.Exists(text2) && File.Exists(text3))
+            if (File.Exists(sSrcDataFile) && File.Exists(sSrcLogFile))
             {
                 try
                 {
                     // Copy failures here are ignored and the method still returns success, so a
                     // partially copied pair cannot be told apart from a full one.
-                    File.Copy(text2, Path.Combine(sDesDir, sVarDBDataFileName), overwrite: true);
+                    File.Copy(sSrcDataFile, Path.Combine(sDesDir, sVarDBDataFileName), overwrite: true);
                     try
                     {
-                        File.Copy(text3, Path.Combine(sDesDir, sVarDBLogFileName), overwrite: true);
+                        File.Copy(sSrcLogFile, Path.Combine(sDesDir, sVarDBLogFileName), overwrite: true);
                         return text;
                     }
                     catch (Exception)
@@ -665,41 +665,41 @@ public partial class FileFolderUtils
         string text = "";
         try
         {
-            string text2;
+            string sSrcPathFileName;
             if (sSrcDir.Length == 0)
             {
-                text2 = Path.Combine(sSrcTop, sSrcFileName);
+                sSrcPathFileName = Path.Combine(sSrcTop, sSrcFileName);
             }
             else
             {
-                text2 = Path.Combine(sSrcTop, sSrcDir, sSrcFileName);
+                sSrcPathFileName = Path.Combine(sSrcTop, sSrcDir, sSrcFileName);
             }
-            if (!File.Exists(text2))
+            if (!File.Exists(sSrcPathFileName))
             {
-                text = string.Format(Resources.FileDoesNotExistOnServerMachine, text2);
+                text = string.Format(Resources.FileDoesNotExistOnServerMachine, sSrcPathFileName);
             }
             else
             {
-                string text4;
+                string sDesFolder;
                 if (sDesDir.Length == 0)
                 {
-                    text4 = sDesTop;
+                    sDesFolder = sDesTop;
                 }
                 else
                 {
-                    text4 = Path.Combine(sDesTop, sDesDir);
+                    sDesFolder = Path.Combine(sDesTop, sDesDir);
                 }
-                if (!Directory.Exists(text4))
+                if (!Directory.Exists(sDesFolder))
                 {
-                    text = string.Format(Resources.FolderDoesNotExistOnServerMachine, text4);
+                    text = string.Format(Resources.FolderDoesNotExistOnServerMachine, sDesFolder);
                 }
                 else
                 {
                     // Move is done as copy then delete, so if the delete fails the file exists in
                     // both places and the error is returned.
-                    string text5 = Path.Combine(text4, sDesFileName);
-                    File.Copy(text2, text5, overwrite: true);
-                    File.Delete(text2);
+                    string sDesPathFileName = Path.Combine(sDesFolder, sDesFileName);
+                    File.Copy(sSrcPathFileName, sDesPathFileName, overwrite: true);
+                    File.Delete(sSrcPathFileName);
                 }
             }
         }
@@ -759,38 +759,38 @@ public partial class FileFolderUtils
         string text = "";
         try
         {
-            string text2;
+            string sSrcPathFileName;
             if (sSrcDir.Length == 0)
             {
-                text2 = Path.Combine(sTopDir, sFNameSrc);
+                sSrcPathFileName = Path.Combine(sTopDir, sFNameSrc);
             }
             else
             {
-                text2 = Path.Combine(sTopDir, sSrcDir, sFNameSrc);
+                sSrcPathFileName = Path.Combine(sTopDir, sSrcDir, sFNameSrc);
             }
-            if (!File.Exists(text2))
+            if (!File.Exists(sSrcPathFileName))
             {
-                text = string.Format(Resources.FileDoesNotExistOnServerMachine, text2);
+                text = string.Format(Resources.FileDoesNotExistOnServerMachine, sSrcPathFileName);
             }
             else
             {
-                string text4;
+                string sDesFolder;
                 if (sDesDir.Length == 0)
                 {
-                    text4 = sTopDir;
+                    sDesFolder = sTopDir;
                 }
                 else
                 {
-                    text4 = Path.Combine(sTopDir, sDesDir);
+                    sDesFolder = Path.Combine(sTopDir, sDesDir);
                 }
-                if (!Directory.Exists(text4))
+                if (!Directory.Exists(sDesFolder))
                 {
-                    text = string.Format(Resources.FolderDoesNotExistOnServerMachine, text4);
+                    text = string.Format(Resources.FolderDoesNotExistOnServerMachine, sDesFolder);
                 }
                 else
                 {
-                    string text5 = Path.Combine(text4, sFNameDes);
-                    File.Copy(text2, text5, overwrite: true);
+                    string sDesPathFileName = Path.Combine(sDesFolder, sFNameDes);
+                    File.Copy(sSrcPathFileName, sDesPathFileName, overwrite: true);
                 }
             }
         }
@@ -816,18 +816,18 @@ public partial class FileFolderUtils
             }
             else
             {
-                bool flag = true;
+                bool bCopy = true;
                 if (File.Exists(sDesFilePathName))
                 {
-                    double oADate = File.GetLastWriteTime(sSrcFilePathName).ToOADate();
+                    double dSrcWriteTime = File.GetLastWriteTime(sSrcFilePathName).ToOADate();
                     // Copies only when the destination is strictly older; equal write times count
                     // as up to date and skip the copy.
-                    if (File.GetLastWriteTime(sDesFilePathName).ToOADate() >= oADate)
+                    if (File.GetLastWriteTime(sDesFilePathName).ToOADate() >= dSrcWriteTime)
                     {
-                        flag = false;
+                        bCopy = false;
                     }
                 }
-                if (flag)
+                if (bCopy)
                 {
                     // With bOverride false and a destination that exists but is older, File.Copy
                     // throws and the error is returned.
@@ -866,9 +866,9 @@ public partial class FileFolderUtils
                 foreach (FileInfo fileInfo in files)
                 {
                     string sSrcFilePathName = fileInfo.FullName;
-                    string text2 = Path.Combine(sDesFolder, fileInfo.Name);
+                    string sDesFilePathName = Path.Combine(sDesFolder, fileInfo.Name);
                     // The first file that fails stops the loop; files already copied stay copied.
-                    text = CopyFileIfNewer(sSrcFilePathName, text2, bOverride);
+                    text = CopyFileIfNewer(sSrcFilePathName, sDesFilePathName, bOverride);
                     if (text.Length > 0)
                     {
                         break;
@@ -924,8 +924,8 @@ public partial class FileFolderUtils
     public static string CleanUnderbarFiles(string sModelPath)
     {
         string text = "";
-        int num = 3;
-        int num2 = 0;
+        int nMaxPass = 3;
+        int nPass = 0;
         try
         {
             if (Directory.Exists(sModelPath))
@@ -936,8 +936,8 @@ public partial class FileFolderUtils
                 // the third pass are left and no error is returned.
                 do
                 {
-                    num2++;
-                    bool flag = false;
+                    nPass++;
+                    bool bAnyLeft = false;
                     FileInfo[] files = directoryInfo.GetFiles("_*.*");
                     foreach (FileInfo fileInfo in files)
                     {
@@ -947,16 +947,16 @@ public partial class FileFolderUtils
                         }
                         catch
                         {
-                            flag = true;
+                            bAnyLeft = true;
                         }
                     }
-                    if (!flag || num2 >= num)
+                    if (!bAnyLeft || nPass >= nMaxPass)
                     {
                         break;
                     }
                     Thread.Sleep(1000);
                 }
-                while (num2 < 3);
+                while (nPass < 3);
             }
         }
         catch (Exception ex)
@@ -973,22 +973,22 @@ public partial class FileFolderUtils
     public static string GetProjectNameForCloning(Dictionary<string, string> dicExistingName, string sProjectTopDir, string sSourceProjectName, out string sNewProjectName)
     {
         string text = "";
-        string text2 = "";
+        string sBaseName = "";
         sNewProjectName = "";
         try
         {
             // The suffix must be "-Copy-" followed by one to three digits at the very end; only
             // then is it stripped, so "Plant-Copy-12" restarts from "Plant" while
             // "Plant-Copy-1234" is kept whole as the base name.
-            string text3 = "-Copy-\\d{1,3}$";
+            string sCopySuffixPattern = "-Copy-\\d{1,3}$";
             text = ProjectUtils.GetMaxProjectNameLengthBasedOnAnExistingProject(sProjectTopDir, sSourceProjectName, out var maxProjectNameLength);
             if (text == "")
             {
                 string directoryName = Path.GetDirectoryName(sProjectTopDir);
                 // Caps the project name so the parent folder, a separator and the name fit in 227
                 // characters; a parent path of 100 characters leaves at most 126 for the name.
-                int num = 227 - directoryName.Length - 1;
-                maxProjectNameLength = Math.Min(maxProjectNameLength, num);
+                int nMaxForFolder = 227 - directoryName.Length - 1;
+                maxProjectNameLength = Math.Min(maxProjectNameLength, nMaxForFolder);
                 // Below 11 there would be at most one character left for the base name once the
                 // ten reserved characters are taken.
                 if (maxProjectNameLength < 11)
@@ -997,42 +997,42 @@ public partial class FileFolderUtils
                 }
                 else
                 {
-                    if (Regex.IsMatch(sSourceProjectName, text3, RegexOptions.IgnoreCase))
+                    if (Regex.IsMatch(sSourceProjectName, sCopySuffixPattern, RegexOptions.IgnoreCase))
                     {
                         int length = sSourceProjectName.LastIndexOf("-Copy-", StringComparison.InvariantCultureIgnoreCase);
-                        text2 = sSourceProjectName.Substring(0, length);
+                        sBaseName = sSourceProjectName.Substring(0, length);
                     }
                     else
                     {
-                        text2 = sSourceProjectName;
+                        sBaseName = sSourceProjectName;
                     }
                     // Ten characters are reserved for "-Copy-" plus a number of up to four digits,
                     // so the candidate never exceeds the maximum length; with a maximum of 20 a
                     // 15-character base is cut to 10.
-                    if (text2.Length + 10 > maxProjectNameLength)
+                    if (sBaseName.Length + 10 > maxProjectNameLength)
                     {
-                        text2 = text2.Substring(0, maxProjectNameLength - 10);
+                        sBaseName = sBaseName.Substring(0, maxProjectNameLength - 10);
                     }
                     // Keys in dicExistingName are compared in upper case, so the candidate is
                     // built upper-cased for the lookup while the returned name keeps the original
                     // casing.
-                    string text4 = text2.ToUpper();
-                    string text5 = "-Copy-";
-                    string text6 = text5.ToUpper();
-                    bool flag = false;
+                    string sBaseNameU = sBaseName.ToUpper();
+                    string sCopySuffix = "-Copy-";
+                    string sCopySuffixU = sCopySuffix.ToUpper();
+                    bool bFound = false;
                     // Tries suffix numbers 1 to 9998 and takes the first one not already in use,
                     // so gaps left by deleted clones are reused before higher numbers.
-                    for (int num2 = 1; num2 < 9999; num2++)
+                    for (int iSuffix = 1; iSuffix < 9999; iSuffix++)
                     {
-                        string key = text4 + text6 + num2;
+                        string key = sBaseNameU + sCopySuffixU + iSuffix;
                         if (!dicExistingName.ContainsKey(key))
                         {
-                            sNewProjectName = text2 + text5 + num2;
-                            flag = true;
+                            sNewProjectName = sBaseName + sCopySuffix + iSuffix;
+                            bFound = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!bFound)
                     {
                         text = string.Format(Resources.AProperDefaultProjectNameCannotBeIdentified);
                     }
