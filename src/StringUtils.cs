@@ -210,7 +210,7 @@ namespace WelraRel
             string sMsg = "";
             string sInLocal = "";
             string sSubString = "";
-            string str1 = "";
+            string sSubStringU = "";
 
             Dictionary<string, string> dicUniqueWord = new Dictionary<string, string>();
             arrWord = new ArrayList();
@@ -231,12 +231,12 @@ namespace WelraRel
 
                     if (sSubString.Length > 0)
                     {
-                        str1 = sSubString.ToUpper();
+                        sSubStringU = sSubString.ToUpper();
                         
-                        if (!dicUniqueWord.ContainsKey(str1))
+                        if (!dicUniqueWord.ContainsKey(sSubStringU))
                         {
                             arrWord.Add(sSubString);
-                            dicUniqueWord.Add(str1, sSubString);
+                            dicUniqueWord.Add(sSubStringU, sSubString);
                         }
                     }
                 }
@@ -939,12 +939,12 @@ namespace WelraRel
 
         public static string GetIndentString(short iIndentLevel)
         {
-            string str1;
-            str1 = "";
+            string sIndent;
+            sIndent = "";
             if (iIndentLevel > 0)
-                str1 = str1.PadRight(4 * iIndentLevel, ' ');
+                sIndent = sIndent.PadRight(4 * iIndentLevel, ' ');
 
-            return str1;
+            return sIndent;
         }//GetIndentString
                
         public static string GetKey(string sInA, string sInB)
@@ -1090,7 +1090,7 @@ namespace WelraRel
         public static string FilterToPattern(string sFilter, out string sPattern)
         {
             string fMsg = "";
-            string str1;
+            string sFilterLocal;
             bool bFilterStartsWithWildChar = false;
             bool bFilterEndsWithWildChar = false;
 
@@ -1100,13 +1100,13 @@ namespace WelraRel
                 if (sFilter.Length == 0)
                     goto FuncEnd;
 
-                str1 = sFilter;
-                if (str1.StartsWith("*", StringComparison.InvariantCultureIgnoreCase))
+                sFilterLocal = sFilter;
+                if (sFilterLocal.StartsWith("*", StringComparison.InvariantCultureIgnoreCase))
                     bFilterStartsWithWildChar = true;
-                if (str1.EndsWith("*", StringComparison.InvariantCultureIgnoreCase))
+                if (sFilterLocal.EndsWith("*", StringComparison.InvariantCultureIgnoreCase))
                     bFilterEndsWithWildChar = true;
 
-                sPattern = str1.Replace("\\", "\\\\");
+                sPattern = sFilterLocal.Replace("\\", "\\\\");
                 sPattern = sPattern.Replace("(", "\\(");
                 sPattern = sPattern.Replace(")", "\\)");
                 sPattern = sPattern.Replace("[", "\\[");
@@ -1143,7 +1143,7 @@ namespace WelraRel
         public static string FilterToPatternForFilterSearch(string sFilter, out string sPattern, out bool needRegex)
         {
             string fMsg = "";
-            string str1;
+            string sFilterLocal;
             bool bFilterStartsWithWildChar = false;
             bool bFilterEndsWithWildChar = false;
 
@@ -1154,13 +1154,13 @@ namespace WelraRel
                 if (sFilter.Length == 0)
                     goto FuncEnd;
 
-                str1 = sFilter;
-                if (str1.StartsWith("*", StringComparison.InvariantCultureIgnoreCase))
+                sFilterLocal = sFilter;
+                if (sFilterLocal.StartsWith("*", StringComparison.InvariantCultureIgnoreCase))
                     bFilterStartsWithWildChar = true;
-                if (str1.EndsWith("*", StringComparison.InvariantCultureIgnoreCase))
+                if (sFilterLocal.EndsWith("*", StringComparison.InvariantCultureIgnoreCase))
                     bFilterEndsWithWildChar = true;
 
-                sPattern = str1.Replace("\\", "\\\\");
+                sPattern = sFilterLocal.Replace("\\", "\\\\");
                 sPattern = sPattern.Replace("(", "\\(");
                 sPattern = sPattern.Replace(")", "\\)");
                 sPattern = sPattern.Replace("[", "\\[");
@@ -1198,19 +1198,19 @@ namespace WelraRel
         public static string DBStringFilterPhrase(string sFieldName, string sDBFilter)
         {
             string fMsg = "";
-            string str1 = "";
+            string sPhrase = "";
 
             try
             {
                 if (string.Compare(sDBFilter, "%temp%", true) == 0)
                 {
-                    string str2 = sDBFilter.Replace("%", "");
-                    str1 = string.Format("CHARINDEX(''{0}'', " + sFieldName + ") > 0 ", str2);
+                    string sFilterText = sDBFilter.Replace("%", "");
+                    sPhrase = string.Format("CHARINDEX(''{0}'', " + sFieldName + ") > 0 ", sFilterText);
                 }
                 else
                 {
                     // The phrase is embedded in a quoted SQL string, so each quote within the filter is doubled twice.
-                    str1 = sFieldName + " LIKE ''" + sDBFilter.Replace("'", "''''") + "''";
+                    sPhrase = sFieldName + " LIKE ''" + sDBFilter.Replace("'", "''''") + "''";
                 }
             }//try
             catch (Exception e)
@@ -1222,7 +1222,7 @@ namespace WelraRel
                 throw new Exception(fMsg);
             }
 
-            return str1;
+            return sPhrase;
         }//DBStringFilterPhrase
 
         /// <summary>
@@ -1270,24 +1270,24 @@ namespace WelraRel
         public static string GetFormattedFilter(string sUserEnteredFilter)
         {
             string fMsg = "";
-            string str1;
+            string sFilterTrimmed;
             string sFormattedFilter = "";
 
             try
             {
                 if (sUserEnteredFilter == null)
-                    str1 = "";
+                    sFilterTrimmed = "";
                 else
-                    str1 = sUserEnteredFilter.Trim();
+                    sFilterTrimmed = sUserEnteredFilter.Trim();
 
-                str1 = str1.Replace("\"", AOLConstants.DoubleQuoteReplacement);
+                sFilterTrimmed = sFilterTrimmed.Replace("\"", AOLConstants.DoubleQuoteReplacement);
 
-                if (string.IsNullOrEmpty(str1))
+                if (string.IsNullOrEmpty(sFilterTrimmed))
                     sFormattedFilter = "*";
-                else if (str1.IndexOf("*") < 0)
-                    sFormattedFilter = "*" + str1 + "*";
+                else if (sFilterTrimmed.IndexOf("*") < 0)
+                    sFormattedFilter = "*" + sFilterTrimmed + "*";
                 else
-                    sFormattedFilter = str1;
+                    sFormattedFilter = sFilterTrimmed;
             }//try
             catch (Exception e)
             { fMsg = e.Message + "\r\n" + e.StackTrace; }
@@ -1310,19 +1310,19 @@ namespace WelraRel
         public static string FormatedGenericFilterToDBFilter(string sFormatedGenericFilter)
         {
             string fMsg = string.Empty;
-            string str1 = string.Empty;
+            string sDBFilter = string.Empty;
 
             try
             {
-                str1 = sFormatedGenericFilter;
-                if (string.IsNullOrEmpty(str1))
+                sDBFilter = sFormatedGenericFilter;
+                if (string.IsNullOrEmpty(sDBFilter))
                     goto FuncEnd;
 
                 // Add character escape to form a DB friendly filter.
-                str1 = str1.Replace("[", "[[]");
-                str1 = str1.Replace("%", "[%]");
-                str1 = str1.Replace("_", "[_]");
-                str1 = str1.Replace("*", "%");
+                sDBFilter = sDBFilter.Replace("[", "[[]");
+                sDBFilter = sDBFilter.Replace("%", "[%]");
+                sDBFilter = sDBFilter.Replace("_", "[_]");
+                sDBFilter = sDBFilter.Replace("*", "%");
             }//try
             catch (Exception) { }
 
@@ -1332,7 +1332,7 @@ namespace WelraRel
                 fMsg = fMsg + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             }
 
-            return str1;
+            return sDBFilter;
 
         }//FormatedGenericFilterToDBFilter
 
@@ -1365,20 +1365,20 @@ namespace WelraRel
         public static string AOLFormatStr(string sIn, short nLengthOut, bool bLeftAdj)
         {
             string fMsg = "";
-            string str1 = "";
+            string sOut = "";
 
             try
             {
                 if (sIn.Length >= nLengthOut)
                 {
-                    str1 = sIn;
+                    sOut = sIn;
                     goto FuncEnd;
                 }
 
                 if (bLeftAdj)
-                    str1 = sIn.PadRight(nLengthOut);
+                    sOut = sIn.PadRight(nLengthOut);
                 else
-                    str1 = sIn.PadLeft(nLengthOut);
+                    sOut = sIn.PadLeft(nLengthOut);
 
             }//try
             catch (Exception e)
@@ -1391,7 +1391,7 @@ namespace WelraRel
                 throw new Exception(fMsg);
             }
 
-            return str1;
+            return sOut;
         }//AOLFormatStr
 
         /// <summary>
@@ -1408,20 +1408,20 @@ namespace WelraRel
         public static string AOLFormatStr2(string sIn, short nLengthOut, bool bLeftAdj)
         {
             string fMsg = "";
-            string str1 = "";
+            string sOut = "";
 
             try
             {
                 if (sIn.Length >= nLengthOut)
                 {
-                    str1 = sIn.Substring(0, nLengthOut);
+                    sOut = sIn.Substring(0, nLengthOut);
                     goto FuncEnd;
                 }
 
                 if (bLeftAdj)
-                    str1 = sIn.PadRight(nLengthOut);
+                    sOut = sIn.PadRight(nLengthOut);
                 else
-                    str1 = sIn.PadLeft(nLengthOut);
+                    sOut = sIn.PadLeft(nLengthOut);
 
             }//try
             catch (Exception e)
@@ -1434,7 +1434,7 @@ namespace WelraRel
                 throw new Exception(fMsg);
             }
 
-            return str1;
+            return sOut;
         }//AOLFormatStr2
 
         public static string StringToTimeSpan(string sIn, out TimeSpan tsOut)
@@ -1728,7 +1728,7 @@ namespace WelraRel
         public static string LongestLine(string sIn)
         {
             string fMsg = "";
-            string str1 = "";
+            string sOut = "";
             string[] arrLine;
             long lInLen;
             long lOutLen = -1;
@@ -1753,7 +1753,7 @@ namespace WelraRel
                 if (lOutLen <= 0)
                     goto FuncEnd;
 
-                str1 = arrLine[iPosLongOut];
+                sOut = arrLine[iPosLongOut];
 
             }//try
             catch (Exception e)
@@ -1766,25 +1766,25 @@ namespace WelraRel
                 throw new Exception(fMsg);
             }
 
-            return str1;
+            return sOut;
 
         }//LongestLine
 
         public static string TruncateString(string sIn, int nMaxLength)
         {
             string fMsg = "";
-            string str1 = "";
+            string sOut = "";
             int iLenNew;
             string sRemind = " (Truncated)";
 
             try
             {
                 if (sIn.Length < nMaxLength)
-                    str1 = sIn;
+                    sOut = sIn;
                 else
                 {
                     iLenNew = nMaxLength - sRemind.Length - 1;
-                    str1 = sIn.Substring(0, iLenNew) + sRemind;
+                    sOut = sIn.Substring(0, iLenNew) + sRemind;
                 }
             }//try
             catch (Exception e)
@@ -1796,7 +1796,7 @@ namespace WelraRel
                 throw new Exception(fMsg);
             }
 
-            return str1;
+            return sOut;
         }//TruncateString
 
         /// <summary>Replace a given character with another character for a specified number of occurances.</summary>
@@ -1881,12 +1881,12 @@ namespace WelraRel
 
             try
             {
-                string str1 = sTextIn.Trim();
+                string sText = sTextIn.Trim();
 
-                if (str1.Length == 0)
+                if (sText.Length == 0)
                     goto FuncEnd;
 
-                char[] charArray = str1.ToCharArray();
+                char[] charArray = sText.ToCharArray();
                 if (!char.IsLetter(charArray[0]))
                 {
                     sMsg = Resources.MustStartWithAnAlphabeticCharacter;
@@ -2012,7 +2012,7 @@ namespace WelraRel
         public static string ParseHeader(string sLine, out string sVersion, out string sDelimiter, out string sCulture, out bool bIsNewFormat)
         {
             string fMsg = "";
-            string str1;
+            string sHeader;
             sCulture = "en-US";
             sVersion = "";
             sDelimiter = "";
@@ -2021,51 +2021,51 @@ namespace WelraRel
             try
             {
                 if (sLine.EndsWith("Delimiter=\t", StringComparison.InvariantCultureIgnoreCase) || sLine.EndsWith("Delimiter= ", StringComparison.InvariantCultureIgnoreCase))
-                    str1 = sLine.TrimStart(Array.Empty<char>());
+                    sHeader = sLine.TrimStart(Array.Empty<char>());
                 else
-                    str1 = sLine.Trim();
+                    sHeader = sLine.Trim();
 
-                if (str1.Length == 0)
+                if (sHeader.Length == 0)
                 {
                     fMsg = Resources.HeaderLineIsEmpty;
                     goto FuncEnd;
                 }
 
-                int nPos = str1.IndexOf("Delimiter=", StringComparison.InvariantCultureIgnoreCase);
+                int nPos = sHeader.IndexOf("Delimiter=", StringComparison.InvariantCultureIgnoreCase);
                 if (nPos <= 0)
                 {
-                    fMsg = string.Format(Resources.IncorrectFileHeaderFileHeaderLineMustStartWithVersion, str1);
+                    fMsg = string.Format(Resources.IncorrectFileHeaderFileHeaderLineMustStartWithVersion, sHeader);
                     goto FuncEnd;
                 }
 
-                string sDelim = str1.Substring(nPos - 1, 1);
+                string sDelim = sHeader.Substring(nPos - 1, 1);
                 if (sDelim.Equals(";", StringComparison.InvariantCultureIgnoreCase))
                     bIsNewFormat = false;
                 else if (sDelim.Equals("\t", StringComparison.InvariantCultureIgnoreCase))
                     bIsNewFormat = true;
                 else
                 {
-                    fMsg = string.Format(Resources.IncorrectFileHeaderTheDelimiterForTheHeaderLineMustBeATabOrSemicolon, str1);
+                    fMsg = string.Format(Resources.IncorrectFileHeaderTheDelimiterForTheHeaderLineMustBeATabOrSemicolon, sHeader);
                     goto FuncEnd;
                 }
 
                 string[] arrWord;
                 if (bIsNewFormat)
-                    arrWord = str1.Split(AOLConstants.CharTabArray);
+                    arrWord = sHeader.Split(AOLConstants.CharTabArray);
                 else
                 {
-                    if (str1.IndexOf(";") < 0)
+                    if (sHeader.IndexOf(";") < 0)
                     {
-                        fMsg = string.Format(Resources.IncorrectFileHeaderFileHeaderLineForFilesExportedFromAspenOnLineV88OrAnEarlierVersionMustBBB, str1);
+                        fMsg = string.Format(Resources.IncorrectFileHeaderFileHeaderLineForFilesExportedFromAspenOnLineV88OrAnEarlierVersionMustBBB, sHeader);
                         goto FuncEnd;
                     }
 
-                    arrWord = str1.Split(AOLConstants.CharArraySemicolon);
+                    arrWord = sHeader.Split(AOLConstants.CharArraySemicolon);
                 }
 
                 if (arrWord[0].Length == 0)
                 {
-                    fMsg = string.Format(Resources.IncorrectFileHeader, str1);
+                    fMsg = string.Format(Resources.IncorrectFileHeader, sHeader);
                     goto FuncEnd;
                 }
 
@@ -2074,26 +2074,26 @@ namespace WelraRel
                 arrSubWord = arrWord[0].Split(AOLConstants.CharArrayEqualSign);
                 if (arrSubWord.Length < 2)
                 {
-                    fMsg = string.Format(Resources.IncorrectFileHeaderVersionIsMissing, str1);
+                    fMsg = string.Format(Resources.IncorrectFileHeaderVersionIsMissing, sHeader);
                     goto FuncEnd;
                 }
                 if (!arrSubWord[0].Equals("Version", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    fMsg = string.Format(Resources.IncorrectFileHeaderVersionIsMissing, str1);
+                    fMsg = string.Format(Resources.IncorrectFileHeaderVersionIsMissing, sHeader);
                     goto FuncEnd;
                 }
                 sVersion = arrSubWord[1].Trim();
 
                 if (arrWord.Length < 2)
                 {
-                    fMsg = string.Format(Resources.IncorrectFileHeader, str1);
+                    fMsg = string.Format(Resources.IncorrectFileHeader, sHeader);
                     goto FuncEnd;
                 }
 
                 arrSubWord = arrWord[1].Split(AOLConstants.CharArrayEqualSign);
                 if (!arrSubWord[0].Equals("Delimiter", StringComparison.InvariantCultureIgnoreCase) || arrSubWord.Length < 2)
                 {
-                    fMsg = string.Format(Resources.IncorrectFileHeader, str1);
+                    fMsg = string.Format(Resources.IncorrectFileHeader, sHeader);
                     goto FuncEnd;
                 }
 
@@ -2101,10 +2101,10 @@ namespace WelraRel
 
                 if ((sDelimiter == "") && (!bIsNewFormat))
                 {
-                    int iPosDelimClause = str1.IndexOf("Delimiter=");
-                    if ((iPosDelimClause >= 0) && (str1.Length >= iPosDelimClause + "Delimiter=".Length + 1))
+                    int iPosDelimClause = sHeader.IndexOf("Delimiter=");
+                    if ((iPosDelimClause >= 0) && (sHeader.Length >= iPosDelimClause + "Delimiter=".Length + 1))
                     {
-                        sDelimiter = str1.Substring(iPosDelimClause + "Delimiter=".Length, 1);
+                        sDelimiter = sHeader.Substring(iPosDelimClause + "Delimiter=".Length, 1);
                     }
                 }
 
@@ -2134,12 +2134,12 @@ namespace WelraRel
 
             try
             {
-                string str1 = sCultureClause.Trim();
-                if (str1.Length == 0)
+                string sClause = sCultureClause.Trim();
+                if (sClause.Length == 0)
                 {
                     goto FuncEnd;
                 }
-                string[] arrWord = str1.Split(AOLConstants.CharArrayEqualSign);
+                string[] arrWord = sClause.Split(AOLConstants.CharArrayEqualSign);
                 if (!arrWord[0].Equals("Culture", StringComparison.InvariantCultureIgnoreCase))
                 {
                     fMsg = string.Format(Resources.TheCultureClauseIsInvalid, sCultureClause);
@@ -2148,7 +2148,7 @@ namespace WelraRel
 
                 if (arrWord.Length < 2)
                 {
-                    fMsg = string.Format(Resources.IncorrectCultureClause, str1);
+                    fMsg = string.Format(Resources.IncorrectCultureClause, sClause);
                     goto FuncEnd;
                 }
 
@@ -2170,7 +2170,7 @@ namespace WelraRel
         public static string ExtractContentAndCulture(string sFileContentIn, out string sFilecontentOut, out string sCulture)
         {
             string fMsg = "";
-            string str1;
+            string sCultureClause;
             sFilecontentOut = "";
             sCulture = "en-US";
 
@@ -2182,10 +2182,10 @@ namespace WelraRel
                     if (iPos < 0)
                         goto FuncEnd;
 
-                    str1 = sFileContentIn.Substring(0, iPos);
+                    sCultureClause = sFileContentIn.Substring(0, iPos);
                     sFilecontentOut = sFileContentIn.Substring(iPos + 2);
 
-                    fMsg = ParseCultureClause(str1, out sCulture);
+                    fMsg = ParseCultureClause(sCultureClause, out sCulture);
                     if (fMsg != "")
                         goto FuncEnd;
                 }
@@ -2213,14 +2213,14 @@ namespace WelraRel
             try
             {
                 string[] xsep_List = new string[1] { sDelimiter };
-                string str1 = sLine.Trim();
-                if (str1.Length == 0)
+                string sHeadingLine = sLine.Trim();
+                if (sHeadingLine.Length == 0)
                 {
                     fMsg = Resources.HeaderLineIsEmpty;
                     goto FuncEnd;
                 }
 
-                arrFieldName = str1.Split(xsep_List, StringSplitOptions.None);
+                arrFieldName = sHeadingLine.Split(xsep_List, StringSplitOptions.None);
                 for (int idx = 0; idx < arrFieldName.Length; idx++)
                 {
                     fMsg = RemoveDoubleQuoteForAString(ref arrFieldName[idx]);
@@ -2569,14 +2569,14 @@ namespace WelraRel
         public static string ToDBReadyString(string sIn)
         {
             string fMsg = "";
-            string str1 = "";
+            string sOut = "";
 
             try
             {
                 if (string.IsNullOrEmpty(sIn))
                     goto FuncEnd;
 
-                str1 = sIn.Replace("\"", AOLConstants.DoubleQuoteReplacement);
+                sOut = sIn.Replace("\"", AOLConstants.DoubleQuoteReplacement);
 
             }//try
             catch (Exception e)
@@ -2589,7 +2589,7 @@ namespace WelraRel
                 throw new Exception(fMsg);
             }
 
-            return str1;
+            return sOut;
         }
 
         /// <summary> Add double quote (") on both the left and right sides of the input parameter.
@@ -2597,14 +2597,14 @@ namespace WelraRel
         public static string AddDoubleQuoteToLeftAndRight(string sIn)
         {
             string fMsg = "";
-            string str1 = "";
+            string sOut = "";
 
             try
             {
                 if (string.IsNullOrEmpty(sIn))
                     goto FuncEnd;
 
-                str1 = "\"" + sIn + "\"";
+                sOut = "\"" + sIn + "\"";
 
             }//try
             catch (Exception e)
@@ -2617,7 +2617,7 @@ namespace WelraRel
                 throw new Exception(fMsg);
             }
 
-            return str1;
+            return sOut;
 
         }//AddDoubleQuoteToLeftAndRight
 
@@ -2627,14 +2627,14 @@ namespace WelraRel
         public static string FromADOReadyString(string sIn)
         {
             string fMsg = "";
-            string str1 = "";
+            string sOut = "";
 
             try
             {
                 if (string.IsNullOrEmpty(sIn))
                     goto FuncEnd;
 
-                str1 = sIn.Replace(AOLConstants.DoubleQuoteReplacement, "\"");
+                sOut = sIn.Replace(AOLConstants.DoubleQuoteReplacement, "\"");
 
             }//try
             catch (Exception e)
@@ -2647,21 +2647,21 @@ namespace WelraRel
                 throw new Exception(fMsg);
             }
 
-            return str1;
+            return sOut;
         }//FromADOReadyString
 
         public static string APVarNameASWToAOL(string sAPVarNameInASW, out string sAPVarNameInAOL)
         {
             string sMsg = "";
-            string str1 = "Top.appModel.EO Flowsheet.appModel.";
-            string str2 = "Top.appModel.";
+            string sEOPrefix = "Top.appModel.EO Flowsheet.appModel.";
+            string sTopPrefix = "Top.appModel.";
 
             sAPVarNameInAOL = "";
             try
             {
                 if (string.IsNullOrEmpty(sAPVarNameInASW)) 
                     goto FuncEnd;
-                else if (sAPVarNameInASW.StartsWith(str1, StringComparison.InvariantCultureIgnoreCase))
+                else if (sAPVarNameInASW.StartsWith(sEOPrefix, StringComparison.InvariantCultureIgnoreCase))
                 {
                     // Top.appModel.EO Flowsheet.appModel.FLOWSHEET.SPLITTER-ADIABATICFLASH.BkpFile.Parameter("GH/GL Param").Vector("Prooduct").Element(0) =
                     // Top.appModel.FLOWSHEET.SPLITTER-ADIABATICFLASH.BkpFile_1.PID(12.84279983,60.91771015,0,,18.58557539,29.9999991,50.68242027,60.9999988,0,0,0)[0]
@@ -2671,7 +2671,7 @@ namespace WelraRel
                     if (sMsg != "")
                         goto FuncEnd;
                 }
-                else if (sAPVarNameInASW.StartsWith(str2, StringComparison.InvariantCultureIgnoreCase))
+                else if (sAPVarNameInASW.StartsWith(sTopPrefix, StringComparison.InvariantCultureIgnoreCase))
                 {
                     sAPVarNameInAOL = sAPVarNameInASW;
                 }
@@ -2704,8 +2704,8 @@ namespace WelraRel
         public static string APSMOldVarNameToCxsName(string sAPSMOldVarName, out string sAPSMCxsVarName)
         {
             string fMsg = "";
-            string str1 = "Root.Data.";
-            string str2 = "Top.appModel.";
+            string sOldPrefix = "Root.Data.";
+            string sCxsPrefix = "Top.appModel.";
             string[] arrWord;
             string str3;
             bool bNeedFlowsheetPrefix = false;
@@ -2717,9 +2717,9 @@ namespace WelraRel
                 if (string.IsNullOrEmpty(sAPSMOldVarName))
                     goto FuncEnd;
 
-                if (sAPSMCxsVarName.StartsWith(str1, StringComparison.InvariantCultureIgnoreCase))
+                if (sAPSMCxsVarName.StartsWith(sOldPrefix, StringComparison.InvariantCultureIgnoreCase))
                 {
-                    sAPSMCxsVarName = str2 + sAPSMCxsVarName.Substring(str1.Length);
+                    sAPSMCxsVarName = sCxsPrefix + sAPSMCxsVarName.Substring(sOldPrefix.Length);
                     bNeedFlowsheetPrefix = true;
                 }
                 else //::: BKP File in POET v24.X
@@ -2770,9 +2770,9 @@ namespace WelraRel
         public static string ACMOldVarNameToCxsName(string sACMOldVarName, out string sACMCxsVarName)
         {
             string fMsg = "";
-            string str1 = "Root.Blocks.";
-            string str2 = "Root.Streams.";
-            string str3 = "Root.Flowsheet Vars.";
+            string sBlocksPrefix = "Root.Blocks.";
+            string sStreamsPrefix = "Root.Streams.";
+            string sFlowsheetVarsPrefix = "Root.Flowsheet Vars.";
             string[] arrWord;
             string str4;
             bool needFlowsheetPrefix = false;
@@ -2786,19 +2786,19 @@ namespace WelraRel
                     goto FuncEnd;
                 }
 
-                if (sACMCxsVarName.StartsWith(str1, StringComparison.InvariantCultureIgnoreCase))
+                if (sACMCxsVarName.StartsWith(sBlocksPrefix, StringComparison.InvariantCultureIgnoreCase))
                 {
-                    sACMCxsVarName = "Top.appModel.Flowsheet." + sACMCxsVarName.Substring(str1.Length);
+                    sACMCxsVarName = "Top.appModel.Flowsheet." + sACMCxsVarName.Substring(sBlocksPrefix.Length);
                     needFlowsheetPrefix = true;
                 }
-                else if (sACMCxsVarName.StartsWith(str2, StringComparison.InvariantCultureIgnoreCase))
+                else if (sACMCxsVarName.StartsWith(sStreamsPrefix, StringComparison.InvariantCultureIgnoreCase))
                 {
-                    sACMCxsVarName = "Top.appModel.Flowsheet." + sACMCxsVarName.Substring(str2.Length);
+                    sACMCxsVarName = "Top.appModel.Flowsheet." + sACMCxsVarName.Substring(sStreamsPrefix.Length);
                     needFlowsheetPrefix = true;
                 }
-                else if (sACMCxsVarName.StartsWith(str3, StringComparison.InvariantCultureIgnoreCase))
+                else if (sACMCxsVarName.StartsWith(sFlowsheetVarsPrefix, StringComparison.InvariantCultureIgnoreCase))
                 {
-                    sACMCxsVarName = "Top.appModel.Flowsheet." + sACMCxsVarName.Substring(str3.Length);
+                    sACMCxsVarName = "Top.appModel.Flowsheet." + sACMCxsVarName.Substring(sFlowsheetVarsPrefix.Length);
                     needFlowsheetPrefix = true;
                 }
 
@@ -2977,10 +2977,10 @@ namespace WelraRel
         public static string GetFileHeader()
         {
             string fMsg = "";
-            string str1 = "";
+            string sHeader = "";
             try
             {
-                str1 = "Version=" + VersionHelper.InternalVersion +
+                sHeader = "Version=" + VersionHelper.InternalVersion +
                                 "\t" +
                                 "Delimiter=;" +
                                 "\t" +
@@ -2995,7 +2995,7 @@ namespace WelraRel
                 throw new Exception(fMsg);
             }
 
-            return str1;
+            return sHeader;
         }//GetFileHeader
 
         public static string ExtractVariableFullNameFromAOD(ModelTypeEnum iModelType, string sIn, out string sVariableFullName)
@@ -3246,8 +3246,8 @@ namespace WelraRel
                     goto FuncEnd;
                 }
 
-                string str1;
-                string str2 = sClient.ToUpper();
+                string sEntryClient;
+                string sClientU = sClient.ToUpper();
 
                 if (string.IsNullOrEmpty(sClients))
                     goto FuncEnd;
@@ -3255,23 +3255,23 @@ namespace WelraRel
                 string[] arrClients = sClients.Split(AOLConstants.CharArraySemicolon);
                 foreach (string element in arrClients)
                 {
-                    str1 = element.Trim();
-                    if (!str1.StartsWith("Client name: ", StringComparison.InvariantCultureIgnoreCase))
+                    sEntryClient = element.Trim();
+                    if (!sEntryClient.StartsWith("Client name: ", StringComparison.InvariantCultureIgnoreCase))
                     {
                         sMsg = Resources.EachClientEntryShouldStartWithClientName;
                         goto FuncEnd;
                     }
 
-                    str1 = str1.Substring(13);
-                    str1 = str1.Trim();
-                    str1 = StringUtils.GetFirstWord(str1, " ", true);
-                    if (str1.Length == 0)
+                    sEntryClient = sEntryClient.Substring(13);
+                    sEntryClient = sEntryClient.Trim();
+                    sEntryClient = StringUtils.GetFirstWord(sEntryClient, " ", true);
+                    if (sEntryClient.Length == 0)
                     {
                         sMsg = string.Format(Resources.FailedToParseClientName);
                         goto FuncEnd;
                     }
 
-                    if (str2.Equals(str1, StringComparison.InvariantCultureIgnoreCase))
+                    if (sClientU.Equals(sEntryClient, StringComparison.InvariantCultureIgnoreCase))
                     {
                         bClientIsOnTheList = true;
                         goto FuncEnd;
@@ -4245,7 +4245,7 @@ namespace WelraRel
                 if (string.IsNullOrWhiteSpace(sIn))
                     goto FuncEnd;
 
-                string str1 = sIn.ToLower();
+                string sLower = sIn.ToLower();
 
                 if (sIn.Length == 1)
                 {
@@ -4253,7 +4253,7 @@ namespace WelraRel
                     goto FuncEnd;
                 }
 
-                sIn = (str1.Substring(0, 1).ToUpper() + str1.Substring(1));
+                sIn = (sLower.Substring(0, 1).ToUpper() + sLower.Substring(1));
 
             }//try
             catch (Exception e)
@@ -4543,19 +4543,19 @@ namespace WelraRel
             {
                 int iPos;
 
-                string str1 = sHierarchyPathDotU + "BLOCKS.";
-                string str2 = sHierarchyPathDotU + "STREAMS.";
+                string sBlocksPrefixU = sHierarchyPathDotU + "BLOCKS.";
+                string sStreamsPrefixU = sHierarchyPathDotU + "STREAMS.";
                 if (sAOLNameU.StartsWith(sHierarchyPathDotU, StringComparison.InvariantCulture))
                 {
                     // HEO top level subflowsheet name shoud be ended with ".Variables.EO_Variable.(one blcck)"
-                    if (sAOLNameU.StartsWith(str1, StringComparison.InvariantCulture))
+                    if (sAOLNameU.StartsWith(sBlocksPrefixU, StringComparison.InvariantCulture))
                     {
                         // TopLevelHEOSubflowsheetName.Variables.EO_Variable.Blocks.B1.CalcMode => TopLevelHEOSubflowsheetName.Variables.EO_Variable.B1.CalcMode
                         iPos = sHierarchyPathDotU.Length;
                         sAOLName = sAOLName.Substring(0, iPos) + sAOLName.Substring(iPos + 7);
                         sAOLNameU = sAOLNameU.Substring(0, iPos) + sAOLNameU.Substring(iPos + 7);
                     }
-                    else if (sAOLNameU.StartsWith(str2, StringComparison.InvariantCulture))
+                    else if (sAOLNameU.StartsWith(sStreamsPrefixU, StringComparison.InvariantCulture))
                     {
                         // TopLevelHEOSubflowsheetName.Variables.EO_Variable.Streams.S1.P => TopLevelHEOSubflowsheetName.Variables.EO_Variable.S1.P
                         iPos = sHierarchyPathDotU.Length;
@@ -5818,8 +5818,8 @@ namespace WelraRel
                         fMsg = "Variable path (" + sPath + ") is not well-formatted.";
                         goto FuncEnd;
                     }
-                    string str1 = sPath.Substring(0, idx + 1);
-                    idx = str1.LastIndexOf(@".", StringComparison.InvariantCultureIgnoreCase);
+                    string sPathHead = sPath.Substring(0, idx + 1);
+                    idx = sPathHead.LastIndexOf(@".", StringComparison.InvariantCultureIgnoreCase);
                     if (idx < 0)
                     {
                         sNodeText = sPath;
