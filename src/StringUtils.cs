@@ -2707,7 +2707,6 @@ namespace WelraRel
             string sOldPrefix = "Root.Data.";
             string sCxsPrefix = "Top.appModel.";
             string[] arrWord;
-            string str3;
             bool bNeedFlowsheetPrefix = false;
 
             sAPSMCxsVarName = sAPSMOldVarName;
@@ -2744,8 +2743,7 @@ namespace WelraRel
                         sTrySeperator = sTrySeperator + "." + arrWord[idx];
                 }
 
-                str3 = sTrySeperator;
-                sAPSMCxsVarName = str3.Replace("\"", AOLConstants.DoubleQuoteReplacement);
+                sAPSMCxsVarName = sTrySeperator.Replace("\"", AOLConstants.DoubleQuoteReplacement);
 
             }//try
             catch (Exception e)
@@ -2774,7 +2772,6 @@ namespace WelraRel
             string sStreamsPrefix = "Root.Streams.";
             string sFlowsheetVarsPrefix = "Root.Flowsheet Vars.";
             string[] arrWord;
-            string str4;
             bool needFlowsheetPrefix = false;
 
             sACMCxsVarName = sACMOldVarName;
@@ -2818,9 +2815,8 @@ namespace WelraRel
                     else
                         sTrySeperator = sTrySeperator + "." + arrWord[idx];
                 }
-                str4 = sTrySeperator;
 
-                sACMCxsVarName = str4.Replace("\"", AOLConstants.DoubleQuoteReplacement);
+                sACMCxsVarName = sTrySeperator.Replace("\"", AOLConstants.DoubleQuoteReplacement);
 
             }//try
             catch (Exception e)
