@@ -28,9 +28,9 @@ namespace WelraRel
                 Dispose(true);
                 GC.SuppressFinalize(this);
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                sError = ex2.Message + "\r\n" + ex2.StackTrace;
+                sError = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             if (sError.Length > 0)
@@ -73,9 +73,9 @@ namespace WelraRel
                         xObj = fi.GetValue(this);
                 }
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                sError = ex2.Message + "\r\n" + ex2.StackTrace;
+                sError = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             if (sError.Length > 0)
@@ -109,9 +109,9 @@ namespace WelraRel
                     }
                 }
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                sError = ex2.Message + "\r\n" + ex2.StackTrace;
+                sError = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             if (sError.Length > 0)
