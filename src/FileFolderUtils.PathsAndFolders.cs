@@ -653,7 +653,7 @@ namespace WelraRel
             )
         {
             string sRet = "";
-            short ldum;
+            short iHasDir;
             string smode1 = "";
             string smode2 = "";
             string smode3 = "";
@@ -733,15 +733,15 @@ namespace WelraRel
                     if (0 != sRet.Length)
                         break;
 
-                    ldum = 0;
+                    iHasDir = 0;
                     // A null or empty folder gives a bare file name. Otherwise the name is
                     // combined with the folder.
                     if (sDirName != null && sDirName.Length > 0)
                     {
-                        ldum = 1;
+                        iHasDir = 1;
                     }
 
-                    if (ldum > 0)
+                    if (iHasDir > 0)
                     {
                         sName = Path.Combine(sDirName, sNameWOExt + ".x");
                     }
