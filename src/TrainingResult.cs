@@ -41,7 +41,7 @@ namespace WelraRel
 			}
 			set
 			{
-				string value2 = "";
+				string sErr = "";
 				try
 				{
 					// A value that is null, empty or lacks the prefix is ignored without error.
@@ -53,12 +53,12 @@ namespace WelraRel
 				}
 				catch (Exception ex)
 				{
-					value2 = ex.Message + "\r\n" + ex.StackTrace;
+					sErr = ex.Message + "\r\n" + ex.StackTrace;
 				}
-				if (value2 != "")
+				if (sErr != "")
 				{
-					value2 = value2 + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
-					throw new Exception(value2);
+					sErr = sErr + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+					throw new Exception(sErr);
 				}
 			}
 		}
