@@ -2072,15 +2072,15 @@ namespace WelraRel
 
             try
             {
-                string idx2;
+                string sUnitKey;
                 string sKey = this.ID.ToString();
 
                 foreach (Units ThisUnits in this.dicUnits.Values)
                 {
                     if ((ThisUnits.Removable))
                     {
-                        idx2 = sKey + "_" + ThisUnits.UID.ToString();
-                        if (!dicCustomUOM.ContainsKey(idx2))
+                        sUnitKey = sKey + "_" + ThisUnits.UID.ToString();
+                        if (!dicCustomUOM.ContainsKey(sUnitKey))
                         {
                             dicCustomUOM.Add(sKey + "_" + ThisUnits.UID.ToString(), false);
                         }
