@@ -88,11 +88,11 @@ namespace WelraRel
                     }
                     else if ((iTableViewType == TableViewTypeEnum.Tags) && (string.Compare("InitTagDescription", fn, true) == 0))
                     {
-                        //MZ-253787
+                        // InitTagDescription is left out of the data fields.
                     }
                     else if ((iTableViewType == TableViewTypeEnum.Vars) && (string.Compare("ModelName", fn, true) == 0))
                     {
-                        //MZ-253787
+                        // ModelName is left out of the data fields.
                     }
                     else
                     {
