@@ -67,7 +67,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return;
     }
@@ -126,7 +126,7 @@ namespace WelraRel
 
         #endregion
 
-        xObj = xFI.GetValue(this as System.Object);
+        xObj = xFI.GetValue(this);
       }
       catch (Exception xErr)
       {
@@ -138,7 +138,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return sErrMsg;
     }
@@ -173,14 +173,14 @@ namespace WelraRel
         // Database fields keep their AOLFieldValue object and only TheValue changes. Any other
         // public field the map names is replaced outright, and a value of the wrong type fails in
         // SetValue and comes back as the message.
-        AOLFieldValue xAOLFV = xFI.GetValue(this as System.Object) as AOLFieldValue;
+        AOLFieldValue xAOLFV = xFI.GetValue(this) as AOLFieldValue;
         if (xAOLFV != null)
         {
           xAOLFV.TheValue = xObj;
         }
         else
         {
-          xFI.SetValue(this as System.Object, xObj);
+          xFI.SetValue(this, xObj);
         }
       }
       catch (Exception xErr)
@@ -193,7 +193,7 @@ namespace WelraRel
 
       if (sErrMsg.Length > 0)
       {
-        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + (string)MethodBase.GetCurrentMethod().ToString();
+        sErrMsg += "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
       }
       return sErrMsg;
     }
