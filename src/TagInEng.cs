@@ -391,7 +391,7 @@ public static string GetOverrideValue(System.String sClientID, TagInEng xTagInEn
          // as the message.
          xOverrideTagInEng = AppContentBase.m_dicTIDTagInEng[sOverrideTAG];
          // On a data type mismatch an error is returned and bOverrideValueAvailable stays false.
-         if ((short)xOverrideTagInEng.ValueDataType != (short)xTagInEng.ValueDataType)
+         if (xOverrideTagInEng.ValueDataType != xTagInEng.ValueDataType)
          {
             fname = string.Format(AOLLocalization.Properties.Resources.TagAndItsOverrideTagHaveDifferentDataType, xTagInEng.Name, xOverrideTagInEng.Name);
             goto EXITSUB;
@@ -428,7 +428,7 @@ public static string GetOverrideValue(System.String sClientID, TagInEng xTagInEn
       {
          // A char tag's fixed string always counts as available, with no check on its content. A
          // numeric one counts only when NumericalUtils.EqualsToRMiss rejects it.
-         if ((short)xTagInEng.ValueDataType == 4)
+         if (xTagInEng.ValueDataType == 4)
          {
             sValueString = xTagInEng.OverrideValueString;
             bOverrideValueAvailable = true;
@@ -529,7 +529,7 @@ public string GetValueAndQualityForWahtIf(bool bIsForCriticalVar, bool bDoNotUse
                 if (!bDoNotUseOverrideTag)
                 {
                     objTagInEng = AppContentBase.m_dicTIDTagInEng[OverrideTag.ToString()];
-                    if ((short)objTagInEng.ValueDataType != ValueDataType)
+                    if (objTagInEng.ValueDataType != ValueDataType)
                     {
                         fname = "Tag (" + Name + ") and its override tag (" + objTagInEng.Name + ") have different value data type.";
                         goto EXITSUB;
