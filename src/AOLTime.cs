@@ -1337,7 +1337,7 @@ f10:
 
 					// Written as lf+(rt-lf)/2 so the midpoint cannot overflow.
 					cur											= lf + (rt-lf) / 2;
-					DateTime		dt2							= (DateTime) lstEndDateTime[cur];
+					DateTime		dt2							= lstEndDateTime[cur];
 					// An exact match returns at once, which also covers duplicate entries.
 					if (dtIn == dt2)
 					{
@@ -1686,7 +1686,7 @@ f10:
 					}
 
 					nCurIndex							= nLeftIndex + (nRightIndex-nLeftIndex) / 2;
-					curDT								= (DateTime) lstDateTime[nCurIndex];
+					curDT								= lstDateTime[nCurIndex];
 					if (Math.Abs((curDT - dtIn).TotalSeconds) < 1)
 					{
 						idx								= nCurIndex;
