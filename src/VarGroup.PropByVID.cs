@@ -29,7 +29,7 @@ namespace WelraRel
             bSdummy = false;
             try
             {
-                Var xVar = (Var)dicVar[sVarID];
+                Var xVar = dicVar[sVarID];
 
                 object val = xPChangeGroup.GetValByKey("VARIABLES_SDUMMY_" + sVarID);
                 // DBNull.Value from the change group means no pending edit exists for this key, so

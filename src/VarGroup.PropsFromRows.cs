@@ -41,7 +41,7 @@ namespace WelraRel
                     // "not recognized".
                     if ((dicVar.ContainsKey(sVarID) == true))
                     {
-                        objVar = ((Var)(dicVar[sVarID]));
+                        objVar = dicVar[sVarID];
                     }
                     else
                     {
