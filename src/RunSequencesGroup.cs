@@ -560,7 +560,7 @@ namespace WelraRel
                     sMessage = String.Format(Resources.KeyNotRecognized, sKey);
                     goto Cleanup;
                 }
-                xPDR = (IProjectDataRecord)dicRunSequence[sKey];
+                xPDR = dicRunSequence[sKey];
             }
             catch (Exception ex)
             {
