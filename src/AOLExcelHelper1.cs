@@ -1595,9 +1595,9 @@ namespace WelraRel
             try
             {
                 if (tag == null) return strLog;
-                if (!IsValidTagname(tag.TagName.ToString(), out strLog)) goto theOut;
+                if (!IsValidTagname(tag.TagName, out strLog)) goto theOut;
 
-                if (!string.IsNullOrEmpty(tag.OverrideTag) && !IsValidTagname(tag.OverrideTag.ToString(), out strLog)) goto theOut;
+                if (!string.IsNullOrEmpty(tag.OverrideTag) && !IsValidTagname(tag.OverrideTag, out strLog)) goto theOut;
                 // A blank or unparsable upper limit becomes 1.0E+20.
                 if (!double.TryParse(tag.UpperLimit, out UpLimit) || string.IsNullOrEmpty(tag.UpperLimit))
                     tag.UpperLimit = "1.0E+20";
