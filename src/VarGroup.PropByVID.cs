@@ -653,9 +653,8 @@ namespace WelraRel
                     // The pending value is unboxed straight to short. This only works if the
                     // change group stores this field as a boxed short; a boxed int would throw
                     // InvalidCastException, which the catch below turns into an error message.
-                    varType = (short)val; ;
+                    varType = (short)val;
                 }
-                short varType2 = (short)varType;
                 type = xVar.PhysicalTypeDisplayName;
 
                 val = xPChangeGroup.GetValByKey("VARIABLES_VARUNITSTYPE_" + sVarID);
@@ -693,7 +692,7 @@ namespace WelraRel
                 // A variable type of 9 always looks its units up as a BKP model type, whatever
                 // type the owning model has. Every other variable type uses the model's own type,
                 // taken from mte.
-                if (varType2 == 9)
+                if (varType == 9)
                 {
                     sem = xUnitsGroup.GetPhysicalTypeDisplayNameByUTIDByModelType(type, ModelTypeEnum.BKP, APlusRunType.UNDEF, varUnitsT.ToString(), out s);
                     if (sem.Length > 0)
