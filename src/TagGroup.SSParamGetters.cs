@@ -75,8 +75,7 @@ namespace WelraRel
             {
                 // The stack trace is kept so the caller can tell which lookup failed, because the
                 // method reports errors only through its return value.
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -144,8 +143,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -204,8 +202,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -260,8 +257,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -316,8 +312,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -371,8 +366,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -427,8 +421,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -480,8 +473,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -537,8 +529,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -591,8 +582,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -646,8 +636,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -698,8 +687,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -763,8 +751,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -818,8 +805,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -872,8 +858,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -934,8 +919,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -985,8 +969,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -1036,8 +1019,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -1090,8 +1072,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -1144,8 +1125,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -1199,8 +1179,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -1251,8 +1230,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -1302,8 +1280,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -1353,8 +1330,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -1404,8 +1380,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -1458,8 +1433,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -1512,8 +1486,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
@@ -1565,8 +1538,7 @@ namespace WelraRel
 
             catch (Exception ex)
             {
-                string STrace = ex.Message + "\r\n" + ex.StackTrace;
-                sRes = STrace;
+                sRes = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             #region Set sRes
