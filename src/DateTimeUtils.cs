@@ -10,8 +10,7 @@ namespace WelraRel
         {
             // FromOADate throws for values outside the OLE Automation range. For example, 0.5
             // gives "1899-12-30 12:00:00".
-            string sT = DateTime.FromOADate(dDT).ToString("yyyy-MM-dd HH:mm:ss");
-            return sT;
+            return DateTime.FromOADate(dDT).ToString("yyyy-MM-dd HH:mm:ss");
         }
 
         //* GetDummyCIMIODeviceName()       GetDummyCIMIODeviceName()       GetDummyCIMIODeviceName()       GetDummyCIMIODeviceName()

@@ -337,8 +337,7 @@ namespace WelraRel
         {
             // The name is returned unchanged, so the cache uses the same ID field name as the
             // source table.
-            string sRet = sIDFieldName;
-            return sRet;
+            return sIDFieldName;
         }
         #endregion
 

@@ -159,9 +159,7 @@ namespace WelraRel
 
                 // For Name or Description this returns the AOLFieldValue wrapper itself, not its
                 // TheValue.
-                object xTmp = fi.GetValue(this);
-
-                xObj = xTmp;
+                xObj = fi.GetValue(this);
             }
             catch (Exception ex)
             {
