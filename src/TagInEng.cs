@@ -103,7 +103,7 @@ public TagInEng()
    OverrideTag = 0;
    OverrideValueString = "";
    // GetOverrideValue only uses this when NumericalUtils.EqualsToRMiss returns false for it.
-   OverrideValue = 1e+35;
+   OverrideValue = Constants.RMiss;
    DataSource = "";
    UseDSForOnline = false;
 }
@@ -470,7 +470,7 @@ public string GetValueAndQualityForWahtIf(bool bIsForCriticalVar, bool bDoNotUse
    bool bNeedToOverride;
    IfTagNotGoodEnum iIfNotGood;
    bool bUseOverride;
-   Double dblOverrideValue = 1e+35;
+   Double dblOverrideValue = Constants.RMiss;
    string sOverrideValueString = "";
    fname = "";
    iStatus = 1;
@@ -697,7 +697,7 @@ public void GetValueAndQuality(bool bIsForCriticalVar, bool bDoNotUseOverrideTag
    string fname = "";
    bool bNeedToOverride;
    TagInEng objOverrideTagInEng;
-   Double dblOverrideValue = 1e+35;
+   Double dblOverrideValue = Constants.RMiss;
    string sOverrideValueString = "";
 
    iStatus = 1;
