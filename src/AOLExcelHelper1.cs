@@ -3074,9 +3074,9 @@ namespace WelraRel
                                 }
 
                                 // The average period may not exceed 336 hours in this layout.
-                                if (dAvgPeriod > 336)
+                                if (dAvgPeriod > AOLConstants.MaxDatasetIntervalHourFromExcel)
                                 {
-                                    sErrMsg = string.Format(Resources.TheAveragePeriodOfDatasetHoursExceedsMaximumValueHours, sDSName, dAvgPeriod.ToString(), 336.ToString());
+                                    sErrMsg = string.Format(Resources.TheAveragePeriodOfDatasetHoursExceedsMaximumValueHours, sDSName, dAvgPeriod.ToString(), AOLConstants.MaxDatasetIntervalHourFromExcel.ToString());
                                     goto theOut;
                                 }
 
