@@ -1063,7 +1063,7 @@ namespace WelraRel
         public static string CopySQLDBFiles(string sSrcFilePathName, string sDesFilePathName)
         {
             string s = "";
-            int nMaxTries = 500; // 500 seconds.
+            int nMaxTries = AOLConstants.MaxWaitForCopyDeleteSQLDBFiles; // 500 seconds.
             int nTries;
             bool bFileDeleted = false;
 
@@ -1104,7 +1104,7 @@ namespace WelraRel
         public static string DeleteSQLDBFiles(string sDataFilePathName)
         {
             string s = "";
-            int nMaxTries = 500; // 500 seconds.
+            int nMaxTries = AOLConstants.MaxWaitForCopyDeleteSQLDBFiles; // 500 seconds.
             int nTries;
             bool bFileDeleted = false;
 
