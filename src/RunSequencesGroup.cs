@@ -28,7 +28,7 @@ namespace WelraRel
             // One ordering slot per field, addressed through
             // AOLSystemHelper.GetOrderIndex("RunSequences", field). Each slot holds a
             // semicolon-joined list of SeqIDs, or "" when it must be rebuilt.
-            m_arrOrder = new string[7];
+            m_arrOrder = new string[AOLConstants.NumberOfOrderIndicesForRunSequences];
             InvalidateOrder();
 
             dicRunSequence = new Dictionary<string, RunSequence>();

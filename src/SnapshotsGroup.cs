@@ -183,7 +183,7 @@ namespace WelraRel
 
         public SnapshotsGroup() {
             // Eight order slots; any iOrderIndex passed in must lie between 0 and 7.
-            m_arrOrder = new string[(8)];
+            m_arrOrder = new string[AOLConstants.NumberOfOrderIndicesForSnapshots];
             InvalidateOrder();
             dicSnapshot = new Dictionary<string, Snapshot>();
             dicSnapshotByName = new Dictionary<string, string>();

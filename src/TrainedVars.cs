@@ -257,7 +257,7 @@ namespace WelraRel
         {
             // Holds 12 order slots. Every index from AOLSystemHelper.GetOrderIndex used on this
             // group must fall in 0 to 11.
-            m_arrOrder = new string[12];
+            m_arrOrder = new string[AOLConstants.NumberOfOrderIndicesForTrainedVars];
             InvalidateOrder();
             dicTrainedVar = new Dictionary<string, TrainedVar>();
             dicTrainedVarByName = new Dictionary<string, string>();
