@@ -176,7 +176,7 @@ namespace WelraRel
                 {
                     // Indices run from 1 to 31 inclusive, so garrVTLinkFldName must have at least
                     // 32 entries. Entry 0 is never used here.
-                    for (int iIndex = 1; iIndex <= 31; iIndex++)
+                    for (int iIndex = 1; iIndex <= AOLConstants.XTLNK_MAX; iIndex++)
                     {
                         // When a config object is present, all 31 link columns are assumed to
                         // exist. Otherwise each one is added only if the old Variables table has
