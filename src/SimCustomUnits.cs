@@ -125,11 +125,11 @@ namespace WelraRel
             m_CustomUnit = "";
             m_Operation = "";
             m_BaseUnit = "";
-            m_Multiplier = 1e+35;
-            m_Offset = 1e+35;
+            m_Multiplier = Constants.RMiss;
+            m_Offset = Constants.RMiss;
 
-            m_MultiplierInAOL = 1e+35;
-            m_OffsetInAOL = 1e+35;
+            m_MultiplierInAOL = Constants.RMiss;
+            m_OffsetInAOL = Constants.RMiss;
             m_BaseUnitInAOL = "";
             m_ExistsInConfigMDB = false;
             m_UnitTypeID = 9999;
