@@ -3444,7 +3444,7 @@ namespace WelraRel
 
                         //Get Tag Data
                         var index = 0;
-                        var bgwwSkip = false;
+                        var bForceBadQuality = false;
                         for (var j = 1; j <= arrDatasets.GetLength(1); j++)
                         {
                             double dvalue = 0;
@@ -3452,7 +3452,7 @@ namespace WelraRel
                             //Data datavalue
                             if (j % 2 == 1)
                             {
-                                bgwwSkip = false;
+                                bForceBadQuality = false;
                                 tagValueInfo = new TagValueQuality();
                                 // Blank cells are turned into empty strings inside the shared
                                 // array, so later reads of the same cell see text.
@@ -3480,7 +3480,7 @@ namespace WelraRel
                                                 xCallBackAgent.SendMessage(sMesg);
                                             }
 
-                                            bgwwSkip = true;
+                                            bForceBadQuality = true;
                                         }
                                     }
                                 }
@@ -3503,7 +3503,7 @@ namespace WelraRel
                             else if (j % 2 == 0)
                             {
                                 string s;
-                                if (bgwwSkip)
+                                if (bForceBadQuality)
                                 {
                                     s = "B";
                                 }
@@ -3646,14 +3646,14 @@ namespace WelraRel
                         }
 
                         //Get Data
-                        var bgwwSkip = false;
+                        var bForceBadQuality = false;
                         var index = 0;
                         for (var i = 1; i <= arrDatasets.GetLength(0); i++)
                         {
                             double dvalue = 0;
                             var svalue = "";
                             //Data datavalue
-                            bgwwSkip = false;
+                            bForceBadQuality = false;
                             tagValueInfo = new TagValueQuality();
                             if (arrDatasets[i, 2 * m - 1] == null) arrDatasets[i, 2 * m - 1] = "";
 
@@ -3676,7 +3676,7 @@ namespace WelraRel
                                             xCallBackAgent.SendMessage(sMesg);
                                         }
 
-                                        bgwwSkip = true;
+                                        bForceBadQuality = true;
                                     }
                                 }
                             }
@@ -3695,7 +3695,7 @@ namespace WelraRel
 
                             //Data Quality
                             string s;
-                            if (bgwwSkip)
+                            if (bForceBadQuality)
                             {
                                 s = "B";
                             }
