@@ -789,13 +789,13 @@ namespace WelraRel
                 // 3:50:00.
                 double dStartOfTimeSlotForSSD = dStartOfTimeSlot + 0.00625; //Additional 9 minutes
                 double dEndOfTimeSlotForSSD = dEndOfTimeSlot - 0.00625; //Additional 9 minutes
-                double aaa;
+                double dWholeDays;
                 double dTodayDayTime;
                 dTodayDayTime = DateTime.Now.ToOADate();
                 // Casting to int drops the whole days, leaving only the time of day as a fraction
                 // between 0 and 1.
-                aaa = (int)dTodayDayTime;
-                dTodayDayTime = dTodayDayTime - aaa;
+                dWholeDays = (int)dTodayDayTime;
+                dTodayDayTime = dTodayDayTime - dWholeDays;
                 // Both bounds are strict, so exactly 3:01:00 and exactly 3:59:00 fall outside the
                 // window.
                 if (dTodayDayTime > dStartOfTimeSlot && (dTodayDayTime < dEndOfTimeSlot)) bPackingTime = true;
