@@ -308,7 +308,7 @@ namespace WelraRel
 		{
 			string		ss					= "";
 
-			short		yy					= 0;
+			short		mo					= 0;
 			short		dd					= 0;
 			short		hh					= 0;
 			short		mi					= 0;
@@ -322,11 +322,11 @@ namespace WelraRel
 					DateTime		aolDTime		= DateTime.Now;
 
 					dd		= (short)aolDTime.Day;
-					yy		= (short)aolDTime.Month;
+					mo		= (short)aolDTime.Month;
 					hh		= (short)aolDTime.Hour;
 					mi		= (short)aolDTime.Minute;
 
-					fDate	= (yy + dd / 100.0f);
+					fDate	= (mo + dd / 100.0f);
 					fTime	= (hh + mi / 100.0f);
 				}
 				else
@@ -336,10 +336,10 @@ namespace WelraRel
 					if (fDate >= 1.01f)
 					{
 						// Take the first 2 digits as Month and the last 2 digits as Day
-						yy	= (short)fDate;
+						mo	= (short)fDate;
 						// Rounding absorbs float error in the fraction. For example 3.05f minus 3
 						// times 100 is about 4.9999, which becomes 5.
-						dd	= (short)Math.Round((double) ((fDate - yy) * 100.0f));
+						dd	= (short)Math.Round((double) ((fDate - mo) * 100.0f));
 
 						// Take the first 2 digits as Hour and the last 2 digits as Minute
 						hh	= (short)fTime;
@@ -352,7 +352,7 @@ namespace WelraRel
 					{
 						// See if the Month is properly supplied. i.e. between 1 and 12. If it is, convert it to AOL format timestamp,
 						// Otherwise, output a string of all '***'
-						sDate	= AOLTime.MonthInt2String(yy);
+						sDate	= AOLTime.MonthInt2String(mo);
 						// Month name from MonthInt2String follows the current culture. A month
 						// outside 1..12 throws there, and the message is returned.
 						sDate	= sDate + " " + dd.ToString("00");
