@@ -46,7 +46,7 @@ namespace WelraRel
 
                 foreach (DataRow dr in rs.Rows)
                 {
-                    sKeyValue = (string)dr["ID"].ToString();
+                    sKeyValue = dr["ID"].ToString();
                     td = new TagDisplay();
                     // The entry is added before its fields are filled, so a parse failure in this
                     // row leaves it in the dictionary with default values. A repeated ID makes Add
@@ -63,7 +63,7 @@ namespace WelraRel
                     }
                     else
                     {
-                        td.Format_Renamed = (String)dr["Format"].ToString();
+                        td.Format_Renamed = dr["Format"].ToString();
                     }
                     // bool.Parse takes only "True" or "False" text, in any case; a 0 or 1 stored
                     // in the column throws.
@@ -89,7 +89,7 @@ namespace WelraRel
                     }
                     else
                     {
-                        td.txtFontName = (String)dr["txtFontName"].ToString();
+                        td.txtFontName = dr["txtFontName"].ToString();
                     }
                     // The text and unit font sizes are parsed as short but the label size as int,
                     // so a value such as 40000 fails only for the short ones.
@@ -103,7 +103,7 @@ namespace WelraRel
                     }
                     else
                     {
-                        td.lbFontName = (String)dr["lbFontName"].ToString();
+                        td.lbFontName = dr["lbFontName"].ToString();
                     }
                     td.lbFontSize = int.Parse(dr["lbFontSize"].ToString());
                     td.lbFontItalic = bool.Parse(dr["lbFontItalic"].ToString());
@@ -115,7 +115,7 @@ namespace WelraRel
                     }
                     else
                     {
-                        td.unFontName = (String)dr["unFontName"].ToString();
+                        td.unFontName = dr["unFontName"].ToString();
                     }
                     td.unFontSize = short.Parse(dr["unFontSize"].ToString());
                     td.unFontItalic = bool.Parse(dr["unFontItalic"].ToString());

@@ -44,7 +44,7 @@ namespace WelraRel
 
                 foreach (DataRow dr in rs.Rows)
                 {
-                    sKeyValue = (string)dr["CondID"].ToString();
+                    sKeyValue = dr["CondID"].ToString();
                     lcd = new TagLabelCondDisp();
                     dicTagLabelCondDisp.Add(sKeyValue, lcd);
 
@@ -70,7 +70,7 @@ namespace WelraRel
                     }
                     else
                     {
-                        lcd.DisplayState = (String)dr["DisplayState"].ToString();
+                        lcd.DisplayState = dr["DisplayState"].ToString();
                     }
                     if (dr["CondTID"] == null || dr["CondTID"] == DBNull.Value)
                     {
@@ -94,7 +94,7 @@ namespace WelraRel
                     }
                     else
                     {
-                        lcd.Operator = (String)dr["Operator"].ToString();
+                        lcd.Operator = dr["Operator"].ToString();
                     }
                     if (dr["CompareValue"] == null)
                     {
@@ -102,7 +102,7 @@ namespace WelraRel
                     }
                     else
                     {
-                        lcd.CompareValue = (String)dr["CompareValue"].ToString();
+                        lcd.CompareValue = dr["CompareValue"].ToString();
                     }
                     // Parsed from the key column, so this is the number GetOrderedIDs sorts by.
                     lcd.CondID = int.Parse(dr["CondID"].ToString());
