@@ -253,7 +253,7 @@ namespace WelraRel
                         {
                             if (i == 0)
                             {
-                                arrFlds[j] = "\"" + arrFlds[j].ToString() + "\"";
+                                arrFlds[j] = "\"" + arrFlds[j] + "\"";
                             }
                             else
                             {

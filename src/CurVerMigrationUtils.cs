@@ -299,7 +299,7 @@ namespace WelraRel
                 }
                 // Single quotes are doubled so that a quote inside the value stays within the SQL
                 // string literal. The UPDATE has no WHERE clause and so writes every Setup row.
-                sCommand = "UPDATE Setup SET Miscellaneous='" + sMiscs.ToString().Replace("'", "''") + "'";
+                sCommand = "UPDATE Setup SET Miscellaneous='" + sMiscs.Replace("'", "''") + "'";
                 lstCommands.Add(sCommand);
                 if (lstCommands.Count > 0)
                 {

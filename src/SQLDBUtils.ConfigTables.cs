@@ -73,7 +73,7 @@ namespace WelraRel
                     SigItem = dicSig[lstSignalName[i].ToUpper()];
 
                     strFields = "SigName, TID";
-                    strVaues = "'" + EscapeSqlQuotes(lstSignalName[i]) + "', " + lstTID[i].ToString();
+                    strVaues = "'" + EscapeSqlQuotes(lstSignalName[i]) + "', " + lstTID[i];
                     strFields += ", IsOutput, StatID, Description";
                     
                     if (SigItem.IsOutput)
