@@ -210,7 +210,7 @@ namespace WelraRel
                     sError = String.Format(AOLLocalization.Properties.Resources.TheColumnWidthCollectionDoesNotContainKey, sKey);
                     goto ErrExit;
                 }
-                iColumnWidth = (int)dicColumnWidth[sInternalKey];
+                iColumnWidth = dicColumnWidth[sInternalKey];
             }
             catch (Exception ex)
             {
@@ -517,67 +517,67 @@ namespace WelraRel
                 switch ((CFGTablesEnum)iTableID)
                 {
                     case CFGTablesEnum.xvTags:
-                        iCfgTimestampIndex = (short)m_arrTagsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrTagsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvModels:
-                        iCfgTimestampIndex = (short)m_arrModelsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrModelsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvVariables:
-                        iCfgTimestampIndex = (short)m_arrVariablesCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrVariablesCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvForms:
-                        iCfgTimestampIndex = (short)m_arrFormsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrFormsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvRunSequences:
-                        iCfgTimestampIndex = (short)m_arrRunSequencesCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrRunSequencesCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvResultSets:
-                        iCfgTimestampIndex = (short)m_arrResultSetsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrResultSetsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvDCRuns:
-                        iCfgTimestampIndex = (short)m_arrDCRunsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrDCRunsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvCleanupSpecs:
-                        iCfgTimestampIndex = (short)m_arrCleanupSpecsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrCleanupSpecsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvResultsPlots:
-                        iCfgTimestampIndex = (short)m_arrResultsPlotsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrResultsPlotsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvModelRunInputs:
-                        iCfgTimestampIndex = (short)m_arrModelRunInputsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrModelRunInputsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvSnapshots:
-                        iCfgTimestampIndex = (short)m_arrSnapshotsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrSnapshotsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvBadDataSlices:
-                        iCfgTimestampIndex = (short)m_arrBadDataSlicesCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrBadDataSlicesCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvBadDataSliceTags:
-                        iCfgTimestampIndex = (short)m_arrBadDataSliceTagsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrBadDataSliceTagsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvTrainingObjects:
-                        iCfgTimestampIndex = (short)m_arrTrainingObjectsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrTrainingObjectsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvTrainingObjTags:
-                        iCfgTimestampIndex = (short)m_arrTrainingObjTagsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrTrainingObjTagsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvNNLayers:
-                        iCfgTimestampIndex = (short)m_arrNNLayersCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrNNLayersCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvTrainedVars:
-                        iCfgTimestampIndex = (short)m_arrTrainedVarsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrTrainedVarsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvTrainingResults:
-                        iCfgTimestampIndex = (short)m_arrTrainingResultsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrTrainingResultsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvPatterns:
-                        iCfgTimestampIndex = (short)m_arrPatternsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrPatternsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvPatternTags:
-                        iCfgTimestampIndex = (short)m_arrPatternTagsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrPatternTagsCfgTimeStampIndex[iFieldIndex];
                         break;
                     case CFGTablesEnum.xvPatternMatchs:
-                        iCfgTimestampIndex = (short)m_arrPatternMatchsCfgTimeStampIndex[iFieldIndex];
+                        iCfgTimestampIndex = m_arrPatternMatchsCfgTimeStampIndex[iFieldIndex];
                         break;
                     default:
                         sError = String.Format(AOLLocalization.Properties.Resources.UnexpectedTableIDEncountered, iTableID.ToString());

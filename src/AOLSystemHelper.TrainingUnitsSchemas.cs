@@ -188,20 +188,20 @@ namespace WelraRel
                         // column, looked up by name. Readers of this array go by slot number, so
                         // the order here is fixed: moving or inserting a line shifts every later
                         // column onto the wrong timestamp.
-                        m_arrTrainedVarsCfgTimeStampIndex[0] = (short)GetCfgTimeStampIndex("TRAINEDVARS_NAME");
-                        m_arrTrainedVarsCfgTimeStampIndex[1] = (short)GetCfgTimeStampIndex("TRAINEDVARS_VID");
-                        m_arrTrainedVarsCfgTimeStampIndex[2] = (short)GetCfgTimeStampIndex("TRAINEDVARS_LOWERLIMIT");
-                        m_arrTrainedVarsCfgTimeStampIndex[3] = (short)GetCfgTimeStampIndex("TRAINEDVARS_UPPERLIMIT");
-                        m_arrTrainedVarsCfgTimeStampIndex[4] = (short)GetCfgTimeStampIndex("TRAINEDVARS_INITIALGUESS");
-                        m_arrTrainedVarsCfgTimeStampIndex[5] = (short)GetCfgTimeStampIndex("TRAINEDVARS_SCALE");
-                        m_arrTrainedVarsCfgTimeStampIndex[6] = (short)GetCfgTimeStampIndex("TRAINEDVARS_TRAINEDVALUE");
-                        m_arrTrainedVarsCfgTimeStampIndex[7] = (short)GetCfgTimeStampIndex("TRAINEDVARS_OUTPUTLAYERACTIVATIONFUNCTION");
-                        m_arrTrainedVarsCfgTimeStampIndex[8] = (short)GetCfgTimeStampIndex("TRAINEDVARS_OUTPUTLAYERACTIVATIONPARAMETER");
-                        m_arrTrainedVarsCfgTimeStampIndex[9] = (short)GetCfgTimeStampIndex("TRAINEDVARS_TRAININGOBJID");                       
-                        m_arrTrainedVarsCfgTimeStampIndex[10] = (short)GetCfgTimeStampIndex("TRAINEDVARS_MISCELLANEOUS");
-                        m_arrTrainedVarsCfgTimeStampIndex[11] = (short)GetCfgTimeStampIndex("TRAINEDVARS_AUTOID");
-                        m_arrTrainedVarsCfgTimeStampIndex[12] = (short)GetCfgTimeStampIndex("TRAINEDVAR_ADDED");
-                        m_arrTrainedVarsCfgTimeStampIndex[13] = (short)GetCfgTimeStampIndex("TRAINEDVAR_DELETED");
+                        m_arrTrainedVarsCfgTimeStampIndex[0] = GetCfgTimeStampIndex("TRAINEDVARS_NAME");
+                        m_arrTrainedVarsCfgTimeStampIndex[1] = GetCfgTimeStampIndex("TRAINEDVARS_VID");
+                        m_arrTrainedVarsCfgTimeStampIndex[2] = GetCfgTimeStampIndex("TRAINEDVARS_LOWERLIMIT");
+                        m_arrTrainedVarsCfgTimeStampIndex[3] = GetCfgTimeStampIndex("TRAINEDVARS_UPPERLIMIT");
+                        m_arrTrainedVarsCfgTimeStampIndex[4] = GetCfgTimeStampIndex("TRAINEDVARS_INITIALGUESS");
+                        m_arrTrainedVarsCfgTimeStampIndex[5] = GetCfgTimeStampIndex("TRAINEDVARS_SCALE");
+                        m_arrTrainedVarsCfgTimeStampIndex[6] = GetCfgTimeStampIndex("TRAINEDVARS_TRAINEDVALUE");
+                        m_arrTrainedVarsCfgTimeStampIndex[7] = GetCfgTimeStampIndex("TRAINEDVARS_OUTPUTLAYERACTIVATIONFUNCTION");
+                        m_arrTrainedVarsCfgTimeStampIndex[8] = GetCfgTimeStampIndex("TRAINEDVARS_OUTPUTLAYERACTIVATIONPARAMETER");
+                        m_arrTrainedVarsCfgTimeStampIndex[9] = GetCfgTimeStampIndex("TRAINEDVARS_TRAININGOBJID");                       
+                        m_arrTrainedVarsCfgTimeStampIndex[10] = GetCfgTimeStampIndex("TRAINEDVARS_MISCELLANEOUS");
+                        m_arrTrainedVarsCfgTimeStampIndex[11] = GetCfgTimeStampIndex("TRAINEDVARS_AUTOID");
+                        m_arrTrainedVarsCfgTimeStampIndex[12] = GetCfgTimeStampIndex("TRAINEDVAR_ADDED");
+                        m_arrTrainedVarsCfgTimeStampIndex[13] = GetCfgTimeStampIndex("TRAINEDVAR_DELETED");
                         
 
                         // The flag is set only after all fourteen slots are filled. If any lookup
@@ -249,46 +249,46 @@ namespace WelraRel
                         // TrainedVars. For example, slot 7 must stay LEARNINGRATE and slot 39 must
                         // stay the DELETED entry. A new column needs a new slot at the end and
                         // room in the array.
-                        m_arrTrainingObjectsCfgTimeStampIndex[0] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_NAME");
-                        m_arrTrainingObjectsCfgTimeStampIndex[1] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_DESCRIPTION");
-                        m_arrTrainingObjectsCfgTimeStampIndex[2] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_STATUS");
-                        m_arrTrainingObjectsCfgTimeStampIndex[3] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_MID");
-                        m_arrTrainingObjectsCfgTimeStampIndex[4] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_DCRUNID");
-                        m_arrTrainingObjectsCfgTimeStampIndex[5] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_NNTYPE");
-                        m_arrTrainingObjectsCfgTimeStampIndex[6] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_NUMBEROFLAYERS");
-                        m_arrTrainingObjectsCfgTimeStampIndex[7] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_LEARNINGRATE");
-                        m_arrTrainingObjectsCfgTimeStampIndex[8] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_NUMBEROFEPOCHS");
-                        m_arrTrainingObjectsCfgTimeStampIndex[9] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_TRAININGSETFRACTION");
-                        m_arrTrainingObjectsCfgTimeStampIndex[10] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_STARTOPTION");                     
-                        m_arrTrainingObjectsCfgTimeStampIndex[11] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_PARALLELCALCULATIONS");
-                        m_arrTrainingObjectsCfgTimeStampIndex[12] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_ADAPTIVELEARNINGRATE");
-                        m_arrTrainingObjectsCfgTimeStampIndex[13] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_BATCHSIZE");
-                        m_arrTrainingObjectsCfgTimeStampIndex[14] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_DECAYRATE");
-                        m_arrTrainingObjectsCfgTimeStampIndex[15] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_METHOD");
-                        m_arrTrainingObjectsCfgTimeStampIndex[16] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_CYCLES");
-                        m_arrTrainingObjectsCfgTimeStampIndex[17] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_MOMENTUM");
-                        m_arrTrainingObjectsCfgTimeStampIndex[18] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_LRMULTIPLIER");
-                        m_arrTrainingObjectsCfgTimeStampIndex[19] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_FITTYPE");
-                        m_arrTrainingObjectsCfgTimeStampIndex[20] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_FITSCALE");
-                        m_arrTrainingObjectsCfgTimeStampIndex[21] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_HUBERDELTA");
-                        m_arrTrainingObjectsCfgTimeStampIndex[22] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_ADAMBETA1");
-                        m_arrTrainingObjectsCfgTimeStampIndex[23] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_ADAMBETA2");
-                        m_arrTrainingObjectsCfgTimeStampIndex[24] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_ADAMEPS");
-                        m_arrTrainingObjectsCfgTimeStampIndex[25] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_DELETETEMPORARYFILES");
-                        m_arrTrainingObjectsCfgTimeStampIndex[26] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_RRSTOP");
-                        m_arrTrainingObjectsCfgTimeStampIndex[27] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_NUMBEROFSTOPSTOTERMINATE");
-                        m_arrTrainingObjectsCfgTimeStampIndex[28] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_SHUFFLETRAININGSETONEACHPASS");
-                        m_arrTrainingObjectsCfgTimeStampIndex[29] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_VIPTRIALS");
-                        m_arrTrainingObjectsCfgTimeStampIndex[30] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_CALCULATORNAME");
-                        m_arrTrainingObjectsCfgTimeStampIndex[31] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_FNNFILENAME");
-                        m_arrTrainingObjectsCfgTimeStampIndex[32] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_DEPLOYMENTTIME");
-                        m_arrTrainingObjectsCfgTimeStampIndex[33] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_MISCELLANEOUS");
-                        m_arrTrainingObjectsCfgTimeStampIndex[34] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_VALIDWEIGHT");
-                        m_arrTrainingObjectsCfgTimeStampIndex[35] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_NUMTRY");
-                        m_arrTrainingObjectsCfgTimeStampIndex[36] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_TRYCYCLE");
-                        m_arrTrainingObjectsCfgTimeStampIndex[37] = (short)GetCfgTimeStampIndex("TRAININGOBJECTS_AUTOID");
-                        m_arrTrainingObjectsCfgTimeStampIndex[38] = (short)GetCfgTimeStampIndex("TRAININGOBJECT_ADDED");
-                        m_arrTrainingObjectsCfgTimeStampIndex[39] = (short)GetCfgTimeStampIndex("TRAININGOBJECT_DELETED");
+                        m_arrTrainingObjectsCfgTimeStampIndex[0] = GetCfgTimeStampIndex("TRAININGOBJECTS_NAME");
+                        m_arrTrainingObjectsCfgTimeStampIndex[1] = GetCfgTimeStampIndex("TRAININGOBJECTS_DESCRIPTION");
+                        m_arrTrainingObjectsCfgTimeStampIndex[2] = GetCfgTimeStampIndex("TRAININGOBJECTS_STATUS");
+                        m_arrTrainingObjectsCfgTimeStampIndex[3] = GetCfgTimeStampIndex("TRAININGOBJECTS_MID");
+                        m_arrTrainingObjectsCfgTimeStampIndex[4] = GetCfgTimeStampIndex("TRAININGOBJECTS_DCRUNID");
+                        m_arrTrainingObjectsCfgTimeStampIndex[5] = GetCfgTimeStampIndex("TRAININGOBJECTS_NNTYPE");
+                        m_arrTrainingObjectsCfgTimeStampIndex[6] = GetCfgTimeStampIndex("TRAININGOBJECTS_NUMBEROFLAYERS");
+                        m_arrTrainingObjectsCfgTimeStampIndex[7] = GetCfgTimeStampIndex("TRAININGOBJECTS_LEARNINGRATE");
+                        m_arrTrainingObjectsCfgTimeStampIndex[8] = GetCfgTimeStampIndex("TRAININGOBJECTS_NUMBEROFEPOCHS");
+                        m_arrTrainingObjectsCfgTimeStampIndex[9] = GetCfgTimeStampIndex("TRAININGOBJECTS_TRAININGSETFRACTION");
+                        m_arrTrainingObjectsCfgTimeStampIndex[10] = GetCfgTimeStampIndex("TRAININGOBJECTS_STARTOPTION");                     
+                        m_arrTrainingObjectsCfgTimeStampIndex[11] = GetCfgTimeStampIndex("TRAININGOBJECTS_PARALLELCALCULATIONS");
+                        m_arrTrainingObjectsCfgTimeStampIndex[12] = GetCfgTimeStampIndex("TRAININGOBJECTS_ADAPTIVELEARNINGRATE");
+                        m_arrTrainingObjectsCfgTimeStampIndex[13] = GetCfgTimeStampIndex("TRAININGOBJECTS_BATCHSIZE");
+                        m_arrTrainingObjectsCfgTimeStampIndex[14] = GetCfgTimeStampIndex("TRAININGOBJECTS_DECAYRATE");
+                        m_arrTrainingObjectsCfgTimeStampIndex[15] = GetCfgTimeStampIndex("TRAININGOBJECTS_METHOD");
+                        m_arrTrainingObjectsCfgTimeStampIndex[16] = GetCfgTimeStampIndex("TRAININGOBJECTS_CYCLES");
+                        m_arrTrainingObjectsCfgTimeStampIndex[17] = GetCfgTimeStampIndex("TRAININGOBJECTS_MOMENTUM");
+                        m_arrTrainingObjectsCfgTimeStampIndex[18] = GetCfgTimeStampIndex("TRAININGOBJECTS_LRMULTIPLIER");
+                        m_arrTrainingObjectsCfgTimeStampIndex[19] = GetCfgTimeStampIndex("TRAININGOBJECTS_FITTYPE");
+                        m_arrTrainingObjectsCfgTimeStampIndex[20] = GetCfgTimeStampIndex("TRAININGOBJECTS_FITSCALE");
+                        m_arrTrainingObjectsCfgTimeStampIndex[21] = GetCfgTimeStampIndex("TRAININGOBJECTS_HUBERDELTA");
+                        m_arrTrainingObjectsCfgTimeStampIndex[22] = GetCfgTimeStampIndex("TRAININGOBJECTS_ADAMBETA1");
+                        m_arrTrainingObjectsCfgTimeStampIndex[23] = GetCfgTimeStampIndex("TRAININGOBJECTS_ADAMBETA2");
+                        m_arrTrainingObjectsCfgTimeStampIndex[24] = GetCfgTimeStampIndex("TRAININGOBJECTS_ADAMEPS");
+                        m_arrTrainingObjectsCfgTimeStampIndex[25] = GetCfgTimeStampIndex("TRAININGOBJECTS_DELETETEMPORARYFILES");
+                        m_arrTrainingObjectsCfgTimeStampIndex[26] = GetCfgTimeStampIndex("TRAININGOBJECTS_RRSTOP");
+                        m_arrTrainingObjectsCfgTimeStampIndex[27] = GetCfgTimeStampIndex("TRAININGOBJECTS_NUMBEROFSTOPSTOTERMINATE");
+                        m_arrTrainingObjectsCfgTimeStampIndex[28] = GetCfgTimeStampIndex("TRAININGOBJECTS_SHUFFLETRAININGSETONEACHPASS");
+                        m_arrTrainingObjectsCfgTimeStampIndex[29] = GetCfgTimeStampIndex("TRAININGOBJECTS_VIPTRIALS");
+                        m_arrTrainingObjectsCfgTimeStampIndex[30] = GetCfgTimeStampIndex("TRAININGOBJECTS_CALCULATORNAME");
+                        m_arrTrainingObjectsCfgTimeStampIndex[31] = GetCfgTimeStampIndex("TRAININGOBJECTS_FNNFILENAME");
+                        m_arrTrainingObjectsCfgTimeStampIndex[32] = GetCfgTimeStampIndex("TRAININGOBJECTS_DEPLOYMENTTIME");
+                        m_arrTrainingObjectsCfgTimeStampIndex[33] = GetCfgTimeStampIndex("TRAININGOBJECTS_MISCELLANEOUS");
+                        m_arrTrainingObjectsCfgTimeStampIndex[34] = GetCfgTimeStampIndex("TRAININGOBJECTS_VALIDWEIGHT");
+                        m_arrTrainingObjectsCfgTimeStampIndex[35] = GetCfgTimeStampIndex("TRAININGOBJECTS_NUMTRY");
+                        m_arrTrainingObjectsCfgTimeStampIndex[36] = GetCfgTimeStampIndex("TRAININGOBJECTS_TRYCYCLE");
+                        m_arrTrainingObjectsCfgTimeStampIndex[37] = GetCfgTimeStampIndex("TRAININGOBJECTS_AUTOID");
+                        m_arrTrainingObjectsCfgTimeStampIndex[38] = GetCfgTimeStampIndex("TRAININGOBJECT_ADDED");
+                        m_arrTrainingObjectsCfgTimeStampIndex[39] = GetCfgTimeStampIndex("TRAININGOBJECT_DELETED");
 
                         // The flag is set only after all forty slots are filled, so a throw part
                         // way leaves the schema uninitialized and the whole table is looked up
@@ -326,22 +326,22 @@ namespace WelraRel
 
                         // These sixteen slots follow the same fixed positional order, with the
                         // ADDED and DELETED entries in the last two places.
-                        m_arrTrainingObjTagsCfgTimeStampIndex[0] = (short)GetCfgTimeStampIndex("TRAININGOBJTAGS_NAME");
-                        m_arrTrainingObjTagsCfgTimeStampIndex[1] = (short)GetCfgTimeStampIndex("TRAININGOBJTAGS_DESCRIPTION");
-                        m_arrTrainingObjTagsCfgTimeStampIndex[2] = (short)GetCfgTimeStampIndex("TRAININGOBJTAGS_TID");
-                        m_arrTrainingObjTagsCfgTimeStampIndex[3] = (short)GetCfgTimeStampIndex("TRAININGOBJTAGS_INCLUDE");
-                        m_arrTrainingObjTagsCfgTimeStampIndex[4] = (short)GetCfgTimeStampIndex("TRAININGOBJTAGS_VID");
-                        m_arrTrainingObjTagsCfgTimeStampIndex[5] = (short)GetCfgTimeStampIndex("TRAININGOBJTAGS_ISINDEPENDENT");
-                        m_arrTrainingObjTagsCfgTimeStampIndex[6] = (short)GetCfgTimeStampIndex("TRAININGOBJTAGS_CUSTOMVARNAME");
-                        m_arrTrainingObjTagsCfgTimeStampIndex[7] = (short)GetCfgTimeStampIndex("TRAININGOBJTAGS_CUSTOMVARUNITTYPE");
-                        m_arrTrainingObjTagsCfgTimeStampIndex[8] = (short)GetCfgTimeStampIndex("TRAININGOBJTAGS_CUSTOMVARPHYSICALTYPEDISPLAYNAME");
-                        m_arrTrainingObjTagsCfgTimeStampIndex[9] = (short)GetCfgTimeStampIndex("TRAININGOBJTAGS_CUSTOMVARUNITS");
-                        m_arrTrainingObjTagsCfgTimeStampIndex[10] = (short)GetCfgTimeStampIndex("TRAININGOBJTAGS_ISCUSTOMVAR");
-                        m_arrTrainingObjTagsCfgTimeStampIndex[11] = (short)GetCfgTimeStampIndex("TRAININGOBJTAGS_TRAININGOBJID");
-                        m_arrTrainingObjTagsCfgTimeStampIndex[12] = (short)GetCfgTimeStampIndex("TRAININGOBJTAGS_MISCELLANEOUS");
-                        m_arrTrainingObjTagsCfgTimeStampIndex[13] = (short)GetCfgTimeStampIndex("TRAININGOBJTAGS_AUTOID");
-                        m_arrTrainingObjTagsCfgTimeStampIndex[14] = (short)GetCfgTimeStampIndex("TRAININGOBJTAG_ADDED");
-                        m_arrTrainingObjTagsCfgTimeStampIndex[15] = (short)GetCfgTimeStampIndex("TRAININGOBJTAG_DELETED");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[0] = GetCfgTimeStampIndex("TRAININGOBJTAGS_NAME");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[1] = GetCfgTimeStampIndex("TRAININGOBJTAGS_DESCRIPTION");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[2] = GetCfgTimeStampIndex("TRAININGOBJTAGS_TID");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[3] = GetCfgTimeStampIndex("TRAININGOBJTAGS_INCLUDE");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[4] = GetCfgTimeStampIndex("TRAININGOBJTAGS_VID");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[5] = GetCfgTimeStampIndex("TRAININGOBJTAGS_ISINDEPENDENT");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[6] = GetCfgTimeStampIndex("TRAININGOBJTAGS_CUSTOMVARNAME");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[7] = GetCfgTimeStampIndex("TRAININGOBJTAGS_CUSTOMVARUNITTYPE");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[8] = GetCfgTimeStampIndex("TRAININGOBJTAGS_CUSTOMVARPHYSICALTYPEDISPLAYNAME");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[9] = GetCfgTimeStampIndex("TRAININGOBJTAGS_CUSTOMVARUNITS");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[10] = GetCfgTimeStampIndex("TRAININGOBJTAGS_ISCUSTOMVAR");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[11] = GetCfgTimeStampIndex("TRAININGOBJTAGS_TRAININGOBJID");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[12] = GetCfgTimeStampIndex("TRAININGOBJTAGS_MISCELLANEOUS");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[13] = GetCfgTimeStampIndex("TRAININGOBJTAGS_AUTOID");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[14] = GetCfgTimeStampIndex("TRAININGOBJTAG_ADDED");
+                        m_arrTrainingObjTagsCfgTimeStampIndex[15] = GetCfgTimeStampIndex("TRAININGOBJTAG_DELETED");
 
                         // The flag stays false if any lookup above throws, so a later call retries
                         // the full set.
@@ -379,16 +379,16 @@ namespace WelraRel
                                               
                         // These ten slots follow the same fixed positional order, with the ADDED
                         // and DELETED entries last.
-                        m_arrTrainingResultsCfgTimeStampIndex[0] = (short)GetCfgTimeStampIndex("TRAININGRESULTS_NAME");
-                        m_arrTrainingResultsCfgTimeStampIndex[1] = (short)GetCfgTimeStampIndex("TRAININGRESULTS_DESCRIPTION");
-                        m_arrTrainingResultsCfgTimeStampIndex[2] = (short)GetCfgTimeStampIndex("TRAININGRESULTS_OVERALLSTATUS");
-                        m_arrTrainingResultsCfgTimeStampIndex[3] = (short)GetCfgTimeStampIndex("TRAININGRESULTS_CONVERGENCE");
-                        m_arrTrainingResultsCfgTimeStampIndex[4] = (short)GetCfgTimeStampIndex("TRAININGRESULTS_STATUSTEXT");
-                        m_arrTrainingResultsCfgTimeStampIndex[5] = (short)GetCfgTimeStampIndex("TRAININGRESULTS_TRAININGOBJID");
-                        m_arrTrainingResultsCfgTimeStampIndex[6] = (short)GetCfgTimeStampIndex("TRAININGRESULTS_MISCELLANEOUS");
-                        m_arrTrainingResultsCfgTimeStampIndex[7] = (short)GetCfgTimeStampIndex("TRAININGRESULTS_AUTOID");
-                        m_arrTrainingResultsCfgTimeStampIndex[8] = (short)GetCfgTimeStampIndex("TRAININGRESULT_ADDED");
-                        m_arrTrainingResultsCfgTimeStampIndex[9] = (short)GetCfgTimeStampIndex("TRAININGRESULT_DELETED");
+                        m_arrTrainingResultsCfgTimeStampIndex[0] = GetCfgTimeStampIndex("TRAININGRESULTS_NAME");
+                        m_arrTrainingResultsCfgTimeStampIndex[1] = GetCfgTimeStampIndex("TRAININGRESULTS_DESCRIPTION");
+                        m_arrTrainingResultsCfgTimeStampIndex[2] = GetCfgTimeStampIndex("TRAININGRESULTS_OVERALLSTATUS");
+                        m_arrTrainingResultsCfgTimeStampIndex[3] = GetCfgTimeStampIndex("TRAININGRESULTS_CONVERGENCE");
+                        m_arrTrainingResultsCfgTimeStampIndex[4] = GetCfgTimeStampIndex("TRAININGRESULTS_STATUSTEXT");
+                        m_arrTrainingResultsCfgTimeStampIndex[5] = GetCfgTimeStampIndex("TRAININGRESULTS_TRAININGOBJID");
+                        m_arrTrainingResultsCfgTimeStampIndex[6] = GetCfgTimeStampIndex("TRAININGRESULTS_MISCELLANEOUS");
+                        m_arrTrainingResultsCfgTimeStampIndex[7] = GetCfgTimeStampIndex("TRAININGRESULTS_AUTOID");
+                        m_arrTrainingResultsCfgTimeStampIndex[8] = GetCfgTimeStampIndex("TRAININGRESULT_ADDED");
+                        m_arrTrainingResultsCfgTimeStampIndex[9] = GetCfgTimeStampIndex("TRAININGRESULT_DELETED");
 
 
                         // The flag is set only after every slot has been written.
