@@ -572,7 +572,7 @@ namespace WelraRel
                 if (File.Exists(sDataFilePathName))
                     File.Delete(sDataFilePathName);
 
-                //in case remoteEmodel has a tag name contains a "value" without double quote which is bigger than " bug # 0788
+                //in case remoteEmodel has a tag name contains a "value" without double quote which is bigger than "
                 if (sFilecontent.IndexOf("\"\"") <= 0 && sFilecontent.IndexOf('\"') != 1 && sFilecontent.IndexOf('\"') >= 0) //not found "" and not AL0207, "AL0207 , not found " and foune " exists both be left alone.
                 {
                     // This write is followed by another write of the cleaned content below, so the
@@ -918,7 +918,7 @@ namespace WelraRel
                         goto Label_Return;
                 }
                 if (File.Exists(sVarDBDataFilePathName))
-                    File.Delete(sVarDBDataFilePathName);//21-0510 Bug 10024 Clear the RT tag/val file
+                    File.Delete(sVarDBDataFilePathName);//Clear the RT tag/val file
             }
             catch (Exception e)
             {
@@ -932,7 +932,7 @@ namespace WelraRel
             try
             {
                 if (File.Exists(sVarDBDataFilePathName))
-                    File.Delete(sVarDBDataFilePathName);//21-0510 Bug 10024 Clear the RT tag/val file
+                    File.Delete(sVarDBDataFilePathName);//Clear the RT tag/val file
             }
             catch { }
             if (sErrRet.Length > 0)
