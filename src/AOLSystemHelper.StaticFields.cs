@@ -305,10 +305,10 @@ namespace WelraRel
 
         #endregion treeview logic
 
-        #region AOLBulk against bug 202279
+        #region AOLBulk
 
 
-        #region Bug: 221729 ASCII sorting not in translation key order
+        #region Sorting in translation key order rather than ASCII order
 
         /// <summary>
         /// This holds a sort position per key. Ordering by it rather than by string comparison
@@ -316,9 +316,9 @@ namespace WelraRel
         /// </summary>
         private static Dictionary<string, short> dicOrderIndex = new Dictionary<string, short>();
 
-        #endregion Bug: 221729 ASCII sorting not in translation key order
+        #endregion Sorting in translation key order rather than ASCII order
 
-        #endregion AOLBulk against bug 202279
+        #endregion AOLBulk
 
         #region HYSYS
 
@@ -333,7 +333,7 @@ namespace WelraRel
         #endregion Exclude certain nodes from building models
 
 
-        #region Bug 217515 and 217522
+        #region Fields for transfer from text tables to CFG tables
 
 
         #region Project and PathInfo2 tableau run performance improvement
@@ -344,7 +344,7 @@ namespace WelraRel
 
         private static string m_FieldsInSetupTableForTransferFromTextTableToCFGTable = string.Empty;
 
-        #endregion Bug 217515 and 217522
+        #endregion Fields for transfer from text tables to CFG tables
 
         #region TXT Schema Details for Import/Export
 
