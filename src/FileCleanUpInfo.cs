@@ -63,7 +63,7 @@ namespace WelraRel
                 m_RelativePath = "";
                 // 1e+35 serves as the "not set" age; ParseInputLine checks for it through
                 // NumericalUtils.EqualsToRMiss.
-                m_Age = 1e+35;
+                m_Age = Constants.RMiss;
                 m_DeleteEmptySubFolders = false;
                 m_lstPattern = new List<string> { };
             }
@@ -143,7 +143,7 @@ namespace WelraRel
                 string sRelativePathFirstPart = "..";
                 sRelativePathFirstPart = sRelativePathFirstPart + Path.DirectorySeparatorChar;
                 List<string> lstPattern = null;
-                double dAge = 1e+35;
+                double dAge = Constants.RMiss;
                 bool bDeleteEmptySubFolders = false;
                 // The loop starts at 1, so field 0 is never read or validated.
                 for (int i = 1; i < sFields.Length; i++)

@@ -330,7 +330,7 @@ namespace WelraRel
                 TagInSsd xTagInSsd = null;
                 // These two are declared outside the loop and passed by ref. Each input tag's
                 // override lookup starts from whatever the previous input left in them.
-                double dOverrideVal = 1e+35;
+                double dOverrideVal = Constants.RMiss;
                 string sStringOverrideVal = "";
 
                 //m_lstTIDOnRHS: List of Tag ID
