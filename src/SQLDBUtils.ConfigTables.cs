@@ -49,7 +49,7 @@ namespace WelraRel
                     strErrMsg = GenTagName(ref strSigTagName, cn);
                     if (strErrMsg.Length > 0) goto Err_Here;
 
-                    iTagType = 7;
+                    iTagType = (int)TagTypeConst.SIGNAL;
                     strInsertCmd = "INSERT INTO Tags (TagName, TagType, Description" + ", PhysicalTypeDisplayName)" + " VALUES('" + EscapeSqlQuotes(strSigTagName) + "', "
                         + iTagType.ToString() + ", '" + EscapeSqlQuotes(SigItemTmp.Prompt) + "'" + ", 'Dimensionles')";
                     strErrMsg = ExecuteNonQuery(cn, strInsertCmd);
