@@ -165,17 +165,17 @@ namespace WelraRel
                                 {
                                     goto outF;
                                 }
-                                var runKog = new RunLogVariableTagInfo();
-                                runKog.VariableName = arrWord[0];
+                                var varTagInfo = new RunLogVariableTagInfo();
+                                varTagInfo.VariableName = arrWord[0];
                                 double dDefaultValue = -9999;
                                 // If parsing fails, TryParse sets the value to 0, not to -9999, so
                                 // a value that cannot be read is stored as 0.
                                 double.TryParse(arrWord[1], out dDefaultValue);
-                                runKog.Value = dDefaultValue;
-                                runKog.PhysicalType = arrWord[2];
-                                runKog.Units = arrWord[3];
-                                runKog.TagName = arrWord[4];
-                                runLog.InputVariableList.Add(runKog);
+                                varTagInfo.Value = dDefaultValue;
+                                varTagInfo.PhysicalType = arrWord[2];
+                                varTagInfo.Units = arrWord[3];
+                                varTagInfo.TagName = arrWord[4];
+                                runLog.InputVariableList.Add(varTagInfo);
                                 i++;
                             }
                         }
@@ -191,15 +191,15 @@ namespace WelraRel
                                 {
                                     goto outF;
                                 }
-                                var runKog = new RunLogVariableTagInfo();
-                                runKog.VariableName = arrWord[0];
+                                var varTagInfo = new RunLogVariableTagInfo();
+                                varTagInfo.VariableName = arrWord[0];
                                 double dDefaultValue = -9999;
                                 double.TryParse(arrWord[1], out dDefaultValue);
-                                runKog.Value = dDefaultValue;
-                                runKog.PhysicalType = arrWord[2];
-                                runKog.Units = arrWord[3];
-                                runKog.TagName = arrWord[4];
-                                runLog.OutputVariableList.Add(runKog);
+                                varTagInfo.Value = dDefaultValue;
+                                varTagInfo.PhysicalType = arrWord[2];
+                                varTagInfo.Units = arrWord[3];
+                                varTagInfo.TagName = arrWord[4];
+                                runLog.OutputVariableList.Add(varTagInfo);
                                 i++;
                             }
                         }
@@ -419,15 +419,15 @@ namespace WelraRel
                                 {
                                     goto outF;
                                 }
-                                var runKog = new RunLogVariableTagInfo();
-                                runKog.VariableName = arrWord[0];
+                                var varTagInfo = new RunLogVariableTagInfo();
+                                varTagInfo.VariableName = arrWord[0];
                                 double dDefaultValue = -9999;
                                 double.TryParse(arrWord[1], out dDefaultValue);
-                                runKog.Value = dDefaultValue;
-                                runKog.PhysicalType = arrWord[2];
-                                runKog.Units = arrWord[3];
-                                runKog.TagName = arrWord[4];
-                                runLog.InputVariableList.Add(runKog);
+                                varTagInfo.Value = dDefaultValue;
+                                varTagInfo.PhysicalType = arrWord[2];
+                                varTagInfo.Units = arrWord[3];
+                                varTagInfo.TagName = arrWord[4];
+                                runLog.InputVariableList.Add(varTagInfo);
                                 i++;
                             }
                         }
@@ -443,15 +443,15 @@ namespace WelraRel
                                 {
                                     goto outF;
                                 }
-                                var runKog = new RunLogVariableTagInfo();
-                                runKog.VariableName = arrWord[0];
+                                var varTagInfo = new RunLogVariableTagInfo();
+                                varTagInfo.VariableName = arrWord[0];
                                 double dDefaultValue = -9999;
                                 double.TryParse(arrWord[1], out dDefaultValue);
-                                runKog.Value = dDefaultValue;
-                                runKog.PhysicalType = arrWord[2];
-                                runKog.Units = arrWord[3];
-                                runKog.TagName = arrWord[4];
-                                runLog.OutputVariableList.Add(runKog);
+                                varTagInfo.Value = dDefaultValue;
+                                varTagInfo.PhysicalType = arrWord[2];
+                                varTagInfo.Units = arrWord[3];
+                                varTagInfo.TagName = arrWord[4];
+                                runLog.OutputVariableList.Add(varTagInfo);
                                 i++;
                             }
                         }
