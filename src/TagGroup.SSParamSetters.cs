@@ -20,7 +20,7 @@ namespace WelraRel
         public string SetTagAveragePeriod(DataTable rs)
         { // Begin SetTagAveragePeriod
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
@@ -29,21 +29,21 @@ namespace WelraRel
                     // here throws InvalidCastException, and the catch below turns it into the
                     // returned message. A missing TID column throws ArgumentException and ends the
                     // same way.
-                    int tmpi = (int)dr["TID"];
+                    int iTID = (int)dr["TID"];
                     // dicTag is keyed by the decimal text of the ID, so TID 42 looks up "42". A
                     // key stored as "042" or " 42" would not match, and that row counts as
                     // unknown.
-                    string tmpi2 = tmpi.ToString();
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
                     // The key is checked first so an unknown ID gives a short message naming the
                     // ID instead of a KeyNotFoundException with a stack trace.
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID("+tmpi2 + ") not recognized.";
+                        sErr = "Tag ID("+sTID + ") not recognized.";
                         
                         // Leaves the loop at the first unknown ID. Rows before it stay applied to
                         // their tags, and rows after it are never read. A failed load can
@@ -69,24 +69,24 @@ namespace WelraRel
                 // Reached only when no unknown-ID message was set, because after the break nothing
                 // else in the try runs. The exception message and stack trace are joined with
                 // "\r\n", so the result spans several lines.
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
             // An empty string is the only success signal. An empty table runs the loop zero times
             // and returns "" with nothing changed. A null table throws NullReferenceException at
             // rs.Rows and comes back as a message.
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
                 // Adds the routine identity after a line break, for example "Tag ID(42) not
                 // recognized." then "Routine = TagGroup." followed by the signature text
                 // MethodBase.ToString gives, which includes return and parameter types rather than
                 // the bare name. GetCurrentMethod is evaluated inside each routine, so the same
                 // line pasted into another routine reports that routine.
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
             // Callers must compare with "" to detect failure. On failure, some tags may already
             // hold values from this table.
-            return tmpre;
+            return sErr;
         } // End SetTagAveragePeriod
 
         /// <summary>
@@ -96,21 +96,21 @@ namespace WelraRel
         public string SetTagSSType(DataTable rs)
         { // Begin SetTagSSType
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -122,14 +122,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagSSType
 
         /// <summary>
@@ -139,21 +139,21 @@ namespace WelraRel
         public string SetTagSSMethod(DataTable rs)
         { // Begin SetTagSSMethod
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -165,14 +165,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagSSMethod
 
         /// <summary>
@@ -183,21 +183,21 @@ namespace WelraRel
         public string SetTagLightFilter(DataTable rs)
         { // Begin SetTagLightFilter
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -209,14 +209,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagLightFilter
 
         /// <summary>
@@ -226,21 +226,21 @@ namespace WelraRel
         public string SetTagHeavyFilter(DataTable rs)
         { // Begin SetTagHeavyFilter
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -252,14 +252,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagHeavyFilter
 
         /// <summary>
@@ -270,21 +270,21 @@ namespace WelraRel
         public string SetTagBadFlagFrozenValues(DataTable rs)
         { // Begin SetTagBadFlagFrozenValues
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -296,14 +296,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagBadFlagFrozenValues
 
         /// <summary>
@@ -313,21 +313,21 @@ namespace WelraRel
         public string SetTagIfNotGood(DataTable rs)
         { // Begin SetTagIfNotGood
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -339,14 +339,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagIfNotGood
 
         /// <summary>
@@ -356,21 +356,21 @@ namespace WelraRel
         public string SetTagOverrideTag(DataTable rs)
         { // Begin SetTagOverrideTag
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -382,14 +382,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagOverrideTag
 
         /// <summary>
@@ -400,21 +400,21 @@ namespace WelraRel
         public string SetTagOverrideValue(DataTable rs)
         { // Begin SetTagOverrideValue
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -426,14 +426,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagOverrideValue
 
         /// <summary>
@@ -443,21 +443,21 @@ namespace WelraRel
         public string SetTagOverrideValueString(DataTable rs)
         { // Begin SetTagOverrideValueString
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -469,14 +469,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagOverrideValueString
 
         /// <summary>
@@ -486,21 +486,21 @@ namespace WelraRel
         public string SetTagInitTag(DataTable rs)
         { // Begin SetTagInitTag
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -512,14 +512,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagInitTag
 
         /// <summary>
@@ -530,21 +530,21 @@ namespace WelraRel
         public string SetTagParameterName(DataTable rs)
         { // Begin SetTagParameterName
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -556,14 +556,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagParameterName
 
         /// <summary>
@@ -573,21 +573,21 @@ namespace WelraRel
         public string SetTagParamUnits(DataTable rs)
         { // Begin SetTagParamUnits
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -599,14 +599,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagParamUnits
 
         /// <summary>
@@ -616,21 +616,21 @@ namespace WelraRel
         public string SetTagUseBasicTableUnits(DataTable rs)
         { // Begin SetTagUseBasicTableUnits
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -642,14 +642,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagUseBasicTableUnits
 
         /// <summary>
@@ -659,21 +659,21 @@ namespace WelraRel
         public string SetTagParamDefaultValue(DataTable rs)
         { // Begin SetTagParamDefaultValue
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -685,14 +685,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagParamDefaultValue
 
         /// <summary>
@@ -702,21 +702,21 @@ namespace WelraRel
         public string SetTagInputBeforeCase1(DataTable rs)
         { // Begin SetTagInputBeforeCase1
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -728,14 +728,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagInputBeforeCase1
 
         /// <summary>
@@ -745,21 +745,21 @@ namespace WelraRel
         public string SetTagInputBeforeCase2(DataTable rs)
         { // Begin SetTagInputBeforeCase2
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -771,14 +771,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagInputBeforeCase2
 
         /// <summary>
@@ -788,21 +788,21 @@ namespace WelraRel
         public string SetTagOutputAfterCase1(DataTable rs)
         { // Begin SetTagOutputAfterCase1
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -814,14 +814,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagOutputAfterCase1
 
         /// <summary>
@@ -831,21 +831,21 @@ namespace WelraRel
         public string SetTagOutputAfterCase2(DataTable rs)
         { // Begin SetTagOutputAfterCase2
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -857,14 +857,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagOutputAfterCase2
 
         /// <summary>
@@ -874,21 +874,21 @@ namespace WelraRel
         public string SetTagOutputAfterFullCase(DataTable rs)
         { // Begin SetTagOutputAfterFullCase
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -900,14 +900,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagOutputAfterFullCase
 
         /// <summary>
@@ -917,21 +917,21 @@ namespace WelraRel
         public string SetTagParamDataType(DataTable rs)
         { // Begin SetTagParamDataType
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -943,14 +943,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagParamDataType
 
         /// <summary>
@@ -960,21 +960,21 @@ namespace WelraRel
         public string SetTagOnBadInput(DataTable rs)
         { // Begin SetTagOnBadInput
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -986,14 +986,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagOnBadInput
 
         /// <summary>
@@ -1003,21 +1003,21 @@ namespace WelraRel
         public string SetTagOnNoLastGoodValue(DataTable rs)
         { // Begin SetTagOnNoLastGoodValue
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -1029,14 +1029,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagOnNoLastGoodValue
 
         /// <summary>
@@ -1046,21 +1046,21 @@ namespace WelraRel
         public string SetTagTestValue(DataTable rs)
         { // Begin SetTagTestValue
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -1072,14 +1072,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagTestValue
 
         /// <summary>
@@ -1089,21 +1089,21 @@ namespace WelraRel
         public string SetTagTestValueString(DataTable rs)
         { // Begin SetTagTestValueString
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -1115,14 +1115,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagTestValueString
 
         /// <summary>
@@ -1132,21 +1132,21 @@ namespace WelraRel
         public string SetTagTestValueStatus(DataTable rs)
         { // Begin SetTagTestValueStatus
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -1158,14 +1158,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagTestValueStatus
 
         /// <summary>
@@ -1175,21 +1175,21 @@ namespace WelraRel
         public string SetTagScale(DataTable rs)
         { // Begin SetTagScale
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -1201,14 +1201,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagScale
 
         /// <summary>
@@ -1218,21 +1218,21 @@ namespace WelraRel
         public string SetTagUpperPlotScale(DataTable rs)
         { // Begin SetTagUpperPlotScale
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -1244,14 +1244,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagUpperPlotScale
 
         /// <summary>
@@ -1261,21 +1261,21 @@ namespace WelraRel
         public string SetTagLowerPlotScale(DataTable rs)
         { // Begin SetTagLowerPlotScale
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -1287,14 +1287,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagLowerPlotScale
 
         /// <summary>
@@ -1304,21 +1304,21 @@ namespace WelraRel
         public string SetTagDataSource(DataTable rs)
         { // Begin SetTagDataSource
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -1330,14 +1330,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagDataSource
 
         /// <summary>
@@ -1347,21 +1347,21 @@ namespace WelraRel
         public string SetTagUseDSForOnline(DataTable rs)
         { // Begin SetTagUseDSForOnline
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -1373,14 +1373,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagUseDSForOnline
 
         /// <summary>
@@ -1390,21 +1390,21 @@ namespace WelraRel
         public string SetTagMeasDelay(DataTable rs)
         { // Begin SetTagMeasDelay
 
-            string tmpre = "";
+            string sErr = "";
             try
             { // Begin try
                 foreach (DataRow dr in rs.Rows)
                 { // Begin foreach
-                    int tmpi = (int)dr["TID"];
-                    string tmpi2 = tmpi.ToString();
+                    int iTID = (int)dr["TID"];
+                    string sTID = iTID.ToString();
                     Tag tmpTag;
-                    if (dicTag.ContainsKey(tmpi2))
+                    if (dicTag.ContainsKey(sTID))
                     { // Begin if                        
-                        tmpTag = dicTag[tmpi2];                       
+                        tmpTag = dicTag[sTID];                       
                     } // End if
                     else
                     { // Begin else
-                        tmpre = "Tag ID(" + tmpi2 + ") not recognized.";
+                        sErr = "Tag ID(" + sTID + ") not recognized.";
                         
                         break ;
                     } // End else                    
@@ -1416,14 +1416,14 @@ namespace WelraRel
             #region Catch section
             catch (Exception ex)
             { // Begin catch
-                tmpre = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             } // End catch
             #endregion
-            if (tmpre != "")
+            if (sErr != "")
             { // Begin if
-                tmpre = tmpre + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\n" + "Routine = " + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             } // End if
-            return tmpre;
+            return sErr;
         } // End SetTagMeasDelay
 
         #endregion
