@@ -2649,17 +2649,17 @@ namespace WelraRel
             {
                 //...open output file & translate each input file to output file.
                 int tempByte;
-                int toTal_file = sNamesIn.Length;
+                int nFiles = sNamesIn.Length;
 
-                FileStream[] filestrems = new FileStream[toTal_file];
+                FileStream[] arrFileStreams = new FileStream[nFiles];
                 using (FileStream fsOutput = new FileStream(sNameOut, FileMode.Create))
                 {
-                    for (int i = 0; i < toTal_file; i++)
+                    for (int i = 0; i < nFiles; i++)
                     {
                         try
                         {
-                            filestrems[i] = new FileStream(sNamesIn[i], FileMode.Open);
-                            while ((tempByte = filestrems[i].ReadByte()) != -1)
+                            arrFileStreams[i] = new FileStream(sNamesIn[i], FileMode.Open);
+                            while ((tempByte = arrFileStreams[i].ReadByte()) != -1)
                                 fsOutput.WriteByte((byte)tempByte);
                         }
                         catch (Exception e)
@@ -2668,8 +2668,8 @@ namespace WelraRel
                         }
                         finally
                         {
-                            if (filestrems[i] != null)
-                                filestrems[i].Close();
+                            if (arrFileStreams[i] != null)
+                                arrFileStreams[i].Close();
                         }
                     }
                 }
