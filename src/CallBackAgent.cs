@@ -29,7 +29,7 @@ namespace WelraRel
         /// <param name="sMessage">message to be sent out</param>
         public string SendMessage(string sMessage)
         {
-            string GetMsg = "";
+            string sMsg = "";
 
             try
             {
@@ -39,15 +39,15 @@ namespace WelraRel
             }
             catch (Exception fxEx)
             {
-                GetMsg = fxEx.Message + "\r\n" + fxEx.StackTrace;
+                sMsg = fxEx.Message + "\r\n" + fxEx.StackTrace;
             }
-            if (GetMsg.Length > 0)
+            if (sMsg.Length > 0)
             {
-                GetMsg = GetMsg + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                sMsg = sMsg + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
             }
 
             // An empty string means the message was queued.
-            return GetMsg;
+            return sMsg;
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace WelraRel
         /// <param name="sLines">message to be sent out</param>
         public static void SendMessageBack(ICallBackAgent xCallBackAgent, string sLines)
         {
-            string GetMsg = "";
+            string sMsg = "";
 
             try
             {
@@ -77,13 +77,13 @@ namespace WelraRel
             }
             catch (Exception fxEx)
             {
-                GetMsg = fxEx.Message + "\r\n" + fxEx.StackTrace;
+                sMsg = fxEx.Message + "\r\n" + fxEx.StackTrace;
             }
-            if (GetMsg.Length > 0)
+            if (sMsg.Length > 0)
             {
-                GetMsg = GetMsg + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+                sMsg = sMsg + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
                 // Unlike SendMessage, this rethrows with the routine name appended.
-                throw new Exception(GetMsg);
+                throw new Exception(sMsg);
             }
         }
 
