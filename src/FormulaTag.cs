@@ -56,7 +56,7 @@ namespace WelraRel
         /// </summary>
         public void Dispose()
         {
-            string sMyJob = "";
+            string sErr = "";
             try
             {
                 this.Dispose(true);
@@ -64,12 +64,12 @@ namespace WelraRel
             }
             catch (Exception eEx) 
             {
-                sMyJob = eEx.Message + "\r\n" + eEx.StackTrace; 
+                sErr = eEx.Message + "\r\n" + eEx.StackTrace; 
             }
 
-            if (sMyJob.Length > 0)
+            if (sErr.Length > 0)
             {
-                sMyJob += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
+                sErr += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
             }
         }
 
@@ -124,7 +124,7 @@ namespace WelraRel
         /// <returns></returns>
         public string DecodeFormula()
         {
-            string sMyJob = "";
+            string sErr = "";
 
             try
             {
@@ -180,7 +180,7 @@ namespace WelraRel
                         if (!bTIDValid)
                         {
                             m_Valid = false;
-                            sMyJob = string.Format(AOLLocalization.Properties.Resources.TagIDInFormulaDoesNotExistInTagCollection, m_CalculatedTag);
+                            sErr = string.Format(AOLLocalization.Properties.Resources.TagIDInFormulaDoesNotExistInTagCollection, m_CalculatedTag);
                             break;
                         }
 
@@ -193,13 +193,13 @@ namespace WelraRel
                     else if ((iIndex1 < 0) && (iIndex2 >= 0))
                     {
                         m_Valid = false;
-                        sMyJob = string.Format(AOLLocalization.Properties.Resources.FormulaTagHasAWithoutACorresponding, m_CalculatedTag, "]", "[");
+                        sErr = string.Format(AOLLocalization.Properties.Resources.FormulaTagHasAWithoutACorresponding, m_CalculatedTag, "]", "[");
                         break;
                     }
                     else if ((iIndex1 >= 0) && (iIndex2 < 0))
                     {
                         m_Valid = false;
-                        sMyJob = string.Format(AOLLocalization.Properties.Resources.FormulaTagHasAWithoutACorresponding, m_CalculatedTag, "[", "]");
+                        sErr = string.Format(AOLLocalization.Properties.Resources.FormulaTagHasAWithoutACorresponding, m_CalculatedTag, "[", "]");
                         break;
                     }
                 } while (iIndex1 >= 0);
@@ -212,31 +212,31 @@ namespace WelraRel
             }
             catch (System.Exception eEx)
             {
-                sMyJob = eEx.Message + "\r\n" + eEx.StackTrace; 
+                sErr = eEx.Message + "\r\n" + eEx.StackTrace; 
             }
 
-            if (sMyJob.Length > 0)
+            if (sErr.Length > 0)
             {
                 // Any reported problem, including an exception, marks the formula invalid.
                 m_Valid = false;
-                sMyJob += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
+                sErr += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
 
                 if (AppContentBase.AOLApplicationType == AOLAppTypeEnum.EngineApp)
                 {
-                    MessageUtils.LogMessageToEngineLog(AppContentBase.m_fnEngine, sMyJob, true);
+                    MessageUtils.LogMessageToEngineLog(AppContentBase.m_fnEngine, sErr, true);
                 }
                 else if (AppContentBase.AOLApplicationType == AOLAppTypeEnum.DataServerApp)
                 {
-                    MessageUtils.LogMessageToSSDLog(AppContentBase.m_fnSSDLog, sMyJob, true);
+                    MessageUtils.LogMessageToSSDLog(AppContentBase.m_fnSSDLog, sErr, true);
                 }
                 else { }
             }
-            return sMyJob;
+            return sErr;
         }
 
         public void CalcFormula(string sClientID, bool bReinitialize)
         {
-            string sMyJob = "";
+            string sErr = "";
             short iExecIndex = 0;
             bool bHasFinestLog = false;
             string sLogFileToProcess = "";
@@ -300,8 +300,8 @@ namespace WelraRel
                 // up only if DecodeFormula is called again directly.
                 if (!m_EverDecode)
                 {
-                    sMyJob = this.DecodeFormula();
-                    if (sMyJob != "")
+                    sErr = this.DecodeFormula();
+                    if (sErr != "")
                     {
                         goto Step9999;
                     }
@@ -388,8 +388,8 @@ namespace WelraRel
                             if ((bIsSet == true) && ((iValQual == 0) || (iValQual == 2) || (iValQual == 8)))
                             {
                                 eValSourceAlternateSource = ValueSourceEnum.TagValue;
-                                sMyJob = GetTagValue(sLogFileToProcess, sTagName, m_TID, sTID, eDataType, xTagCVTB, xValueObject, out sTVal);
-                                if (sMyJob != "")
+                                sErr = GetTagValue(sLogFileToProcess, sTagName, m_TID, sTID, eDataType, xTagCVTB, xValueObject, out sTVal);
+                                if (sErr != "")
                                 {
                                     goto Step9999;
                                 }
@@ -398,16 +398,16 @@ namespace WelraRel
                             {
                                 if (AppContentBase.AOLApplicationType == AOLAppTypeEnum.EngineApp)
                                 {
-                                    sMyJob = TagInEng.GetOverrideValue(sClientID, xTagInEng, ref dOverrideVal, ref sStringOverrideVal, ref eValSourceAlternateSource, out bIsOK);
-                                    if (sMyJob != "")
+                                    sErr = TagInEng.GetOverrideValue(sClientID, xTagInEng, ref dOverrideVal, ref sStringOverrideVal, ref eValSourceAlternateSource, out bIsOK);
+                                    if (sErr != "")
                                     {
                                         goto Step9999;
                                     }
                                 }
                                 else
                                 {
-                                    sMyJob = TagInSsd.GetOverrideValue(xTagInSsd, ref dOverrideVal, ref sStringOverrideVal, ref eValSourceAlternateSource, out bIsOK);
-                                    if (sMyJob != "")
+                                    sErr = TagInSsd.GetOverrideValue(xTagInSsd, ref dOverrideVal, ref sStringOverrideVal, ref eValSourceAlternateSource, out bIsOK);
+                                    if (sErr != "")
                                     {
                                         goto Step9999;
                                     }
@@ -454,8 +454,8 @@ namespace WelraRel
                             else
                             {
                                 eValSourceAlternateSource = ValueSourceEnum.TagValue;
-                                sMyJob = GetTagValue(sLogFileToProcess, sTagName, m_TID, sTID, eDataType, xTagCVTB, xValueObject, out sTVal);
-                                if (sMyJob != "")
+                                sErr = GetTagValue(sLogFileToProcess, sTagName, m_TID, sTID, eDataType, xTagCVTB, xValueObject, out sTVal);
+                                if (sErr != "")
                                 {
                                     goto Step9999;
                                 }
@@ -465,8 +465,8 @@ namespace WelraRel
                             if ((bIsSet == true) && ((iValQual == 0) || (iValQual == 2) || (iValQual == 8)))
                             {
                                 eValSourceAlternateSource = ValueSourceEnum.TagValue;
-                                sMyJob = GetTagValue(sLogFileToProcess, sTagName, m_TID, sTID, eDataType, xTagCVTB, xValueObject, out sTVal);
-                                if (sMyJob != "")
+                                sErr = GetTagValue(sLogFileToProcess, sTagName, m_TID, sTID, eDataType, xTagCVTB, xValueObject, out sTVal);
+                                if (sErr != "")
                                 {
                                     goto Step9999;
                                 }
@@ -475,16 +475,16 @@ namespace WelraRel
                             {
                                 if (AppContentBase.AOLApplicationType == AOLAppTypeEnum.EngineApp)
                                 {
-                                    sMyJob = TagInEng.GetOverrideValue(sClientID, xTagInEng, ref dOverrideVal, ref sStringOverrideVal, ref eValSourceAlternateSource, out bIsOK);
-                                    if (sMyJob != "")
+                                    sErr = TagInEng.GetOverrideValue(sClientID, xTagInEng, ref dOverrideVal, ref sStringOverrideVal, ref eValSourceAlternateSource, out bIsOK);
+                                    if (sErr != "")
                                     {
                                         goto Step9999;
                                     }
                                 }
                                 else
                                 {
-                                    sMyJob = TagInSsd.GetOverrideValue(xTagInSsd, ref dOverrideVal, ref sStringOverrideVal, ref eValSourceAlternateSource, out bIsOK);
-                                    if (sMyJob != "")
+                                    sErr = TagInSsd.GetOverrideValue(xTagInSsd, ref dOverrideVal, ref sStringOverrideVal, ref eValSourceAlternateSource, out bIsOK);
+                                    if (sErr != "")
                                     {
                                         goto Step9999;
                                     }
@@ -513,16 +513,16 @@ namespace WelraRel
                         case IfTagNotGoodEnum.OverrideAlways://2: // 2=always use override value. In SSD, tag is in DRL not Final Val DRL but its calc order is prior calcluated clacTag
                             if (AppContentBase.AOLApplicationType == AOLAppTypeEnum.EngineApp)
                             {
-                                sMyJob = TagInEng.GetOverrideValue(sClientID, xTagInEng, ref dOverrideVal, ref sStringOverrideVal, ref eValSourceAlternateSource, out bIsOK);
-                                if (sMyJob != "")
+                                sErr = TagInEng.GetOverrideValue(sClientID, xTagInEng, ref dOverrideVal, ref sStringOverrideVal, ref eValSourceAlternateSource, out bIsOK);
+                                if (sErr != "")
                                 {
                                     goto Step9999;
                                 }
                             }
                             else
                             {
-                                sMyJob = TagInSsd.GetOverrideValue(xTagInSsd, ref dOverrideVal, ref sStringOverrideVal, ref eValSourceAlternateSource, out bIsOK);
-                                if (sMyJob != "")
+                                sErr = TagInSsd.GetOverrideValue(xTagInSsd, ref dOverrideVal, ref sStringOverrideVal, ref eValSourceAlternateSource, out bIsOK);
+                                if (sErr != "")
                                 {
                                     goto Step9999;
                                 }
@@ -554,8 +554,8 @@ namespace WelraRel
                             if ((bIsSet == true) && ((iValQual == 0) || (iValQual == 2) || (iValQual == 8)))
                             {
                                 eValSourceAlternateSource = ValueSourceEnum.TagValue;
-                                sMyJob = GetTagValue(sLogFileToProcess, sTagName, m_TID, sTID, eDataType, xTagCVTB, xValueObject, out sTVal);
-                                if (sMyJob != "")
+                                sErr = GetTagValue(sLogFileToProcess, sTagName, m_TID, sTID, eDataType, xTagCVTB, xValueObject, out sTVal);
+                                if (sErr != "")
                                 {
                                     goto Step9999;
                                 }
@@ -624,8 +624,8 @@ namespace WelraRel
                 // Real is evaluated as a string, whatever the input types are.
                 if (eDataType == TagDataType.DataType_Single)
                 {
-                    sMyJob = FormulaUtils.EvaluateFormulaToDouble(sFormulaToEvaluate, out double dD);
-                    if (sMyJob.Length > 0)
+                    sErr = FormulaUtils.EvaluateFormulaToDouble(sFormulaToEvaluate, out double dD);
+                    if (sErr.Length > 0)
                     {
                         goto Step9999;
                     }
@@ -649,8 +649,8 @@ namespace WelraRel
                 else
                 {
                     iExecIndex = 11;
-                    sMyJob = FormulaUtils.EvaluateFormulaToString(sFormulaToEvaluate, out string sTValStr1);
-                    if (sMyJob.Length > 0)
+                    sErr = FormulaUtils.EvaluateFormulaToString(sFormulaToEvaluate, out string sTValStr1);
+                    if (sErr.Length > 0)
                     {
                         goto Step9999;
                     }
@@ -671,27 +671,27 @@ namespace WelraRel
             }
             catch (System.Exception eEx)
             {
-                sMyJob = eEx.Message + "\r\n" + eEx.StackTrace; 
+                sErr = eEx.Message + "\r\n" + eEx.StackTrace; 
             }
 
             // Skips caused by input quality or missing override values jump here with an empty
-            // sMyJob. They are not reported as errors, only as milestone messages.
+            // sErr. They are not reported as errors, only as milestone messages.
             Step9999:
-            if (sMyJob.Length > 0)
+            if (sErr.Length > 0)
             {
                 // EI records the last step reached, which tells the lookups and the evaluations
                 // apart when reading the log.
-                sMyJob += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString() + "  EI=" + iExecIndex.ToString() + ".";
+                sErr += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString() + "  EI=" + iExecIndex.ToString() + ".";
                 if (bHasFinestLog == true)
                 {
                     // The finest-level trace of tag names is appended only to error messages. It
                     // is never written on a successful run.
-                    sMyJob = sMyJob + "\r\n" + sLogAction;
+                    sErr = sErr + "\r\n" + sLogAction;
                 }
 
                 if (sLogFileToProcess != "")
                 {
-                    MessageUtils.LogMessage(sLogFileToProcess, sMyJob, true);
+                    MessageUtils.LogMessage(sLogFileToProcess, sErr, true);
                 }
             }
         }
@@ -703,7 +703,7 @@ namespace WelraRel
         /// <returns></returns>
         private static string GetTagNameFromTID(string sTID)
         {
-            string sMyJob = "";
+            string sErr = "";
             string sTagName = "";
             try
             {
@@ -722,15 +722,15 @@ namespace WelraRel
             }
             catch (System.Exception eEx) 
             { 
-                sMyJob = eEx.Message + "\r\n" + eEx.StackTrace; 
+                sErr = eEx.Message + "\r\n" + eEx.StackTrace; 
             }
 
-            if (sMyJob.Length > 0)
+            if (sErr.Length > 0)
             {
-                sMyJob += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
+                sErr += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
                 // This method throws instead of returning a message. Its calls in CalcFormula all
                 // sit inside the try block, which turns the exception into one.
-                throw new System.Exception(sMyJob);
+                throw new System.Exception(sErr);
             }
 
             return sTagName;
@@ -750,7 +750,7 @@ namespace WelraRel
         /// <returns></returns>
         private static string GetTagValue(string sLogFilePathName, string sTagName, int iTIDOfFormulaTag, string sTID, TagDataType iDataType, TagCVTB xTagCVTB, ValueObject xVO, out string sTVal)
         {
-            string sMyJob = "";
+            string sErr = "";
             sTVal = "";
 
             try
@@ -780,19 +780,19 @@ namespace WelraRel
             }
             catch (System.Exception eEx) 
             {
-                sMyJob = eEx.Message + "\r\n" + eEx.StackTrace; 
+                sErr = eEx.Message + "\r\n" + eEx.StackTrace; 
             }
 
-            if (sMyJob.Length > 0)
+            if (sErr.Length > 0)
             {
-                sMyJob += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
+                sErr += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
                 if ((AppContentBase.m_MessageLevel >= 2) && (sLogFilePathName != ""))//Milestones
                 {
                     MessageUtils.LogMessage(sLogFilePathName, string.Format(AOLLocalization.Properties.Resources.TagIsUsedInFormulaTagButItHasBadQualityFormulaEvaluationSkipped, GetTagNameFromTID(sTID), GetTagNameFromTID(iTIDOfFormulaTag.ToString())));
                 }
             }
 
-            return sMyJob;
+            return sErr;
         }
 
         /// <summary>
@@ -802,7 +802,7 @@ namespace WelraRel
         /// </summary>
         public string SetRHSTIDList()
         {
-            string sMyJob = "";
+            string sErr = "";
             try
             {
                 // Clearing first makes a repeated call rebuild the set from the current list. On a
@@ -813,8 +813,8 @@ namespace WelraRel
                 {
                     if (!int.TryParse(sTID, out iTID))
                     {
-                        sMyJob = string.Format(AOLLocalization.Properties.Resources.CannotBeParsedAsAnInteger, sTID);
-                        sMyJob += "\r\n" + string.Format(AOLLocalization.Properties.Resources.FormulaTagName, m_CalculatedTag);
+                        sErr = string.Format(AOLLocalization.Properties.Resources.CannotBeParsedAsAnInteger, sTID);
+                        sErr += "\r\n" + string.Format(AOLLocalization.Properties.Resources.FormulaTagName, m_CalculatedTag);
                         goto Step9999;
                     }
                     m_hsTIDOnRHS.Add(iTID);
@@ -822,15 +822,15 @@ namespace WelraRel
             }
             catch (System.Exception eEx0) 
             { 
-                sMyJob = eEx0.Message + "\r\n" + eEx0.StackTrace;
+                sErr = eEx0.Message + "\r\n" + eEx0.StackTrace;
             }
 
             Step9999:
-            if (sMyJob != "")
+            if (sErr != "")
             {
-                sMyJob += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
+                sErr += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
             }
-            return sMyJob;
+            return sErr;
         }
 
         /// <summary>
@@ -842,7 +842,7 @@ namespace WelraRel
         /// </summary>
         public string AddReferencedTags(Dictionary<string, Tag> dicTag, HashSet<int> hsTagUsedByModel)
         {
-            string sMyJob = "";
+            string sErr = "";
 
             try
             {
@@ -856,8 +856,8 @@ namespace WelraRel
                     sTID = iTID.ToString();
                     if (dicTag[sTID].TagType.GetShortValue() == (short)TagTypeConst.GBLFORMULA)
                     {//If RHS tag is a formula tag then need to add all tags used by the RHS tag
-                        sMyJob = AppContentBase.m_dicTIDFormulaTag[sTID].AddReferencedTags(dicTag, hsTagUsedByModel);
-                        if (sMyJob != "")
+                        sErr = AppContentBase.m_dicTIDFormulaTag[sTID].AddReferencedTags(dicTag, hsTagUsedByModel);
+                        if (sErr != "")
                         {
                             goto Step9999;
                         }
@@ -866,15 +866,15 @@ namespace WelraRel
             }
             catch (System.Exception eEx0) 
             { 
-                sMyJob = eEx0.Message + "\r\n" + eEx0.StackTrace; 
+                sErr = eEx0.Message + "\r\n" + eEx0.StackTrace; 
             }
 
             Step9999:
-            if (sMyJob != "")
+            if (sErr != "")
             {
-                sMyJob += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
+                sErr += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
             }
-            return sMyJob;
+            return sErr;
         }
 
         /// <summary>
@@ -884,7 +884,7 @@ namespace WelraRel
         /// <returns></returns>
         public string AddFormulaTID(HashSet<int> hsTagUsedByModel)
         {
-            string sMyJob = "";
+            string sErr = "";
 
             try
             {
@@ -913,14 +913,14 @@ namespace WelraRel
             }
             catch (System.Exception eEx0) 
             { 
-                sMyJob = eEx0.Message + "\r\n" + eEx0.StackTrace; 
+                sErr = eEx0.Message + "\r\n" + eEx0.StackTrace; 
             }
 
-            if (sMyJob != "")
+            if (sErr != "")
             {
-                sMyJob += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
+                sErr += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
             }
-            return sMyJob;
+            return sErr;
         }
 
         /// <summary>
@@ -929,7 +929,7 @@ namespace WelraRel
         /// </summary>
         public string DoIDependOnALocalTag(Dictionary<string, FormulaTag> dicTIDFormulaTag, HashSet<string> hsLocalTID, out bool bDependOnLocalTag)
         {
-            string sMyJob = "";
+            string sErr = "";
 
             bDependOnLocalTag = false;
             try
@@ -943,8 +943,8 @@ namespace WelraRel
                     }
                     else if (dicTIDFormulaTag.ContainsKey(sInStructTID))
                     {//Only dependence by outside formula tag should be considered
-                        sMyJob = dicTIDFormulaTag[sInStructTID].DoIDependOnALocalTag(dicTIDFormulaTag, hsLocalTID, out bDependOnLocalTag);
-                        if (sMyJob != "")
+                        sErr = dicTIDFormulaTag[sInStructTID].DoIDependOnALocalTag(dicTIDFormulaTag, hsLocalTID, out bDependOnLocalTag);
+                        if (sErr != "")
                         {
                             goto Step9999;
                         }
@@ -957,15 +957,15 @@ namespace WelraRel
             }
             catch (System.Exception eEx0)
             {
-                sMyJob = eEx0.Message + "\r\n" + eEx0.StackTrace; 
+                sErr = eEx0.Message + "\r\n" + eEx0.StackTrace; 
             }
 
             Step9999:
-            if (sMyJob != "")
+            if (sErr != "")
             {
-                sMyJob += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
+                sErr += "\r\n" + "Routine=" + System.Reflection.MethodBase.GetCurrentMethod().ReflectedType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().ToString();
             }
-            return sMyJob;
+            return sErr;
         }
     }//End of FormulaTag
 }//End of Namespace
