@@ -28,7 +28,7 @@ namespace WelraRel
             // .............................................................
             // STANDARD ERROR TRAPPING SECTION
             // .............................................................
-            string sThisRoutine = "";
+            string sErr = "";
             // Any failure is rethrown as a plain Exception whose message carries the original
             // message, stack trace and this routine's name.
             try
@@ -43,12 +43,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sThisRoutine = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             }
-            if (sThisRoutine.Length > 0)
+            if (sErr.Length > 0)
             {
-                sThisRoutine = sThisRoutine + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
-                throw new Exception(sThisRoutine);
+                sErr = sErr + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                throw new Exception(sErr);
             }
         }
 
@@ -57,7 +57,7 @@ namespace WelraRel
             // .............................................................
             // STANDARD ERROR TRAPPING SECTION
             // .............................................................
-            string sThisRoutine = "";
+            string sErr = "";
             try
             {
                 m_RelativePath = "";
@@ -69,12 +69,12 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sThisRoutine = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             }
-            if (sThisRoutine.Length > 0)
+            if (sErr.Length > 0)
             {
-                sThisRoutine = sThisRoutine + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
-                throw new Exception(sThisRoutine);
+                sErr = sErr + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                throw new Exception(sErr);
             }
         }
 
@@ -112,7 +112,7 @@ namespace WelraRel
                                             string sLineIn,
                                             out FileCleanUpInfo xFileCleanUpInfo)
         {
-            string sThisRoutine = "";
+            string sErr = "";
             xFileCleanUpInfo = null;
 
             try
@@ -120,11 +120,11 @@ namespace WelraRel
                 // Semicolons inside double quotes are swapped for
                 // AOLConstants.SemicolonReplacement first, so a quoted pattern list such as
                 // "*.log;*.tmp" stays one field when the line is split on semicolons.
-                sThisRoutine = StringUtils.EscapeCharacterWithinDoubleQuotes(sLineIn,
+                sErr = StringUtils.EscapeCharacterWithinDoubleQuotes(sLineIn,
 																			 ';',
 																			 AOLConstants.SemicolonReplacement,
 																			 out string sLineInUse);
-                if (sThisRoutine != "")
+                if (sErr != "")
                 {
                     goto Error_Section;
                 }
@@ -133,7 +133,7 @@ namespace WelraRel
                 // rejected.
                 if (sFields.Length != 4 && sFields.Length != 5)
                 {
-                    sThisRoutine = string.Format(Resources.ThereMustBe4Or5FieldsForLine,
+                    sErr = string.Format(Resources.ThereMustBe4Or5FieldsForLine,
                                                     sLineIn);
                     goto Error_Section;
                 }
@@ -148,8 +148,8 @@ namespace WelraRel
                 // The loop starts at 1, so field 0 is never read or validated.
                 for (int i = 1; i < sFields.Length; i++)
                 {
-                    sThisRoutine = StringUtils.RemoveDoubleQuoteOnLeftAndRightForAString(ref sFields[i]);
-                    if (sThisRoutine != "")
+                    sErr = StringUtils.RemoveDoubleQuoteOnLeftAndRightForAString(ref sFields[i]);
+                    if (sErr != "")
                     {
                         goto Error_Section;
                     }
@@ -165,7 +165,7 @@ namespace WelraRel
                             || sPathCheck.EndsWith(Path.DirectorySeparatorChar + "..")
                             || Path.IsPathRooted(sPathCheck))
                         {
-                            sThisRoutine = string.Format(Resources.RelativePathCannotContain,
+                            sErr = string.Format(Resources.RelativePathCannotContain,
                                                         sRelativePathFirstPart);
                             goto Error_Section;
                         }
@@ -173,11 +173,11 @@ namespace WelraRel
                     }
                     else if (i == 2)  // Pattern
                     {
-                        sThisRoutine = StringUtils.StringToList(sFields[i],
+                        sErr = StringUtils.StringToList(sFields[i],
                                                                 ';',
                                                                 true,
                                                                 out lstPattern);
-                        if (sThisRoutine == "")
+                        if (sErr == "")
                         {
                             continue;
                         }
@@ -193,7 +193,7 @@ namespace WelraRel
                             continue;
                         }
 
-                        sThisRoutine = string.Format(Resources.CannotBeParsedIntoARealNumberBasedOnTheGivenCulture,
+                        sErr = string.Format(Resources.CannotBeParsedIntoARealNumberBasedOnTheGivenCulture,
                                                         sFields[i],
                                                         xCultureInfo.ToString()
                                                         );
@@ -213,25 +213,25 @@ namespace WelraRel
                 // General error check
                 if (sRelativePath == "")
                 {
-                    sThisRoutine = Resources.RelativePathCannotBeBlank;
+                    sErr = Resources.RelativePathCannotBeBlank;
                     goto Error_Section;
                 }
                 // An age field equal to the "not set" value is reported the same way as a missing
                 // one.
                 if (NumericalUtils.EqualsToRMiss(dAge))
                 {
-                    sThisRoutine = Resources.TheThresholdFileAgeMustBeSpecified;
+                    sErr = Resources.TheThresholdFileAgeMustBeSpecified;
                     goto Error_Section;
                 }
                 if (lstPattern == null)  // Should not happen
                 {
-                    sThisRoutine = Resources.FileNamePatternCannotBeBlank;
+                    sErr = Resources.FileNamePatternCannotBeBlank;
                     goto Error_Section;
                 }
                 // A pattern field that yields no entries is rejected just like a missing list.
                 if (lstPattern.Count == 0)
                 {
-                    sThisRoutine = Resources.FileNamePatternCannotBeBlank;
+                    sErr = Resources.FileNamePatternCannotBeBlank;
                     goto Error_Section;
                 }
 
@@ -243,18 +243,18 @@ namespace WelraRel
             }
             catch (Exception ex)
             {
-                sThisRoutine = ex.Message + "\r\n" + ex.StackTrace;
+                sErr = ex.Message + "\r\n" + ex.StackTrace;
             }
 
             // Every validation failure jumps here, skipping object creation, so only a fully valid
             // line produces a rule.
             Error_Section:
-            if (sThisRoutine.Length > 0)
+            if (sErr.Length > 0)
             {
-                sThisRoutine = sThisRoutine + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+                sErr = sErr + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             }
 
-            return sThisRoutine;
+            return sErr;
         }
     }
 }
