@@ -28,7 +28,7 @@ namespace WelraRel
         {
             // Error text returned to the caller. An empty string means success, and any non-empty
             // text gets a "Routine=" suffix naming this method before it is returned.
-            string txtWhat = "";
+            string sErr = "";
             string sRegExp;
             List<string> lstNewOrderList = null;
             List<string> lstTIDList = null;
@@ -56,10 +56,10 @@ namespace WelraRel
                 }
                 // The order invalidation and update-flag reset above have already run if this
                 // returns an error. The tag objects themselves are still untouched at that point.
-                txtWhat = StringUtils.FilterToPattern(sFilter, out sRegExp);
-                if (txtWhat.Length > 0)
+                sErr = StringUtils.FilterToPattern(sFilter, out sRegExp);
+                if (sErr.Length > 0)
                 {
-                    return txtWhat + "\r\nRoutine=" +
+                    return sErr + "\r\nRoutine=" +
                         MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
                 }
                 lstNewOrderList = new List<string>();
@@ -181,7 +181,7 @@ namespace WelraRel
             {
                 // All exceptions are turned into returned text, so callers must check the return
                 // value. Changes made before the failure are not rolled back.
-                txtWhat = exp.Message + "\r\n" + exp.StackTrace;
+                sErr = exp.Message + "\r\n" + exp.StackTrace;
             }
             if (lstNewOrderList != null)
             {
@@ -193,12 +193,12 @@ namespace WelraRel
                 lstTIDList.Clear(); //Explicit garbage collection
                 lstTIDList = null;
             }
-            if (txtWhat.Length > 0)
+            if (sErr.Length > 0)
             {
-                txtWhat += "\r\nRoutine=" +
+                sErr += "\r\nRoutine=" +
                     MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             }
-            return txtWhat;
+            return sErr;
         }
 
         /// <summary>
@@ -213,7 +213,7 @@ namespace WelraRel
         {
             // Text variant: rows are split on semicolons, with a header line first. Values come
             // from the parsed text rather than from typed columns.
-            string txtWhat = "";
+            string sErr = "";
             List<string> lstTIDList = null;
             try
             {
@@ -259,10 +259,10 @@ namespace WelraRel
                         for (int j = 0; j < fieldNames.Length; j++)
                         {
                             // A non-empty result aborts the whole call before any tag is touched.
-                            txtWhat = StringUtils.RemoveDoubleQuoteOnLeftAndRightForAString(ref fieldNames[j]);
-                            if (txtWhat != "")
+                            sErr = StringUtils.RemoveDoubleQuoteOnLeftAndRightForAString(ref fieldNames[j]);
+                            if (sErr != "")
                             {
-                                return txtWhat + "\r\nRoutine=" +
+                                return sErr + "\r\nRoutine=" +
                                     MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
                             }
                             // Field names are upper-cased, so later lookups must use "TID",
@@ -330,10 +330,10 @@ namespace WelraRel
                 }
                 // The full line array is passed, header included, together with the upper-case
                 // column index map.
-                txtWhat = SetTagPropExec(lstNoTID, lines, dicFieldInd);
+                sErr = SetTagPropExec(lstNoTID, lines, dicFieldInd);
                 // The topic and dangling cleanup are written only when SetTagPropExec succeeds.
                 // The tag names and Updated flags set above remain either way.
-                if (txtWhat == "")
+                if (sErr == "")
                 {
                     //Write to topic
                     if (lstTIDList.Count > 0)
@@ -352,19 +352,19 @@ namespace WelraRel
             catch (Exception exp)
             {
                 // Exceptions become returned text, and partial updates are kept.
-                txtWhat = exp.Message + "\r\n" + exp.StackTrace;
+                sErr = exp.Message + "\r\n" + exp.StackTrace;
             }
             if (lstTIDList != null)
             {
                 lstTIDList.Clear(); //Explicit garbage collection
                 lstTIDList = null;
             }
-            if (txtWhat.Length > 0)
+            if (sErr.Length > 0)
             {
-                txtWhat += "\r\nRoutine=" +
+                sErr += "\r\nRoutine=" +
                     MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             }
-            return txtWhat;
+            return sErr;
         }
 
         /// <summary>
@@ -382,7 +382,7 @@ namespace WelraRel
         {
             // Same pattern as SetCimIODevice, with ten attribute flags. arrChanged must hold at
             // least 12 entries.
-            string txtWhat = "";
+            string sErr = "";
             string sRegExp;
             List<string> lstNewOrderList = null;
             List<string> lstTIDList = null;
@@ -403,8 +403,8 @@ namespace WelraRel
                 }
                 // If the filter cannot be converted, the method returns before any tag is updated.
                 // The order has already been invalidated at that point.
-                txtWhat = StringUtils.FilterToPattern(sFilter, out sRegExp);
-                if (txtWhat.Length > 0) return txtWhat + "\r\nRoutine=" +
+                sErr = StringUtils.FilterToPattern(sFilter, out sRegExp);
+                if (sErr.Length > 0) return sErr + "\r\nRoutine=" +
                     MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
                 lstNewOrderList = new List<string>();
                 lstTIDList = new List<string>();
@@ -581,7 +581,7 @@ namespace WelraRel
             catch (Exception exp)
             {
                 // Partial updates are kept, and the error text is returned.
-                txtWhat = exp.Message + "\r\n" + exp.StackTrace;
+                sErr = exp.Message + "\r\n" + exp.StackTrace;
             }
             if (lstNewOrderList != null)
             {
@@ -593,12 +593,12 @@ namespace WelraRel
                 lstTIDList.Clear(); //Explicit garbage collection
                 lstTIDList = null;
             }
-            if (txtWhat.Length > 0)
+            if (sErr.Length > 0)
             {
-                txtWhat += "\r\nRoutine=" +
+                sErr += "\r\nRoutine=" +
                     MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             }
-            return txtWhat;
+            return sErr;
         }
 
         /// <summary>
@@ -615,7 +615,7 @@ namespace WelraRel
                                                      DataTable rs, out string sTIDs)
         {
             // Same pattern with two attribute flags. arrChanged must hold at least 5 entries.
-            string txtWhat = "";
+            string sErr = "";
             string sRegExp;
             List<string> lstNewOrderList = null;
             List<string> lstTIDList = null;
@@ -636,8 +636,8 @@ namespace WelraRel
                 }
                 // A filter error returns before any tag changes, after the order has been
                 // invalidated.
-                txtWhat = StringUtils.FilterToPattern(sFilter, out sRegExp);
-                if (txtWhat.Length > 0) return txtWhat + "\r\nRoutine=" +
+                sErr = StringUtils.FilterToPattern(sFilter, out sRegExp);
+                if (sErr.Length > 0) return sErr + "\r\nRoutine=" +
                     MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
                 lstNewOrderList = new List<string>();
                 lstTIDList = new List<string>();
@@ -741,7 +741,7 @@ namespace WelraRel
             catch (Exception exp)
             {
                 // Partial updates are kept.
-                txtWhat = exp.Message + "\r\n" + exp.StackTrace;
+                sErr = exp.Message + "\r\n" + exp.StackTrace;
             }
             if (lstNewOrderList != null)
             {
@@ -753,12 +753,12 @@ namespace WelraRel
                 lstTIDList.Clear(); //Explicit garbage collection
                 lstTIDList = null;
             }
-            if (txtWhat.Length > 0)
+            if (sErr.Length > 0)
             {
-                txtWhat += "\r\nRoutine=" +
+                sErr += "\r\nRoutine=" +
                     MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             }
-            return txtWhat;
+            return sErr;
         }
 
         /// <summary>
@@ -775,7 +775,7 @@ namespace WelraRel
                                            DataTable rs, out string sTIDs)
         {
             // Same pattern with seven attribute flags. arrChanged must hold at least 9 entries.
-            string txtWhat = "";
+            string sErr = "";
             string sRegExp;
             List<string> lstNewOrderList = null;
             List<string> lstTIDList = null;
@@ -796,8 +796,8 @@ namespace WelraRel
                 }
                 // A filter error returns before any tag changes, after the order has been
                 // invalidated.
-                txtWhat = StringUtils.FilterToPattern(sFilter, out sRegExp);
-                if (txtWhat.Length > 0) return txtWhat + "\r\nRoutine=" +
+                sErr = StringUtils.FilterToPattern(sFilter, out sRegExp);
+                if (sErr.Length > 0) return sErr + "\r\nRoutine=" +
                     MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
                 lstNewOrderList = new List<string>();
                 lstTIDList = new List<string>();
@@ -936,7 +936,7 @@ namespace WelraRel
             catch (Exception exp)
             {
                 // Partial updates are kept.
-                txtWhat = exp.Message + "\r\n" + exp.StackTrace;
+                sErr = exp.Message + "\r\n" + exp.StackTrace;
             }
             if (lstNewOrderList != null)
             {
@@ -948,12 +948,12 @@ namespace WelraRel
                 lstTIDList.Clear(); //Explicit garbage collection
                 lstTIDList = null;
             }
-            if (txtWhat.Length > 0)
+            if (sErr.Length > 0)
             {
-                txtWhat += "\r\nRoutine=" +
+                sErr += "\r\nRoutine=" +
                     MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             }
-            return txtWhat;
+            return sErr;
         }
 
         /// <summary>
@@ -970,7 +970,7 @@ namespace WelraRel
                                       DataTable rs, out string sTIDs)
         {
             // Same pattern with nine attribute flags. arrChanged must hold at least 11 entries.
-            string txtWhat = "";
+            string sErr = "";
             string sRegExp;
             List<string> lstNewOrderList = null;
             List<string> lstTIDList = null;
@@ -991,8 +991,8 @@ namespace WelraRel
                 }
                 // A filter error returns before any tag changes, after the order has been
                 // invalidated.
-                txtWhat = StringUtils.FilterToPattern(sFilter, out sRegExp);
-                if (txtWhat.Length > 0) return txtWhat + "\r\nRoutine=" +
+                sErr = StringUtils.FilterToPattern(sFilter, out sRegExp);
+                if (sErr.Length > 0) return sErr + "\r\nRoutine=" +
                     MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
                 lstNewOrderList = new List<string>();
                 lstTIDList = new List<string>();
@@ -1149,7 +1149,7 @@ namespace WelraRel
             catch (Exception exp)
             {
                 // Partial updates are kept, and the error text is returned.
-                txtWhat = exp.Message + "\r\n" + exp.StackTrace;
+                sErr = exp.Message + "\r\n" + exp.StackTrace;
             }
             if (lstNewOrderList != null)
             {
@@ -1161,12 +1161,12 @@ namespace WelraRel
                 lstTIDList.Clear(); //Explicit garbage collection
                 lstTIDList = null;
             }
-            if (txtWhat.Length > 0)
+            if (sErr.Length > 0)
             {
-                txtWhat += "\r\nRoutine=" +
+                sErr += "\r\nRoutine=" +
                     MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
             }
-            return txtWhat;
+            return sErr;
         }
     }
 }
