@@ -1002,7 +1002,7 @@ namespace WelraRel
                 xData = xCxsCase.BatchGet(sArrNodePath, sArrValue, sArrAttr) as CxsBatchRequestData;
                 foreach (CxsBatchRequest item in xData.Requests)
                 {
-                    xRequest = (CxsBatchRequest)item;
+                    xRequest = item;
                     if (xRequest.Attribute != "type")
                         continue;
 
@@ -1112,7 +1112,7 @@ namespace WelraRel
                 xData = xCxsCase.BatchGet(sArrNodePath, sArrValue, sArrAttr) as CxsBatchRequestData;
                 foreach (CxsBatchRequest item in xData.Requests)
                 {
-                    xRequest = (CxsBatchRequest)item;
+                    xRequest = item;
                     if (xRequest.Attribute != "type")
                         continue;
 
@@ -1669,7 +1669,7 @@ namespace WelraRel
                 string sXID;
                 foreach (CxsBatchRequest item in xData.Requests)
                 {
-                    xRequest = (CxsBatchRequest)item;
+                    xRequest = item;
                     sNodePath = xRequest.Path;
                     sAttribute = xRequest.Attribute;
 
