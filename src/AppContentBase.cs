@@ -1472,7 +1472,7 @@ namespace WelraRel
                 {
                     if (Math.Abs(rSumOfDiffSq) < 0.0001)
                     {
-                        rPVStd = (double)AOLConstants.m_arrCon95[Nm - 1];
+                        rPVStd = AOLConstants.m_arrCon95[Nm - 1];
                     }
                     else
                     {
@@ -1481,11 +1481,11 @@ namespace WelraRel
                 }
                 else
                 {
-                    rPVStd = (double)AOLConstants.m_arrCon95[Nm - 1];
+                    rPVStd = AOLConstants.m_arrCon95[Nm - 1];
                 }
                 // Positive when the difference-to-spread ratio falls below the table value for
                 // this sample count.
-                rSsDev = (float)(((double)AOLConstants.m_arrCon95[Nm - 1] - rPVStd) * 100.0 / 1.5814);
+                rSsDev = (float)((AOLConstants.m_arrCon95[Nm - 1] - rPVStd) * 100.0 / 1.5814);
                 iDevQual = 1;
                 rMinTol = 0.0;
                 // This method only clears m_SteadyState, m_RampSS and the section values. It never

@@ -475,7 +475,7 @@ namespace WelraRel
 
                     if (bHasCultureMismatch2)
                     {
-                        sMessage = StringUtils.ConvertFileContentToEnUS((float)fVersion, sDelimiter, sTableNameOriginal, ciDataSource, ref arrSrc[i]);
+                        sMessage = StringUtils.ConvertFileContentToEnUS(fVersion, sDelimiter, sTableNameOriginal, ciDataSource, ref arrSrc[i]);
                         if (sMessage.Length > 0)
                         {
                             goto Label_End;
@@ -570,7 +570,7 @@ namespace WelraRel
                         sMessage = string.Format(AOLLocalization.Properties.Resources.FailedToGetContentFromFile, sFileName);
                         goto Label_End;
                     }
-                    sMessage = StringUtils.ReplaceTwoDoubleQuotesInVariableExport((float)fVersion, sDelimiter, ref sFileContent);
+                    sMessage = StringUtils.ReplaceTwoDoubleQuotesInVariableExport(fVersion, sDelimiter, ref sFileContent);
                     if (sMessage.Length > 0)
                     {
                         goto Label_End;
