@@ -48,7 +48,7 @@ namespace WelraRel
             this.m_Qual = 1;
             // SsdQual holds quality as text, so the integer 1 is stored as the string "1" rather
             // than as a number like Qual.
-            this.m_SsdQual = ((int)1).ToString();
+            this.m_SsdQual = 1.ToString();
             this.m_RequireCfgInfo = false;
             // DataSource starts as an empty string rather than null, unlike the other string
             // settings.
@@ -67,7 +67,7 @@ namespace WelraRel
             this.m_TID = sTid;
             this.m_FValue = -9999f;
             this.m_Qual = 1;
-            this.m_SsdQual = ((int)1).ToString();
+            this.m_SsdQual = 1.ToString();
         }
 
         public string CIMIODevice
