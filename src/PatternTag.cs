@@ -108,7 +108,6 @@ namespace WelraRel
 
         public string GetVarFullName()
         {
-            string result2;
             string sError = "";
             string sVarFullName = "";
             try
@@ -125,8 +124,7 @@ namespace WelraRel
                 throw new Exception(sError);
             }
 
-            result2 = sVarFullName;
-            return result2;
+            return sVarFullName;
         }
 
         /// <summary>
@@ -169,7 +167,6 @@ namespace WelraRel
 
         public string GetProp(string sPropertyName, out object xObj)
         {
-            string result2;
             string sError = "";
 
             string sFieldName;
@@ -219,13 +216,11 @@ namespace WelraRel
 
             if (sError.Length > 0)
                 sError = sError + "\r\n" + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
-            result2 = sError;
-            return result2;
+            return sError;
         }
 
         public string SetProp(string sPropertyName, object xObj)
         {
-            string result2;
             string sError = "";
             string sFieldName;
             FieldInfo oInfo = null;
@@ -277,8 +272,7 @@ namespace WelraRel
 
             if (sError.Length > 0)
                 sError = sError + "\r\n" + "Routine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
-            result2 = sError;
-            return result2;
+            return sError;
         }
     }
 }
