@@ -602,7 +602,7 @@ namespace WelraRel
                     // i is one past the last row written.
                     for (int j = i; j < iResultsFirstRow; j++)
                     {
-                        arrValue[lstBulkTagIndex[iTagIdx], j] = 1.0E35;
+                        arrValue[lstBulkTagIndex[iTagIdx], j] = Constants.RMiss;
                         arrQuality[lstBulkTagIndex[iTagIdx], j] = "Bad";
                     }
                 }

@@ -340,7 +340,7 @@ namespace WelraRel
             string sErrorSummary = "";
             string sErrorNow;
             // 1e35 is returned only when the value is null.
-            double theValueToReturn = 1e35;
+            double theValueToReturn = Constants.RMiss;
 
             try
             {

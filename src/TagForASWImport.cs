@@ -74,7 +74,7 @@ namespace WelraRel
                 m_ValueDataType = "2";
                 // Value and StringValue are not part of the line written by GetLineForASWImport.
                 // They are filled only through SetTagValue or the properties.
-                m_Value = 1.0E+35;
+                m_Value = Constants.RMiss;
                 m_StringValue = "";
             }
             catch (Exception exc)
