@@ -54,13 +54,13 @@ namespace WelraRel
                     }
                 }
 
-                foreach (Tag role in this.dicTag.Values)
+                foreach (Tag xTag in this.dicTag.Values)
                 {
-                    string sTID = role.TID.ToString();
+                    string sTID = xTag.TID.ToString();
                     // TagType2 is used as a bit mask against the selected types. A tag whose bits
                     // share nothing with iTagTypes is set aside in HsExcludedTIDDueTagType and
                     // skipped by every column filter. With iTagTypes at 0, every tag is excluded.
-                    if ((iTagTypes & role.TagType2) == 0)
+                    if ((iTagTypes & xTag.TagType2) == 0)
                     {
                         HsExcludedTIDDueTagType.Add(sTID);
                         continue;
@@ -83,7 +83,7 @@ namespace WelraRel
                                     // stored value. DBNull means no pending change, so the stored
                                     // value is used. Every case below follows this same rule.
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sTagName = va == DBNull.Value ? role.TagName.GetStringValue() : va.ToString();
+                                    string sTagName = va == DBNull.Value ? xTag.TagName.GetStringValue() : va.ToString();
                                     // The candidate text is upper-cased before ContainsStringU is
                                     // called. This is the same way the other string columns are
                                     // compared.
@@ -100,7 +100,7 @@ namespace WelraRel
                             case "Description":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sDescription = va == DBNull.Value ? role.Description.GetStringValue() : va.ToString();
+                                    string sDescription = va == DBNull.Value ? xTag.Description.GetStringValue() : va.ToString();
                                     if (false == colFilter.ContainsStringU(sDescription.ToUpper()))
                                     {
                                         continue;
@@ -111,7 +111,7 @@ namespace WelraRel
                             case "DcsImsUnits":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sDcsImsUnits = va == DBNull.Value ? role.DcsImsUnits.GetStringValue() : va.ToString();
+                                    string sDcsImsUnits = va == DBNull.Value ? xTag.DcsImsUnits.GetStringValue() : va.ToString();
                                     if (false == colFilter.ContainsStringU(sDcsImsUnits.ToUpper()))
                                     {
                                         continue;
@@ -122,7 +122,7 @@ namespace WelraRel
                             case "TagType":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short iTagType = va == DBNull.Value ? role.TagType.GetShortValue() : Convert.ToInt16(va);
+                                    short iTagType = va == DBNull.Value ? xTag.TagType.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(iTagType))
                                     {
                                         continue;
@@ -140,7 +140,7 @@ namespace WelraRel
                                     // form.
                                     if (va == DBNull.Value)
                                     {
-                                        sFormula = role.Formula.GetStringValue();
+                                        sFormula = xTag.Formula.GetStringValue();
                                         Msg = this.ConvertFormu("I2S", sFormula, out sFormulaOut, true);
                                         // A conversion failure aborts the whole pass and skips the
                                         // remaining tags and filters.
@@ -161,7 +161,7 @@ namespace WelraRel
                             case "OutPutToIMD":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    int iOutPutToIMD = va == DBNull.Value ? role.OutPutToIMD.GetIntValue() : Convert.ToInt32(va);
+                                    int iOutPutToIMD = va == DBNull.Value ? xTag.OutPutToIMD.GetIntValue() : Convert.ToInt32(va);
                                     if (false == colFilter.ContainsInteger(iOutPutToIMD))
                                     {
                                         continue;
@@ -172,7 +172,7 @@ namespace WelraRel
                             case "ValueDataType":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short iValueDataType = va == DBNull.Value ? role.ValueDataType.GetShortValue() : Convert.ToInt16(va);
+                                    short iValueDataType = va == DBNull.Value ? xTag.ValueDataType.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(iValueDataType))
                                     {
                                         continue;
@@ -187,7 +187,7 @@ namespace WelraRel
                                     // NumberStyles.Any. For example, "1,234.5" parses to 1234.5
                                     // whatever the machine's culture is. A value in another format
                                     // throws and ends the pass.
-                                    float WeightGood = va == DBNull.Value ? role.WeightGood.GetFloatValue() : float.Parse(va.ToString(), NumberStyles.Any, AOLConstants.Culture_enUS);
+                                    float WeightGood = va == DBNull.Value ? xTag.WeightGood.GetFloatValue() : float.Parse(va.ToString(), NumberStyles.Any, AOLConstants.Culture_enUS);
                                     // Numbers are compared as text formatted with
                                     // StringUtils.DigitalFormat, so stored and pending values
                                     // match only when their formatted forms agree.
@@ -201,7 +201,7 @@ namespace WelraRel
                             case "WeightBad":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    float WeightBad = va == DBNull.Value ? role.WeightBad.GetFloatValue() : float.Parse(va.ToString(), NumberStyles.Any, AOLConstants.Culture_enUS);
+                                    float WeightBad = va == DBNull.Value ? xTag.WeightBad.GetFloatValue() : float.Parse(va.ToString(), NumberStyles.Any, AOLConstants.Culture_enUS);
                                     if (false == colFilter.ContainsDouble(WeightBad.ToString(StringUtils.DigitalFormat)))
                                     {
                                         continue;
@@ -212,7 +212,7 @@ namespace WelraRel
                             case "LowLimit":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    double LowLimit = va == DBNull.Value ? role.LowLimit.GetDoubleValue() : Convert.ToDouble(va);
+                                    double LowLimit = va == DBNull.Value ? xTag.LowLimit.GetDoubleValue() : Convert.ToDouble(va);
                                     if (false == colFilter.ContainsDouble(LowLimit.ToString(StringUtils.DigitalFormat)))
                                     {
                                         continue;
@@ -223,7 +223,7 @@ namespace WelraRel
                             case "LowLimitClampFlag":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short LowLimitClampFlag = va == DBNull.Value ? role.LowLimitClampFlag.GetShortValue() : Convert.ToInt16(va);
+                                    short LowLimitClampFlag = va == DBNull.Value ? xTag.LowLimitClampFlag.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(LowLimitClampFlag))
                                     {
                                         continue;
@@ -234,7 +234,7 @@ namespace WelraRel
                             case "UpperLimit":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    double UpperLimit = va == DBNull.Value ? role.UpperLimit.GetDoubleValue() : Convert.ToDouble(va);
+                                    double UpperLimit = va == DBNull.Value ? xTag.UpperLimit.GetDoubleValue() : Convert.ToDouble(va);
                                     if (false == colFilter.ContainsDouble(UpperLimit.ToString(StringUtils.DigitalFormat)))
                                     {
                                         continue;
@@ -245,7 +245,7 @@ namespace WelraRel
                             case "UpperLimitClampFlag":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short UpperLimitClampFlag = va == DBNull.Value ? role.UpperLimitClampFlag.GetShortValue() : Convert.ToInt16(va);
+                                    short UpperLimitClampFlag = va == DBNull.Value ? xTag.UpperLimitClampFlag.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(UpperLimitClampFlag))
                                     {
                                         continue;
@@ -256,7 +256,7 @@ namespace WelraRel
                             case "OptLowLimit":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    double OptLowLimit = va == DBNull.Value ? role.OptLowLimit.GetDoubleValue() : Convert.ToDouble(va);
+                                    double OptLowLimit = va == DBNull.Value ? xTag.OptLowLimit.GetDoubleValue() : Convert.ToDouble(va);
                                     if (false == colFilter.ContainsDouble(OptLowLimit.ToString(StringUtils.DigitalFormat)))
                                     {
                                         continue;
@@ -267,7 +267,7 @@ namespace WelraRel
                             case "OptUpperLimit":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    double OptUpperLimit = va == DBNull.Value ? role.OptUpperLimit.GetDoubleValue() : Convert.ToDouble(va);
+                                    double OptUpperLimit = va == DBNull.Value ? xTag.OptUpperLimit.GetDoubleValue() : Convert.ToDouble(va);
                                     if (false == colFilter.ContainsDouble(OptUpperLimit.ToString(StringUtils.DigitalFormat)))
                                     {
                                         continue;
@@ -278,7 +278,7 @@ namespace WelraRel
                             case "CIMIODevice":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sCIMIODevice = va == DBNull.Value ? role.CIMIODevice.GetStringValue() : va.ToString();
+                                    string sCIMIODevice = va == DBNull.Value ? xTag.CIMIODevice.GetStringValue() : va.ToString();
                                     if (false == colFilter.ContainsStringU(sCIMIODevice.ToUpper()))
                                     {
                                         continue;
@@ -289,7 +289,7 @@ namespace WelraRel
                             case "CIMIOSource":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sCIMIOSource = va == DBNull.Value ? role.CIMIOSource.GetStringValue() : va.ToString();
+                                    string sCIMIOSource = va == DBNull.Value ? xTag.CIMIOSource.GetStringValue() : va.ToString();
                                     if (false == colFilter.ContainsStringU(sCIMIOSource.ToUpper()))
                                     {
                                         continue;
@@ -300,7 +300,7 @@ namespace WelraRel
                             case "CIMIOUnit":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sCIMIOUnit = va == DBNull.Value ? role.CIMIOUnit.GetStringValue() : va.ToString();
+                                    string sCIMIOUnit = va == DBNull.Value ? xTag.CIMIOUnit.GetStringValue() : va.ToString();
                                     if (false == colFilter.ContainsStringU(sCIMIOUnit.ToUpper()))
                                     {
                                         continue;
@@ -311,7 +311,7 @@ namespace WelraRel
                             case "CIMIOFormat":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sCIMIOFormat = va == DBNull.Value ? role.CIMIOFormat.GetStringValue() : va.ToString();
+                                    string sCIMIOFormat = va == DBNull.Value ? xTag.CIMIOFormat.GetStringValue() : va.ToString();
                                     if (false == colFilter.ContainsStringU(sCIMIOFormat.ToUpper()))
                                     {
                                         continue;
@@ -322,7 +322,7 @@ namespace WelraRel
                             case "Validated":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short Validated = va == DBNull.Value ? role.Validated.GetShortValue() : Convert.ToInt16(va);
+                                    short Validated = va == DBNull.Value ? xTag.Validated.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(Validated))
                                     {
                                         continue;
@@ -333,7 +333,7 @@ namespace WelraRel
                             case "ADSAValidated":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    int ADSAValidated = va == DBNull.Value ? role.ADSAValidated.GetIntValue() : Convert.ToInt32(va);
+                                    int ADSAValidated = va == DBNull.Value ? xTag.ADSAValidated.GetIntValue() : Convert.ToInt32(va);
                                     if (false == colFilter.ContainsInteger(ADSAValidated))
                                     {
                                         continue;
@@ -344,7 +344,7 @@ namespace WelraRel
                             case "ValidationOption":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short ValidationOption = va == DBNull.Value ? role.ValidationOption.GetShortValue() : Convert.ToInt16(va);
+                                    short ValidationOption = va == DBNull.Value ? xTag.ValidationOption.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(ValidationOption))
                                     {
                                         continue;
@@ -355,7 +355,7 @@ namespace WelraRel
                             case "UserAttribute":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sUserAttribute = va == DBNull.Value ? role.UserAttribute.GetStringValue() : va.ToString();
+                                    string sUserAttribute = va == DBNull.Value ? xTag.UserAttribute.GetStringValue() : va.ToString();
                                     if (false == colFilter.ContainsStringU(sUserAttribute.ToUpper()))
                                     {
                                         continue;
@@ -366,7 +366,7 @@ namespace WelraRel
                             case "SSOutputTag":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    int iRefTID = va == DBNull.Value ? role.SSOutputTag.GetIntValue() : Convert.ToInt32(va);
+                                    int iRefTID = va == DBNull.Value ? xTag.SSOutputTag.GetIntValue() : Convert.ToInt32(va);
                                     // A referenced tag ID of 0 means no reference and is matched
                                     // as an empty name. Any other ID is looked up directly in
                                     // dicTag, so an ID with no entry raises KeyNotFoundException,
@@ -382,7 +382,7 @@ namespace WelraRel
                             case "AverageTag":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    int iRefTID = va == DBNull.Value ? role.AverageTag.GetIntValue() : Convert.ToInt32(va);
+                                    int iRefTID = va == DBNull.Value ? xTag.AverageTag.GetIntValue() : Convert.ToInt32(va);
                                     string sRefTagName = iRefTID == 0 ? "" : this.dicTag[iRefTID.ToString()].TagName.GetStringValue().ToUpper();
                                     if (false == colFilter.ContainsStringU(sRefTagName))
                                     {
@@ -394,7 +394,7 @@ namespace WelraRel
                             case "SSTimeSpan":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    int SSTimeSpan = va == DBNull.Value ? role.SSTimeSpan.GetIntValue() : Convert.ToInt32(va);
+                                    int SSTimeSpan = va == DBNull.Value ? xTag.SSTimeSpan.GetIntValue() : Convert.ToInt32(va);
                                     if (false == colFilter.ContainsInteger(SSTimeSpan))
                                     {
                                         continue;
@@ -405,7 +405,7 @@ namespace WelraRel
                             case "ManualInputValue":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    double ManualInputValue = va == DBNull.Value ? role.ManualInputValue.GetDoubleValue() : Convert.ToDouble(va);
+                                    double ManualInputValue = va == DBNull.Value ? xTag.ManualInputValue.GetDoubleValue() : Convert.ToDouble(va);
                                     if (false == colFilter.ContainsDouble(ManualInputValue.ToString(StringUtils.DigitalFormat)))
                                     {
                                         continue;
@@ -416,7 +416,7 @@ namespace WelraRel
                             case "ManualInputValueString":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sManualInputValueString = va == DBNull.Value ? role.ManualInputValueString.GetStringValue() : va.ToString();
+                                    string sManualInputValueString = va == DBNull.Value ? xTag.ManualInputValueString.GetStringValue() : va.ToString();
                                     if (false == colFilter.ContainsStringU(sManualInputValueString.ToUpper()))
                                     {
                                         continue;
@@ -427,7 +427,7 @@ namespace WelraRel
                             case "AveragePeriod":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    int AveragePeriod = va == DBNull.Value ? role.AveragePeriod.GetIntValue() : Convert.ToInt32(va);
+                                    int AveragePeriod = va == DBNull.Value ? xTag.AveragePeriod.GetIntValue() : Convert.ToInt32(va);
                                     if (false == colFilter.ContainsInteger(AveragePeriod))
                                     {
                                         continue;
@@ -438,7 +438,7 @@ namespace WelraRel
                             case "SSType":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short SSType = va == DBNull.Value ? role.SSType.GetShortValue() : Convert.ToInt16(va);
+                                    short SSType = va == DBNull.Value ? xTag.SSType.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(SSType))
                                     {
                                         continue;
@@ -449,7 +449,7 @@ namespace WelraRel
                             case "SSMethod":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short SSMethod = va == DBNull.Value ? role.SSMethod.GetShortValue() : Convert.ToInt16(va);
+                                    short SSMethod = va == DBNull.Value ? xTag.SSMethod.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(SSMethod))
                                     {
                                         continue;
@@ -460,7 +460,7 @@ namespace WelraRel
                             case "LightFilter":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    double LightFilter = va == DBNull.Value ? role.LightFilter.GetDoubleValue() : Convert.ToDouble(va);
+                                    double LightFilter = va == DBNull.Value ? xTag.LightFilter.GetDoubleValue() : Convert.ToDouble(va);
                                     if (false == colFilter.ContainsDouble(LightFilter.ToString(StringUtils.DigitalFormat)))
                                     {
                                         continue;
@@ -471,7 +471,7 @@ namespace WelraRel
                             case "HeavyFilter":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    double HeavyFilter = va == DBNull.Value ? role.HeavyFilter.GetDoubleValue() : Convert.ToDouble(va);
+                                    double HeavyFilter = va == DBNull.Value ? xTag.HeavyFilter.GetDoubleValue() : Convert.ToDouble(va);
                                     if (false == colFilter.ContainsDouble(HeavyFilter.ToString(StringUtils.DigitalFormat)))
                                     {
                                         continue;
@@ -482,7 +482,7 @@ namespace WelraRel
                             case "BadFlagFrozenValues":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short BadFlagFrozenValues = va == DBNull.Value ? role.BadFlagFrozenValues.GetShortValue() : Convert.ToInt16(va);
+                                    short BadFlagFrozenValues = va == DBNull.Value ? xTag.BadFlagFrozenValues.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(BadFlagFrozenValues))
                                     {
                                         continue;
@@ -493,7 +493,7 @@ namespace WelraRel
                             case "IfNotGood":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short IfNotGood = va == DBNull.Value ? role.IfNotGood.GetShortValue() : Convert.ToInt16(va);
+                                    short IfNotGood = va == DBNull.Value ? xTag.IfNotGood.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(IfNotGood))
                                     {
                                         continue;
@@ -504,7 +504,7 @@ namespace WelraRel
                             case "OverrideTag":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    int iRefTID = va == DBNull.Value ? role.OverrideTag.GetIntValue() : Convert.ToInt32(va);
+                                    int iRefTID = va == DBNull.Value ? xTag.OverrideTag.GetIntValue() : Convert.ToInt32(va);
                                     string sRefTagName = iRefTID == 0 ? "" : this.dicTag[iRefTID.ToString()].TagName.GetStringValue().ToUpper();
                                     if (false == colFilter.ContainsStringU(sRefTagName))
                                     {
@@ -516,7 +516,7 @@ namespace WelraRel
                             case "OverrideValue":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    double OverrideValue = va == DBNull.Value ? role.OverrideValue.GetDoubleValue() : Convert.ToDouble(va);
+                                    double OverrideValue = va == DBNull.Value ? xTag.OverrideValue.GetDoubleValue() : Convert.ToDouble(va);
                                     if (false == colFilter.ContainsDouble(OverrideValue.ToString(StringUtils.DigitalFormat)))
                                     {
                                         continue;
@@ -527,7 +527,7 @@ namespace WelraRel
                             case "OverrideValueString":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sOverrideValueString = va == DBNull.Value ? role.OverrideValueString.GetStringValue() : va.ToString();
+                                    string sOverrideValueString = va == DBNull.Value ? xTag.OverrideValueString.GetStringValue() : va.ToString();
                                     if (false == colFilter.ContainsStringU(sOverrideValueString.ToUpper()))
                                     {
                                         continue;
@@ -538,7 +538,7 @@ namespace WelraRel
                             case "InitTag":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    int iRefTID = va == DBNull.Value ? role.InitTag.GetIntValue() : Convert.ToInt32(va);
+                                    int iRefTID = va == DBNull.Value ? xTag.InitTag.GetIntValue() : Convert.ToInt32(va);
                                     string sRefTagName = iRefTID == 0 ? "" : this.dicTag[iRefTID.ToString()].TagName.GetStringValue().ToUpper();
                                     if (false == colFilter.ContainsStringU(sRefTagName))
                                     {
@@ -550,7 +550,7 @@ namespace WelraRel
                             case "ParameterName":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sParameterName = va == DBNull.Value ? role.ParameterName.GetStringValue() : va.ToString();
+                                    string sParameterName = va == DBNull.Value ? xTag.ParameterName.GetStringValue() : va.ToString();
                                     if (false == colFilter.ContainsStringU(sParameterName.ToUpper()))
                                     {
                                         continue;
@@ -561,7 +561,7 @@ namespace WelraRel
                             case "ParamUnits":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sParamUnits = va == DBNull.Value ? role.ParamUnits.GetStringValue() : va.ToString();
+                                    string sParamUnits = va == DBNull.Value ? xTag.ParamUnits.GetStringValue() : va.ToString();
                                     if (false == colFilter.ContainsStringU(sParamUnits.ToUpper()))
                                     {
                                         continue;
@@ -572,7 +572,7 @@ namespace WelraRel
                             case "UseBasicTableUnits":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    bool bUseBasicTableUnits = va == DBNull.Value ? role.UseBasicTableUnits.GetBoolValue() : Convert.ToBoolean(va);
+                                    bool bUseBasicTableUnits = va == DBNull.Value ? xTag.UseBasicTableUnits.GetBoolValue() : Convert.ToBoolean(va);
                                     // Boolean columns test membership in HsSelectedBoolean instead
                                     // of calling a Contains method. If a filter has neither true
                                     // nor false selected, it matches no tag.
@@ -586,7 +586,7 @@ namespace WelraRel
                             case "ParamDefaultValue":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    double ParamDefaultValue = va == DBNull.Value ? role.ParamDefaultValue.GetDoubleValue() : Convert.ToDouble(va);
+                                    double ParamDefaultValue = va == DBNull.Value ? xTag.ParamDefaultValue.GetDoubleValue() : Convert.ToDouble(va);
                                     if (false == colFilter.ContainsDouble(ParamDefaultValue.ToString(StringUtils.DigitalFormat)))
                                     {
                                         continue;
@@ -597,7 +597,7 @@ namespace WelraRel
                             case "InputBeforeCase1":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    bool bInputBeforeCase1 = va == DBNull.Value ? role.InputBeforeCase1.GetBoolValue() : Convert.ToBoolean(va);
+                                    bool bInputBeforeCase1 = va == DBNull.Value ? xTag.InputBeforeCase1.GetBoolValue() : Convert.ToBoolean(va);
                                     if (false == colFilter.HsSelectedBoolean.Contains(bInputBeforeCase1))
                                     {
                                         continue;
@@ -608,7 +608,7 @@ namespace WelraRel
                             case "InputBeforeCase2":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    bool bInputBeforeCase2 = va == DBNull.Value ? role.InputBeforeCase2.GetBoolValue() : Convert.ToBoolean(va);
+                                    bool bInputBeforeCase2 = va == DBNull.Value ? xTag.InputBeforeCase2.GetBoolValue() : Convert.ToBoolean(va);
                                     if (false == colFilter.HsSelectedBoolean.Contains(bInputBeforeCase2))
                                     {
                                         continue;
@@ -619,7 +619,7 @@ namespace WelraRel
                             case "OutputAfterCase1":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    bool bOutputAfterCase1 = va == DBNull.Value ? role.OutputAfterCase1.GetBoolValue() : Convert.ToBoolean(va);
+                                    bool bOutputAfterCase1 = va == DBNull.Value ? xTag.OutputAfterCase1.GetBoolValue() : Convert.ToBoolean(va);
                                     if (false == colFilter.HsSelectedBoolean.Contains(bOutputAfterCase1))
                                     {
                                         continue;
@@ -630,7 +630,7 @@ namespace WelraRel
                             case "OutputAfterCase2":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    bool bOutputAfterCase2 = va == DBNull.Value ? role.OutputAfterCase2.GetBoolValue() : Convert.ToBoolean(va);
+                                    bool bOutputAfterCase2 = va == DBNull.Value ? xTag.OutputAfterCase2.GetBoolValue() : Convert.ToBoolean(va);
                                     if (false == colFilter.HsSelectedBoolean.Contains(bOutputAfterCase2))
                                     {
                                         continue;
@@ -641,7 +641,7 @@ namespace WelraRel
                             case "OutputAfterFullCase":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    bool bOutputAfterFullCase = va == DBNull.Value ? role.OutputAfterFullCase.GetBoolValue() : Convert.ToBoolean(va);
+                                    bool bOutputAfterFullCase = va == DBNull.Value ? xTag.OutputAfterFullCase.GetBoolValue() : Convert.ToBoolean(va);
                                     if (false == colFilter.HsSelectedBoolean.Contains(bOutputAfterFullCase))
                                     {
                                         continue;
@@ -652,7 +652,7 @@ namespace WelraRel
                             case "ParamDataType":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short ParamDataType = va == DBNull.Value ? role.ParamDataType.GetShortValue() : Convert.ToInt16(va);
+                                    short ParamDataType = va == DBNull.Value ? xTag.ParamDataType.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(ParamDataType))
                                     {
                                         continue;
@@ -663,7 +663,7 @@ namespace WelraRel
                             case "OnBadInput":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short OnBadInput = va == DBNull.Value ? role.OnBadInput.GetShortValue() : Convert.ToInt16(va);
+                                    short OnBadInput = va == DBNull.Value ? xTag.OnBadInput.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(OnBadInput))
                                     {
                                         continue;
@@ -674,7 +674,7 @@ namespace WelraRel
                             case "OnNoLastGoodValue":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short OnNoLastGoodValue = va == DBNull.Value ? role.OnNoLastGoodValue.GetShortValue() : Convert.ToInt16(va);
+                                    short OnNoLastGoodValue = va == DBNull.Value ? xTag.OnNoLastGoodValue.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(OnNoLastGoodValue))
                                     {
                                         continue;
@@ -686,7 +686,7 @@ namespace WelraRel
                             case "TestValue":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    double TestValue = va == DBNull.Value ? role.TestValue.GetDoubleValue() : Convert.ToDouble(va);
+                                    double TestValue = va == DBNull.Value ? xTag.TestValue.GetDoubleValue() : Convert.ToDouble(va);
                                     if (false == colFilter.ContainsDouble(TestValue.ToString(StringUtils.DigitalFormat)))
                                     {
                                         continue;
@@ -697,7 +697,7 @@ namespace WelraRel
                             case "TestValueString":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sTestValueString = va == DBNull.Value ? role.TestValueString.GetStringValue() : va.ToString();
+                                    string sTestValueString = va == DBNull.Value ? xTag.TestValueString.GetStringValue() : va.ToString();
                                     if (false == colFilter.ContainsStringU(sTestValueString.ToUpper()))
                                     {
                                         continue;
@@ -708,7 +708,7 @@ namespace WelraRel
                             case "TestValueStatus":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short TestValueStatus = va == DBNull.Value ? role.TestValueStatus.GetShortValue() : Convert.ToInt16(va);
+                                    short TestValueStatus = va == DBNull.Value ? xTag.TestValueStatus.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(TestValueStatus))
                                     {
                                         continue;
@@ -719,7 +719,7 @@ namespace WelraRel
                             case "Scale":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short Scale = va == DBNull.Value ? role.Scale.GetShortValue() : Convert.ToInt16(va);
+                                    short Scale = va == DBNull.Value ? xTag.Scale.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(Scale))
                                     {
                                         continue;
@@ -730,7 +730,7 @@ namespace WelraRel
                             case "UpperPlotScale":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    double UpperPlotScale = va == DBNull.Value ? role.UpperPlotScale.GetDoubleValue() : Convert.ToDouble(va);
+                                    double UpperPlotScale = va == DBNull.Value ? xTag.UpperPlotScale.GetDoubleValue() : Convert.ToDouble(va);
                                     if (false == colFilter.ContainsDouble(UpperPlotScale.ToString(StringUtils.DigitalFormat)))
                                     {
                                         continue;
@@ -741,7 +741,7 @@ namespace WelraRel
                             case "LowerPlotScale":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    double LowerPlotScale = va == DBNull.Value ? role.LowerPlotScale.GetDoubleValue() : Convert.ToDouble(va);
+                                    double LowerPlotScale = va == DBNull.Value ? xTag.LowerPlotScale.GetDoubleValue() : Convert.ToDouble(va);
                                     if (false == colFilter.ContainsDouble(LowerPlotScale.ToString(StringUtils.DigitalFormat)))
                                     {
                                         continue;
@@ -752,7 +752,7 @@ namespace WelraRel
                             case "DataSource":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sDataSource = va == DBNull.Value ? role.DataSource.GetStringValue() : va.ToString();
+                                    string sDataSource = va == DBNull.Value ? xTag.DataSource.GetStringValue() : va.ToString();
                                     if (false == colFilter.ContainsStringU(sDataSource.ToUpper()))
                                     {
                                         continue;
@@ -763,7 +763,7 @@ namespace WelraRel
                             case "UseDSForOnline":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    bool UseDSForOnline = va == DBNull.Value ? role.UseDSForOnline.GetBoolValue() : Convert.ToBoolean(va);
+                                    bool UseDSForOnline = va == DBNull.Value ? xTag.UseDSForOnline.GetBoolValue() : Convert.ToBoolean(va);
                                     if (false == colFilter.HsSelectedBoolean.Contains(UseDSForOnline))
                                     {
                                         continue;
@@ -774,7 +774,7 @@ namespace WelraRel
                             case "MeasDelay":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    int MeasDelay = va == DBNull.Value ? role.MeasDelay.GetIntValue() : Convert.ToInt32(va);
+                                    int MeasDelay = va == DBNull.Value ? xTag.MeasDelay.GetIntValue() : Convert.ToInt32(va);
                                     if (false == colFilter.ContainsInteger(MeasDelay))
                                     {
                                         continue;
@@ -785,7 +785,7 @@ namespace WelraRel
                             case "ParamDefaultCharValue":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sParamDefaultCharValue = va == DBNull.Value ? role.ParamDefaultCharValue.GetStringValue() : va.ToString();
+                                    string sParamDefaultCharValue = va == DBNull.Value ? xTag.ParamDefaultCharValue.GetStringValue() : va.ToString();
                                     if (false == colFilter.ContainsStringU(sParamDefaultCharValue.ToUpper()))
                                     {
                                         continue;
@@ -796,7 +796,7 @@ namespace WelraRel
                             case "TagFlags":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    int TagFlags = va == DBNull.Value ? role.TagFlags.GetIntValue() : Convert.ToInt32(va);
+                                    int TagFlags = va == DBNull.Value ? xTag.TagFlags.GetIntValue() : Convert.ToInt32(va);
                                     if (false == colFilter.ContainsInteger(TagFlags))
                                     {
                                         continue;
@@ -807,7 +807,7 @@ namespace WelraRel
                             case "DCSReadIgnore":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    short DCSReadIgnore = va == DBNull.Value ? role.DCSReadIgnore.GetShortValue() : Convert.ToInt16(va);
+                                    short DCSReadIgnore = va == DBNull.Value ? xTag.DCSReadIgnore.GetShortValue() : Convert.ToInt16(va);
                                     if (false == colFilter.ContainsInteger(DCSReadIgnore))
                                     {
                                         continue;
@@ -818,7 +818,7 @@ namespace WelraRel
                             case "TrendOn":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    bool TrendOn = va == DBNull.Value ? role.TrendOn.GetBoolValue() : Convert.ToBoolean(va);
+                                    bool TrendOn = va == DBNull.Value ? xTag.TrendOn.GetBoolValue() : Convert.ToBoolean(va);
                                     if (false == colFilter.HsSelectedBoolean.Contains(TrendOn))
                                     {
                                         continue;
@@ -829,7 +829,7 @@ namespace WelraRel
                             case "Tolerance":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    double Tolerance = va == DBNull.Value ? role.Tolerance.GetDoubleValue() : Convert.ToDouble(va);
+                                    double Tolerance = va == DBNull.Value ? xTag.Tolerance.GetDoubleValue() : Convert.ToDouble(va);
                                     if (false == colFilter.ContainsDouble(Tolerance.ToString(StringUtils.DigitalFormat)))
                                     {
                                         continue;
@@ -840,7 +840,7 @@ namespace WelraRel
                             case "TrendTolerance":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    double TrendTolerance = va == DBNull.Value ? role.TrendTolerance.GetDoubleValue() : Convert.ToDouble(va);
+                                    double TrendTolerance = va == DBNull.Value ? xTag.TrendTolerance.GetDoubleValue() : Convert.ToDouble(va);
                                     if (false == colFilter.ContainsDouble(TrendTolerance.ToString(StringUtils.DigitalFormat)))
                                     {
                                         continue;
@@ -851,7 +851,7 @@ namespace WelraRel
                             case "IncludeForDCRun":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    bool IncludeForDCRun = va == DBNull.Value ? role.IncludeForDCRun.GetBoolValue() : Convert.ToBoolean(va);
+                                    bool IncludeForDCRun = va == DBNull.Value ? xTag.IncludeForDCRun.GetBoolValue() : Convert.ToBoolean(va);
                                     if (false == colFilter.HsSelectedBoolean.Contains(IncludeForDCRun))
                                     {
                                         continue;
@@ -862,7 +862,7 @@ namespace WelraRel
                             case "Miscellaneous":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_" + colFilter.FieldNameU + "_" + sTID);
-                                    string sMiscellaneous = va == DBNull.Value ? role.Miscellaneous.GetStringValue() : va.ToString();
+                                    string sMiscellaneous = va == DBNull.Value ? xTag.Miscellaneous.GetStringValue() : va.ToString();
                                     if (false == colFilter.ContainsStringU(sMiscellaneous.ToUpper()))
                                     {
                                         continue;
@@ -872,13 +872,13 @@ namespace WelraRel
                                 }
                             case "UnitType":
                                 {
-                                    string sPhysicalTypeDisplayName = role.PhysicalTypeDisplayName;
+                                    string sPhysicalTypeDisplayName = xTag.PhysicalTypeDisplayName;
                                     // Unlike the other cases, the pending-change key here is built
                                     // from the literal "UNITTYPE" rather than
                                     // colFilter.FieldNameU, so the unit type is looked up under
                                     // the same key that the SourceUnits case uses.
-                                    object va = xPChangeGroup.GetValByKeyU("TAGS_UNITTYPE_" + role.TID.ToString());
-                                    int UnitType = va == DBNull.Value ? role.UnitType_Renamed.GetIntValue() : Convert.ToInt32(va);
+                                    object va = xPChangeGroup.GetValByKeyU("TAGS_UNITTYPE_" + xTag.TID.ToString());
+                                    int UnitType = va == DBNull.Value ? xTag.UnitType_Renamed.GetIntValue() : Convert.ToInt32(va);
 
                                     // A blank display name with unit type 44 is replaced by the
                                     // literal "Dimensionles" before the lookup. The spelling is
@@ -909,9 +909,9 @@ namespace WelraRel
                                     // over the stored value. The unit name is then looked up from
                                     // the pair.
                                     va = xPChangeGroup.GetValByKeyU("TAGS_UNITTYPE_" + sTID);
-                                    int UnitType = va == DBNull.Value ? role.UnitType_Renamed.GetIntValue() : Convert.ToInt32(va);
+                                    int UnitType = va == DBNull.Value ? xTag.UnitType_Renamed.GetIntValue() : Convert.ToInt32(va);
                                     va = xPChangeGroup.GetValByKeyU("TAGS_SOURCEUNITS_" + sTID);
-                                    int SourceUnits = va == DBNull.Value ? role.SourceUnits.GetIntValue() : Convert.ToInt32(va);
+                                    int SourceUnits = va == DBNull.Value ? xTag.SourceUnits.GetIntValue() : Convert.ToInt32(va);
 
                                     Msg = xUnitsGroup.GetUNameByIDs(UOMPurposeEnum.Tag, UnitType.ToString(), SourceUnits.ToString(), out string PUD);
                                     if (Msg.Length > 0) { goto FunctionReturn; }
@@ -925,7 +925,7 @@ namespace WelraRel
                             case "Section":
                                 {
                                     object va = xPChangeGroup.GetValByKeyU("TAGS_SECTION_" + sTID);
-                                    int SectionTID = va == DBNull.Value ? role.Section.GetIntValue() : Convert.ToInt32(va);
+                                    int SectionTID = va == DBNull.Value ? xTag.Section.GetIntValue() : Convert.ToInt32(va);
                                     // A section ID of 0 matches as an empty name. Any other ID
                                     // must exist in dicSections, otherwise the lookup throws and
                                     // the pass ends through the catch block.
@@ -942,7 +942,7 @@ namespace WelraRel
                                     // The comparison is made against an empty string here, where
                                     // the other cases check the length. Both treat any non-empty
                                     // message as a failure.
-                                    Msg = TagGroup.GetInitTagDescriotionByTag(role, this, xPChangeGroup, out string sDSC);
+                                    Msg = TagGroup.GetInitTagDescriotionByTag(xTag, this, xPChangeGroup, out string sDSC);
                                     if (Msg != "") { goto FunctionReturn; }
                                     if (false == colFilter.ContainsStringU(sDSC.ToUpper()))
                                     {
@@ -969,37 +969,37 @@ namespace WelraRel
                                     switch (sFieldName)
                                     {
                                         case "Value":
-                                            Attribute = role.Value.ToString();
+                                            Attribute = xTag.Value.ToString();
                                             break;
                                         case "Quality":
-                                            Attribute = QualUtils.QualInt2C(role.Quality);
+                                            Attribute = QualUtils.QualInt2C(xTag.Quality);
                                             break;
                                         case "AvgVal":
-                                            Attribute = role.AvgVal;
+                                            Attribute = xTag.AvgVal;
                                             break;
                                         case "AvgQual":
                                             // A null average quality is left as an empty string
                                             // rather than parsed. A non-null value must parse as
                                             // an en-US short, or the pass throws.
-                                            if (role.AvgQual != null)
+                                            if (xTag.AvgQual != null)
                                             {
-                                                Attribute = QualUtils.QualInt2C(short.Parse(role.AvgQual, NumberStyles.Any, AOLConstants.Culture_enUS));
+                                                Attribute = QualUtils.QualInt2C(short.Parse(xTag.AvgQual, NumberStyles.Any, AOLConstants.Culture_enUS));
                                             }
                                             break;
                                         case "SSDev":
-                                            Attribute = role.SSDev;
+                                            Attribute = xTag.SSDev;
                                             break;
                                         case "SSIndicator":
-                                            if (role.SSIndicator != null)
+                                            if (xTag.SSIndicator != null)
                                             {
-                                                Attribute = QualUtils.SSDIndicatorF2C(float.Parse(role.SSIndicator, NumberStyles.Any, AOLConstants.Culture_enUS));
+                                                Attribute = QualUtils.SSDIndicatorF2C(float.Parse(xTag.SSIndicator, NumberStyles.Any, AOLConstants.Culture_enUS));
                                             }
                                             break;
                                         case "SSQual":
-                                            Attribute = role.SSQual;
+                                            Attribute = xTag.SSQual;
                                             break;
                                         case "CharVal":
-                                            Attribute = role.CharVal;
+                                            Attribute = xTag.CharVal;
                                             break;
                                     } //switch
                                     // A null attribute is matched as an empty string, so a tag
@@ -1014,7 +1014,7 @@ namespace WelraRel
                                 }
                         } //switch (sFieldName)
                     } //foreach (ColumnFilter colFilter in xTableView.DicFieldNameUFilter.Values)
-                } //foreach (Tag role in this.dicTag.Values)
+                } //foreach (Tag xTag in this.dicTag.Values)
             }
             catch (Exception ex)
             {
