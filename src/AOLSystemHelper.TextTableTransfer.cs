@@ -25,7 +25,7 @@ namespace WelraRel
             string[] arrAvailableFieldUnitsTypes, string[] arrAvailableFieldUnits, string[] arrAvailableFieldCaseScripts, string[] arrAvailableFieldReadSupScripts,
             string[] arrAvailableFieldJournals, string[] arrAvailableFieldXFiles, out string[] arrCommand)
         {
-            string running = "";
+            string sError = "";
             string flds = "", tbl, texttbl;
             List<string> lstElem = null, lstFlds = new List<string>();
 
@@ -49,8 +49,8 @@ namespace WelraRel
                             // cleanup specs table
                             tbl = "CleanupSpecs";
                             texttbl = "text" + tbl;
-                            running = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
-                            if (running != "")
+                            sError = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
+                            if (sError != "")
                                 goto Exit_Func;
                             lstElem.Add("DELETE FROM " + texttbl);
                             lstElem.Add("INSERT INTO " + texttbl + " (" + flds + ") SELECT " + flds + " FROM " + tbl);
@@ -154,14 +154,14 @@ namespace WelraRel
                     texttbl = "text" + tbl;
                     if (xTheConfig != null)
                     {
-                        running = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
-                        if (running != "")
+                        sError = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
+                        if (sError != "")
                             goto Exit_Func;
                     }
                     else // for version upgrade using cross DB
                     {
-                        running = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldModels, out flds);
-                        if (running != "")
+                        sError = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldModels, out flds);
+                        if (sError != "")
                             goto Exit_Func;
                     }
                     lstElem.Add("DELETE FROM " + texttbl);
@@ -178,14 +178,14 @@ namespace WelraRel
                             texttbl = "text" + tbl;
                             if (iExportType == ProjectExportTypeEnum.EntireProjectForAutomigration || bCurVerMigration)
                             {
-                                running = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldCaseScripts, out flds);
-                                if (running != "")
+                                sError = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldCaseScripts, out flds);
+                                if (sError != "")
                                     goto Exit_Func;
                             }
                             else
                             {
-                                running = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
-                                if (running != "")
+                                sError = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
+                                if (sError != "")
                                     goto Exit_Func;
                             }
                             lstElem.Add("DELETE FROM " + texttbl);
@@ -197,14 +197,14 @@ namespace WelraRel
                             texttbl = "text" + tbl;
                             if (iExportType == ProjectExportTypeEnum.EntireProjectForAutomigration || bCurVerMigration)
                             {
-                                running = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldJournals, out flds);
-                                if (running != "")
+                                sError = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldJournals, out flds);
+                                if (sError != "")
                                     goto Exit_Func;
                             }
                             else
                             {
-                                running = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
-                                if (running != "")
+                                sError = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
+                                if (sError != "")
                                     goto Exit_Func;
                             }
                             lstElem.Add("DELETE FROM " + texttbl);
@@ -216,14 +216,14 @@ namespace WelraRel
                             texttbl = "text" + tbl;
                             if (iExportType == ProjectExportTypeEnum.EntireProjectForAutomigration || bCurVerMigration)
                             {
-                                running = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldReadSupScripts, out flds);
-                                if (running != "")
+                                sError = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldReadSupScripts, out flds);
+                                if (sError != "")
                                     goto Exit_Func;
                             }
                             else
                             {
-                                running = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
-                                if (running != "")
+                                sError = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
+                                if (sError != "")
                                     goto Exit_Func;
                             }
                             lstElem.Add("DELETE FROM " + texttbl);
@@ -235,14 +235,14 @@ namespace WelraRel
                             texttbl = "text" + tbl;
                             if (iExportType == ProjectExportTypeEnum.EntireProjectForAutomigration || bCurVerMigration)
                             {
-                                running = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldXFiles, out flds);
-                                if (running != "")
+                                sError = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldXFiles, out flds);
+                                if (sError != "")
                                     goto Exit_Func;
                             }
                             else
                             {
-                                running = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
-                                if (running != "")
+                                sError = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
+                                if (sError != "")
                                     goto Exit_Func;
                             }
                             lstElem.Add("DELETE FROM " + texttbl);
@@ -261,8 +261,8 @@ namespace WelraRel
                     texttbl = "text" + tbl;
                     if (iExportType == ProjectExportTypeEnum.EntireProjectFromCurrentVersion)
                     {
-                        running = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
-                        if (running != "")
+                        sError = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
+                        if (sError != "")
                             goto Exit_Func;
                     }
                     else
@@ -291,15 +291,15 @@ namespace WelraRel
                             lstFlds.Add("ProjectName");
                         }
 
-                        running = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, lstFlds.ToArray(), out flds);
-                        if (running != "")
+                        sError = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, lstFlds.ToArray(), out flds);
+                        if (sError != "")
                             goto Exit_Func;
 
                         // fields moved from setup to Model table
                         if (iBuildNumberInOldDB == 0 && iExportType == ProjectExportTypeEnum.EntireProjectForAutomigration)
                         {
-                            running = AddFieldsMovedFromSetupToModelsInV12(ref flds);
-                            if (running != "")
+                            sError = AddFieldsMovedFromSetupToModelsInV12(ref flds);
+                            if (sError != "")
                                 goto Exit_Func;
                         }
                     }
@@ -350,14 +350,14 @@ namespace WelraRel
                     texttbl = "text" + tbl;
                     if (iExportType == ProjectExportTypeEnum.EntireProjectFromCurrentVersion)
                     {
-                        running = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
-                        if (running != "")
+                        sError = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
+                        if (sError != "")
                             goto Exit_Func;
                     }
                     else 
                     {
-                        running = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldTags, out flds);
-                        if (running != "")
+                        sError = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldTags, out flds);
+                        if (sError != "")
                             goto Exit_Func;
                     }
                     lstElem.Add("DELETE FROM " + texttbl);
@@ -388,14 +388,14 @@ namespace WelraRel
                     iExportType == ProjectExportTypeEnum.DataConditioningRunInput ||
                     iExportType == ProjectExportTypeEnum.ModelRunInput)
                 {
-                    running = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
-                    if (running != "")
+                    sError = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
+                    if (sError != "")
                         goto Exit_Func;
                 }
                 else
                 {
-                    running = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldUnits, out flds);
-                    if (running != "")
+                    sError = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldUnits, out flds);
+                    if (sError != "")
                         goto Exit_Func;
                 }
                 lstElem.Add("DELETE FROM " + texttbl);
@@ -408,14 +408,14 @@ namespace WelraRel
                     iExportType == ProjectExportTypeEnum.DataConditioningRunInput ||
                     iExportType == ProjectExportTypeEnum.ModelRunInput)
                 {
-                    running = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
-                    if (running != "")
+                    sError = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
+                    if (sError != "")
                         goto Exit_Func;
                 }
                 else
                 {
-                    running = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldUnitsTypes, out flds);
-                    if (running != "")
+                    sError = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldUnitsTypes, out flds);
+                    if (sError != "")
                         goto Exit_Func;
                 }
                 lstElem.Add("DELETE FROM " + texttbl);
@@ -429,14 +429,14 @@ namespace WelraRel
                     texttbl = "text" + tbl;
                     if (xTheConfig != null)
                     {
-                        running = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
-                        if (running != "")
+                        sError = GetFldsFor2TextTableWhileExportForNonDecimalDataForCurVer(tbl, out flds);
+                        if (sError != "")
                             goto Exit_Func;
                     }
                     else // for version upgrade using cross DB
                     {
-                        running = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldVariables, out flds);
-                        if (running != "")
+                        sError = GetFldsFor2TextTableDuringExportForNonDecimalDataForMigration(tbl, arrAvailableFieldVariables, out flds);
+                        if (sError != "")
                             goto Exit_Func;
                     }
                     lstElem.Add("DELETE FROM " + texttbl);
@@ -459,16 +459,16 @@ namespace WelraRel
             }
             catch (Exception ev)
             {
-                running = ev.Message + "\r\n" + ev.StackTrace;
+                sError = ev.Message + "\r\n" + ev.StackTrace;
             }
 
             // All failures and exceptions end here. The routine name is added only when there is a
             // message, so success still returns an empty string.
             Exit_Func:
-            if (running.Length > 0)
-                running = running + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+            if (sError.Length > 0)
+                sError = sError + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
 
-            return running;
+            return sError;
         }
 
         /// <summary>
@@ -478,7 +478,7 @@ namespace WelraRel
         /// </summary>
         private static string AddFieldsMovedFromSetupToModelsInV12(ref string sFields)
         {
-            string running = "";
+            string sError = "";
 
             try
             {
@@ -508,7 +508,7 @@ namespace WelraRel
                     }
                     else
                     {
-                        running = "Redundant field name (" + arrFieldSetupTable[i] + ") encountered.";
+                        sError = "Redundant field name (" + arrFieldSetupTable[i] + ") encountered.";
                         goto Exit_Func;
                     }
                 }
@@ -521,7 +521,7 @@ namespace WelraRel
                     sUpper = m_lstFieldMovedFromSetupToModels[i].ToUpper();
                     if (hashsetSetupTableFlds.Contains(sUpper))
                     {
-                        running = "Redundant field name (" + m_lstFieldMovedFromSetupToModels[i] + ") encountered.";
+                        sError = "Redundant field name (" + m_lstFieldMovedFromSetupToModels[i] + ") encountered.";
                         goto Exit_Func;
                     }
                     hashsetSetupTableFlds.Add(sUpper);
@@ -535,14 +535,14 @@ namespace WelraRel
             }
             catch (Exception ev)
             {
-                running = ev.Message + "\r\n" + ev.StackTrace;
+                sError = ev.Message + "\r\n" + ev.StackTrace;
             }
 
             Exit_Func:
-            if (running != "")
-                running = running + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+            if (sError != "")
+                sError = sError + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
 
-            return running;
+            return sError;
         }
 
         /// <summary>
@@ -552,7 +552,7 @@ namespace WelraRel
         /// </summary>
         public static string AddFieldsMovedFromSetupToModelsInV12(ref string[] arrFieldName, ref string[] arrDataType)
         {
-            string running = "";
+            string sError = "";
 
             try
             {
@@ -569,7 +569,7 @@ namespace WelraRel
                     }
                     else
                     {
-                        running = "Redundant field name (" + arrFieldName[i] + ") encountered.";
+                        sError = "Redundant field name (" + arrFieldName[i] + ") encountered.";
                         goto Exit_Func;
                     }
                     lstSetupTableFlds.Add(arrFieldName[i]);
@@ -586,15 +586,15 @@ namespace WelraRel
                     sUpper = newAdd[i].ToUpper();
                     if (hashsetOfNewAdd.Contains(sUpper))
                     {
-                        running = "Redundant field name (" + m_lstFieldMovedFromSetupToModels[i] + ") encountered.";
+                        sError = "Redundant field name (" + m_lstFieldMovedFromSetupToModels[i] + ") encountered.";
                         goto Exit_Func;
                     }
                     hashsetOfNewAdd.Add(sUpper);
                 }
 
                 string[] arrASCII, arrTableField;
-                running = GetTextTableFlds("Models", out arrASCII, out arrTableField);
-                if (running != "")
+                sError = GetTextTableFlds("Models", out arrASCII, out arrTableField);
+                if (sError != "")
                     goto Exit_Func;
 
                 // Only Models columns that belong to the moved-field set are appended. Their data
@@ -610,7 +610,7 @@ namespace WelraRel
                         // column list ambiguous, so it stops the routine with an error.
                         if (hashsetSetupTableFlds.Contains(sUpper))
                         {
-                            running = "Redundant field name (" + arrTableField[i] + ") encountered.";
+                            sError = "Redundant field name (" + arrTableField[i] + ") encountered.";
                             goto Exit_Func;
                         }
 
@@ -626,14 +626,14 @@ namespace WelraRel
             }
             catch (Exception ev)
             {
-                running = ev.Message + "\r\n" + ev.StackTrace;
+                sError = ev.Message + "\r\n" + ev.StackTrace;
             }
 
             Exit_Func:
-            if (running != "")
-                running = running + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+            if (sError != "")
+                sError = sError + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
 
-            return running;
+            return sError;
         }
         
         /// <summary>
@@ -645,7 +645,7 @@ namespace WelraRel
             string[] arrFieldDCRuns, string[] arrFieldBadDataSlices, string[] arrFieldBadDataSliceTags,
             string[] arrFieldTrainingObjects, out string[] arrCommand)
         {
-            string running = "";
+            string sError = "";
 
             string[] arrFieldResultSets = null, arrFieldRunSeqs = null;
             string[] arrFieldSnaphots;
@@ -666,8 +666,8 @@ namespace WelraRel
                     && iExportType != ProjectExportTypeEnum.DataConditioningRunInput
                     && !bCurVerMigration)
                 {
-                    running = GetAvailableFieldsForATable("DCRuns", out arrFieldDCRuns);
-                    if (running != "")
+                    sError = GetAvailableFieldsForATable("DCRuns", out arrFieldDCRuns);
+                    if (sError != "")
                         goto Exit_Func;
                 }
 
@@ -681,20 +681,20 @@ namespace WelraRel
                 else
                 {
                     // step 1 - the following table are new in V12 and not set null during migration from current version
-                    running = GetAvailableFieldsForATable("ResultSets", out arrFieldResultSets);
-                    if (running != "")
+                    sError = GetAvailableFieldsForATable("ResultSets", out arrFieldResultSets);
+                    if (sError != "")
                         goto Exit_Func;
-                    running = GetAvailableFieldsForATable("RunSequences", out arrFieldRunSeqs);
-                    if (running != "")
+                    sError = GetAvailableFieldsForATable("RunSequences", out arrFieldRunSeqs);
+                    if (sError != "")
                         goto Exit_Func;
-                    running = GetAvailableFieldsForATable("Snapshots", out arrFieldSnaphots);
-                    if (running != "")
+                    sError = GetAvailableFieldsForATable("Snapshots", out arrFieldSnaphots);
+                    if (sError != "")
                         goto Exit_Func;
-                    running = GetAvailableFieldsForATable("ModelRunInputs", out arrFieldMRInputs);
-                    if (running != "")
+                    sError = GetAvailableFieldsForATable("ModelRunInputs", out arrFieldMRInputs);
+                    if (sError != "")
                         goto Exit_Func;
-                    running = GetAvailableFieldsForATable("ResultsPlots", out arrFieldResultsPlots);
-                    if (running != "")
+                    sError = GetAvailableFieldsForATable("ResultsPlots", out arrFieldResultsPlots);
+                    if (sError != "")
                         goto Exit_Func;
                     // The AI tables are read only for a current-version migration from a build
                     // that has the UOM change, and only when they are not set to be skipped. In
@@ -705,17 +705,17 @@ namespace WelraRel
                         if (!CurVerMigrationUtils.m_SkipAITablesDuringMigration)
                         {
                             // step 1 - the following table are new in V12 and not set null during migration from current version
-                            running = GetAvailableFieldsForATable("TrainingObjTags", out arrFieldTrainingObjTags);
-                            if (running != "")
+                            sError = GetAvailableFieldsForATable("TrainingObjTags", out arrFieldTrainingObjTags);
+                            if (sError != "")
                                 goto Exit_Func;
-                            running = GetAvailableFieldsForATable("TrainedVars", out arrFieldTrainedVars);
-                            if (running != "")
+                            sError = GetAvailableFieldsForATable("TrainedVars", out arrFieldTrainedVars);
+                            if (sError != "")
                                 goto Exit_Func;
-                            running = GetAvailableFieldsForATable("TrainingResults", out arrFieldTrainingResults);
-                            if (running != "")
+                            sError = GetAvailableFieldsForATable("TrainingResults", out arrFieldTrainingResults);
+                            if (sError != "")
                                 goto Exit_Func;
-                            running = GetAvailableFieldsForATable("NNLayers", out arrFieldNNLayers);
-                            if (running != "")
+                            sError = GetAvailableFieldsForATable("NNLayers", out arrFieldNNLayers);
+                            if (sError != "")
                                 goto Exit_Func;
                         }
                     }
@@ -735,56 +735,56 @@ namespace WelraRel
                     if (iBuildNumberInOldDB >= 264) // iBuildNumberInOldDB is 0 if it initializes the project from current version when no old version DbName/DBID is provided
                     {
                         // step 1 - the following table are new in V12 and not set null during migration from current version
-                        running = GetAvailableFieldsForATable("BadDataSlices", out arrFieldBadDataSlices);
-                        if (running != "")
+                        sError = GetAvailableFieldsForATable("BadDataSlices", out arrFieldBadDataSlices);
+                        if (sError != "")
                             goto Exit_Func;
-                        running = GetAvailableFieldsForATable("BadDataSliceTags", out arrFieldBadDataSliceTags);
-                        if (running != "")
+                        sError = GetAvailableFieldsForATable("BadDataSliceTags", out arrFieldBadDataSliceTags);
+                        if (sError != "")
                             goto Exit_Func;
-                        running = GetAvailableFieldsForATable("Patterns", out arrFieldPatterns);
-                        if (running != "")
+                        sError = GetAvailableFieldsForATable("Patterns", out arrFieldPatterns);
+                        if (sError != "")
                             goto Exit_Func;
-                        running = GetAvailableFieldsForATable("PatternTags", out arrFieldPatternTags);
-                        if (running != "")
+                        sError = GetAvailableFieldsForATable("PatternTags", out arrFieldPatternTags);
+                        if (sError != "")
                             goto Exit_Func;
                         // Builds older than the one that added Name to PatternTags and
                         // PatternMatchs have no such column. Name is removed from the discovered
                         // list before it is used in a SELECT.
                         if (iBuildNumberInOldDB < CurVerMigrationUtils.m_BuildNumber_Add_NameField_To_PatternTagsMatchs)
                         {
-                            running = StringUtils.RemoveNameFromArray(ref arrFieldPatternTags);
-                            if (running != "")
+                            sError = StringUtils.RemoveNameFromArray(ref arrFieldPatternTags);
+                            if (sError != "")
                                 goto Exit_Func;
                         }
-                        running = GetAvailableFieldsForATable("PatternMatchs", out arrFieldPatternMatchs);
-                        if (running != "")
+                        sError = GetAvailableFieldsForATable("PatternMatchs", out arrFieldPatternMatchs);
+                        if (sError != "")
                             goto Exit_Func;
                         if (iBuildNumberInOldDB < CurVerMigrationUtils.m_BuildNumber_Add_NameField_To_PatternTagsMatchs)
                         {
-                            running = StringUtils.RemoveNameFromArray(ref arrFieldPatternMatchs);
-                            if (running != "")
+                            sError = StringUtils.RemoveNameFromArray(ref arrFieldPatternMatchs);
+                            if (sError != "")
                                 goto Exit_Func;
                         }
                     }
                 }
 
-                running = CommandsForTransferPlantDataDecimalDataToTextTables(iExportType,
+                sError = CommandsForTransferPlantDataDecimalDataToTextTables(iExportType,
                     arrFieldDCRuns, arrFieldResultSets, arrFieldRunSeqs, arrFieldSnaphots, arrFieldMRInputs, arrFieldResultsPlots,
                     arrFieldBadDataSlices, arrFieldBadDataSliceTags, arrFieldPatterns, arrFieldPatternTags, arrFieldPatternMatchs, arrFieldTrainingObjects,
                     arrFieldTrainingObjTags, arrFieldTrainedVars, arrFieldTrainingResults, arrFieldNNLayers, out arrCommand);
-                if (running != "")
+                if (sError != "")
                     goto Exit_Func;
             }
             catch (Exception ev)
             {
-                running = ev.Message + "\r\n" + ev.StackTrace;
+                sError = ev.Message + "\r\n" + ev.StackTrace;
             }
 
             Exit_Func:
-            if (running.Length > 0)
-                running = running + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+            if (sError.Length > 0)
+                sError = sError + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
 
-            return running;
+            return sError;
         }
 
         /// <summary>
@@ -797,7 +797,7 @@ namespace WelraRel
             string[] arrFieldDCRuns, string[] arrFieldBadDataSlices, string[] arrFieldBadDataSliceTags,
             string[] arrFieldTrainingObjects, out string[] arrCommand)
         {
-            string running = "";
+            string sError = "";
 
             string[] arrFieldResultSets = null, arrFieldRunSeqs = null;
             string[] arrFieldSnaphots;
@@ -813,8 +813,8 @@ namespace WelraRel
             {
                 if (bCurVerMigration == false && iExportType != ProjectExportTypeEnum.EntireProjectForAutomigration && iExportType != ProjectExportTypeEnum.DataConditioningRunInput)
                 {
-                    running = GetAvailableFieldsForATable("DCRuns", out arrFieldDCRuns);
-                    if (running != "")
+                    sError = GetAvailableFieldsForATable("DCRuns", out arrFieldDCRuns);
+                    if (sError != "")
                         goto Exit_Func;
                 }
 
@@ -825,37 +825,37 @@ namespace WelraRel
                 else
                 {
                     // step 1 - the following table are new in V12 and not set null during migration from current version
-                    running = GetAvailableFieldsForATable("ResultSets", out arrFieldResultSets);
-                    if (running != "")
+                    sError = GetAvailableFieldsForATable("ResultSets", out arrFieldResultSets);
+                    if (sError != "")
                         goto Exit_Func;
-                    running = GetAvailableFieldsForATable("RunSequences", out arrFieldRunSeqs);
-                    if (running != "")
+                    sError = GetAvailableFieldsForATable("RunSequences", out arrFieldRunSeqs);
+                    if (sError != "")
                         goto Exit_Func;
-                    running = GetAvailableFieldsForATable("Snapshots", out arrFieldSnaphots);
-                    if (running != "")
+                    sError = GetAvailableFieldsForATable("Snapshots", out arrFieldSnaphots);
+                    if (sError != "")
                         goto Exit_Func;
-                    running = GetAvailableFieldsForATable("ModelRunInputs", out arrFieldMRInputs);
-                    if (running != "")
+                    sError = GetAvailableFieldsForATable("ModelRunInputs", out arrFieldMRInputs);
+                    if (sError != "")
                         goto Exit_Func;
-                    running = GetAvailableFieldsForATable("ResultsPlots", out arrFieldResultsPlots);
-                    if (running != "")
+                    sError = GetAvailableFieldsForATable("ResultsPlots", out arrFieldResultsPlots);
+                    if (sError != "")
                         goto Exit_Func;
                     if (bCurVerMigration == true && iBuildNumberInOldDB >= CurVerMigrationUtils.m_BuildNumber_Add_UOM_For_AU) // migration from current AI to future AI
                     {
                         if (!CurVerMigrationUtils.m_SkipAITablesDuringMigration)
                         {
                             // step 1 - the following table are new in V12 and not set null during migration from current version
-                            running = GetAvailableFieldsForATable("TrainingObjTags", out arrFieldTrainingObjTags);
-                            if (running != "")
+                            sError = GetAvailableFieldsForATable("TrainingObjTags", out arrFieldTrainingObjTags);
+                            if (sError != "")
                                 goto Exit_Func;
-                            running = GetAvailableFieldsForATable("TrainedVars", out arrFieldTrainedVars);
-                            if (running != "")
+                            sError = GetAvailableFieldsForATable("TrainedVars", out arrFieldTrainedVars);
+                            if (sError != "")
                                 goto Exit_Func;
-                            running = GetAvailableFieldsForATable("TrainingResults", out arrFieldTrainingResults);
-                            if (running != "")
+                            sError = GetAvailableFieldsForATable("TrainingResults", out arrFieldTrainingResults);
+                            if (sError != "")
                                 goto Exit_Func;
-                            running = GetAvailableFieldsForATable("NNLayers", out arrFieldNNLayers);
-                            if (running != "")
+                            sError = GetAvailableFieldsForATable("NNLayers", out arrFieldNNLayers);
+                            if (sError != "")
                                 goto Exit_Func;
                         }
                     }
@@ -872,31 +872,31 @@ namespace WelraRel
                     if (iBuildNumberInOldDB >= 264) // iBuildNumberInOldDB is 0 if it initializes the project from current version when no old version DbName/DBID is provided
                     {
                         // step 1 - the following table are new in V12 and not set null during migration from current version
-                        running = GetAvailableFieldsForATable("BadDataSlices", out arrFieldBadDataSlices);
-                        if (running != "")
+                        sError = GetAvailableFieldsForATable("BadDataSlices", out arrFieldBadDataSlices);
+                        if (sError != "")
                             goto Exit_Func;
-                        running = GetAvailableFieldsForATable("BadDataSliceTags", out arrFieldBadDataSliceTags);
-                        if (running != "")
+                        sError = GetAvailableFieldsForATable("BadDataSliceTags", out arrFieldBadDataSliceTags);
+                        if (sError != "")
                             goto Exit_Func;
-                        running = GetAvailableFieldsForATable("Patterns", out arrFieldPatterns);
-                        if (running != "")
+                        sError = GetAvailableFieldsForATable("Patterns", out arrFieldPatterns);
+                        if (sError != "")
                             goto Exit_Func;
-                        running = GetAvailableFieldsForATable("PatternTags", out arrFieldPatternTags);
-                        if (running != "")
+                        sError = GetAvailableFieldsForATable("PatternTags", out arrFieldPatternTags);
+                        if (sError != "")
                             goto Exit_Func;
                         if (iBuildNumberInOldDB < CurVerMigrationUtils.m_BuildNumber_Add_NameField_To_PatternTagsMatchs)
                         {
-                            running = StringUtils.RemoveNameFromArray(ref arrFieldPatternTags);
-                            if (running != "")
+                            sError = StringUtils.RemoveNameFromArray(ref arrFieldPatternTags);
+                            if (sError != "")
                                 goto Exit_Func;
                         }
-                        running = GetAvailableFieldsForATable("PatternMatchs", out arrFieldPatternMatchs);
-                        if (running != "")
+                        sError = GetAvailableFieldsForATable("PatternMatchs", out arrFieldPatternMatchs);
+                        if (sError != "")
                             goto Exit_Func;
                         if (iBuildNumberInOldDB < CurVerMigrationUtils.m_BuildNumber_Add_NameField_To_PatternTagsMatchs)
                         {
-                            running = StringUtils.RemoveNameFromArray(ref arrFieldPatternMatchs);
-                            if (running != "")
+                            sError = StringUtils.RemoveNameFromArray(ref arrFieldPatternMatchs);
+                            if (sError != "")
                                 goto Exit_Func;
                         }
                     }
@@ -904,23 +904,23 @@ namespace WelraRel
 
                 // In this overload the out command array comes before the training-object arrays.
                 // The argument order differs from the decimal overload.
-                running = CommandsForTransferPlantDataNonDecimalDataToTextTables(iExportType,
+                sError = CommandsForTransferPlantDataNonDecimalDataToTextTables(iExportType,
                     arrFieldDCRuns, arrFieldResultSets, arrFieldRunSeqs, arrFieldSnaphots, arrFieldMRInputs, arrFieldResultsPlots,
                     arrFieldBadDataSlices, arrFieldBadDataSliceTags, arrFieldPatterns, arrFieldPatternTags, arrFieldPatternMatchs, out arrCommand, arrFieldTrainingObjects,
                     arrFieldTrainingObjTags, arrFieldTrainedVars, arrFieldTrainingResults, arrFieldNNLayers);
-                if (running != "")
+                if (sError != "")
                     goto Exit_Func;
             }
             catch (Exception ev)
             {
-                running = ev.Message + "\r\n" + ev.StackTrace;
+                sError = ev.Message + "\r\n" + ev.StackTrace;
             }
 
             Exit_Func:
-            if (running.Length > 0)
-                running = running + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
+            if (sError.Length > 0)
+                sError = sError + "\r\nRoutine=" + MethodInfo.GetCurrentMethod().ReflectedType.Name + "." + MethodInfo.GetCurrentMethod().ToString();
 
-            return running;
+            return sError;
         }
 
         #endregion
