@@ -481,7 +481,7 @@ namespace WelraRel
             set
             {
                 var errorMsg = "";
-                var falg = false;
+                var bClamped = false;
                 try
                 {
                     // Limit checks and clamping apply only to tags treated as DCS tags, to TagType
@@ -513,7 +513,7 @@ namespace WelraRel
                                     m_Value = (float)LowerLimit;
                                     // This marks the clamp so the block below does not overwrite
                                     // the clamped value with the raw one.
-                                    falg = true;
+                                    bClamped = true;
                                     if (m_ValQual != 1)
                                     {
                                         m_ValQual = 2;
@@ -537,7 +537,7 @@ namespace WelraRel
                                     // because we want that tag to go into the FLAT category
                                     // m_Value is what is used in steady state.
                                     m_Value = (float)UpperLimit;
-                                    falg = true;
+                                    bClamped = true;
                                     if (m_ValQual != 1)
                                     {
                                         m_ValQual = 2;
@@ -557,7 +557,7 @@ namespace WelraRel
                     // Reached for every value that was not clamped. Missing values become -9999
                     // with quality 1. m_ValQualSave is not updated here, so it keeps the quality
                     // from before the value went missing.
-                    if (!falg)
+                    if (!bClamped)
                     {
                         if (m_ValQual != 1)
                         {
@@ -724,7 +724,7 @@ namespace WelraRel
         public string SetHistoricalTrendValueAndQuality(int iIndex, float fValueIn, short iQualIn)
         {
             string errorMsg = "";
-            bool bTagLimitCalumn = false;
+            bool bClamped = false;
 
             try
             {
@@ -755,7 +755,7 @@ namespace WelraRel
                                 // because we want that tag to go into the FLAT category
                                 // m_Value is what is used in steady state.
                                 fValueToSet = (float)LowerLimit;
-                                bTagLimitCalumn = true;
+                                bClamped = true;
                                 if (iQualityToSet != 1)
                                 {
                                     iQualityToSet = 2;
@@ -775,7 +775,7 @@ namespace WelraRel
                                 // because we want that tag to go into the FLAT category
                                 // m_Value is what is used in steady state.
                                 fValueToSet = (float)UpperLimit;
-                                bTagLimitCalumn = true;
+                                bClamped = true;
                                 if (iQualIn != 1)
                                 {
                                     iQualityToSet = 2;
@@ -788,7 +788,7 @@ namespace WelraRel
                         }
                     }
 
-                    if (!bTagLimitCalumn)
+                    if (!bClamped)
                     {
                         if (iQualIn != 1)
                         {
