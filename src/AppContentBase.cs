@@ -1270,21 +1270,21 @@ namespace WelraRel
         public static int GetWinLen(int iWinLen)
         {
             string sErrMsg = "";
-            int iv80 = 0;
+            int iSampleCount = 0;
             try
             {
                 // Turns a span into a sample count by dividing by the collection frequency and
                 // truncating, then clamps it to 1 through m_NumDataPoints. Example: 59 with
                 // m_SSColFreq 2 gives 29.
-                iv80 = (int)(iWinLen / m_SSColFreq);
-                if (iv80 < 1) iv80 = 1;
-                if (iv80 > 0)
+                iSampleCount = (int)(iWinLen / m_SSColFreq);
+                if (iSampleCount < 1) iSampleCount = 1;
+                if (iSampleCount > 0)
                 {
-                    iv80 = m_NumDataPoints > iv80 ? iv80 : m_NumDataPoints;
+                    iSampleCount = m_NumDataPoints > iSampleCount ? iSampleCount : m_NumDataPoints;
                 }
                 else
                 {
-                    iv80 = m_NumDataPoints;
+                    iSampleCount = m_NumDataPoints;
                 }
             }
             catch (Exception exc)
@@ -1298,7 +1298,7 @@ namespace WelraRel
                 throw new Exception(sErrMsg);
             }
 
-            return iv80;
+            return iSampleCount;
         }
 
         /// <summary>
