@@ -172,7 +172,7 @@ namespace WelraRel
 
 		public static string GetSQLSchemaForTagNameTIDXsBulkInsert(string sFieldDelimiter, out string sSQLFormatFileContent)
 		{
-			string empty = string.Empty;
+			string result = string.Empty;
 			sSQLFormatFileContent = "";
 			try
 			{
@@ -203,8 +203,8 @@ namespace WelraRel
 				{
 					// On an unknown field name the loop stops and no content is produced, so the
 					// caller never gets a partial format file.
-					empty = GetTagNameTIDXsDBAttributesForBulkInsertForAField(list[i], out string sServerColumnOrder, out string sHostFileDataLength, out string sColumnCollation);
-					if (empty != "")
+					result = GetTagNameTIDXsDBAttributesForBulkInsertForAField(list[i], out string sServerColumnOrder, out string sHostFileDataLength, out string sColumnCollation);
+					if (result != "")
 					{
 						break;
 					}
@@ -222,7 +222,7 @@ namespace WelraRel
 					}
 					list2.Add(string.Join("     ", array));
 				}
-				if (empty == "")
+				if (result == "")
 				{
 					list2.Add("");
 					sSQLFormatFileContent = string.Join("\r\n", list2);
@@ -230,13 +230,13 @@ namespace WelraRel
 			}
 			catch (Exception ex)
 			{
-				empty = ex.Message + "\r\n" + ex.StackTrace;
+				result = ex.Message + "\r\n" + ex.StackTrace;
 			}
-			if (empty != "")
+			if (result != "")
 			{
-				empty = empty + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+				result = result + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
 			}
-			return empty;
+			return result;
 		}
 
 		public static string GetTagNameTIDXsDBAttributesForBulkInsertForAField(string sFieldName, out string sServerColumnOrder, out string sHostFileDataLength, out string sColumnCollation)
@@ -290,7 +290,7 @@ namespace WelraRel
 		/// </summary>
 		public static string GetSQLSchemaForDistanceBulkInsert(string sFieldDelimiter, List<string> lstFieldName, out string sSQLFormatFileContent)
 		{
-			string empty = string.Empty;
+			string result = string.Empty;
 			sSQLFormatFileContent = "";
 			try
 			{
@@ -313,8 +313,8 @@ namespace WelraRel
 				{
 					// Server column order comes from the field name, not from its position in the
 					// list, so the host file's columns may be listed in any order.
-					empty = GetDistanceDBAttributesForBulkInsertForAField(lstFieldName[i], out string sServerColumnOrder, out string sHostFileDataLength, out string sColumnCollation);
-					if (empty != "")
+					result = GetDistanceDBAttributesForBulkInsertForAField(lstFieldName[i], out string sServerColumnOrder, out string sHostFileDataLength, out string sColumnCollation);
+					if (result != "")
 					{
 						break;
 					}
@@ -329,7 +329,7 @@ namespace WelraRel
 					}
 					list.Add(string.Join("     ", array));
 				}
-				if (empty == "")
+				if (result == "")
 				{
 					list.Add("");
 					sSQLFormatFileContent = string.Join("\r\n", list);
@@ -337,13 +337,13 @@ namespace WelraRel
 			}
 			catch (Exception ex)
 			{
-				empty = ex.Message + "\r\n" + ex.StackTrace;
+				result = ex.Message + "\r\n" + ex.StackTrace;
 			}
-			if (empty != "")
+			if (result != "")
 			{
-				empty = empty + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+				result = result + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
 			}
-			return empty;
+			return result;
 		}
 
 		public static string GetDistanceDBAttributesForBulkInsertForAField(string sFieldName, out string sServerColumnOrder, out string sHostFileDataLength, out string sColumnCollation)
@@ -397,7 +397,7 @@ namespace WelraRel
 
 		public static string GetSQLSchemaForProcessValuesInsert(string sFieldDelimiter, out string sSQLFormatFileConten)
 		{
-			string empty = string.Empty;
+			string result = string.Empty;
 			sSQLFormatFileConten = string.Empty;
 			List<string> list = new List<string>();
 			try
@@ -421,13 +421,13 @@ namespace WelraRel
 			}
 			catch (Exception ex)
 			{
-				empty = ex.Message + "\r\n" + ex.StackTrace;
+				result = ex.Message + "\r\n" + ex.StackTrace;
 			}
-			if (empty != "")
+			if (result != "")
 			{
-				empty = empty + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
+				result = result + "\r\nRoutine=" + MethodBase.GetCurrentMethod().ReflectedType.Name + "." + MethodBase.GetCurrentMethod().ToString();
 			}
-			return empty;
+			return result;
 		}
 
 		/// <summary>
