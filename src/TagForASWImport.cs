@@ -297,11 +297,11 @@ namespace WelraRel
                 }
                 else if (m_ValueDataType == ((Int16)AOL_DATATYPE_IMD.VALUE).ToString())
                 {
-                    double iValue = 0.0;
+                    double dValue = 0.0;
                     // The parse uses en-US with NumberStyles.Any, so "1,234.5" gives 1234.5
                     // whatever the machine culture is. Thousands separators, a sign, an exponent
                     // and a currency symbol are all accepted.
-                    if (!double.TryParse(sValue, NumberStyles.Any, AOLConstants.Culture_enUS, out iValue))
+                    if (!double.TryParse(sValue, NumberStyles.Any, AOLConstants.Culture_enUS, out dValue))
                     {
                         // A parse failure leaves m_Value as it was, for example the 1.0E+35
                         // default.
@@ -309,7 +309,7 @@ namespace WelraRel
                     }
                     else
                     {
-                        m_Value = iValue;
+                        m_Value = dValue;
                     }
                 }
                 else
