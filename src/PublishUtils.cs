@@ -879,7 +879,7 @@ namespace WelraRel
                     //__for every custom unit type, update the custom unit type table with new information
 
                     //__collect information about the custom unit type
-                    sUnitTypeNameU = sUnitTypeName;
+                    sUnitTypeNameU = sUnitTypeName.ToUpper();
                     // The same type name twice in the input is an error, not a silent overwrite.
                     if (dicCustomUnitTypeNameUID.ContainsKey(sUnitTypeNameU))
                     {
