@@ -2236,7 +2236,7 @@ namespace WelraRel
                         // the Tags count. Every other version counts all rows.
                         if (sVer == "11.1")
                         {
-                            sSQL = "SELECT COUNT(*) As MyCount FROM " + sView + " WHERE TagType <> " + Convert.ToString(TagTypeConst.SIGNAL);
+                            sSQL = "SELECT COUNT(*) As MyCount FROM " + sView + " WHERE TagType <> " + Convert.ToString((int)TagTypeConst.SIGNAL);
                         }
                         else
                         {

@@ -160,7 +160,7 @@ namespace WelraRel
                             // those rows are not counted against the expected number.
                             if (sVer == "11.1")
                             {
-                                sSQL = "SELECT COUNT(*) As MyCount FROM " + sTableInDB + " WHERE TagType <> " + Convert.ToString(TagTypeConst.SIGNAL);
+                                sSQL = "SELECT COUNT(*) As MyCount FROM " + sTableInDB + " WHERE TagType <> " + Convert.ToString((int)TagTypeConst.SIGNAL);
                             }
                             else
                             {
