@@ -329,6 +329,11 @@ namespace WelraRel
                     // Every ID in the order must still be in dicBadDataSlice, otherwise
                     // KeyNotFoundException comes back as error text.
                     BadDataSlice xBadDataSlice = dicBadDataSlice[arrIDs[i]];
+                    if (System.Text.RegularExpressions.Regex.IsMatch(xBadDataSlice.Name.GetStringValue(), sPattern,
+                        System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                    {
+                        lstIDs.Add(arrIDs[i]);
+                    }
                 }
 
                 if (lstIDs.Count > 0)
@@ -447,7 +452,7 @@ namespace WelraRel
                 }
 
                 string ID = dicBadDataSliceByName[sKey];
-                sNameOut = sNameOut.Replace(AOLConstants.DoubleQuoteReplacement, "\"");
+                sNameOut = dicBadDataSlice[ID].Name.GetStringValue().Replace(AOLConstants.DoubleQuoteReplacement, "\"");
 
             }
             catch (Exception ex)

@@ -115,7 +115,7 @@ namespace WelraRel
 
             try
             {
-                sVarFullName = GetVarFullName(0, "");
+                sVarFullName = GetVarFullName(SliceID, TID.ToString());
             }
             catch (Exception xError)
             {

@@ -286,6 +286,11 @@ namespace WelraRel
                 for (int i = 0; i < sIDArray.Length; i++)
                 {
                     var x = dicBadDataSliceTag[sIDArray[i]];
+                    if (System.Text.RegularExpressions.Regex.IsMatch(x.GetVarFullName(), sFilterPattern,
+                        System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                    {
+                        lstID.Add(sIDArray[i]);
+                    }
                 }
                 if (lstID.Count > 0)
                 {

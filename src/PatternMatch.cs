@@ -85,7 +85,7 @@ namespace WelraRel
 
             try
             {
-                xFullName = GetVarFullName(0, "");
+                xFullName = GetVarFullName(PatternID, Name);
             }
             catch (Exception ex)
             {

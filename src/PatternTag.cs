@@ -112,7 +112,7 @@ namespace WelraRel
             string sVarFullName = "";
             try
             {
-                sVarFullName = GetVarFullName(0, "");
+                sVarFullName = GetVarFullName(PatternID, Name);
             }
             catch (Exception ex)
             {

@@ -189,12 +189,7 @@ namespace WelraRel
 		/// </summary>
 		public string GetOrderEx(short iOrderIndex, int MFilter, string sFilter, out string sIDs)
 		{
-			// MFilter:
-			// Model specific.	is Model filter specified?		DataType filter specified?
-			// 0				No								No
-			// 1				Yes								No
-			// 2				No								Yes
-			// 3				Yes								Yes
+			// MFilter 0 matches every model; any other value must equal the record's MIDB.
 
 			string sRet = "";
 			string sPattern;
@@ -224,9 +219,9 @@ namespace WelraRel
 					// KeyNotFoundException, which is returned as error text.
 					SigTIDMID xSigTIDMID = dicSigTIDMID[arrIDs[iIndex]];
 
-					if (MFilter == 0 || MFilter == 0)
+					if (MFilter == 0 || xSigTIDMID.MIDB == MFilter)
 					{
-						if (StringUtils.IsVarNamesMatchFilter("", sPattern))
+						if (StringUtils.IsVarNamesMatchFilter(xSigTIDMID.SigName, sPattern))
 						{
 							lstIDs.Add(arrIDs[iIndex]);
 						}
