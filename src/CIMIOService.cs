@@ -263,26 +263,26 @@ namespace WelraRel
                         return AppendRoutine(sMsg);
                     }
 
-                    // A device's history service is only looked at when its main service was newly
-                    // added. If two devices share a main service, the history service of the
-                    // second device is skipped.
+                    // A device's history service is looked at whether or not its main service was
+                    // newly added, so two devices that share a main service still add both history
+                    // services.
                     if ( bExist == false)
                     {
                         m_lstCIMIOService.Add(new CIMIOService(sName));
+                    }
 
-                        if (String.IsNullOrEmpty(dev.HistoryDLGPServiceName) == false)
+                    if (String.IsNullOrEmpty(dev.HistoryDLGPServiceName) == false)
+                    {
+                        sName = dev.HistoryDLGPServiceName;
+                        sMsg = NameExist(sName, out bExist);
+                        if (sMsg.Length > 0)
                         {
-                            sName = dev.HistoryDLGPServiceName;
-                            sMsg = NameExist(sName, out bExist);
-                            if (sMsg.Length > 0)
-                            {
-                                return AppendRoutine(sMsg);
-                            }
+                            return AppendRoutine(sMsg);
+                        }
 
-                            if (bExist == false)
-                            {
-                                m_lstCIMIOService.Add(new CIMIOService(sName));
-                            }
+                        if (bExist == false)
+                        {
+                            m_lstCIMIOService.Add(new CIMIOService(sName));
                         }
                     }
                 }
