@@ -76,6 +76,21 @@ namespace WelraRel
 
             try
             {
+                if (AppContentBase.IsInSimulator == false)
+                {
+                    if (m_CxsInUse == true)
+                    {
+                        sErrorMsg = AOLLocalization.Properties.Resources.ConfigurationServerIsBusyPleaseTryAgainLater;
+                        goto Err;
+                    }
+
+                    // The busy check comes before any shared state is reset, so a second caller
+                    // gets the busy message without disturbing the conversion that is running.
+                    // The flag is set only after the check, so that caller does not share
+                    // m_CxsCase.
+                    m_CxsInUse = true;
+                }
+
                 m_OffDir = sOffDir;
 
                 m_ModelType = (ModelTypeEnum)iModelType;
@@ -117,19 +132,6 @@ namespace WelraRel
                 
                 AOLCxsNode.m_NumberOfNodesCreated = 0;
                 m_Cxs_PID = 0;
-
-                if (AppContentBase.IsInSimulator == false)
-                {
-                    if (m_CxsInUse == true)
-                    {
-                        sErrorMsg = AOLLocalization.Properties.Resources.ConfigurationServerIsBusyPleaseTryAgainLater;
-                        goto Err;
-                    }
-
-                    // The flag is set only after the busy check, so a second caller in between
-                    // gets the busy message instead of sharing m_CxsCase.
-                    m_CxsInUse = true;
-                }
 
                 AOLConstants.MaxNumberOfNodesPerBatch = iMaxNumberOfNodesPerBatch;
 
