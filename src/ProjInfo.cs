@@ -893,6 +893,8 @@ namespace WelraRel
                     //grid
                     foreach (var xGridDisplay in theGridDisplayGroup.dicGridDisplay.Values)
                     {
+                        if (xGridDisplay.FID != FID) continue;
+
                         GridID = xGridDisplay.GridID;
                         var jj = 0;
                         //grid column
