@@ -207,14 +207,18 @@ namespace WelraRel
             string sRet = "";
             try
             {
-                // The old key is removed before the new one is added, so a rename that only
-                // changes case does not collide with itself. If sNewname already belongs to
-                // another snapshot, Add throws and the error is returned.
-                dicSnapshotByName.Remove(soldname.ToUpper());
-                dicSnapshot[snapshotid].Name.TheValue = sNewname;
+                Snapshot xSnapshot = dicSnapshot[snapshotid];
+                // The new key is added first, so a name held by another snapshot throws here while
+                // the old key and the snapshot's name still stand. A rename that only changes case
+                // keeps its key.
+                if (!sNewname.ToUpper().Equals(soldname.ToUpper()))
+                {
+                    dicSnapshotByName.Add(sNewname.ToUpper(), snapshotid);
+                    dicSnapshotByName.Remove(soldname.ToUpper());
+                }
+                xSnapshot.Name.TheValue = sNewname;
                 // A rename through this path always marks the name as user entered.
-                dicSnapshot[snapshotid].Name.IsUserEntered = true;
-                dicSnapshotByName.Add(sNewname.ToUpper(), snapshotid);
+                xSnapshot.Name.IsUserEntered = true;
             }
             catch (Exception exc)
             {

@@ -162,12 +162,10 @@ namespace WelraRel
                         sVarName = row["MID"].ToString() + "_" + sName;
                         if (!bNewlyCreated)
                         {
-                            // For an existing variable the key removed and re-added is the full
-                            // name it had before this row, taken before Name is overwritten below;
-                            // the map is therefore keyed by the old name until a later pass with
-                            // Rename set.
-                            sVarName = theVariable.GetVarFullName();
-                            dicVarByName.Remove(sVarName.ToUpper());
+                            // An existing variable's old key is its full name before this row's
+                            // name is written below, so that entry is removed and the key built
+                            // from the row's MID and name is added in its place.
+                            dicVarByName.Remove(theVariable.GetVarFullName().ToUpper());
                         }
                         // Add throws if two rows, or an existing variable, map to the same
                         // upper-cased key; the exception aborts the loop and leaves the rows read
@@ -491,8 +489,7 @@ Cleanup:
                         {
                             // An existing variable's key is its full name before this row's name
                             // is written, so the old entry is the one removed.
-                            sVarName = theVariable.GetVarFullName();
-                            dicVarByName.Remove(sVarName.ToUpper());
+                            dicVarByName.Remove(theVariable.GetVarFullName().ToUpper());
                         }
                         // Duplicate upper-cased keys make Add throw, which stops the loop partway
                         // with earlier rows already applied.
@@ -849,8 +846,7 @@ Cleanup:
                         {
                             // The existing variable's full name is read before its Name is
                             // overwritten, so the entry removed is the old one.
-                            sVarName = theVariable.GetVarFullName();
-                            dicVarByName.Remove(sVarName.ToUpper());
+                            dicVarByName.Remove(theVariable.GetVarFullName().ToUpper());
                         }
                         // Add throws on a duplicate upper-cased key and stops the loop with
                         // earlier rows already applied.
