@@ -360,6 +360,9 @@ namespace WelraRel
                     case 9:
                         sCSharpDataTypeString = "bool";
                         break;
+                    case 10:
+                        sCSharpDataTypeString = "DateTime";
+                        break;
                     // Any other table or field with code 12 gets the same error as an unknown
                     // code.
                     case 12:
