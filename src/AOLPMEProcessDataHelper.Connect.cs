@@ -72,14 +72,13 @@ namespace WelraRel
                         if (oDataSource.ServerStatus != null &&
                             (int) oDataSource.ServerStatus.Status != 2)
                         {
-                            sRetVal = oDataSource.ServerStatus.Text;
                             if (bDebugPrint)
                                 MessageUtils.LogProcessDataMessage(sDescription,
                                     "Service text for data source (" + sDataSourceStr + "): " +
-                                    sRetVal);
+                                    oDataSource.ServerStatus.Text);
                         }
-                        // Connect is attempted only when no service error text was picked up
-                        // above; any such text is returned as the diagnostic instead.
+                        // The text of an earlier failed attempt is only logged above, so the
+                        // connect is tried again.
                         if (sRetVal.Length == 0)
                         {
                             //************************************************************
