@@ -81,9 +81,9 @@ namespace WelraRel
                 // later is not waited for again.
                 if (m_RunInfoCNReady == false)   // first time it is called, need to wait until cn object is ready
                 {
-                    // This loop has no limit. If the connection never opens, the call never
-                    // returns, although DoEvents keeps the UI thread pumping messages.
-                    while (true)
+                    // The wait is limited to about 1 second (10 x 100 ms). If the connection is
+                    // still not open then, the timestamp call below returns its error.
+                    for (int iWait = 0; iWait < 10; iWait++)
                     {
                         // In order not to hugely slow down the engine, there is only 100 ms waiting time.
                         // While 100ms might seen sufficient, sometimes the initial connection still not
