@@ -204,7 +204,7 @@ namespace WelraRel
         /// <summary>
         /// Set attributes of tag objects from a semicolon separated text result set
         /// </summary>
-        /// <param name="lstFieldNameListForData">Field names of the data, TID first</param>
+        /// <param name="lstFieldNameListForData">Field names of the data, TagName first (flag arrChanged[2]); the text always holds TID</param>
         /// <param name="iOrderIndex">Index to m_arrOrder</param>
         /// <param name="arrChanged">Has the corresponding attribute changed value?</param>
         /// <param name="txtTags">Result set, first line holds the field names</param>
