@@ -22,9 +22,9 @@ namespace WelraRel.Tests
             Directory.CreateDirectory(Path.Combine(sRoot, "etc"));
             Directory.CreateDirectory(sDriversEtc);
             File.WriteAllText(Path.Combine(sRoot, "etc", "cimio_logical_devices.def"),
-                "# devices\r\nDEV1 node1 SVC1 HSVC1\r\nDEV2 node1 SVC1\r\nDEV3 node1 SVC3\r\ndev1 node2 SVC9\r\n");
+                "# devices\r\nDEV1 node1 SVC1 HSVC1\r\nDEV2 node1 SVC1 HSVC2\r\nDEV3 node1 SVC3\r\ndev1 node2 SVC9\r\n");
             File.WriteAllText(Path.Combine(sDriversEtc, "services"),
-                "# services\r\necho 7/tcp\r\nSVC1\t5001/tcp\t# main historian\r\nHSVC1 5002/tcp\r\n# SVC3 9999/tcp\r\nSVC3 5003/tcp\r\n");
+                "# services\r\necho 7/tcp\r\nSVC1\t5001/tcp\t# main historian\r\nHSVC1 5002/tcp\r\n# SVC3 9999/tcp\r\nSVC3 5003/tcp\r\nHSVC2 5004/tcp\r\n");
             Environment.SetEnvironmentVariable("SYSTEMROOT", sRoot);
             Registry.LocalMachine.CreateSubKey(RegUtils.GetKeyPathCIMIO()).Close();
             Assert.Equal("", RegUtils.SetRegValue(RegUtils.GetKeyPathCIMIO(), "CIMIOROOT", sRoot));
@@ -36,7 +36,7 @@ namespace WelraRel.Tests
         {
             LoadFiles();
             Assert.Equal(new[] { "DEV1", "DEV2", "DEV3" }, CIMIOLogicalDevice.m_lstCIMIODevice.Select(d => d.Name));
-            Assert.Equal(new[] { "SVC1:5001", "HSVC1:5002", "SVC3:5003" }, CIMIOService.m_lstCIMIOService.Select(s => s.Name + ":" + s.TCPPort));
+            Assert.Equal(new[] { "SVC1:5001", "HSVC1:5002", "HSVC2:5004", "SVC3:5003" }, CIMIOService.m_lstCIMIOService.Select(s => s.Name + ":" + s.TCPPort));
             Assert.Equal("", CIMIOService.GetTCPPortCommentByname("svc1", out string sPort, out string sComment));
             Assert.Equal(("5001", "main historian"), (sPort, sComment));
             Assert.NotEqual("", CIMIOService.GetTCPPortCommentByname("SVC9", out sPort, out sComment));

@@ -114,5 +114,19 @@ namespace WelraRel.Tests
             Assert.Equal("", xHelper.BrowseTags(DS, new BrowserTagsRequest { TagFilter = "T?" }, xResult));
             Assert.Equal(new[] { "T1", "T2" }, xResult.MatchedTagsNames);
         }
+
+        [Fact]
+        public void Connect_FailedWhileTheSourceWasAway_IsTriedAgain()
+        {
+            AOLPMEProcessDataHelper xHelper = new AOLPMEProcessDataHelper();
+            string sData = Environment.GetEnvironmentVariable("HISTORIAN_STANDIN_FILE"), sOther = sData + ".one";
+            File.WriteAllText(sOther, "source|" + DS + "|" + ProcessDataHelperBase.CAT_ID_PDSERVICE + "\n");
+            Environment.SetEnvironmentVariable("HISTORIAN_STANDIN_FILE", sOther);
+            bool bConnected;
+            Assert.StartsWith("Data source " + DS2 + " is not on the historian server.", xHelper.ConnectToDataSourceIfNotYet(DS2, out bConnected));
+            Environment.SetEnvironmentVariable("HISTORIAN_STANDIN_FILE", sData);
+            Assert.Equal("", xHelper.ConnectToDataSourceIfNotYet(DS2, out bConnected));
+            Assert.True(bConnected);
+        }
     }
 }

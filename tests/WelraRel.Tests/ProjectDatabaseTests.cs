@@ -105,6 +105,11 @@ namespace WelraRel.Tests
             Assert.Contains("Routine=SQLDBUtils.System.String AttachDB(", sErr);
             Assert.Contains("Routine=SQLDBUtils.System.String ConnectToDBByProjectNameDataFilePathName(", sErr);
             Directory.Delete(sDir, true);
+
+            // With no run-info connection, setting a timestamp gives up waiting and returns an error.
+            var xSet = System.Threading.Tasks.Task.Run(() => RunInfoDBUtils.SetTimeStamp("LastRun"));
+            Assert.True(xSet.Wait(20000));
+            Assert.Contains("Routine=RunInfoDBUtils.System.String SetTimeStamp(", xSet.Result);
         }
     }
 }

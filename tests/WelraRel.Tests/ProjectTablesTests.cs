@@ -138,6 +138,23 @@ namespace WelraRel.Tests
             Assert.Equal("", p.theVarGroup.SetVariables(rs, Flags(86, (int)Variables_Column.Name)));
             Assert.Equal("", p.ValidateVarNameByMID(1, "feedrate", out sOut));
             Assert.NotEqual("", p.ValidateVarNameByMID(1, "FEED", out sOut));
+
+            // So does an IO-links load with its rename flag.
+            rs.Columns.Add("MID", typeof(int));
+            rs.Rows[0]["Name"] = "FEEDFLOW"; rs.Rows[0]["MID"] = 1;
+            Assert.Equal("", p.theVarGroup.SetVarIOLink(0, Flags(9, 2), rs, 1, "*", out string sVIDs));
+            Assert.Equal("", p.ValidateVarNameByMID(1, "feedflow", out sOut));
+            Assert.NotEqual("", p.ValidateVarNameByMID(1, "FEEDRATE", out sOut));
+
+            // A snapshot renamed to a name another holds keeps its own name and key.
+            DataTable rsSnap = new DataTable("Snapshots");
+            rsSnap.Columns.Add("SnapshotID"); rsSnap.Columns.Add("Name"); rsSnap.Columns.Add("NameUserEntered", typeof(bool));
+            rsSnap.Rows.Add("1", "Base", false); rsSnap.Rows.Add("2", "Case B", false);
+            Assert.Equal("", p.theSnapshotsGroup.SetSnapshots(0, rsSnap, Flags(10, 0), out sVIDs));
+            Assert.NotEqual("", p.theSnapshotsGroup.RenameSnapshotName("1", "Base", "case b"));
+            Assert.Equal("1", p.theSnapshotsGroup.dicSnapshotByName["BASE"]);
+            Assert.Equal("2", p.theSnapshotsGroup.dicSnapshotByName["CASE B"]);
+            Assert.Equal("Base", p.theSnapshotsGroup.dicSnapshot["1"].Name.GetStringValue());
         }
 
         [Fact]
@@ -189,6 +206,9 @@ namespace WelraRel.Tests
             rsBDS.Rows.Add(4, "Trip", false);
             Assert.Equal("", p.theBadDataSlicesGroup.SetBadDataSlices(rsBDS, Flags(9, 0, 6, 7, 8)));
             Assert.Equal("", p.theBadDataSlicesGroup.ValidateVarName(0, "trip", out sOut));
+            Assert.Equal("Trip", sOut);
+            Assert.Equal("", p.theBadDataSlicesGroup.GetOrderEx(AOLSystemHelper.GetOrderIndex("BadDataSlices", "AutoID"), 0, "tr*", out sIDs));
+            Assert.Equal("4", sIDs);
 
             DataTable rsSig = new DataTable("SigTIDMIDs");
             foreach (string s in new[] { "AutoID", "SigName", "MID", "IsOutput", "StatID" }) rsSig.Columns.Add(s, typeof(string));
@@ -198,6 +218,22 @@ namespace WelraRel.Tests
             Assert.Equal("", p.theSigTIDMIDsGroup.SetSigTIDMIDs(rsSig));
             Assert.Equal("", p.theSigTIDMIDsGroup.ValidateVarName(2, "s1", out sOut));
             Assert.NotEqual("", p.theSigTIDMIDsGroup.ValidateVarName(1, "S1", out sOut));
+            p.theSigTIDMIDsGroup.SetOrder(0, "9");
+            Assert.Equal("", p.theSigTIDMIDsGroup.GetOrderEx(0, 2, "s*", out sIDs));
+            Assert.Equal("9", sIDs);
+            Assert.Equal("", p.theSigTIDMIDsGroup.GetOrderEx(0, 1, "s*", out sIDs));
+            Assert.Equal("", sIDs);
+
+            // Records without a name of their own are named by their parent's ID and their own.
+            DataTable rsBDST = new DataTable("BadDataSliceTags");
+            foreach (string s in new[] { "AutoID", "TID", "SliceID" }) rsBDST.Columns.Add(s);
+            rsBDST.Rows.Add("1", "3", "4"); rsBDST.Rows.Add("2", "1", "5");
+            Assert.Equal("", p.theBadDataSliceTagsGroup.SetBadDataSliceTags(rsBDST, Flags(7, 0, 2)));
+            Assert.Equal("4_3", p.theBadDataSliceTagsGroup.dicBadDataSliceTag["1"].GetVarFullName());
+            Assert.Equal("", p.theBadDataSliceTagsGroup.GetOrderEx(AOLSystemHelper.GetOrderIndex("BadDataSliceTags", "AutoID"), 0, "5_*", out sIDs));
+            Assert.Equal("2", sIDs);
+            Assert.Equal("7_PMH-1", new PatternMatch { PatternID = 7, Name = "PMH-1" }.GetVarFullName());
+            Assert.Equal("7_PTG-1", new PatternTag { PatternID = 7, Name = "PTG-1" }.GetVarFullName());
 
             // Records loaded without the ID flag are still dropped by a later load with flag 7.
             DataTable rsCS = new DataTable("CleanupSpecs");
@@ -259,6 +295,28 @@ namespace WelraRel.Tests
             rsForms.Rows.RemoveAt(1);
             Assert.Equal("", p.theFormGroup.SetForms(rsForms, Flags(11, 10)));   // form 6 is no longer in the table
             Assert.Equal(new[] { "5" }, p.theFormGroup.dicForm.Keys);
+        }
+
+        [Fact]
+        public void RunTimeTIDs_EachFormListsOnlyTheTagsOfItsOwnGrids()
+        {
+            ProjInfo p = Project();
+            DataTable rsForms = new DataTable("Forms");
+            rsForms.Columns.Add("FID");
+            rsForms.Rows.Add("5"); rsForms.Rows.Add("6");
+            Assert.Equal("", p.theFormGroup.SetForms(rsForms, Flags(11)));
+            p.theGridDisplayGroup.dicGridDisplay.Add("2", new GridDisplay { GridID = 2, FID = 5 });
+            DataTable rsRow = new DataTable("GridRow"), rsCol = new DataTable("GridColumn");
+            foreach (string s in new[] { "RowID", "GridID", "TID", "RowTitle", "RowHeight" }) rsRow.Columns.Add(s);
+            foreach (string s in new[] { "ColID", "GridID", "FieldName", "ColumnTitle", "Format", "ColumnWidth" }) rsCol.Columns.Add(s);
+            rsRow.Rows.Add("1", "2", "0", "Name", "20"); rsRow.Rows.Add("2", "2", "3", "Feed", "20");
+            rsCol.Rows.Add("3", "2", "Name", "Tag", "", "60"); rsCol.Rows.Add("4", "2", "Value", "PV", "0.0", "60");
+            Assert.Equal("", p.theGridRowGroup.SetGridRow(rsRow));
+            Assert.Equal("", p.theGridColumnGroup.SetGridColumn(rsCol));
+            Assert.Equal("", p.SetRunTimeTIDs());
+            Assert.Equal("3", p.theFormGroup.dicForm["5"].RunTimeTIDs);
+            Assert.Equal("", p.theFormGroup.dicForm["6"].RunTimeTIDs);
+            Assert.Equal("3", p.RunTimeTIDs);
         }
 
         [Fact]

@@ -24,6 +24,7 @@ namespace WelraRel.Tests
 
             Assert.Equal("", AOLSystemHelper.GetAOLDataType("Tags", "LowLimit", out short iType));
             Assert.Equal((short)AOLDataTypeEnum.AOL_DOUBLE, iType);
+            Assert.Equal("DateTime", TypeUtils.AOLDataTypeToCSharpDataType("Runs", "StartTime", (short)AOLDataTypeEnum.AOL_DATETIME));
             Assert.Equal("", AOLSystemHelper.GetFldDefault("Tags", "TagType", out object xDefault));
             Assert.Equal((short)4, xDefault);
             Assert.Equal("", AOLSystemHelper.GetAOLValueLimitsReal("Tags", "LowLimit", out double dLower, out double dUpper));

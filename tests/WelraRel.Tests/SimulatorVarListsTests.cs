@@ -99,6 +99,21 @@ value = 1
             Assert.Equal("\"Top.Data.MODE\";;;;3;\"Auto\";" + (int)AOLSpecEnum.Blank, sLine2);
         }
 
+        [Fact]
+        public void Off2OnInitialization_WhileAConversionRuns_IsRefusedWithoutResettingIt()
+        {
+            Walk(ThreeLevelCase);
+            string sOffDir = ConfigUtils.m_OffDir;
+            int iNodes = AOLCxsNode.m_NumberOfNodesCreated;
+            ConfigUtils.m_CxsInUse = true;
+            ICallBackAgent xAgent = null;
+            string sErr = ConfigUtils.InitializationForOff2On((short)ModelTypeEnum.BKP, "other", "other", 100, ref xAgent);
+            ConfigUtils.m_CxsInUse = false;
+            Assert.StartsWith(Resources.ConfigurationServerIsBusyPleaseTryAgainLater, sErr);
+            Assert.Equal(sOffDir, ConfigUtils.m_OffDir);
+            Assert.Equal(iNodes, AOLCxsNode.m_NumberOfNodesCreated);
+        }
+
         // The model walk of AUOffToOn after its refused database steps (GenerateVarListDBForAU): the rows by
         // long name.
         static Dictionary<string, int> AUWalk(string sModelContent)
