@@ -400,14 +400,15 @@ namespace WelraRel
                 foreach (KeyValuePair<string, Tuple<string, bool>> item in dicPDPWSigNameTagNameU)
                 {
                     // Only PW signals whose TID was entered by the user take part in the conflict
-                    // check. Signals left at default carry no tag to clash.
-                    if (item.Value.Item2)
+                    // check. Signals left at default, or with no tag, carry no tag to clash.
+                    if (item.Value.Item2 && item.Value.Item1 != "")
                     {
                         // The PW check passes an empty model name, while the MW check below passes
-                        // the model being published. A tag name missing from
-                        // dicPDTagNameUTagTypeDeviceDS throws here; the MW loop checks for it
-                        // first.
-                        sMessage = SignalUtils.CheckConflict(sModelNameUToPublish, item.Key, "", item.Value, dicPDTagNameUTagTypeDeviceDS[item.Value.Item1], dicAOLPWSigNameTagNameUUpdated, dicAOLMWModelNameUSigNameTagNameU, ref lstConflicts, out bContainConflicts);
+                        // the model being published. A tag the mapped model does not reference is
+                        // read from dicPDTagNameUTagTypeDeviceDSOther.
+                        Tuple<string, short, string, string> tupTagInfo;
+                        if (!dicPDTagNameUTagTypeDeviceDS.TryGetValue(item.Value.Item1, out tupTagInfo)) tupTagInfo = dicPDTagNameUTagTypeDeviceDSOther[item.Value.Item1];
+                        sMessage = SignalUtils.CheckConflict(sModelNameUToPublish, item.Key, "", item.Value, tupTagInfo, dicAOLPWSigNameTagNameUUpdated, dicAOLMWModelNameUSigNameTagNameU, ref lstConflicts, out bContainConflicts);
                         if (sMessage != "") goto errHandle;
                         if (bContainConflicts)
                         {
