@@ -145,6 +145,17 @@ namespace WelraRel.Tests
             Assert.Equal("", p.theVarGroup.SetVarIOLink(0, Flags(9, 2), rs, 1, "*", out string sVIDs));
             Assert.Equal("", p.ValidateVarNameByMID(1, "feedflow", out sOut));
             Assert.NotEqual("", p.ValidateVarNameByMID(1, "FEEDRATE", out sOut));
+            // So do ramp and output-tag loads.
+            rs.Rows[0]["Name"] = "FEEDRAMP";
+            Assert.Equal("", p.theVarGroup.SetRampCfg(0, Flags(25, 2), rs, 1, "*", out sVIDs));
+            Assert.NotEqual("", p.ValidateVarNameByMID(1, "FEEDFLOW", out sOut));
+            rs.Rows[0]["Name"] = "FEEDOUT";
+            Assert.Equal("", p.theVarGroup.SetOutputTag(0, Flags(17, 2), rs, 1, "*", out sVIDs));
+            Assert.NotEqual("", p.ValidateVarNameByMID(1, "FEEDRAMP", out sOut));
+            Assert.Equal("", p.ValidateVarNameByMID(1, "feedout", out sOut));
+            // A variable renamed to a name another variable of its model holds keeps its name and key.
+            Assert.NotEqual("", p.theVarGroup.RenameAVariable("4", "", 1, "DUTY", "FEEDOUT"));
+            Assert.Equal("", p.ValidateVarNameByMID(1, "duty", out sOut));
 
             // A snapshot renamed to a name another holds keeps its own name and key.
             DataTable rsSnap = new DataTable("Snapshots");
