@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Collections.Generic; //To use Dictionary<>
 
 namespace WelraRel
@@ -329,8 +330,7 @@ namespace WelraRel
                     // Every ID in the order must still be in dicBadDataSlice, otherwise
                     // KeyNotFoundException comes back as error text.
                     BadDataSlice xBadDataSlice = dicBadDataSlice[arrIDs[i]];
-                    if (System.Text.RegularExpressions.Regex.IsMatch(xBadDataSlice.Name.GetStringValue(), sPattern,
-                        System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                    if (Regex.IsMatch(xBadDataSlice.Name.GetStringValue(), sPattern, RegexOptions.IgnoreCase))
                     {
                         lstIDs.Add(arrIDs[i]);
                     }

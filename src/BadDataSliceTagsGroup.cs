@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using AOLLocalization.Properties;
 
 namespace WelraRel
@@ -286,8 +287,7 @@ namespace WelraRel
                 for (int i = 0; i < sIDArray.Length; i++)
                 {
                     var x = dicBadDataSliceTag[sIDArray[i]];
-                    if (System.Text.RegularExpressions.Regex.IsMatch(x.GetVarFullName(), sFilterPattern,
-                        System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                    if (Regex.IsMatch(x.GetVarFullName(), sFilterPattern, RegexOptions.IgnoreCase))
                     {
                         lstID.Add(sIDArray[i]);
                     }
